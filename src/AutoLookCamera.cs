@@ -1,0 +1,24 @@
+using UnityEngine;
+
+namespace Gardador.SBW
+{
+    /// <summary>
+    /// Each frame turns this object to face the main camera's view direction in reverse.
+    /// </summary>
+    public class AutoLookCamera : MonoBehaviour
+    {
+        private Camera targetCamera;
+
+        private void Start()
+        {
+            // The camera is read once, so a later change of main camera is not picked up.
+            targetCamera = Camera.main;
+        }
+
+        private void LateUpdate()
+        {
+            Vector3 direction = -targetCamera.transform.forward;
+            transform.LookAt(transform.position + direction, Vector3.up);
+        }
+    }
+}

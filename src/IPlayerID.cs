@@ -1,0 +1,10 @@
+namespace Gardador.SBW
+{
+    /// <summary>
+    /// Numeric player identity shared by condition and event types.
+    /// </summary>
+    public interface IPlayerID
+    {
+        int ID { get; }
+    }
+}

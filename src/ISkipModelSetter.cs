@@ -1,0 +1,14 @@
+using UnityEngine.InputSystem;
+
+namespace Gardador.SBW
+{
+
+    /// <summary>
+    /// Sets the input used for skipping.
+    /// </summary>
+    public interface ISkipModelSetter : ISkipModel
+    {
+        void SetPlayerInput(PlayerInput playerInput);
+    }
+
+}

@@ -1,0 +1,12 @@
+namespace Gardador.SBW
+{
+
+    /// <summary>
+    /// One row in the sound effect list.
+    /// </summary>
+    public interface ISoundEffectNameButton
+    {
+        IUIButtonSetter Button { get; }
+    }
+
+}

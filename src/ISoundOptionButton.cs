@@ -1,0 +1,12 @@
+namespace Gardador.SBW
+{
+
+    /// <summary>
+    /// A sound option row.
+    /// </summary>
+    public interface ISoundOptionButton
+    {
+         IUIButtonSetter Button { get; }
+    }
+
+}

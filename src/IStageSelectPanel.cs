@@ -1,0 +1,11 @@
+namespace Gardador.SBW
+{
+
+    /// <summary>
+    /// Stage select panel and whether it is selected.
+    /// </summary>
+    public interface IStageSelectPanel
+    {
+        bool IsSelected { get; }
+    }
+}

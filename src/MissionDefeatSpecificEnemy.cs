@@ -1,0 +1,41 @@
+using System;
+
+namespace Gardador.SBW
+{
+    /// <summary>
+    /// ミッションデータ
+    /// </summary>
+    [System.Serializable]
+    public class MissionDefeatSpecificEnemy : MissionData
+    {
+        /// <summary>
+        /// ミッションデータ
+        /// </summary>
+        /// <param name="excelData"></param>
+        public MissionDefeatSpecificEnemy(StageMissionExcelRow excelData) : base(excelData)
+        {
+            // Only Time is read here, so which enemy to defeat is not parsed from these
+            // parameters.
+            foreach (var pair in excelData.ParametersToKeyValuePairs())
+            {
+                var key = pair.Key;
+                var value = pair.Value;
+                switch (key)
+                {
+                    case "Time":
+                        // On a parse failure limitTime becomes 0; a missing Time key leaves it as
+                        // the base set it.
+                        float.TryParse(value, out this.limitTime);
+                        break;
+                }
+            }
+
+            // The text takes no arguments.
+            this.missionDescriptionData = new MissionDescriptionData(
+                "Ingame_MissionDefeatSpecificEnemy",
+                null);
+
+            this.contentsType = MissionContents.DefeatSpecificEnemy;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Threading;
+using Cysharp.Threading.Tasks;
+using UnityEngine;
+
+namespace Gardador.SBW
+{
+    /// <summary>
+    /// プレイヤーモデルであることを示すコンポーネント
+    /// </summary>
+    public interface IPlayerRoot
+    {
+    }
+
+    /// <summary>
+    /// Gives the player for a body reference.
+    /// </summary>
+    public interface IRefPlayerBody
+    {
+        IPlayer RefBodyPlayer { get; }
+    }
+
+    public interface IPlayerModel
+    {
+        IRefPlayerBody RefBodyPlayerModel { get; }
+        IRefPlayerBody SetRefPlayerObj { set;}
+        /// <summary>
+        /// Await this before reading RefBodyPlayerModel; the token cancels the wait.
+        /// </summary>
+        UniTask WaitRefPlayerBodyReady(CancellationToken token);
+    }
+}

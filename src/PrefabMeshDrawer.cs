@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Gardador.SBW
+{
+    public class PrefabMeshDrawer : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+namespace Gardador.SBW
+{
+    /// <summary>
+    /// ご祝儀袋のデータ
+    /// </summary>
+    [Serializable]
+    public class PrizeGiftbugData
+    {
+        /// <summary>
+        /// The score awarded for this item.
+        /// </summary>
+        [SerializeField] private ItemID itemID;
+        [SerializeField] private int score;
+        
+        public ItemID ItemID => itemID;
+        public int Score => score;
+    }
+}
