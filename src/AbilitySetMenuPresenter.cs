@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Linq;
 using DG.Tweening;
-using GameDatabase.Enums;
 using UniRx;
 using UnityEngine;
 using UnityEngine.InputSystem;

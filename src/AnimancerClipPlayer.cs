@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Animancer;
 using UnityEngine;
-using Unity.VisualScripting;
-using TNRD;
 
 namespace Gardador.SBW
 {

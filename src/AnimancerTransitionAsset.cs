@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Animancer;
 using UnityEngine;
-using Unity.VisualScripting;
 
 namespace Gardador.SBW
 {

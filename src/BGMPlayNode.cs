@@ -1,6 +1,5 @@
 using Arbor;
 using Arbor.BehaviourTree;
-using HalationGhost;
 using UnityEngine;
 using Zenject;
 

@@ -3,7 +3,6 @@ using Zenject;
 using System.Collections;
 using Cysharp.Threading.Tasks;
 using Cysharp.Threading.Tasks.Triggers;
-using Gardador.CoroutineUtil;
 using UniRx;
 using UnityEngine.AddressableAssets;
 using UnityEngine.SceneManagement;

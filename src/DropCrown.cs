@@ -1,6 +1,5 @@
 using System;
 using DarkTonic.MasterAudio;
-using TNRD;
 using UniRx;
 using UnityEngine;
 using Zenject;

@@ -38,9 +38,9 @@ namespace Gardador.SBW
         /// </summary>
         public void InvokeEvent(AnimationEvent animationEvent)
         {
-            // Events are dropped while the game is in the Stop state, so no effects or sounds run
-            // during that state.
-            if (gameState.Current.Value == GameState.Status.Stop)
+            // Events are dropped while the game is stopped (not Playing), so no effects or sounds
+            // run then.
+            if (gameState.Current.Value != GameState.Playing)
             {
                 return;
             }

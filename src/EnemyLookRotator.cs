@@ -33,7 +33,7 @@ namespace Gardador.SBW
 
             return Quaternion.RotateTowards(
                 currentRotation,
-                GetTargetLookRotation(position, currentRotation, this.lookTarget.position),
+                position.GetTargetLookRotation(currentRotation, this.lookTarget.position),
                 deltaTime * rotationSpeed
             );
         }

@@ -20,12 +20,12 @@ namespace Gardador.SBW
         /// <summary>計算する時にコールされる</summary>
         public override void OnCalculate()
         {
-            // Returns the first snowball in list order whose move state is Idle. Balls in any
-            // other state are skipped.
+            // Returns the first snowball in list order whose move state is FreeMove. Balls in
+            // any other state are skipped.
             SnowBall targetObject = null;
             foreach (var snowBall in snowBallList.BallList)
             {
-                if (snowBall.Condition.MoveState != eMoveState.Idle)
+                if (snowBall.Condition.MoveState != SnowBallMovementState.FreeMove)
                 {
                     continue;
                 }

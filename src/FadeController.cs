@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using Gardador.CoroutineUtil;
 using UnityEngine;
 using DG.Tweening;
 using Cysharp.Threading.Tasks;

@@ -34,7 +34,7 @@ namespace Gardador.SBW
             // Once the ball starts moving it is dropped and the last known position is kept.
             if (targetSnowBall != null)
             {
-                if (targetSnowBall.Condition.MoveState == SnowBallMoveState.Wait)
+                if (targetSnowBall.Condition.MoveState == SnowBallMovementState.FreeMove)
                 {
                     targetPosition = targetSnowBall.transform.position;
                 }

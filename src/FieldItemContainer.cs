@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Gardador.Objects.Shop;
 using UnityEngine;
 
 namespace Gardador.SBW

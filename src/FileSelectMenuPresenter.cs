@@ -1,9 +1,7 @@
 using System.Collections;
 using DG.Tweening;
 using Gardador.SBW;
-using Gardador.SBW.MasterData;
 using Gardador.SBW.Sound;
-using Gardador.SBW.UI;
 using UniRx;
 using UnityEngine;
 using UnityEngine.InputSystem;

@@ -1,5 +1,5 @@
 using System;
-using Gardador.SBW.InputImposter.InputActions;
+using static Gardador.SBW.InputImposter.InputActions;
 using UnityEngine.InputSystem;
 using Zenject;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using DG.Tweening;
 using Zenject;
 using UnityEngine.InputSystem;
-using Menu;
 
 namespace Gardador.SBW
 {

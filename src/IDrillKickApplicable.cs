@@ -1,4 +1,3 @@
-using CapsulePhysics;
 
 namespace Gardador.SBW
 {

@@ -1,5 +1,4 @@
 using System;
-using DynamicResolutionManagement;
 using UniRx;
 using UnityEngine;
 

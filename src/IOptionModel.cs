@@ -1,5 +1,5 @@
 using System;
-using Gardador.SBW.InputImposter.InputActions;
+using static Gardador.SBW.InputImposter.InputActions;
 using UniRx;
 using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.UI;

@@ -1,4 +1,4 @@
-using Gardador.SBW.InputImposter.InputActions;
+using static Gardador.SBW.InputImposter.InputActions;
 using UniRx;
 using UnityEngine.InputSystem.UI;
 using UnityScreenNavigator.Runtime.Core.Page;

@@ -1,4 +1,4 @@
-using Gardador.SBW.InputImposter.InputActions;
+using static Gardador.SBW.InputImposter.InputActions;
 using System;
 using UniRx;
 using UnityEngine;

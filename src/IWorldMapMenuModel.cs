@@ -1,5 +1,5 @@
 using Cysharp.Threading.Tasks;
-using Gardador.SBW.InputImposter.InputActions;
+using static Gardador.SBW.InputImposter.InputActions;
 using System;
 using UniRx;
 
@@ -33,7 +33,7 @@ namespace Gardador.SBW
         /// </summary>
         bool IsLoading { get; }
 
-        (int id, string name) GetUser();
+        (int playerIndex, string playerName) GetUser();
         /// <summary>
         /// Tells whether the control player panel is active.
         /// </summary>

@@ -1,4 +1,4 @@
-using Gardador.SBW.InputImposter.InputActions;
+using static Gardador.SBW.InputImposter.InputActions;
 using System;
 using System.Collections.Generic;
 using UnityEngine.InputSystem.UI;

@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using Gardador.CoroutineUtil;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using UnityEngine;

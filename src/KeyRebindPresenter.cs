@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Gardador.SBW.YesNoDialog;
-using Gardador.SBW.YesNoDialog.UIPreset;
 using Gardador.SBW.Sound;
 using TMPro;
 using Unity.Mathematics;

@@ -1,4 +1,3 @@
-using Gardador.CoroutineUtil;
 using Cysharp.Threading.Tasks;
 using UnityEngine;
 

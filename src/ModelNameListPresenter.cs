@@ -8,7 +8,6 @@ using UnityEngine.InputSystem;
 using UnityScreenNavigator.Runtime.Core.Modal;
 using UnityScreenNavigator.Runtime.Core.Page;
 using Zenject;
-using GlobalEnum;
 
 namespace Gardador.SBW {
     /// <summary>

@@ -7,7 +7,6 @@ using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.LowLevel;
 using UnityEngine.InputSystem.Users;
 using Zenject;
-using ScreenNavigation;
 using SteamFriends = Steamworks.SteamFriends;
 
 namespace Gardador.SBW

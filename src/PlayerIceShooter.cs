@@ -340,6 +340,31 @@ namespace Gardador.SBW
         }
 
         /// <summary>
+        /// Fires from every launcher when a shot is allowed: one bullet per launcher is used up,
+        /// the shot interval starts, and the throw plays on the masked action layer.
+        /// </summary>
+        private void TryShot(Transform[] launchers, bool canLockOn)
+        {
+            if (!CanShot(launchers.Length))
+            {
+                return;
+            }
+
+            shotTimer.Start(parameters.IceShotInterval);
+            bulletRemaining.AddRemaining(-launchers.Length);
+            foreach (var launcher in launchers)
+            {
+                LaunchBullet(launcher, canLockOn);
+            }
+
+            var layer = playerCharacterModel.Model.Animator.Layers[AnimancerLayer.ActionLayer];
+            layer.SetMask(mask);
+            layer.Play(throwTransition);
+            shooterSound.Play();
+            onShot.OnNext(Unit.Default);
+        }
+
+        /// <summary>
         /// 撃っていいかどうか
         /// </summary>
         /// <returns>撃っていいかどうか</returns>

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using UniRx;
 using UniRx.Toolkit;
-using Unity.VisualScripting;
 using UnityEngine;
 using Zenject;
 

@@ -19,13 +19,4 @@ namespace Gardador.SBW
         IPlayer RefBodyPlayer { get; }
     }
 
-    public interface IPlayerModel
-    {
-        IRefPlayerBody RefBodyPlayerModel { get; }
-        IRefPlayerBody SetRefPlayerObj { set;}
-        /// <summary>
-        /// Await this before reading RefBodyPlayerModel; the token cancels the wait.
-        /// </summary>
-        UniTask WaitRefPlayerBodyReady(CancellationToken token);
-    }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Zenject;
 using DarkTonic.MasterAudio;
-using RotaryHeart.Lib.SerializableDictionary;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 

@@ -1,20 +1,13 @@
 using System;
 using System.ComponentModel;
 using Gardador;
-using Gardador.Command;
 using Gardador.SBW;
-using Gardador.Definition;
-using Gardador.Master;
-using Gardador.TextMeshPro;
-using Gardador.View;
-using Gardador.async;
 using SRDebugger;
 using SRDebugger.Internal;
 using SRF;
 using SRF.Service;
 using UnityEngine;
 using UnityEngine.Scripting;
-using RalneRix.CustomMessagePack;
 using Object = System.Object;
 
 /// The single most important class of options!

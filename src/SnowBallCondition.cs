@@ -4,27 +4,6 @@ using Zenject;
 
 namespace Gardador.SBW
 {
-    public interface ISnowBallCondition
-    {
-        IReadOnlyReactiveProperty<float> Hp { get; }
-        float Radius { get; }
-        bool IsOnFreeMove { get; }
-        bool IsOnBrowOff { get; }
-        bool IsOnPlayable { get; }
-        bool IsInsoluble { get; }
-        bool IsOnAccelerate { get; }
-        SnowBallBurstCondition BurstCondition { get; }
-        bool IsHitObstacle { get; }
-        bool IsBreakOnHit { get; }
-        bool IsOnBreak { get; }
-        float Size { get; }
-        float PowerOfResistance { get; }
-        float MeltingRate { get; }
-        int DamageHitCount { get; }
-        IDamageOwner DamageOwner { get; }
-        int AdditionalKickedCount { get; }
-    }
-
     /// <summary>
     /// Shared state for one snowball. Each component reads it through a SnowBallConditionContainer,
     /// so they all see the same instance.
@@ -108,7 +87,7 @@ namespace Gardador.SBW
             if (condition.DamageOwner == null)
                 return false;
 
-            if (condition.DamageOwner.Owner != DamageOwnerType.Player)
+            if (condition.DamageOwner.Owner != DamageOwner.Player)
                 return false;
 
             return true;

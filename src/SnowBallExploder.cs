@@ -1,6 +1,5 @@
 using DarkTonic.MasterAudio;
 using Gardador.SBW;
-using Gardador.FieldBasedService;
 using UnityEngine;
 using Zenject;
 

@@ -1,5 +1,4 @@
 using System;
-using GondolaPoint.Play;
 using UniRx;
 using UnityEngine;
 using Zenject;

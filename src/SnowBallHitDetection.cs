@@ -5,7 +5,6 @@ using UniRx.Triggers;
 using UnityEngine;
 using Zenject;
 using DarkTonic.MasterAudio;
-using Gardador.FieldBasedService;
 
 namespace Gardador.SBW
 {

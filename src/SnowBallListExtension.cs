@@ -5,8 +5,8 @@ namespace Gardador.SBW
     public static class SnowBallListExtension
     {
         /// <summary>
-        /// Nearest ball within the distance that is still in the Wait state; null when there is
-        /// none.
+        /// Nearest ball within the distance that is still moving freely (not kicked); null when
+        /// there is none.
         /// </summary>
         public static SnowBall FindNearestSnowBall(this ISnowBallList snowBallList, Vector3 position, float distance)
         {
@@ -21,7 +21,7 @@ namespace Gardador.SBW
                 {
                     continue;
                 }
-                if (ball.Condition.MoveState != SnowBallMoveState.Wait)
+                if (ball.Condition.MoveState != SnowBallMovementState.FreeMove)
                 {
                     continue;
                 }

@@ -41,7 +41,7 @@ namespace Gardador.SBW
             if (Condition.IsBreakOnHit) return false;
             if (Condition.Hp.Value <= 0) return false;
             // The owner is known to be a player here, so the cast below gives a DamageOwnerPlayer.
-            if (Condition.DamageOwner.Owner != DamageOwnerType.Player) return false;
+            if (Condition.DamageOwner.Owner != DamageOwner.Player) return false;
             DamageOwnerPlayer ownerPlayer = Condition.DamageOwner as DamageOwnerPlayer;
             // A player cannot be caught by their own kick until it has hit an obstacle.
             if (playerID == ownerPlayer.ID &&

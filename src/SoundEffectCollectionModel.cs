@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using Zenject;
 using System.Collections.Generic;
-using GlobalEnum;
 
 namespace Gardador.SBW {
     /// <summary>

@@ -2,8 +2,6 @@ using Arbor;
 using Arbor.Blackboards;
 using Cinemachine;
 using DG.Tweening;
-using Gardador.SR.DebugMenus.Debuggers;
-using Gardador.SR.DebugMenus.Widgets;
 using UniRx;
 using UnityEngine;
 using Zenject;

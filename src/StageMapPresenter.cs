@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Gardador.SBW.Extensions;
 using Cysharp.Threading.Tasks;
 using UniRx;
 using UnityScreenNavigator.Runtime.Core.Page;

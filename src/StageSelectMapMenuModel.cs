@@ -1,6 +1,5 @@
 using System;
 using Cysharp.Threading.Tasks;
-using Gardador.SBW.Extensions;
 using UnityEngine;
 using UniRx;
 using UnityScreenNavigator.Runtime.Core.Page;

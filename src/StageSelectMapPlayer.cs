@@ -18,8 +18,6 @@ using UnityEngine.InputSystem;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityScreenNavigator.Runtime.Core.Page;
 using Zenject;
-using ToolBuilderLab.TypeConstrainedGenerics.v1.Singleton;
-using Gardador.SBW.InputImposter.InputActions;
 using Quaternion = UnityEngine.Quaternion;
 
 namespace Gardador.SBW

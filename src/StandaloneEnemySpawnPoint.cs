@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using UniRx;
 using Zenject;
-using Unity.VisualScripting;
 
 namespace Gardador.SBW
 {

@@ -1,5 +1,4 @@
 using System;
-using CapsulePhysics;
 using UniRx.Triggers;
 using UnityEngine;
 

@@ -64,9 +64,9 @@ namespace Gardador.SBW
 
         public void SetTreasurePreview(ICollectionListItem item)
         {
-            // Only items whose cover is Actual get a 3D model; any other cover hides the preview
+            // Only uncovered items (cover None) get a 3D model; any other cover hides the preview
             // entirely.
-            if (item.Content.CoverType == ContentCoverType.Actual)
+            if (item.Content.CoverType == CollectionListItem.CoverType.None)
             {
                 NotifySelectedModelPrefab(item.Content.ItemData.ID);
             }

@@ -2,7 +2,7 @@ using System;
 using UnityEngine.InputSystem;
 using UniRx;
 using Zenject;
-using Gardador.SBW.InputImposter.InputActions;
+using static Gardador.SBW.InputImposter.InputActions;
 
 namespace Gardador.SBW
 {

@@ -6,32 +6,6 @@ using UnityEngine.UI;
 
 namespace Gardador.SBW
 {
-    public interface IUIButtonSetter
-    {
-        void SetSelectOnUp(UIButton button);
-        void SetSelectOnDown(UIButton button);
-        void SetSelectOnLeft(UIButton button);
-        void SetSelectOnRight(UIButton button);
-        void SetEnable(bool value);
-
-        void SetSelectable(bool value);
-    }
-
-    public interface IUIButton
-    {
-        Transform Transform { get; }
-        GameObject GameObject { get; }
-        IObservable<Unit> OnClickCallback { get; }
-        IObservable<Unit> OnDownCallback { get; }
-        IObservable<Unit> OnUpCallback { get; }
-        IObservable<Unit> OnSelectCallback { get; }
-        IObservable<Unit> OnDeselectCallback { get; }
-        IObservable<Unit> OnSubmitCallback { get; }
-        IObservable<Unit> OnCancelCallback { get; }
-        bool IsEnable { get; }
-        bool IsSelectable { get; }
-    }
-
     [AddComponentMenu("Gardador/UI/UIButton", 0)]
     public class UIButton : Selectable, IPointerClickHandler, IEventSystemHandler, ISubmitHandler, ICancelHandler,
         IUIButtonSetter, IUIButton

@@ -2,20 +2,6 @@ using UnityEngine;
 
 namespace Gardador.SBW
 {
-    /// <summary>
-    /// Map icon for one world; LookAtPoint and Offset are read when the map is centred on it.
-    /// </summary>
-    public interface IWorldIcon
-    {
-        /// <summary>
-        /// Serialized per icon, so it is independent of the icon's list position.
-        /// </summary>
-        int Id { get; }
-        Transform LookAtPoint { get; }
-        Vector2 Offset { get; }
-        void SetActive(bool isActive);
-    }
-
 
     public class WorldIcon : MonoBehaviour, IWorldIcon
     {

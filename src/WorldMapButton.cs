@@ -3,19 +3,6 @@ using UnityEngine.UI;
 
 namespace Gardador.SBW
 {
-    public interface IWorldMapButtonSetter
-    {
-        IUIButtonSetter Button { get; }
-        void SetActive(bool isActive);
-        void SetSelectionFrameEnable(bool isActive);
-        void SetImageSprite(Sprite sprite);
-    }
-
-    public interface IWorldMapButton
-    {
-        IUIButtonSetter Button { get; }
-    }
-
     /// <summary>
     /// Map button cell: wraps a UIButton with a selection frame and an image whose sprite can be
     /// swapped.

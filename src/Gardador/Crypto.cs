@@ -152,7 +152,8 @@ namespace Gardador
                     {
                         using (var br = new BinaryReader(cryptStream))
                         {
-                            br.Read(encBytes, 0, encBytesLength);
+                            int total = 0, read;
+                            while ((read = br.Read(encBytes, total, encBytesLength - total)) > 0) total += read;
                         }
                     }
                 }

@@ -1,0 +1,14 @@
+namespace Gardador.SBW
+{
+    public enum AbilityType
+    {
+        None,
+        IceShotPowerUp,
+        PrinceOfSteel,
+        PrinceOfFervor,
+        PrinceOfGrandRotation,
+        CurseOfAchichi,
+        CurseOfBrokenHeart,
+        CurseOfMeltingSnowman,
+    }
+}

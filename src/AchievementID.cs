@@ -1,0 +1,35 @@
+namespace Gardador.SBW
+{
+    public enum AchievementID
+    {
+        SnowlandDefence = 1,
+        GreenPlaceExploration,
+        BreakingTheSinto,
+        BottomSanctuaryAdventure,
+        LiberationOfTheWindCountry,
+        BreakingTheNewHotdaKingdom,
+        PrincessFightingForPeace,
+        DiscoveringTreasures,
+        TreasureMuseum,
+        MasterpiecesAlbum,
+        MusicCarnival,
+        SnowlandInternationalFilmFestival,
+        TheCollectorsBraveHeart,
+        MasteredAbilitiesBravemen,
+        FashionLeaderBravemen,
+        ThePowerOfCoins,
+        SelfInvestment,
+        LuxuryLifestyle,
+        TheMillionairesBraveheart,
+        PowerUp,
+        ISawThroughIt,
+        Technician,
+        TheMasterBrave,
+        ContinuousCombo,
+        SuperbCombo,
+        PackedWithSnowballs,
+        SuperCompressedSnowballs,
+        WhatAreYouDoingTom,
+        InSearchOfAncientLegends,
+    }
+}

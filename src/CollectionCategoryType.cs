@@ -1,0 +1,6 @@
+namespace Gardador.SBW
+{
+    public enum CollectionCategoryType
+    {
+    }
+}

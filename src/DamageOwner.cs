@@ -1,0 +1,8 @@
+namespace Gardador.SBW
+{
+    public enum DamageOwner
+    {
+        Player,
+        Enemy,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Gardador.SBW
+{
+    public enum DamageSource
+    {
+        None,
+        Player,
+        Enemy,
+        SnowBall,
+        Gimmick,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Gardador.SBW
+{
+    public enum EquipmentType
+    {
+        Costume,
+        Accessory,
+    }
+}

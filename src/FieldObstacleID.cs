@@ -1,0 +1,7 @@
+namespace Gardador.SBW
+{
+    public enum FieldObstacleID
+    {
+        BreakableBlock,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Gardador.SBW
+{
+    public enum GameOverButtonType
+    {
+        Continue,
+        EscapeTheStage,
+        Retry,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Gardador
+{
+    public interface IWaveFileChunk
+    {
+        string Id { get; }
+
+        int PayloadSize { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Gardador.SBW
+{
+    public interface IAbilityListButton
+    {
+        IUIButtonSetter Button { get; }
+
+        bool IsSelectable { get; }
+    }
+}

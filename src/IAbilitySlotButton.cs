@@ -1,0 +1,7 @@
+namespace Gardador.SBW
+{
+    public interface IAbilitySlotButton
+    {
+        IUIButtonSetter Button { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using Cysharp.Threading.Tasks;
+
+namespace Gardador.SBW
+{
+    public interface IAreaIntroSequencer
+    {
+        UniTask Execute();
+    }
+}

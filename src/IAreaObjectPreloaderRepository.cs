@@ -1,0 +1,11 @@
+namespace Gardador.SBW
+{
+    public interface IAreaObjectPreloaderRepository
+    {
+        void Add(IAreaObjectPreloader preloader);
+
+        void Remove(IAreaObjectPreloader preloader);
+
+        bool IsAllPreLoadComplete();
+    }
+}

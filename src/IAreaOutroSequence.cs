@@ -1,0 +1,9 @@
+using Cysharp.Threading.Tasks;
+
+namespace Gardador.SBW
+{
+    public interface IAreaOutroSequence
+    {
+        UniTask Execute();
+    }
+}

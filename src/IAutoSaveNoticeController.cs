@@ -1,0 +1,9 @@
+namespace Gardador.SBW
+{
+    public interface IAutoSaveNoticeController
+    {
+        void Show();
+
+        void Hide(bool force = false);
+    }
+}

@@ -1,0 +1,9 @@
+using UniRx;
+
+namespace Gardador.SBW
+{
+    public interface IBackgroundExecutionDetector
+    {
+        IReadOnlyReactiveProperty<bool> IsOnBackGround { get; }
+    }
+}

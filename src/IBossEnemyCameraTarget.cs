@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Gardador.SBW
+{
+    public interface IBossEnemyCameraTarget
+    {
+        Transform CameraTarget { get; }
+    }
+}

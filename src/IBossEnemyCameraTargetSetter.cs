@@ -1,0 +1,9 @@
+namespace Gardador.SBW
+{
+    public interface IBossEnemyCameraTargetSetter
+    {
+        void SetCameraTarget(EnemyBehaviour enemy);
+
+        void ResetCameraTarget();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gardador.SBW
+{
+    public interface ICheckButton
+    {
+        IUIButtonSetter Button { get; }
+    }
+}

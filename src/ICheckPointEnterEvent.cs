@@ -1,0 +1,9 @@
+using System;
+
+namespace Gardador.SBW
+{
+    public interface ICheckPointEnterEvent
+    {
+        IObservable<ICheckPoint> OnTriggered { get; }
+    }
+}

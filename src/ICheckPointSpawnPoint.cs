@@ -1,0 +1,9 @@
+namespace Gardador.SBW
+{
+    public interface ICheckPointSpawnPoint
+    {
+        int Wave { get; }
+
+        void Spawn();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Gardador.SBW
+{
+    public interface ICoinMasterData
+    {
+        bool ExistsItem(ItemType type);
+
+        int GetPrice(int worldNumber, ItemType type);
+    }
+}

@@ -1,0 +1,446 @@
+// Stand-in for UnityScreenNavigator's shared parts: eases, transition animation assets, the process handle and the asset loader (Addressables by default, so page prefabs are not found here).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
+using UnityScreenNavigator.Runtime.Foundation.Coroutine;
+
+namespace UnityScreenNavigator.Runtime.Core.Shared
+{
+    public enum EaseType
+    {
+        Linear,
+        QuadraticEaseIn,
+        QuadraticEaseOut,
+        QuadraticEaseInOut,
+        CubicEaseIn,
+        CubicEaseOut,
+        CubicEaseInOut,
+        QuarticEaseIn,
+        QuarticEaseOut,
+        QuarticEaseInOut
+    }
+
+    public static class Easings
+    {
+        public static float Interpolate(float p, EaseType function)
+        {
+            switch (function)
+            {
+                case EaseType.QuadraticEaseIn:
+                    return p * p;
+                case EaseType.QuadraticEaseOut:
+                    return 1f - Mathf.Pow(1f - p, 2f);
+                case EaseType.QuadraticEaseInOut:
+                    return p < 0.5f ? 2f * p * p : 1f - Mathf.Pow(2f - 2f * p, 2f) / 2f;
+                case EaseType.CubicEaseIn:
+                    return p * p * p;
+                case EaseType.CubicEaseOut:
+                    return 1f - Mathf.Pow(1f - p, 3f);
+                case EaseType.CubicEaseInOut:
+                    return p < 0.5f ? 4f * p * p * p : 1f - Mathf.Pow(2f - 2f * p, 3f) / 2f;
+                case EaseType.QuarticEaseIn:
+                    return p * p * p * p;
+                case EaseType.QuarticEaseOut:
+                    return 1f - Mathf.Pow(1f - p, 4f);
+                case EaseType.QuarticEaseInOut:
+                    return p < 0.5f ? 8f * p * p * p * p : 1f - Mathf.Pow(2f - 2f * p, 4f) / 2f;
+                default:
+                    return p;
+            }
+        }
+    }
+
+    public interface ITransitionAnimation
+    {
+        float Duration { get; }
+
+        void SetPartner(RectTransform partnerRectTransform);
+
+        void Setup(RectTransform rectTransform);
+
+        void SetTime(float time);
+    }
+
+    public abstract class TransitionAnimationObject : ScriptableObject, ITransitionAnimation
+    {
+        protected RectTransform RectTransform { get; private set; }
+
+        protected RectTransform PartnerRectTransform { get; private set; }
+
+        public abstract float Duration { get; }
+
+        public abstract void Setup();
+
+        public abstract void SetTime(float time);
+
+        void ITransitionAnimation.SetPartner(RectTransform partnerRectTransform)
+        {
+            PartnerRectTransform = partnerRectTransform;
+        }
+
+        void ITransitionAnimation.Setup(RectTransform rectTransform)
+        {
+            RectTransform = rectTransform;
+            Setup();
+            SetTime(0f);
+        }
+    }
+
+    internal enum LifecycleStep
+    {
+        Initialize,
+        WillPushEnter,
+        DidPushEnter,
+        WillPushExit,
+        DidPushExit,
+        WillPopEnter,
+        DidPopEnter,
+        WillPopExit,
+        DidPopExit,
+        Cleanup
+    }
+
+    // The lifecycle events of one page or modal, the screen itself among them at priority 0; lower priorities run first.
+    internal sealed class LifecycleEventList<TEvent> where TEvent : class
+    {
+        readonly List<(TEvent lifecycleEvent, int priority)> entries = new List<(TEvent, int)>();
+        readonly Func<TEvent, LifecycleStep, IEnumerator> dispatch;
+
+        internal LifecycleEventList(TEvent owner, Func<TEvent, LifecycleStep, IEnumerator> dispatch)
+        {
+            entries.Add((owner, 0));
+            this.dispatch = dispatch;
+        }
+
+        internal void Add(TEvent lifecycleEvent, int priority)
+        {
+            int index = entries.FindLastIndex(entry => entry.priority <= priority) + 1;
+            entries.Insert(index, (lifecycleEvent, priority));
+        }
+
+        internal void Remove(TEvent lifecycleEvent)
+        {
+            entries.RemoveAll(entry => entry.lifecycleEvent == lifecycleEvent);
+        }
+
+        internal IEnumerator Run(LifecycleStep step)
+        {
+            foreach ((TEvent lifecycleEvent, int priority) in entries.ToArray())
+            {
+                var routine = dispatch(lifecycleEvent, step);
+                if (routine != null)
+                {
+                    yield return routine;
+                }
+            }
+        }
+    }
+
+    internal interface INavigatedScreen
+    {
+        GameObject gameObject { get; }
+
+        IEnumerator RunLifecycle(LifecycleStep step);
+    }
+
+    // The push and pop of a page or modal container, without transition animations (a transition takes no time here).
+    internal sealed class ScreenNavigation<TScreen> where TScreen : Component, INavigatedScreen
+    {
+        readonly MonoBehaviour owner;
+        readonly bool deactivateCovered;
+        readonly Dictionary<string, AssetLoadHandle<GameObject>> preloaded = new Dictionary<string, AssetLoadHandle<GameObject>>();
+        readonly Dictionary<TScreen, AssetLoadHandle<GameObject>> loadHandles = new Dictionary<TScreen, AssetLoadHandle<GameObject>>();
+        bool isActiveStacked = true;
+
+        internal ScreenNavigation(MonoBehaviour owner, bool deactivateCovered)
+        {
+            this.owner = owner;
+            this.deactivateCovered = deactivateCovered;
+        }
+
+        internal List<TScreen> Screens { get; } = new List<TScreen>();
+
+        internal bool IsInTransition { get; private set; }
+
+        internal IAssetLoader AssetLoader { get; set; } = new AddressableAssetLoader();
+
+        internal AsyncProcessHandle Start(IEnumerator routine, AsyncProcessHandle handle)
+        {
+            owner.StartCoroutine(Guard(routine, handle));
+            return handle;
+        }
+
+        IEnumerator Guard(IEnumerator routine, AsyncProcessHandle handle)
+        {
+            yield return routine;
+            handle.Terminate(null);
+        }
+
+        static IEnumerator Fail(AsyncProcessHandle handle, Exception exception)
+        {
+            Debug.LogError(exception.Message);
+            handle.Terminate(exception);
+            yield break;
+        }
+
+        IEnumerator Load(string resourceKey, bool loadAsync, AssetLoadHandle<GameObject>[] result)
+        {
+            var loadHandle = loadAsync ? AssetLoader.LoadAsync<GameObject>(resourceKey) : AssetLoader.Load<GameObject>(resourceKey);
+            while (!loadHandle.IsDone)
+            {
+                yield return null;
+            }
+            result[0] = loadHandle;
+        }
+
+        internal IEnumerator Preload(string resourceKey, bool loadAsync, AsyncProcessHandle handle)
+        {
+            var result = new AssetLoadHandle<GameObject>[1];
+            yield return Load(resourceKey, loadAsync, result);
+            if (result[0].Status != AssetLoadStatus.Success)
+            {
+                yield return Fail(handle, new InvalidOperationException($"Cannot preload \"{resourceKey}\": the resource was not found. {result[0].OperationException?.Message}"));
+                yield break;
+            }
+            preloaded[resourceKey] = result[0];
+        }
+
+        internal void ReleasePreloaded(string resourceKey)
+        {
+            if (preloaded.TryGetValue(resourceKey, out var loadHandle))
+            {
+                preloaded.Remove(resourceKey);
+                AssetLoader.Release(loadHandle);
+            }
+        }
+
+        internal IEnumerator Push(string resourceKey, bool stack, Action<TScreen> onLoad, bool loadAsync, AsyncProcessHandle handle)
+        {
+            if (IsInTransition)
+            {
+                yield return Fail(handle, new InvalidOperationException($"Cannot push \"{resourceKey}\": the container {owner.name} is already in transition."));
+                yield break;
+            }
+            IsInTransition = true;
+            GameObject prefab;
+            AssetLoadHandle<GameObject> loadHandle = null;
+            if (preloaded.TryGetValue(resourceKey, out var preloadHandle))
+            {
+                prefab = preloadHandle.Result;
+            }
+            else
+            {
+                var result = new AssetLoadHandle<GameObject>[1];
+                yield return Load(resourceKey, loadAsync, result);
+                loadHandle = result[0];
+                prefab = loadHandle.Status == AssetLoadStatus.Success ? loadHandle.Result : null;
+            }
+            if (prefab == null)
+            {
+                IsInTransition = false;
+                yield return Fail(handle, new InvalidOperationException($"Cannot push \"{resourceKey}\": the resource was not found. {loadHandle?.OperationException?.Message}"));
+                yield break;
+            }
+            var instance = UnityEngine.Object.Instantiate(prefab, owner.transform, false);
+            var enter = instance.GetComponent<TScreen>();
+            if (enter == null)
+            {
+                UnityEngine.Object.Destroy(instance);
+                IsInTransition = false;
+                yield return Fail(handle, new InvalidOperationException($"Cannot push \"{resourceKey}\": the resource has no {typeof(TScreen).Name} component."));
+                yield break;
+            }
+            if (loadHandle != null)
+            {
+                loadHandles[enter] = loadHandle;
+            }
+            onLoad?.Invoke(enter);
+            yield return enter.RunLifecycle(LifecycleStep.Initialize);
+            var exit = Screens.Count > 0 ? Screens[Screens.Count - 1] : null;
+            yield return Both(exit, LifecycleStep.WillPushExit, enter, LifecycleStep.WillPushEnter);
+            if (exit != null && deactivateCovered)
+            {
+                exit.gameObject.SetActive(false);
+            }
+            Screens.Add(enter);
+            if (exit != null)
+            {
+                yield return exit.RunLifecycle(LifecycleStep.DidPushExit);
+            }
+            yield return enter.RunLifecycle(LifecycleStep.DidPushEnter);
+            if (exit != null && !isActiveStacked)
+            {
+                Screens.Remove(exit);
+                yield return Release(exit);
+            }
+            isActiveStacked = stack;
+            IsInTransition = false;
+        }
+
+        internal IEnumerator Pop(AsyncProcessHandle handle)
+        {
+            if (IsInTransition)
+            {
+                yield return Fail(handle, new InvalidOperationException($"Cannot pop: the container {owner.name} is already in transition."));
+                yield break;
+            }
+            if (Screens.Count == 0)
+            {
+                yield return Fail(handle, new InvalidOperationException($"Cannot pop: the container {owner.name} holds no {typeof(TScreen).Name}."));
+                yield break;
+            }
+            IsInTransition = true;
+            var exit = Screens[Screens.Count - 1];
+            var enter = Screens.Count > 1 ? Screens[Screens.Count - 2] : null;
+            if (enter != null)
+            {
+                enter.gameObject.SetActive(true);
+            }
+            yield return Both(exit, LifecycleStep.WillPopExit, enter, LifecycleStep.WillPopEnter);
+            Screens.Remove(exit);
+            yield return exit.RunLifecycle(LifecycleStep.DidPopExit);
+            if (enter != null)
+            {
+                yield return enter.RunLifecycle(LifecycleStep.DidPopEnter);
+            }
+            yield return Release(exit);
+            isActiveStacked = true;
+            IsInTransition = false;
+        }
+
+        // The exit and enter steps run side by side, as two coroutines.
+        IEnumerator Both(TScreen exit, LifecycleStep exitStep, TScreen enter, LifecycleStep enterStep)
+        {
+            var exitRoutine = exit != null ? owner.StartCoroutine(exit.RunLifecycle(exitStep)) : null;
+            var enterRoutine = enter != null ? owner.StartCoroutine(enter.RunLifecycle(enterStep)) : null;
+            if (exitRoutine != null)
+            {
+                yield return exitRoutine;
+            }
+            if (enterRoutine != null)
+            {
+                yield return enterRoutine;
+            }
+        }
+
+        IEnumerator Release(TScreen screen)
+        {
+            yield return screen.RunLifecycle(LifecycleStep.Cleanup);
+            UnityEngine.Object.Destroy(screen.gameObject);
+            if (loadHandles.TryGetValue(screen, out var loadHandle))
+            {
+                loadHandles.Remove(screen);
+                AssetLoader.Release(loadHandle);
+            }
+        }
+    }
+}
+
+namespace UnityScreenNavigator.Runtime.Foundation.Coroutine
+{
+    public sealed class AsyncProcessHandle : CustomYieldInstruction
+    {
+        public bool IsTerminated { get; private set; }
+
+        public Exception Exception { get; private set; }
+
+        public override bool keepWaiting
+        {
+            get
+            {
+                return !IsTerminated;
+            }
+        }
+
+        internal void Terminate(Exception exception)
+        {
+            if (IsTerminated)
+            {
+                return;
+            }
+            Exception = exception;
+            IsTerminated = true;
+        }
+    }
+}
+
+namespace UnityScreenNavigator.Runtime.Foundation.AssetLoader
+{
+    public enum AssetLoadStatus
+    {
+        None,
+        Success,
+        Failed
+    }
+
+    public class AssetLoadHandle<T> where T : UnityEngine.Object
+    {
+        public int Id { get; set; }
+
+        public bool IsDone { get; set; }
+
+        public AssetLoadStatus Status { get; set; }
+
+        public T Result { get; set; }
+
+        public Exception OperationException { get; set; }
+    }
+
+    public interface IAssetLoader
+    {
+        AssetLoadHandle<T> Load<T>(string key) where T : UnityEngine.Object;
+
+        AssetLoadHandle<T> LoadAsync<T>(string key) where T : UnityEngine.Object;
+
+        void Release<T>(AssetLoadHandle<T> handle) where T : UnityEngine.Object;
+    }
+
+    public sealed class AddressableAssetLoader : IAssetLoader
+    {
+        readonly Dictionary<int, AsyncOperationHandle> operations = new Dictionary<int, AsyncOperationHandle>();
+        int nextId;
+
+        public AssetLoadHandle<T> Load<T>(string key) where T : UnityEngine.Object
+        {
+            var operation = Addressables.LoadAssetAsync<T>(key);
+            operation.WaitForCompletion();
+            var handle = new AssetLoadHandle<T> { Id = ++nextId };
+            Finish(handle, operation);
+            return handle;
+        }
+
+        public AssetLoadHandle<T> LoadAsync<T>(string key) where T : UnityEngine.Object
+        {
+            var operation = Addressables.LoadAssetAsync<T>(key);
+            var handle = new AssetLoadHandle<T> { Id = ++nextId };
+            operation.Completed += completed => Finish(handle, completed);
+            return handle;
+        }
+
+        void Finish<T>(AssetLoadHandle<T> handle, AsyncOperationHandle<T> operation) where T : UnityEngine.Object
+        {
+            if (handle.IsDone)
+            {
+                return;
+            }
+            operations[handle.Id] = operation;
+            handle.Status = operation.Status == AsyncOperationStatus.Succeeded ? AssetLoadStatus.Success : AssetLoadStatus.Failed;
+            handle.Result = operation.Status == AsyncOperationStatus.Succeeded ? operation.Result : null;
+            handle.OperationException = operation.OperationException;
+            handle.IsDone = true;
+        }
+
+        public void Release<T>(AssetLoadHandle<T> handle) where T : UnityEngine.Object
+        {
+            if (operations.TryGetValue(handle.Id, out var operation))
+            {
+                operations.Remove(handle.Id);
+                Addressables.Release(operation);
+            }
+        }
+    }
+}

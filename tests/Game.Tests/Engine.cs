@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using UnityEngine.StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Gardador.SBW.Tests
+{
+    /// <summary>
+    /// Each test starts on a fresh engine loop, with persistentDataPath in a folder of its own.
+    /// </summary>
+    public abstract class EngineTest : IDisposable
+    {
+        protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "sbw-tests-" + Guid.NewGuid().ToString("N"));
+
+        protected EngineTest()
+        {
+            Directory.CreateDirectory(DataPath);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
+            EngineLoop.Reset();
+        }
+
+        protected static void Frames(int count)
+        {
+            for (var i = 0; i < count; i++)
+            {
+                EngineLoop.Frame();
+            }
+        }
+
+        public virtual void Dispose()
+        {
+            EngineLoop.Reset();
+            Directory.Delete(DataPath, true);
+        }
+    }
+}
