@@ -47,7 +47,7 @@ namespace Gardador.SBW
                                  {
                                      waveSpawner.OnSpawnEnemy().Subscribe(spawnedEnemy =>
                                      {
-                                         OnSpawnEnemyBoss(spawnedEnemy.Enemy);
+                                         OnSpawnEnemyBoss(spawnedEnemy.enemy);
                                      }).AddTo(disposables);
                                  }
                              })

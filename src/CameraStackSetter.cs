@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
 using Cysharp.Threading.Tasks;
+using Gardador;
 
 public class CameraStackSetter : MonoBehaviour
 {

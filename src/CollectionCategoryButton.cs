@@ -12,6 +12,14 @@ namespace Gardador.SBW
         [SerializeField] private LocalizeString localizeString;
         [SerializeField] private Image selectedIcon;
         [SerializeField] private Image unselectedIcon;
+        [SerializeField] private UIButton button;
+        private CollectionCategoryType categoryType;
+
+        public IUIButtonSetter Button => button;
+        public CollectionCategoryType CategoryType => categoryType;
+
+        public void SetCategoryType(CollectionCategoryType type) =>
+            categoryType = type;
 
         public void OnSelect() =>
             SetSelectUI(true);

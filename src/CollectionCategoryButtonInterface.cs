@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Gardador.SBW
 {
     /// <summary>
@@ -16,5 +18,10 @@ namespace Gardador.SBW
         /// has been called.
         /// </summary>
         void SetCategoryType(CollectionCategoryType type);
+        void OnSelect();
+        void OnDeselect();
+        void SetNameEntryKey(string key);
+        void SetSpriteSelectedIcon(Sprite sprite);
+        void SetSpriteUnselectedIcon(Sprite sprite);
     }
 }

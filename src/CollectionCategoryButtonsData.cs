@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 
@@ -31,6 +32,8 @@ namespace Gardador.SBW
     {
         public IReadOnlyList<CollectionCategoryButtonData> CollectionCategoryButtonDataList =>
             collectionCategoryButtonDataList;
+        public IReadOnlyList<CollectionCategoryType> CollectionCategoryButtonTypeList =>
+            collectionCategoryButtonDataList.Select(x => x.CollectionCategoryType).ToList();
         
         [SerializeField] private List<CollectionCategoryButtonData> collectionCategoryButtonDataList = new();
         
@@ -38,6 +41,9 @@ namespace Gardador.SBW
         /// Shared loader for every icon that this asset loads.
         /// </summary>
         private readonly AddressableAssetLoader assetLoader = new();
+
+        public string FindKey(CollectionCategoryType type) =>
+            collectionCategoryButtonDataList.Find(x => x.CollectionCategoryType == type)?.NameEntryKey;
 
         /// <summary>
         /// Index must be in range of the list, or the indexer throws ArgumentOutOfRangeException.

@@ -28,7 +28,8 @@ namespace Gardador.SBW
                 case CollectionListItem.CoverType.None:
                     gameObject.SetActive(true);
                     break;
-                case CollectionListItem.CoverType.Locked:
+                case CollectionListItem.CoverType.WorldLock:
+                case CollectionListItem.CoverType.BoxGoldLock:
                 case CollectionListItem.CoverType.Purchasable:
                     gameObject.SetActive(false);
                     break;

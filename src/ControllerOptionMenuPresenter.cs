@@ -2,6 +2,7 @@ using System.Collections;
 using Gardador.SBW.Sound;
 using UniRx;
 using UnityEngine;
+using UnityScreenNavigator.Runtime.Core.Page;
 using Zenject;
 
 namespace Gardador.SBW

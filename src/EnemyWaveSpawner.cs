@@ -136,7 +136,7 @@ namespace Gardador.SBW
 
         public EnemySpawnPoint[] SpawnPoints { get { return spawnPoints; } }
 
-        public IObservable<(EnemyBehaviour, int wave)> OnSpawnEnemy()
+        public IObservable<(EnemyBehaviour enemy, int wave)> OnSpawnEnemy()
         {
             return onSpawnEnemy;
         }

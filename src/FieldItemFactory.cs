@@ -66,7 +66,7 @@ namespace Gardador.SBW
         /// </summary>
         public IFieldItemObject CreatePresentBox(IEnumerable<ItemID> itemIDs, Transform parent, bool isGold)
         {
-            var id = isGold ? ItemID.PresentBox_Gold : ItemID.PresentBox_Normal;
+            var id = isGold ? ItemID.PresentBox_Gold : ItemID.PresentBox_White;
 
             var prefab = prefabRepository.LoadPrefab(id);
             if (prefab == null)
@@ -98,7 +98,7 @@ namespace Gardador.SBW
         /// </summary>
         private IFieldItemObject CreatePresentBox(IEnumerable<ItemData> items, Transform parent, bool isGold)
         {
-            var id = isGold ? ItemID.PresentBox_Gold : ItemID.PresentBox_Normal;
+            var id = isGold ? ItemID.PresentBox_Gold : ItemID.PresentBox_White;
 
             var prefab = prefabRepository.LoadPrefab(id);
             if (prefab == null)

@@ -137,7 +137,7 @@ namespace Gardador.SBW
 			{
 				currentControllerType = newControllerType;
 
-				pageView.PressButtonKeyGuide.keyGuideControllerType = new(currentControllerType);
+				pageView.PressButtonKeyGuide.keyGuideControllerType = new(currentControllerType, true);
 				pageView.PressButtonKeyGuide.RefreshString();
 			}
 		}

@@ -74,7 +74,7 @@ public class GroundedCellPointResolver : MonoBehaviour
             // always has spawnCount entries when at least one hit exists.
             for (int i = 0; i < loopCount; i++)
             {
-                spanwPoints.Add(spanwPoints.GetRandom());
+                spanwPoints.Add(Gardador.Extenstions.GetRandom(spanwPoints));
             }
         }
 

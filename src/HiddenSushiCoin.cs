@@ -25,8 +25,8 @@ namespace Gardador.SBW
         private Subject<(int id, int playerIndex)> onExitPlayer = new Subject<(int, int)>();
         private int id;
 
-        public IObservable<(int id, int playerIndex, Transform transform)> OnEnterPlayer() => onEnterPlayer;
-        public IObservable<(int id, int playerIndex)> OnExitPlayer() => onExitPlayer;
+        public IObservable<(int sushiCoinId, int playerId, Transform sushiCoinTransform)> OnEnterPlayer() => onEnterPlayer;
+        public IObservable<(int sushiCoinId, int playerId)> OnExitPlayer() => onExitPlayer;
 
         /// <summary>
         /// The id is sent with every enter and exit event, so it must be assigned before players

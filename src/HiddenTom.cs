@@ -148,11 +148,11 @@ namespace Gardador.SBW
                 // 配列の中身が空じゃない場合に空のプレゼントボックスが出ちゃうので空か判定
                 if (whitePresentBoxItems.Any())
                 {
-                    fieldItemSpawner.SpawnDropPresentBox(whitePresentBoxItems, dropPosition);
+                    fieldItemSpawner.SpawnDropPresentBox(whitePresentBoxItems, dropPosition, false);
                 }
                 if (goldPresentBoxItems.Any())
                 {
-                    fieldItemSpawner.DropPresentBoxForcedAquisition(goldPresentBoxItems, dropPosition);
+                    fieldItemSpawner.DropPresentBoxForcedAquisition(goldPresentBoxItems, dropPosition, true);
                 }
                 
                 // Waits a second before restoring control, but only when something dropped.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Gardador.SBW
 {
@@ -14,5 +15,8 @@ namespace Gardador.SBW
         /// outside the list returns.
         /// </summary>
         string FindKey(CollectionCategoryType type);
+        IReadOnlyList<CollectionCategoryButtonData> CollectionCategoryButtonDataList { get; }
+        Sprite FindSelectedIconSprite(int index);
+        Sprite FindUnselectedIconSprite(int index);
     }
 }

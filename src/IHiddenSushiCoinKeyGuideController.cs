@@ -27,7 +27,7 @@ namespace Gardador.SBW
         /// <summary>
         /// ガイド表示
         /// </summary>
-        IObservable<(int id, Transform target)> OnShowGuide();
+        IObservable<(int SushiCoinId, Transform Target)> OnShowGuide();
 
         /// <summary>
         /// ガイド非表示

@@ -18,11 +18,11 @@ namespace Gardador.SBW
         /// <summary>
         /// 指定したワールドの配置アイテムの取得数 
         /// </summary>
-        (int getCount, int allCount) GetWorldPlacementItemCount(int world);
+        (int acquired, int total) GetWorldPlacementItemCount(int world);
 
         /// <summary>
         /// 指定したワールドとステージの配置アイテムの取得数
         /// </summary>
-        (int getCount, int allCount) GetStagePlacementItemCount(int world, int stage);
+        (int acquired, int total) GetStagePlacementItemCount(int world, int stage);
     }
 }

@@ -50,8 +50,8 @@ namespace Gardador.SBW
         /// <summary>
         /// CapsuleCastを実行し、結果の有無を返す
         /// </summary>
-        public bool CapsuleCast(Vector3 currentPosition, Vector3 dir, out RaycastHit hit, float distance,
-            LayerMask mask, QueryTriggerInteraction triggerInteraction);
+        public bool CapsuleCast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance,
+            LayerMask layerMask, QueryTriggerInteraction queryTriggerInteraction);
 
         #region ミッション側の処理の必要上可変にしておく
         /// <summary>

@@ -11,6 +11,6 @@ namespace Gardador.SBW
         /// Each event carries a pair of ints, the count before and the amount added, as AddCoin
         /// takes them.
         /// </summary>
-        IObservable<(int, int)> OnAddCoin();
+        IObservable<(int current, int add)> OnAddCoin();
     }
 }

@@ -37,7 +37,7 @@ namespace Gardador.SBW
             return data;
         }
 
-        public (int Current, int Total) GetWorldPlacementItemCount(int world)
+        public (int acquired, int total) GetWorldPlacementItemCount(int world)
         {
             // This is a lazy query, so it is enumerated twice, once for the count and once for the
             // total. Both passes read the same placement list.
@@ -52,7 +52,7 @@ namespace Gardador.SBW
         /// <summary>
         /// Stage numbers are only compared within the given world.
         /// </summary>
-        public (int Current, int Total) GetStagePlacementItemCount(int world, int stage)
+        public (int acquired, int total) GetStagePlacementItemCount(int world, int stage)
         {
             var itemIDs = GetStagePlacementItems(world, stage);
             var obtainedCount = itemConditionRepository.GetObtainedItemCount(itemIDs);

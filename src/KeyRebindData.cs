@@ -41,7 +41,7 @@ namespace Gardador.SBW
 
         public enum BindingType
         {
-            Normal,
+            Button,
             Vector
         }
 

@@ -264,7 +264,7 @@ namespace Gardador.SBW
                 .TakeUntilDestroy(this)
                 .Subscribe(_ =>
                 {
-                    pageView.RemoveMissionNode(node);
+                    pageView.RemoveMissionNode(node, false, false);
                     disposables?.Clear();
                 })
                 .AddTo(disposables);

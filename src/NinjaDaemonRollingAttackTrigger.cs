@@ -37,7 +37,7 @@ namespace Gardador.SBW
                     // アタックを弾いたらドリルキックの衝撃波を飛ばす
                     damageMassage.Refresh(damageMessage.DrillKickShockWaveDamage,
                         other.transform.position, 0);
-                    var isHit = damageApplier.ApplyDamage(damageMassage, out var _);
+                    damageApplier.ApplyDamage(damageMassage, out var isHit);
                 }
             }    
 

@@ -174,11 +174,11 @@ namespace Gardador.SBW
         }
 
         /// <summary>
-        /// Forced, so that entering or leaving waiting happens whatever state the player is in.
+        /// Forced, so that leaving or returning to locomotion happens whatever state the player is in.
         /// </summary>
         public void SetPlayable(bool isPlayable)
         {
-            var @event = isPlayable ? PlayerGameState.StateEvent.OnExitWaiting : PlayerGameState.StateEvent.OnEnterWaiting;
+            var @event = isPlayable ? PlayerGameState.StateEvent.OnLocomotion : PlayerGameState.StateEvent.OnInOperable;
 
             playerState.SendEvent(@event, withForce: true);
         }

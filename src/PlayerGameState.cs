@@ -85,14 +85,14 @@ namespace Gardador.SBW
             OnKnockBack,
         }
 
-        public void SendEvent(StateEvent stateEvent, bool isApplyImmediately = false)
+        public void SendEvent(StateEvent stateEvent, bool withForce = false)
         {
             // The event only takes effect on the state machine's next Update. Pass
-            // isApplyImmediately to switch states inside this call rather than on the next frame's
+            // withForce to switch states inside this call rather than on the next frame's
             // Update.
             stateMachine.SendEvent((int) stateEvent);
 
-            if (isApplyImmediately)
+            if (withForce)
             {
                 stateMachine.Update();
             }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UniRx;
 using UniRx.Toolkit;
+using Unity.VisualScripting;
 using UnityEngine;
 using Zenject;
 

@@ -115,7 +115,7 @@ namespace Gardador.SBW
         }
 
 
-        public void Scroll(int index, bool isPlayAnimation)
+        public void Scroll(int index, bool isPlayAnimation = false)
         {
             float duration = isPlayAnimation ? settingData.Duration : 0f;
             // Counts content children rather than Buttons, so any extra child of the content

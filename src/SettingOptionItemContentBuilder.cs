@@ -24,25 +24,25 @@ namespace Gardador.SBW
         {
             switch (content.ItemType)
             {
-                case ItemType.Difficulty:
+                case SettingOptionItem.ItemType.Difficulty:
                     return CreateDifficultyContent();
 
-                case ItemType.Sound:
+                case SettingOptionItem.ItemType.Sound:
                     return CreateSoundContent(content.SoundOptionButtonType);
 
-                case ItemType.TextLanguage:
+                case SettingOptionItem.ItemType.TextLanguage:
                     return CreateTextLanguageContent();
 
-                case ItemType.VoiceLanguage:
+                case SettingOptionItem.ItemType.VoiceLanguage:
                     return CreateVoiceLanguageContent();
 
-                case ItemType.Fullscreen:
+                case SettingOptionItem.ItemType.Fullscreen:
                     return CreateFullscreenContent();
 
-                case ItemType.Resolution:
+                case SettingOptionItem.ItemType.Resolution:
                     return CreateResolutionContent();
 
-                case ItemType.Vsync:
+                case SettingOptionItem.ItemType.Vsync:
                     return CreateVsyncContent();
 
                 default:
@@ -103,7 +103,7 @@ namespace Gardador.SBW
             return new SettingOptionItemContent(
                 new SettingOptionItemContent.BuildData()
                 {
-                    ItemType = ItemType.Difficulty,
+                    ItemType = SettingOptionItem.ItemType.Difficulty,
                     ItemTextEntryKey = DifficultyItemTextEntryKey,
                     ContentTextKey = string.Format(DifficultyTextEntryKey, difficultyType),
                     IsActiveLeftArrow = index > 0,
@@ -129,7 +129,7 @@ namespace Gardador.SBW
             return new SettingOptionItemContent(
                 new SettingOptionItemContent.BuildData()
                 {
-                    ItemType = ItemType.Sound,
+                    ItemType = SettingOptionItem.ItemType.Sound,
                     ItemTextEntryKey = model.SoundOptionButtonsData.FindLabelTextEntryName(type),
                     SoundVolumeParameterName = volumeParameterName,
                     SoundValue = value,
@@ -150,7 +150,7 @@ namespace Gardador.SBW
             return new SettingOptionItemContent(
                 new SettingOptionItemContent.BuildData()
                 {
-                    ItemType = ItemType.TextLanguage,
+                    ItemType = SettingOptionItem.ItemType.TextLanguage,
                     ItemTextEntryKey = TextLanguageItemTextEntryKey,
                     ContentTextKey = dataList[index].LabelTextEntryName,
                     IsActiveLeftArrow = index > 0,
@@ -166,7 +166,7 @@ namespace Gardador.SBW
             return new SettingOptionItemContent(
                 new SettingOptionItemContent.BuildData()
                 {
-                    ItemType = ItemType.VoiceLanguage,
+                    ItemType = SettingOptionItem.ItemType.VoiceLanguage,
                     ItemTextEntryKey = VoiceLanguageItemTextEntryKey,
                     ContentTextKey = dataList[index].LabelTextEntryName,
                     IsActiveLeftArrow = index > 0,
@@ -183,7 +183,7 @@ namespace Gardador.SBW
             return new SettingOptionItemContent(
                 new SettingOptionItemContent.BuildData()
                 {
-                    ItemType = ItemType.Fullscreen,
+                    ItemType = SettingOptionItem.ItemType.Fullscreen,
                     ItemTextEntryKey = FullscreenGuideTextEntryKey,
                     ToggleCheck = mode == FullScreenMode.ExclusiveFullScreen,
                     GuideTextEntryKey = ""
@@ -200,7 +200,7 @@ namespace Gardador.SBW
             return new SettingOptionItemContent(
                 new SettingOptionItemContent.BuildData()
                 {
-                    ItemType = ItemType.Resolution,
+                    ItemType = SettingOptionItem.ItemType.Resolution,
                     ItemTextEntryKey = ResolutionGuideTextEntryKey,
                     NonLocalizedText = $"{resolution.x} x {resolution.y}",
                     IsActiveLeftArrow = index > 0,
@@ -213,7 +213,7 @@ namespace Gardador.SBW
             return new SettingOptionItemContent(
                 new SettingOptionItemContent.BuildData()
                 {
-                    ItemType = ItemType.Vsync,
+                    ItemType = SettingOptionItem.ItemType.Vsync,
                     ItemTextEntryKey = VsyncGuideTextEntryKey,
                     ToggleCheck = model.DisplaySetting.vsync,
                     GuideTextEntryKey = ""

@@ -51,6 +51,14 @@ namespace Gardador.SBW
         /// </summary>
         public ref DisplaySettingState DisplaySetting => ref displaySettingState;
 
+        public void Initialize()
+        {
+            DifficultyDataListIndex = DifficultyData.IndexOf(systemOptionSettings.Difficulty.Value);
+            TextLanguageDataListIndex = FindSelectedTextLanguageDataIndex();
+            VoiceLanguageDataListIndex = FindSelectedVoiceLanguageDataIndex();
+            displaySettingState = displaySettingManager.CommittedState;
+        }
+
         /// <summary>
         /// Returns the raw mixer value in decibels. A missing parameter yields 0 dB, which callers
         /// cannot tell apart from a real 0 dB value.

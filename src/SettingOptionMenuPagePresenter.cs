@@ -237,7 +237,7 @@ namespace Gardador.SBW
         {
             switch (selectedContent.ItemType)
             {
-                case SettingOptionItem.ItemType.Caption:
+                case SettingOptionItem.ItemType.Difficulty:
                     pageView.SetActiveCaptionText(true);
                     pageView.SetCaptionTextEntryKey(selectedContent.CaptionTextEntryKey);
                     break;
@@ -374,6 +374,16 @@ namespace Gardador.SBW
                 yesNoDialogModel.SetLocalVariablesDictionary(model.GetDialogLocalVariablesDictionary());
                 modal.GetComponent<YesNoDialogPresenter>().SetModel(yesNoDialogModel);
             }, true);
+        }
+
+        /// <summary>
+        /// Closes the dialog as No does when the countdown runs out unanswered.
+        /// </summary>
+        private async UniTaskVoid DisplaySettingChangeRemainingTime(float duration, CancellationToken token)
+        {
+            if (await UniTask.Delay(TimeSpan.FromSeconds(duration), cancellationToken: token).SuppressCancellationThrow()) return;
+            mainModalContainer.Pop(true);
+            PopPage();
         }
 
         /// <summary>

@@ -69,7 +69,7 @@ namespace Gardador.SBW
 			{
 				var index = i;
 				SoundItemData data = soundModel.SoundItems[index];
-				string id = data.ID;
+				ItemID id = data.ID;
 				ICollectionListButton b = buttons[index];
 				var item = collectionListPresenter.CollectionList.GetItem(index);
 				// This cast gives null if the item is not a SoundCollectionListItem or not yet

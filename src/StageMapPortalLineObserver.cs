@@ -65,7 +65,7 @@ namespace Gardador.SBW
             this.ObserveEveryValueChanged(_ => this.fromPortalCondition.IsOpened)
                 .Subscribe(isOpened =>
                 {
-                    var color = isOpened ? StageMapPortalColorType.Opened : StageMapPortalColorType.Closed;
+                    var color = isOpened ? StageMapPortalColorType.Unlocked : StageMapPortalColorType.Locked;
                     this.line.SetFromPointColor(color);
                     this.line.SetEnableFromPointFrame(isOpened);
                     if (isOpened)
@@ -78,7 +78,7 @@ namespace Gardador.SBW
             this.ObserveEveryValueChanged(_ => this.toPortalCondition.IsOpened)
                 .Subscribe(isOpened =>
                 {
-                    var color = isOpened ? StageMapPortalColorType.Opened : StageMapPortalColorType.Closed;
+                    var color = isOpened ? StageMapPortalColorType.Unlocked : StageMapPortalColorType.Locked;
                     this.line.SetToPointColor(color);
                     this.line.SetEnableToPointFrame(isOpened);
                     if (isOpened)
@@ -92,7 +92,7 @@ namespace Gardador.SBW
                 .DistinctUntilChanged()
                 .Subscribe(value =>
                 {
-                    var color = value ? StageMapLineColorType.Passed : StageMapLineColorType.NotPassed;
+                    var color = value ? StageMapLineColorType.Passed : StageMapLineColorType.Default;
                     this.line.SetLineColor(color);
                 }).AddTo(this.disposables);
 
@@ -141,9 +141,9 @@ namespace Gardador.SBW
         {
             this.line.StopAnimation();
 
-            var fromColor = this.fromPortalCondition.IsOpened ? StageMapPortalColorType.Opened : StageMapPortalColorType.Closed;
-            var toColor = this.toPortalCondition.IsOpened ? StageMapPortalColorType.Opened : StageMapPortalColorType.Closed;
-            var lineColor = this.isPassed.Value ? StageMapLineColorType.Passed : StageMapLineColorType.NotPassed;
+            var fromColor = this.fromPortalCondition.IsOpened ? StageMapPortalColorType.Unlocked : StageMapPortalColorType.Locked;
+            var toColor = this.toPortalCondition.IsOpened ? StageMapPortalColorType.Unlocked : StageMapPortalColorType.Locked;
+            var lineColor = this.isPassed.Value ? StageMapLineColorType.Passed : StageMapLineColorType.Default;
 
             this.line.SetFromPointColor(fromColor);
             this.line.SetToPointColor(toColor);

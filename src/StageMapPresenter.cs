@@ -232,7 +232,7 @@ namespace Gardador.SBW
                 await UniTask.Delay(TimeSpan.FromSeconds(pageView.ShowLineDelaySeconds));
             }
 
-            var goalColor = isOpen ? StageMapPortalColorType.Opened : StageMapPortalColorType.Locked;
+            var goalColor = isOpen ? StageMapPortalColorType.Unlocked : StageMapPortalColorType.Locked;
             goalMarker.SetColorType(goalColor);
             goalMarker.SetEnableFrame(isOpen);
         }

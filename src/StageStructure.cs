@@ -83,25 +83,25 @@ namespace Gardador.SBW
                     var isExistWarpPortal = portalDictionary.ContainsKey(warpAddress);
                     // Unity Assert logs the failure without stopping, so every missing reference
                     // is reported in one pass.
-                    Assert.IsTrue(isExistWarpPortal, $"ポータル先のポータル参照 {warpAddress} が見つかりません。\n[ID] {portalData.ID}");
+                    Assert.IsTrue(isExistWarpPortal, $"ポータル先のポータル参照 {warpAddress} が見つかりません。\n[ID] {portalData.Address}");
                 }
 
                 foreach (var id in portalData.SleepTriggerMissionsOnStarted)
                 {
                     var isExistMission = missionDictionary.ContainsKey(id);
-                    Assert.IsTrue(isExistMission, $"呼び起こし条件の達成で起動状態にするミッション参照 {id} が見つかりません。\n[Portal] {portalData.ID}");
+                    Assert.IsTrue(isExistMission, $"呼び起こし条件の達成で起動状態にするミッション参照 {id} が見つかりません。\n[Portal] {portalData.Address}");
                 }
 
                 foreach (var id in portalData.BootTriggerMissionsOnSucceeded)
                 {
                     var isExistMission = missionDictionary.ContainsKey(id);
-                    Assert.IsTrue(isExistMission, $"ミッション成功で起動状態にするミッション参照 {id} が見つかりません。\n[Portal] {portalData.ID}");
+                    Assert.IsTrue(isExistMission, $"ミッション成功で起動状態にするミッション参照 {id} が見つかりません。\n[Portal] {portalData.Address}");
                 }
 
                 foreach (var id in portalData.BootTriggerMissionsOnFailed)
                 {
                     var isExistMission = missionDictionary.ContainsKey(id);
-                    Assert.IsTrue(isExistMission, $"ミッション失敗で起動状態にするミッション参照 {id} が見つかりません。\n[Portal] {portalData.ID}");
+                    Assert.IsTrue(isExistMission, $"ミッション失敗で起動状態にするミッション参照 {id} が見つかりません。\n[Portal] {portalData.Address}");
                 }
             }
         }

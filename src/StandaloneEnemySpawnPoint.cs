@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UniRx;
 using Zenject;
+using Unity.VisualScripting;
 
 namespace Gardador.SBW
 {

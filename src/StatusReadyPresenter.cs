@@ -3,7 +3,6 @@ using UniRx;
 using UnityEngine;
 using UnityScreenNavigator.Runtime.Core.Modal;
 using UnityScreenNavigator.Runtime.Core.Page;
-using UnityScreenNavigator.Runtime.Transitions.Effects.UnitySystem;
 using Zenject;
 
 namespace Gardador.SBW

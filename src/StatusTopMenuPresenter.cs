@@ -6,7 +6,6 @@ using System.Collections;
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using UnityScreenNavigator.Runtime.Core.Modal;
-using UnityScreenNavigator.Runtime.Transitions.Effects.UnitySystem;
 
 namespace Gardador.SBW
 {

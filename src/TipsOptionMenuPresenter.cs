@@ -55,9 +55,9 @@ namespace Gardador.SBW
                 ITipsOptionScrollItemSetter item = pageView.CreateItem();
                 item.SetContent(content);
 
-                // Items without tips or marked LOCKED are still created and shown, but get no
+                // Items without tips or not yet unlocked are still created and shown, but get no
                 // select handlers, so they never change the detail panel.
-                if (content.TipsDataArray != null && content.Type != TipsOptionScrollItemContent.CategoryType.LOCKED) // 表示させないオプションは作らない
+                if (content.TipsDataArray != null && content.IsUnlock) // 表示させないオプションは作らない
                 {
                     // The first selectable category becomes the default, so the detail panel has
                     // data before any button is selected.

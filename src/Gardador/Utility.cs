@@ -164,7 +164,7 @@ namespace Gardador
         /// <summary>
         /// Uses Unity's overloaded ==, so destroyed objects also count as null.
         /// </summary>
-        public static bool IsNull(UnityEngine.Object unityObj)
+        public static bool IsNull(this UnityEngine.Object unityObj)
         {
             return unityObj == null;
         }

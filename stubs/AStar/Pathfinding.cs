@@ -40,14 +40,17 @@ namespace Pathfinding
         Returned
     }
 
+    // One recast graph, holding the settings written to it; it is never scanned.
     public class AstarData
     {
-        public RecastGraph recastGraph;
+        public RecastGraph recastGraph = new RecastGraph();
     }
 
     public class RecastGraph
     {
         public LayerMask mask = -1;
+        public Vector3 forcedBoundsCenter;
+        public Vector3 forcedBoundsSize;
     }
 
     public class NNConstraint

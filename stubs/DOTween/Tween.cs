@@ -1,4 +1,4 @@
-// Stand-in for DOTween's tweens and sequences: they run on the engine loop (scaled or unscaled time), move their values by the eased progress, honour delays, loops, links and kills, and call back on update, complete and kill.
+// Stand-in for DOTween's tweens and sequences: they run on the engine loop (scaled or unscaled time), move their values by the eased progress, honour delays, loops, links and kills, and call back on complete and kill.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -58,7 +58,6 @@ namespace DG.Tweening
     {
         public object target;
         public bool isIndependentUpdate;
-        public TweenCallback onUpdate;
         public TweenCallback onComplete;
         public TweenCallback onKill;
 
@@ -139,7 +138,6 @@ namespace DG.Tweening
                 int loopIndex = (int)(position / duration);
                 Apply(loopIndex, position - loopIndex * duration);
             }
-            onUpdate?.Invoke();
             if (reachedEnd && !isComplete)
             {
                 isComplete = true;

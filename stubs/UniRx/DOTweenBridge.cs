@@ -1,4 +1,4 @@
-// Working replacement for the UniRx bridge of DOTween tweens: OnCompleteAsObservable publishes once when the tween completes (or is killed).
+// Working replacement for the UniRx bridge of DOTween tweens: OnCompleteAsObservable publishes once when the tween completes.
 using System;
 using DG.Tweening;
 
@@ -6,24 +6,18 @@ namespace UniRx
 {
     public static class DOTweenObservableExtensions
     {
+        // With completeWhenKill, a tween killed before it completes ends the stream without a value.
         public static IObservable<Unit> OnCompleteAsObservable(this Tween tween, bool completeWhenKill = false)
         {
             Subject<Unit> subject = new Subject<Unit>();
-            bool published = false;
-            void Publish()
+            tween.onComplete += () =>
             {
-                if (published)
-                {
-                    return;
-                }
-                published = true;
                 subject.OnNext(Unit.Default);
                 subject.OnCompleted();
-            }
-            tween.onComplete += Publish;
+            };
             if (completeWhenKill)
             {
-                tween.onKill += Publish;
+                tween.onKill += subject.OnCompleted;
             }
             return subject;
         }

@@ -1,4 +1,4 @@
-// Namespace markers: src imports these Arbor, Animancer and PathCreation namespaces without using anything from them, so each holds only an empty internal class.
+// Namespace markers: src imports these Arbor namespaces without using anything from them, so each holds only an empty internal class.
 namespace Arbor.Blackboards
 {
     internal static class NamespaceMarker
@@ -7,20 +7,6 @@ namespace Arbor.Blackboards
 }
 
 namespace Arbor.BuiltInBehaviours
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Animancer.FSM
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace PathCreation.Examples
 {
     internal static class NamespaceMarker
     {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Arbor.BehaviourTree;
-using UnityEngine;
 using UnityEngine.StandIn;
 
 namespace Arbor.StandIn

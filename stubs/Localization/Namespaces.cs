@@ -1,0 +1,7 @@
+// Stand-in: the namespace that src imports; nothing in it is used.
+namespace UnityEngine.Localization.PropertyVariants.TrackedProperties
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}
