@@ -129,6 +129,9 @@ namespace Arbor.BehaviourTree
 
     public class Decorator : TreeNodeBehaviour
     {
+        // True while the node under the decorator runs and its condition is checked again each frame.
+        public bool isRevaluation { get; internal set; }
+
         protected virtual bool OnConditionCheck()
         {
             return true;

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's UI module shortcuts as src calls them (CanvasGroup and Graphic fades and colours, ScrollRect position): each is a tween on the named value.
+// Stand-in for DOTween's UI module shortcuts as src calls them (CanvasGroup and Graphic fades and colours, Image fill, ScrollRect position): each is a tween on the named value.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -24,6 +24,11 @@ namespace DG.Tweening
                 color.a = value;
                 target.color = color;
             }, endValue, duration);
+        }
+
+        public static Tweener DOFillAmount(this Image target, float endValue, float duration)
+        {
+            return ShortcutExtensions.FloatTween(target, () => target.fillAmount, value => target.fillAmount = value, endValue, duration);
         }
 
         public static Tweener DONormalizedPos(this ScrollRect target, Vector2 endValue, float duration, bool snapping = false)

@@ -305,3 +305,17 @@ namespace DarkTonic.MasterAudio
     {
     }
 }
+
+namespace DarkTonic.MasterAudio
+{
+    public static class TransformExtensions
+    {
+        public static void DestroyAllChildren(this UnityEngine.Transform transform)
+        {
+            for (var i = transform.childCount - 1; i >= 0; i--)
+            {
+                UnityEngine.Object.Destroy(transform.GetChild(i).gameObject);
+            }
+        }
+    }
+}

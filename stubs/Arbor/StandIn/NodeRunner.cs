@@ -68,6 +68,7 @@ namespace Arbor.StandIn
                 NodeRunner.Awake(service);
                 service.CallStart();
             }
+            decorators.ForEach(decorator => decorator.isRevaluation = true);
             NodeRunner.Awake(action);
             action.finished = false;
             action.CallStart();
@@ -90,6 +91,11 @@ namespace Arbor.StandIn
                 IsRunning = false;
                 return false;
             }
+            if (!decorators.TrueForAll(decorator => decorator.CallConditionCheck()))
+            {
+                End(false, true);
+                return false;
+            }
             services.ForEach(service => service.CallUpdate());
             action.CallExecute();
             if (action.finished)
@@ -104,6 +110,7 @@ namespace Arbor.StandIn
             IsRunning = false;
             IsFinished = finished;
             Result = result;
+            decorators.ForEach(decorator => decorator.isRevaluation = false);
             action.CallEnd();
             services.ForEach(service => service.CallEnd());
             decorators.ForEach(decorator => decorator.CallEnd());

@@ -49,8 +49,21 @@ namespace UnityEngine.StandIn
             return ordered;
         }
 
+        // Everything made before a reset counts as destroyed after it, so statics that hold objects read as null.
         internal static void Clear()
         {
+            foreach (GameObject gameObject in GameObjects)
+            {
+                foreach (Component component in gameObject.ComponentList)
+                {
+                    component.isDestroyed = true;
+                }
+                gameObject.isDestroyed = true;
+            }
+            foreach (ScriptableObject scriptableObject in ScriptableObjects)
+            {
+                scriptableObject.isDestroyed = true;
+            }
             GameObjects.Clear();
             ScriptableObjects.Clear();
             PendingStarts.Clear();
