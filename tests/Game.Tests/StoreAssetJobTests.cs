@@ -1,0 +1,197 @@
+using System.Collections.Generic;
+using System.Linq;
+using Arbor;
+using Arbor.StandIn;
+using Cysharp.Threading.Tasks;
+using KinematicCharacterController;
+using Pathfinding;
+using TMPro;
+using UniRx;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.Localization;
+using UnityEngine.Playables;
+using UnityEngine.StandIn;
+using UnityScreenNavigator.Runtime.Core.Page;
+using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
+using Xunit;
+using Zenject;
+
+namespace Gardador.SBW.Tests
+{
+    public class StoreAssetJobTests : EngineTest
+    {
+        [Fact]
+        public void AnEnemyMovedAlongACurveStandsAtTheTargetWhenTheCurveEndsYetItsMoveWaitEndsOnlyAfterTheDuration()
+        {
+            var enemy = new GameObject("Enemy");
+            enemy.transform.position = new Vector3(1f, 0f, 1f);
+            enemy.AddComponent<Rigidbody>();
+            enemy.AddComponent<KinematicCharacterMotor>();
+            enemy.AddComponent<Seeker>();
+            enemy.AddComponent<RichPathTracer>();
+            var locomotor = enemy.AddComponent<EnemyLocomotor>();
+            var move = enemy.AddComponent<EnemyMoveLinearAnimationCurve>();
+            var wait = enemy.AddComponent<EnemyMoveWait>();
+            Serialized.Set(move, "target", new FlexibleVector3(new Vector3(5f, 0f, 1f)));
+            Serialized.Set(move, "curve", new FlexibleAnimationCurve(AnimationCurve.Linear(0f, 0f, 0.8f, 1f)));
+            Serialized.Set(move, "duration", new FlexibleFloat(1f));
+            var container = new DiContainer();
+            container.Bind<IEnemyAgentNavigationExecuter>().FromInstance(locomotor);
+            container.InjectGameObject(enemy);
+            Frames(1);
+
+            var moveRun = NodeRunner.Run(move);
+            Frames(1);
+            Assert.True(moveRun.IsFinished && moveRun.Result);
+            var waitRun = NodeRunner.Run(wait);
+            Frames(23);
+            Assert.InRange(enemy.transform.position.x, 2.8f, 3.05f);
+            Frames(30);
+            Assert.True(waitRun.IsRunning);
+            Assert.True(enemy.transform.position == new Vector3(5f, 0f, 1f));
+            Frames(12);
+            Assert.True(waitRun.IsFinished && waitRun.Result);
+            Assert.True(enemy.transform.position == new Vector3(5f, 0f, 1f));
+        }
+
+        [Fact]
+        public void AResultScorePageShowsItsStartAnimationThenAfterItsWaitAddsTheRewardPopsItselfAndReportsThePop()
+        {
+            var model = new RecordingResultModel();
+            var container = new DiContainer();
+            container.Bind<IResultModelSetter>().FromInstance(model);
+            new GameObject("Main").AddComponent<PageContainer>();
+            var resultPages = new GameObject("Result").AddComponent<PageContainer>();
+            resultPages.AssetLoader = new PrefabLoader(ResultScorePagePrefab());
+
+            resultPages.Push("ResultScore", onLoad: page => container.InjectGameObject(page.gameObject));
+            Frames(3);
+            var pushed = Assert.Single(resultPages.Pages);
+            Assert.True(pushed.transform.Find("NewRecord").gameObject.activeSelf);
+            Frames(75);
+            Assert.Empty(model.Calls);
+            Assert.Single(resultPages.Pages);
+            Frames(30);
+            Assert.Equal(new[] { "AddCoin 12", "PopExitScoreView" }, model.Calls);
+            Assert.Empty(resultPages.Pages);
+            Assert.True(pushed == null);
+        }
+
+        [Fact]
+        public void AResultScorePopUpRisesAndFadesOverItsDurationThenRemovesItself()
+        {
+            var canvas = new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
+            var parent = new GameObject("PopUps", typeof(RectTransform)).transform;
+            parent.SetParent(canvas.transform, false);
+            var prefab = Prefabs.Create("ScorePopUp", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(ResultScorePopUpText));
+            Serialized.Set(prefab.GetComponent<ResultScorePopUpText>(), "scoreText", prefab.GetComponent<TextMeshProUGUI>());
+            var setting = new PlayerUIColorSetting();
+            Serialized.Set(setting, "playerID", 1);
+            Serialized.Set(setting, "scoreColor", Color.red);
+            var colors = ScriptableObject.CreateInstance<PlayerUIColorData>();
+            Serialized.Set(colors, "playerUIColorSettings", new List<PlayerUIColorSetting> { setting });
+            var popUpper = new GameObject("PopUpper").AddComponent<ResultScorePopUpper>();
+            Serialized.Set(popUpper, "prefab", prefab.GetComponent<ResultScorePopUpText>());
+            Serialized.Set(popUpper, "parent", parent);
+            var container = new DiContainer();
+            container.Bind<IPlayerUIColorData>().FromInstance(colors);
+            container.Inject(popUpper);
+
+            popUpper.PopUp(new Vector3(100f, 200f, 5f), 4200, 1, true);
+            var text = parent.GetComponentInChildren<TextMeshProUGUI>();
+            Assert.Equal("4200", text.text);
+            Assert.Equal(48f, text.fontSize);
+            Assert.Equal(Color.red, text.color);
+            Frames(45);
+            Assert.InRange(text.transform.localPosition.y, 236f, 239f);
+            Assert.InRange(text.color.a, 0.72f, 0.78f);
+            Frames(40);
+            Assert.False(text == null);
+            Assert.InRange(text.color.a, 0.05f, 0.15f);
+            Frames(10);
+            Assert.True(text == null);
+            Assert.Equal(0f, text.color.a, 4);
+            Assert.Equal(250f, text.transform.localPosition.y, 3);
+        }
+
+        private static GameObject ResultScorePagePrefab()
+        {
+            var prefab = Prefabs.Create("ResultScore", typeof(ResultScorePageView), typeof(ResultScorePresenter), typeof(PlayableDirector));
+            var label = new GameObject("NewRecord");
+            label.transform.SetParent(prefab.transform);
+            label.SetActive(false);
+            var convert = new GameObject("CoinConvert");
+            convert.transform.SetParent(prefab.transform);
+            var convertView = convert.AddComponent<ResultScoreCoinConvertView>();
+            Serialized.Set(convertView, "scoreConvertTimeLineValue", convert.AddComponent<FloatRangeRecipient>());
+            Serialized.Set(convertView, "sushiCoinRewardString", new LocalizedString());
+            var director = prefab.GetComponent<PlayableDirector>();
+            director.playableAsset = ScriptableObject.CreateInstance<OneSecondAnimation>();
+            var view = prefab.GetComponent<ResultScorePageView>();
+            Serialized.Set(view, "playableDirector", director);
+            Serialized.Set(view, "newRecordLabelCanvasGroup", label.AddComponent<CanvasGroup>());
+            Serialized.Set(view, "resultScoreCoinConvertView", convertView);
+            Serialized.Set(prefab.GetComponent<ResultScorePresenter>(), "pageView", view);
+            Serialized.Set(prefab.GetComponent<ResultScorePresenter>(), "waitTimeSecond", 0.5f);
+            return prefab;
+        }
+
+        private sealed class OneSecondAnimation : PlayableAsset
+        {
+            public override double duration => 1d;
+
+            public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Null;
+        }
+
+        private sealed class PrefabLoader : IAssetLoader
+        {
+            private readonly GameObject[] prefabs;
+
+            public PrefabLoader(params GameObject[] prefabs) => this.prefabs = prefabs;
+
+            public AssetLoadHandle<T> Load<T>(string key) where T : Object
+            {
+                var prefab = prefabs.FirstOrDefault(each => each.name == key) as T;
+                return new AssetLoadHandle<T> { IsDone = true, Status = prefab != null ? AssetLoadStatus.Success : AssetLoadStatus.Failed, Result = prefab };
+            }
+
+            public AssetLoadHandle<T> LoadAsync<T>(string key) where T : Object => Load<T>(key);
+
+            public void Release<T>(AssetLoadHandle<T> handle) where T : Object
+            {
+            }
+        }
+
+        private sealed class RecordingResultModel : IResultModelSetter, IResultKeyData
+        {
+            public readonly List<string> Calls = new List<string>();
+            public UniTask<Unit> OnPopExitScoreView => default;
+            public UniTask<Unit> OnPopExitMultiPlayScoreView => default;
+            public string MainPageContainerKey => "Main";
+            public IResultKeyData ResultKeyData => this;
+            public bool IsLoadingScene => false;
+            public IReadOnlyReactiveProperty<int> Score { get; } = new ReactiveProperty<int>(12000);
+            public IReadOnlyReactiveProperty<int> SushiCoin { get; } = new ReactiveProperty<int>(300);
+            public IPlayerList PlayerList => null;
+            public IScoreGaugeColorMasterData GaugeColorMasterData => null;
+            public ITreasureResultModelSetter TreasureResultModel => null;
+            public PlayerInput Input => null;
+            public string ResultPageContainerKey => "Result";
+            public string ResultViewKey => "Result";
+            public string TreasureResultViewKey => "TreasureResult";
+            public string ResultScoreViewKey => "ResultScore";
+            public int GetScore(int playerId) => Score.Value;
+            public int GetTotalScore() => Score.Value;
+            public bool IsHiScore() => true;
+            public int GetMaxScorePlayerID() => 0;
+            public int ScoreToRewardCoin(int score) => score / 1000;
+            public void AddCoin(int value) => Calls.Add("AddCoin " + value);
+            public void PopExitScoreView() => Calls.Add("PopExitScoreView");
+            public void PopExitMultiPlayScoreView() => Calls.Add("PopExitMultiPlayScoreView");
+            public void NotifyFinishResultView() => Calls.Add("NotifyFinishResultView");
+            public void SaveStageCondition() => Calls.Add("SaveStageCondition");
+            public void SetIsItemObtained(ItemID itemID) => Calls.Add("SetIsItemObtained");
+        }
+    }
+}
