@@ -1,6 +1,5 @@
 // The start: does the engine's part (start hooks, the project context, the boot scene with its objects), then runs frames until the program quits.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -33,7 +32,7 @@ namespace Gardador.SBW.Host
             Scenes.Create("Boot", LoadSceneMode.Single);
             BuildProjectContext(inputActionsPath);
             BootLoader bootLoader = new GameObject("BootLoader").AddComponent<BootLoader>();
-            RegionData regionData = ScriptableObject.CreateInstance<RegionData>();
+            ScriptableObject regionData = ScriptableObject.CreateInstance<RegionData>();
             Serialized.Set(regionData, "logoSplashScene", new AssetReferenceScene("LogoSplash"));
             Serialized.Set(bootLoader, "regionData", regionData);
             Serialized.Set(bootLoader, "gameBaseSceneReference", new AssetReferenceScene("GameBase"));
@@ -50,7 +49,7 @@ namespace Gardador.SBW.Host
             {
                 if (typeof(ScriptableObject).IsAssignableFrom(field.FieldType))
                 {
-                    Serialized.Set(installer, field.Name, BlankAsset(field.FieldType));
+                    Serialized.Set(installer, field.Name, ScriptableObject.CreateInstance(field.FieldType));
                 }
             }
             GameObject playerInput = Prefabs.Create("PlayerInput", typeof(PlayerInput));
@@ -68,25 +67,6 @@ namespace Gardador.SBW.Host
             Part<AutoSaveNoticeController>(screenService, "autoSaveNoticeController");
             Serialized.Set(installer, "screenServicePrefab", screenService);
             project.AddComponent<ProjectContext>();
-        }
-
-        // A blank asset as the engine deserialises it: its serialised arrays and lists are empty, not null.
-        static ScriptableObject BlankAsset(Type type)
-        {
-            ScriptableObject asset = ScriptableObject.CreateInstance(type);
-            for (Type declaring = type; declaring != typeof(ScriptableObject); declaring = declaring.BaseType)
-            {
-                foreach (FieldInfo field in declaring.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    bool serialised = field.IsPublic || field.IsDefined(typeof(SerializeField)) || field.IsDefined(typeof(SerializeReference));
-                    bool list = field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>);
-                    if (serialised && field.GetValue(asset) == null && (field.FieldType.IsArray || list))
-                    {
-                        field.SetValue(asset, list ? Activator.CreateInstance(field.FieldType) : Array.CreateInstance(field.FieldType.GetElementType(), 0));
-                    }
-                }
-            }
-            return asset;
         }
 
         // A child of the screen service prefab with controller T and its CanvasGroup, set in the service's field.

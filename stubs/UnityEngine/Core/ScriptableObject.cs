@@ -20,6 +20,7 @@ namespace UnityEngine
         {
             ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
             instance.name = string.Empty;
+            Serialized.FillEmptyCollections(instance);
             Lifecycle.ScriptableObjectCreated(instance);
             return instance;
         }
