@@ -63,11 +63,6 @@ namespace UnityEngine.InputSystem
             return new InputBinding { groups = group };
         }
 
-        public static InputBinding MaskByGroups(params string[] groups)
-        {
-            return new InputBinding { groups = string.Join(";", groups) };
-        }
-
         internal bool PassesMask(InputBinding? mask)
         {
             if (mask == null || string.IsNullOrEmpty(mask.Value.groups))
@@ -108,7 +103,6 @@ namespace UnityEngine.InputSystem
         int pressedUpdate = -1;
         int releasedUpdate = -1;
         int performedUpdate = -1;
-        double startTime;
         int resolvedVersion = -1;
         List<Bound> resolved;
 
@@ -360,15 +354,11 @@ namespace UnityEngine.InputSystem
                 return;
             }
             currentPhase = firedPhase;
-            if (firedPhase == InputActionPhase.Started)
-            {
-                startTime = Time.realtimeSinceStartup;
-            }
             if (firedPhase == InputActionPhase.Performed)
             {
                 performedUpdate = InputSystem.updateCount;
             }
-            CallbackContext context = new CallbackContext(this, firedPhase, currentValue, currentControl, startTime);
+            CallbackContext context = new CallbackContext(this, firedPhase, currentValue, currentControl);
             Action<CallbackContext> handlers = firedPhase == InputActionPhase.Started ? started : firedPhase == InputActionPhase.Performed ? performed : canceled;
             Invoke(handlers, context);
             Invoke(map?.TriggeredHandlers, context);
@@ -393,15 +383,13 @@ namespace UnityEngine.InputSystem
         public struct CallbackContext
         {
             readonly object value;
-            readonly double startedAt;
 
-            internal CallbackContext(InputAction action, InputActionPhase phase, object value, InputControl control, double startTime)
+            internal CallbackContext(InputAction action, InputActionPhase phase, object value, InputControl control)
             {
                 this.action = action;
                 this.phase = phase;
                 this.value = value;
                 this.control = control;
-                startedAt = startTime;
                 time = Time.realtimeSinceStartup;
             }
 
@@ -409,8 +397,6 @@ namespace UnityEngine.InputSystem
             public InputControl control { get; }
             public InputActionPhase phase { get; }
             public double time { get; }
-            public double startTime => startedAt;
-            public double duration => time - startedAt;
             public bool started => phase == InputActionPhase.Started;
             public bool performed => phase == InputActionPhase.Performed;
             public bool canceled => phase == InputActionPhase.Canceled;
@@ -418,11 +404,6 @@ namespace UnityEngine.InputSystem
             public TValue ReadValue<TValue>() where TValue : struct
             {
                 return InputValues.Convert<TValue>(value, action, control);
-            }
-
-            public object ReadValueAsObject()
-            {
-                return value;
             }
 
             public bool ReadValueAsButton()
@@ -659,17 +640,6 @@ namespace UnityEngine.InputSystem
             return found;
         }
 
-        public InputAction AddAction(string name, InputActionType type = default, string binding = null, string interactions = null, string processors = null, string groups = null, string expectedControlType = null)
-        {
-            InputAction action = new InputAction(name, type, null, interactions, processors, expectedControlType) { map = this };
-            if (!string.IsNullOrEmpty(binding))
-            {
-                action.bindingList.Add(new InputBinding(binding, name, groups, processors, interactions));
-            }
-            actionList.Add(action);
-            return action;
-        }
-
         public void Enable()
         {
             foreach (InputAction action in actionList)
@@ -718,11 +688,6 @@ namespace UnityEngine.InputSystem
             m_Asset = action?.actionMap?.asset;
             m_ActionId = action?.id.ToString();
             name = action?.ToString();
-        }
-
-        public void Set(InputActionAsset asset, string mapName, string actionName)
-        {
-            Set(asset.FindActionMap(mapName, true).FindAction(actionName, true));
         }
 
         public static InputActionReference Create(InputAction action)

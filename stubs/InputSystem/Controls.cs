@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine.InputSystem.Controls;
-using UnityEngine.InputSystem.Utilities;
 
 namespace UnityEngine.InputSystem
 {
@@ -10,7 +9,6 @@ namespace UnityEngine.InputSystem
     {
         internal readonly List<InputControl> childList = new List<InputControl>();
         internal string[] usageList = Array.Empty<string>();
-        internal string[] aliasList = Array.Empty<string>();
         internal InputControl parentControl;
         internal InputDevice owner;
         internal bool synthetic;
@@ -18,14 +16,6 @@ namespace UnityEngine.InputSystem
         public string name { get; internal set; }
 
         public string displayName { get; internal set; }
-
-        public string shortDisplayName
-        {
-            get
-            {
-                return displayName;
-            }
-        }
 
         public InputDevice device
         {
@@ -51,14 +41,6 @@ namespace UnityEngine.InputSystem
             }
         }
 
-        public ReadOnlyArray<InputControl> children
-        {
-            get
-            {
-                return new ReadOnlyArray<InputControl>(childList.ToArray());
-            }
-        }
-
         public virtual string layout
         {
             get
@@ -67,29 +49,11 @@ namespace UnityEngine.InputSystem
             }
         }
 
-        public InputControl this[string path]
-        {
-            get
-            {
-                InputControl control = InputControlPath.TryFindChild(this, path);
-                if (control == null)
-                {
-                    throw new KeyNotFoundException("Cannot find control '" + path + "' as child of '" + this.path + "'");
-                }
-                return control;
-            }
-        }
-
         public abstract object ReadValueAsObject();
 
         public virtual float EvaluateMagnitude()
         {
             return -1f;
-        }
-
-        public bool IsPressed(float buttonPressPoint = 0f)
-        {
-            return EvaluateMagnitude() >= (buttonPressPoint > 0f ? buttonPressPoint : ButtonControl.DefaultPressPoint);
         }
 
         internal T AddChild<T>(T control, string controlName, params string[] usages) where T : InputControl

@@ -48,14 +48,6 @@ namespace UnityEngine.InputSystem
             }
         }
 
-        public ReadOnlyArray<InputControl> allControls
-        {
-            get
-            {
-                return new ReadOnlyArray<InputControl>(Descendants().ToArray());
-            }
-        }
-
         public override object ReadValueAsObject()
         {
             return null;
@@ -98,10 +90,6 @@ namespace UnityEngine.InputSystem
         public ButtonControl buttonEast { get; }
         public ButtonControl buttonWest { get; }
         public ButtonControl buttonNorth { get; }
-        public ButtonControl aButton => buttonSouth;
-        public ButtonControl bButton => buttonEast;
-        public ButtonControl xButton => buttonWest;
-        public ButtonControl yButton => buttonNorth;
         public ButtonControl leftShoulder { get; }
         public ButtonControl rightShoulder { get; }
         public ButtonControl leftTrigger { get; }
@@ -166,14 +154,6 @@ namespace UnityEngine.InputSystem
             highFrequencyMotorSpeed = highFrequency;
         }
 
-        public void PauseHaptics()
-        {
-        }
-
-        public void ResumeHaptics()
-        {
-        }
-
         public void ResetHaptics()
         {
             SetMotorSpeeds(0f, 0f);
@@ -215,17 +195,6 @@ namespace UnityEngine.InputSystem
                 keys[key] = control;
             }
             anyKey.source = () => keys.Values.Any(control => control.isPressed) ? 1f : 0f;
-            shiftKey = Either("shift", Key.LeftShift, Key.RightShift);
-            ctrlKey = Either("ctrl", Key.LeftCtrl, Key.RightCtrl);
-            altKey = Either("alt", Key.LeftAlt, Key.RightAlt);
-        }
-
-        ButtonControl Either(string controlName, Key first, Key second)
-        {
-            ButtonControl control = AddChild(new ButtonControl(), controlName);
-            control.synthetic = true;
-            control.source = () => Math.Max(keys[first].ReadValue(), keys[second].ReadValue());
-            return control;
         }
 
         public static Keyboard current
@@ -238,9 +207,6 @@ namespace UnityEngine.InputSystem
         }
 
         public AnyKeyControl anyKey { get; }
-        public ButtonControl shiftKey { get; }
-        public ButtonControl ctrlKey { get; }
-        public ButtonControl altKey { get; }
 
         public KeyControl this[Key key]
         {
@@ -254,21 +220,10 @@ namespace UnityEngine.InputSystem
         public KeyControl enterKey => keys[Key.Enter];
         public KeyControl tabKey => keys[Key.Tab];
         public KeyControl escapeKey => keys[Key.Escape];
-        public KeyControl backspaceKey => keys[Key.Backspace];
-        public KeyControl deleteKey => keys[Key.Delete];
         public KeyControl upArrowKey => keys[Key.UpArrow];
         public KeyControl downArrowKey => keys[Key.DownArrow];
         public KeyControl leftArrowKey => keys[Key.LeftArrow];
         public KeyControl rightArrowKey => keys[Key.RightArrow];
-        public KeyControl leftShiftKey => keys[Key.LeftShift];
-        public KeyControl leftCtrlKey => keys[Key.LeftCtrl];
-        public KeyControl aKey => keys[Key.A];
-        public KeyControl cKey => keys[Key.C];
-        public KeyControl dKey => keys[Key.D];
-        public KeyControl eKey => keys[Key.E];
-        public KeyControl qKey => keys[Key.Q];
-        public KeyControl sKey => keys[Key.S];
-        public KeyControl wKey => keys[Key.W];
         public KeyControl xKey => keys[Key.X];
         public KeyControl zKey => keys[Key.Z];
 
@@ -298,11 +253,9 @@ namespace UnityEngine.InputSystem
         public Mouse()
         {
             position = AddChild(new Vector2Control(), "position", "Point");
-            delta = AddChild(new Vector2Control(), "delta");
             scroll = AddChild(new Vector2Control(), "scroll", "ScrollHorizontal");
             leftButton = AddChild(new ButtonControl(), "leftButton", "PrimaryAction");
             rightButton = AddChild(new ButtonControl(), "rightButton", "SecondaryAction");
-            middleButton = AddChild(new ButtonControl(), "middleButton");
         }
 
         public static Mouse current
@@ -315,11 +268,9 @@ namespace UnityEngine.InputSystem
         }
 
         public Vector2Control position { get; }
-        public Vector2Control delta { get; }
         public Vector2Control scroll { get; }
         public ButtonControl leftButton { get; }
         public ButtonControl rightButton { get; }
-        public ButtonControl middleButton { get; }
 
         public override void MakeCurrent()
         {
@@ -351,10 +302,6 @@ namespace UnityEngine.InputSystem.DualShock
         }
 
         public ButtonControl touchpadButton { get; }
-        public ButtonControl crossButton => buttonSouth;
-        public ButtonControl circleButton => buttonEast;
-        public ButtonControl squareButton => buttonWest;
-        public ButtonControl triangleButton => buttonNorth;
     }
 }
 

@@ -92,13 +92,6 @@ namespace UnityEngine.InputSystem
                 InputSystem.bindingVersion++;
                 return this;
             }
-
-            public BindingSyntax WithPath(string path)
-            {
-                InputBinding changed = binding;
-                changed.path = path;
-                return To(changed);
-            }
         }
     }
 
@@ -122,15 +115,6 @@ namespace UnityEngine.InputSystem
             InputBinding binding = action.bindingList[bindingIndex];
             binding.overridePath = path;
             action.ChangeBinding(bindingIndex).To(binding);
-        }
-
-        public static void ApplyBindingOverride(this InputAction action, string newPath, string group = null, string path = null)
-        {
-            int index = action.GetBindingIndex(group, path);
-            if (index >= 0)
-            {
-                action.ApplyBindingOverride(index, newPath);
-            }
         }
 
         public static void RemoveBindingOverride(this InputAction action, int bindingIndex)

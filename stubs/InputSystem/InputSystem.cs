@@ -426,7 +426,7 @@ namespace UnityEngine.InputSystem
                 string usage = segment.Substring(1, segment.Length - 2);
                 return control.usageList.Any(candidate => string.Equals(candidate, usage, StringComparison.OrdinalIgnoreCase));
             }
-            return string.Equals(control.name, segment, StringComparison.OrdinalIgnoreCase) || control.aliasList.Any(alias => string.Equals(alias, segment, StringComparison.OrdinalIgnoreCase));
+            return string.Equals(control.name, segment, StringComparison.OrdinalIgnoreCase);
         }
     }
 }

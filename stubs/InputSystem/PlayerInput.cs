@@ -14,7 +14,6 @@ namespace UnityEngine.InputSystem
         static InitParameters pendingInit;
 
         [SerializeField] InputActionAsset m_Actions;
-        [SerializeField] string m_DefaultControlScheme;
         [SerializeField] string m_DefaultActionMap;
         [SerializeField] bool m_NeverAutoSwitchControlSchemes;
         [SerializeField] InputSystemUIInputModule m_UIInputModule;
@@ -66,18 +65,6 @@ namespace UnityEngine.InputSystem
 
         public string currentControlScheme => currentScheme;
 
-        public string defaultControlScheme
-        {
-            get
-            {
-                return m_DefaultControlScheme;
-            }
-            set
-            {
-                m_DefaultControlScheme = value;
-            }
-        }
-
         public string defaultActionMap
         {
             get
@@ -101,8 +88,6 @@ namespace UnityEngine.InputSystem
                 m_NeverAutoSwitchControlSchemes = value;
             }
         }
-
-        public bool inputIsActive => inputActive;
 
         public InputSystemUIInputModule uiInputModule
         {
@@ -187,12 +172,16 @@ namespace UnityEngine.InputSystem
             players.Add(this);
             players.Sort((left, right) => left.index.CompareTo(right.index));
             TakeActions(parameters.ownActions);
+            if (currentMap != null && currentMap.asset != m_Actions)
+            {
+                currentMap = m_Actions?.FindActionMap(currentMap.name);
+            }
             inputUser = InputUser.CreateUser(this);
             foreach (InputDevice device in parameters.devices)
             {
                 InputUser.PerformPairingWithDevice(device, inputUser);
             }
-            string scheme = parameters.controlScheme ?? m_DefaultControlScheme;
+            string scheme = parameters.controlScheme;
             if (!string.IsNullOrEmpty(scheme) && m_Actions != null && m_Actions.FindControlScheme(scheme) != null)
             {
                 ApplyScheme(m_Actions.FindControlScheme(scheme).Value);
@@ -248,7 +237,7 @@ namespace UnityEngine.InputSystem
             if (m_Actions != null && m_Actions.ownerPlayer == this)
             {
                 m_Actions.ownerPlayer = null;
-                m_Actions.devices = null;
+                m_Actions.devices = new ReadOnlyArray<InputDevice>(Array.Empty<InputDevice>());
             }
         }
 
@@ -286,11 +275,6 @@ namespace UnityEngine.InputSystem
                 return;
             }
             currentActionMap = map;
-        }
-
-        public bool SwitchCurrentControlScheme(params InputDevice[] devices)
-        {
-            return SwitchCurrentControlScheme(currentScheme ?? m_DefaultControlScheme, devices);
         }
 
         public bool SwitchCurrentControlScheme(string controlScheme, params InputDevice[] devices)

@@ -12,8 +12,8 @@ namespace UnityEngine.InputSystem.UI
         [SerializeField] InputActionAsset m_ActionsAsset;
         [SerializeField] InputActionReference[] m_References = new InputActionReference[10];
         [SerializeField] string[] m_WantedActions = (string[])defaultActions.Clone();
-        [SerializeField] float m_MoveRepeatDelay = 0.5f;
-        [SerializeField] float m_MoveRepeatRate = 0.1f;
+        const float MoveRepeatDelay = 0.5f;
+        const float MoveRepeatRate = 0.1f;
         readonly List<InputAction> enabledHere = new List<InputAction>();
         MoveDirection lastMove = MoveDirection.None;
         float nextMoveTime;
@@ -52,30 +52,6 @@ namespace UnityEngine.InputSystem.UI
         public InputActionReference cancel { get => Get(Cancel); set => Set(Cancel, value); }
         public InputActionReference trackedDevicePosition { get => Get(TrackedPosition); set => Set(TrackedPosition, value); }
         public InputActionReference trackedDeviceOrientation { get => Get(TrackedOrientation); set => Set(TrackedOrientation, value); }
-
-        public float moveRepeatDelay
-        {
-            get
-            {
-                return m_MoveRepeatDelay;
-            }
-            set
-            {
-                m_MoveRepeatDelay = value;
-            }
-        }
-
-        public float moveRepeatRate
-        {
-            get
-            {
-                return m_MoveRepeatRate;
-            }
-            set
-            {
-                m_MoveRepeatRate = value;
-            }
-        }
 
         InputActionReference Get(int slot)
         {
@@ -154,11 +130,6 @@ namespace UnityEngine.InputSystem.UI
             {
                 return;
             }
-            GameObject selected = system.currentSelectedGameObject;
-            if (selected != null)
-            {
-                ExecuteEvents.Execute(selected, GetBaseEventData(), ExecuteEvents.updateSelectedHandler);
-            }
             if (!system.sendNavigationEvents)
             {
                 return;
@@ -171,7 +142,7 @@ namespace UnityEngine.InputSystem.UI
             }
             else if (direction != lastMove || Time.unscaledTime >= nextMoveTime)
             {
-                nextMoveTime = Time.unscaledTime + (direction != lastMove ? m_MoveRepeatDelay : m_MoveRepeatRate);
+                nextMoveTime = Time.unscaledTime + (direction != lastMove ? MoveRepeatDelay : MoveRepeatRate);
                 lastMove = direction;
                 ExecuteEvents.Execute(system.currentSelectedGameObject, new AxisEventData(system) { moveVector = moveVector, moveDir = direction }, ExecuteEvents.moveHandler);
             }

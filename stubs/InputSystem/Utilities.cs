@@ -40,11 +40,6 @@ namespace UnityEngine.InputSystem.Utilities
             return array == null ? Array.Empty<TValue>() : (TValue[])array.Clone();
         }
 
-        public int IndexOf(Predicate<TValue> predicate)
-        {
-            return array == null ? -1 : Array.FindIndex(array, predicate);
-        }
-
         public IEnumerator<TValue> GetEnumerator()
         {
             return ((IEnumerable<TValue>)(array ?? Array.Empty<TValue>())).GetEnumerator();
@@ -64,89 +59,29 @@ namespace UnityEngine.InputSystem.Utilities
 
 namespace UnityEngine.InputSystem
 {
-    public struct InputControlList<TControl> : IList<TControl>, IReadOnlyList<TControl>, IDisposable where TControl : InputControl
+    public struct InputControlList<TControl> : IReadOnlyList<TControl>, IDisposable where TControl : InputControl
     {
         List<TControl> items;
-
-        List<TControl> Items
-        {
-            get
-            {
-                return items ??= new List<TControl>();
-            }
-        }
 
         public InputControlList(IEnumerable<TControl> values)
         {
             items = new List<TControl>(values);
         }
 
-        public int Count
-        {
-            get
-            {
-                return items == null ? 0 : items.Count;
-            }
-        }
+        List<TControl> Items => items ??= new List<TControl>();
 
-        public bool IsReadOnly
-        {
-            get
-            {
-                return false;
-            }
-        }
+        public int Count => items == null ? 0 : items.Count;
 
-        public TControl this[int index]
-        {
-            get
-            {
-                return Items[index];
-            }
-            set
-            {
-                Items[index] = value;
-            }
-        }
+        public TControl this[int index] => Items[index];
 
         public void Add(TControl item)
         {
             Items.Add(item);
         }
 
-        public void Clear()
-        {
-            items?.Clear();
-        }
-
-        public bool Contains(TControl item)
-        {
-            return items != null && items.Contains(item);
-        }
-
-        public void CopyTo(TControl[] array, int arrayIndex)
-        {
-            Items.CopyTo(array, arrayIndex);
-        }
-
-        public int IndexOf(TControl item)
-        {
-            return items == null ? -1 : items.IndexOf(item);
-        }
-
-        public void Insert(int index, TControl item)
-        {
-            Items.Insert(index, item);
-        }
-
         public bool Remove(TControl item)
         {
             return items != null && items.Remove(item);
-        }
-
-        public void RemoveAt(int index)
-        {
-            Items.RemoveAt(index);
         }
 
         public TControl[] ToArray()

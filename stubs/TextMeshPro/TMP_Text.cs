@@ -1,7 +1,6 @@
 // Stand-in for TextMeshPro's text components: the text set is the text read back (format overloads applied), styling values are held; no glyph is laid out or drawn.
 using System;
 using System.Globalization;
-using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -17,16 +16,6 @@ namespace TMPro
         Justified = 8,
         Flush = 16,
         Geometry = 32
-    }
-
-    public enum VerticalAlignmentOptions
-    {
-        Top = 256,
-        Middle = 512,
-        Bottom = 1024,
-        Baseline = 2048,
-        Geometry = 4096,
-        Capline = 8192
     }
 
     public enum TextAlignmentOptions
@@ -111,9 +100,6 @@ namespace TMPro
     {
         public TMP_Text textComponent;
         public int characterCount;
-        public int spriteCount;
-        public int wordCount;
-        public int lineCount;
     }
 
     public abstract class TMP_Text : MaskableGraphic
@@ -285,18 +271,6 @@ namespace TMPro
             }
         }
 
-        public VerticalAlignmentOptions verticalAlignment
-        {
-            get
-            {
-                return (VerticalAlignmentOptions)((int)m_textAlignment & 0xFF00);
-            }
-            set
-            {
-                m_textAlignment = (TextAlignmentOptions)(((int)m_textAlignment & 0xFF) | (int)value);
-            }
-        }
-
         public TextOverflowModes overflowMode
         {
             get
@@ -374,8 +348,6 @@ namespace TMPro
 
         public float preferredHeight => 0f;
 
-        public Bounds bounds => new Bounds(Vector3.zero, Vector3.zero);
-
         public TMP_TextInfo textInfo
         {
             get
@@ -385,20 +357,12 @@ namespace TMPro
             }
         }
 
-        public Vector2 GetPreferredValues()
-        {
-            return Vector2.zero;
-        }
-
         // Counts the characters left once rich-text tags are stripped (a sprite tag counts as one character).
         public void ForceMeshUpdate(bool ignoreActiveState = false, bool forceTextReparsing = false)
         {
             string visible = m_isRichText ? tags.Replace(m_text, match => match.Value.StartsWith("<sprite") ? "\u25a1" : string.Empty) : m_text;
             info ??= new TMP_TextInfo { textComponent = this };
             info.characterCount = visible.Length;
-            info.spriteCount = m_isRichText ? tags.Matches(m_text).Count(match => match.Value.StartsWith("<sprite")) : 0;
-            info.lineCount = visible.Length == 0 ? 0 : visible.Split('\n').Length;
-            info.wordCount = visible.Split(new[] { ' ', '\n', '\t' }, StringSplitOptions.RemoveEmptyEntries).Length;
         }
 
         public void SetText(string sourceText)
@@ -414,11 +378,6 @@ namespace TMPro
         public void SetText(StringBuilder sourceText)
         {
             text = sourceText?.ToString();
-        }
-
-        public void SetText(char[] sourceText)
-        {
-            text = sourceText == null ? string.Empty : new string(sourceText);
         }
 
         public void SetText(string sourceText, float arg0)

@@ -30,11 +30,6 @@ namespace UnityEngine.EventSystems
         void OnDeselect(BaseEventData eventData);
     }
 
-    public interface IUpdateSelectedHandler : IEventSystemHandler
-    {
-        void OnUpdateSelected(BaseEventData eventData);
-    }
-
     public interface IMoveHandler : IEventSystemHandler
     {
         void OnMove(AxisEventData eventData);
@@ -65,11 +60,6 @@ namespace UnityEngine.EventSystems
         void OnPointerExit(PointerEventData eventData);
     }
 
-    public interface IScrollHandler : IEventSystemHandler
-    {
-        void OnScroll(PointerEventData eventData);
-    }
-
     public enum MoveDirection
     {
         Left,
@@ -79,24 +69,7 @@ namespace UnityEngine.EventSystems
         None
     }
 
-    public abstract class AbstractEventData
-    {
-        protected bool m_Used;
-
-        public virtual bool used => m_Used;
-
-        public virtual void Use()
-        {
-            m_Used = true;
-        }
-
-        public virtual void Reset()
-        {
-            m_Used = false;
-        }
-    }
-
-    public class BaseEventData : AbstractEventData
+    public class BaseEventData
     {
         readonly EventSystem eventSystem;
 
@@ -146,16 +119,7 @@ namespace UnityEngine.EventSystems
 
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public Vector2 scrollDelta { get; set; }
-        public int clickCount { get; set; }
-        public float clickTime { get; set; }
         public InputButton button { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerClick { get; set; }
-        public bool dragging { get; set; }
     }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -190,29 +154,10 @@ namespace UnityEngine.EventSystems
             return this == null;
         }
 
-        protected virtual void OnRectTransformDimensionsChange()
-        {
-        }
-
-        protected virtual void OnBeforeTransformParentChanged()
-        {
-        }
-
-        protected virtual void OnTransformParentChanged()
-        {
-        }
-
         protected virtual void OnDidApplyAnimationProperties()
         {
         }
 
-        protected virtual void OnCanvasGroupChanged()
-        {
-        }
-
-        protected virtual void OnCanvasHierarchyChanged()
-        {
-        }
     }
 
     public class EventSystem : UIBehaviour
@@ -221,7 +166,6 @@ namespace UnityEngine.EventSystems
 
         [SerializeField] GameObject m_FirstSelected;
         [SerializeField] bool m_sendNavigationEvents = true;
-        [SerializeField] int m_DragThreshold = 10;
         GameObject selected;
         bool selecting;
 
@@ -271,21 +215,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public int pixelDragThreshold
-        {
-            get
-            {
-                return m_DragThreshold;
-            }
-            set
-            {
-                m_DragThreshold = value;
-            }
-        }
-
         public bool alreadySelecting => selecting;
-
-        public bool isFocused => true;
 
         public BaseInputModule currentInputModule => GetComponents<BaseInputModule>().FirstOrDefault(module => module.IsActive());
 
@@ -316,16 +246,6 @@ namespace UnityEngine.EventSystems
             {
                 selecting = false;
             }
-        }
-
-        public bool IsPointerOverGameObject()
-        {
-            return false;
-        }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            return false;
         }
 
         // Stand-in entries for tests: what the input module does on a Submit, Cancel or Navigate action.
@@ -395,12 +315,6 @@ namespace UnityEngine.EventSystems
             return new BaseEventData(eventSystem);
         }
 
-        protected AxisEventData GetAxisEventData(float x, float y, float moveDeadZone)
-        {
-            AxisEventData data = new AxisEventData(eventSystem) { moveVector = new Vector2(x, y), moveDir = DetermineMoveDirection(x, y, moveDeadZone) };
-            return data;
-        }
-
         protected static MoveDirection DetermineMoveDirection(float x, float y, float deadZone)
         {
             if (new Vector2(x, y).sqrMagnitude < deadZone * deadZone)
@@ -423,14 +337,12 @@ namespace UnityEngine.EventSystems
         public static EventFunction<ICancelHandler> cancelHandler { get; } = (handler, data) => handler.OnCancel(data);
         public static EventFunction<ISelectHandler> selectHandler { get; } = (handler, data) => handler.OnSelect(data);
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (handler, data) => handler.OnDeselect(data);
-        public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get; } = (handler, data) => handler.OnUpdateSelected(data);
         public static EventFunction<IMoveHandler> moveHandler { get; } = (handler, data) => handler.OnMove(ValidateEventData<AxisEventData>(data));
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (handler, data) => handler.OnPointerClick(ValidateEventData<PointerEventData>(data));
         public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (handler, data) => handler.OnPointerDown(ValidateEventData<PointerEventData>(data));
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (handler, data) => handler.OnPointerUp(ValidateEventData<PointerEventData>(data));
         public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (handler, data) => handler.OnPointerEnter(ValidateEventData<PointerEventData>(data));
         public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (handler, data) => handler.OnPointerExit(ValidateEventData<PointerEventData>(data));
-        public static EventFunction<IScrollHandler> scrollHandler { get; } = (handler, data) => handler.OnScroll(ValidateEventData<PointerEventData>(data));
 
         public static T ValidateEventData<T>(BaseEventData data) where T : class
         {
@@ -469,33 +381,6 @@ namespace UnityEngine.EventSystems
                 }
             }
             return handlers.Count > 0;
-        }
-
-        public static bool CanHandleEvent<T>(GameObject target) where T : IEventSystemHandler
-        {
-            return Handlers<T>(target).Count > 0;
-        }
-
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-        {
-            for (Transform current = root == null ? null : root.transform; current != null; current = current.parent)
-            {
-                if (CanHandleEvent<T>(current.gameObject))
-                {
-                    return current.gameObject;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-        {
-            GameObject handler = GetEventHandler<T>(root);
-            if (handler != null)
-            {
-                Execute(handler, eventData, callbackFunction);
-            }
-            return handler;
         }
     }
 }

@@ -41,13 +41,11 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual Material defaultMaterial => null;
-
         public virtual Material material
         {
             get
             {
-                return m_Material != null ? m_Material : defaultMaterial;
+                return m_Material;
             }
             set
             {
@@ -55,22 +53,6 @@ namespace UnityEngine.UI
                 SetMaterialDirty();
             }
         }
-
-        // The material after the IMaterialModifier components of this object, as uGUI passes it on for rendering.
-        public virtual Material materialForRendering
-        {
-            get
-            {
-                Material current = material;
-                foreach (IMaterialModifier modifier in GetComponents<IMaterialModifier>().Where(modifier => !(modifier is Behaviour behaviour) || behaviour.isActiveAndEnabled))
-                {
-                    current = modifier.GetModifiedMaterial(current);
-                }
-                return current;
-            }
-        }
-
-        public virtual Texture mainTexture => null;
 
         public virtual bool raycastTarget
         {
@@ -87,10 +69,6 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
 
         public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>();
-
-        public Canvas canvas => GetComponentInParent<Canvas>();
-
-        public int depth => -1;
 
         public virtual void SetAllDirty()
         {
@@ -120,35 +98,10 @@ namespace UnityEngine.UI
             vh.Clear();
         }
 
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-        }
-
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-        }
     }
 
-    public abstract class MaskableGraphic : Graphic, IMaterialModifier
+    public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] bool m_Maskable = true;
-
-        public bool maskable
-        {
-            get
-            {
-                return m_Maskable;
-            }
-            set
-            {
-                m_Maskable = value;
-            }
-        }
-
-        public virtual Material GetModifiedMaterial(Material baseMaterial)
-        {
-            return baseMaterial;
-        }
     }
 
     public class Image : MaskableGraphic
@@ -174,10 +127,6 @@ namespace UnityEngine.UI
         [SerializeField] Type m_Type;
         [SerializeField] FillMethod m_FillMethod = FillMethod.Radial360;
         [SerializeField] float m_FillAmount = 1f;
-        [SerializeField] bool m_FillClockwise = true;
-        [SerializeField] int m_FillOrigin;
-        [SerializeField] bool m_PreserveAspect;
-        Sprite m_OverrideSprite;
 
         public Sprite sprite
         {
@@ -189,18 +138,6 @@ namespace UnityEngine.UI
             {
                 m_Sprite = value;
                 SetAllDirty();
-            }
-        }
-
-        public Sprite overrideSprite
-        {
-            get
-            {
-                return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite;
-            }
-            set
-            {
-                m_OverrideSprite = value;
             }
         }
 
@@ -240,51 +177,12 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool fillClockwise
-        {
-            get
-            {
-                return m_FillClockwise;
-            }
-            set
-            {
-                m_FillClockwise = value;
-            }
-        }
-
-        public int fillOrigin
-        {
-            get
-            {
-                return m_FillOrigin;
-            }
-            set
-            {
-                m_FillOrigin = value;
-            }
-        }
-
-        public bool preserveAspect
-        {
-            get
-            {
-                return m_PreserveAspect;
-            }
-            set
-            {
-                m_PreserveAspect = value;
-            }
-        }
-
-        public override Texture mainTexture => overrideSprite != null ? overrideSprite.texture : null;
-
         public override void SetNativeSize()
         {
-            Sprite active = overrideSprite;
-            if (active != null && rectTransform != null)
+            if (m_Sprite != null && rectTransform != null)
             {
                 rectTransform.anchorMax = rectTransform.anchorMin;
-                rectTransform.sizeDelta = active.rect.size;
+                rectTransform.sizeDelta = m_Sprite.rect.size;
             }
         }
     }
@@ -319,8 +217,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public override Texture mainTexture => m_Texture;
-
         public override void SetNativeSize()
         {
             if (m_Texture != null && rectTransform != null)
@@ -331,14 +227,12 @@ namespace UnityEngine.UI
         }
     }
 
-    public class VertexHelper : IDisposable
+    public class VertexHelper
     {
         readonly List<UIVertex> vertices = new List<UIVertex>();
         readonly List<int> indices = new List<int>();
 
         public int currentVertCount => vertices.Count;
-
-        public int currentIndexCount => indices.Count;
 
         public void Clear()
         {
@@ -351,35 +245,11 @@ namespace UnityEngine.UI
             vertices.Add(vertex);
         }
 
-        public void AddVert(Vector3 position, Color32 color, Vector4 uv0)
-        {
-            UIVertex vertex = UIVertex.simpleVert;
-            vertex.position = position;
-            vertex.color = color;
-            vertex.uv0 = uv0;
-            vertices.Add(vertex);
-        }
-
         public void AddTriangle(int index0, int index1, int index2)
         {
             indices.Add(index0);
             indices.Add(index1);
             indices.Add(index2);
-        }
-
-        public void AddUIVertexQuad(UIVertex[] verts)
-        {
-            int start = vertices.Count;
-            vertices.AddRange(verts.Take(4));
-            AddTriangle(start, start + 1, start + 2);
-            AddTriangle(start + 2, start + 3, start);
-        }
-
-        public void AddUIVertexStream(List<UIVertex> verts, List<int> streamIndices)
-        {
-            int start = vertices.Count;
-            vertices.AddRange(verts);
-            indices.AddRange(streamIndices.Select(index => index + start));
         }
 
         public void AddUIVertexTriangleStream(List<UIVertex> verts)
@@ -393,25 +263,6 @@ namespace UnityEngine.UI
         {
             stream.Clear();
             stream.AddRange(indices.Select(index => vertices[index]));
-        }
-
-        public void PopulateUIVertex(ref UIVertex vertex, int index)
-        {
-            vertex = vertices[index];
-        }
-
-        public void SetUIVertex(UIVertex vertex, int index)
-        {
-            vertices[index] = vertex;
-        }
-
-        public void FillMesh(Mesh mesh)
-        {
-        }
-
-        public void Dispose()
-        {
-            Clear();
         }
     }
 }

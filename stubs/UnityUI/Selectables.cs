@@ -8,7 +8,7 @@ using UnityEngine.StandIn;
 namespace UnityEngine.UI
 {
     [Serializable]
-    public struct Navigation : IEquatable<Navigation>
+    public struct Navigation
     {
         [Flags]
         public enum Mode
@@ -21,60 +21,25 @@ namespace UnityEngine.UI
         }
 
         public Mode mode { get; set; }
-        public bool wrapAround { get; set; }
         public Selectable selectOnUp { get; set; }
         public Selectable selectOnDown { get; set; }
         public Selectable selectOnLeft { get; set; }
         public Selectable selectOnRight { get; set; }
 
         public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
-
-        public bool Equals(Navigation other)
-        {
-            return mode == other.mode && selectOnUp == other.selectOnUp && selectOnDown == other.selectOnDown && selectOnLeft == other.selectOnLeft && selectOnRight == other.selectOnRight;
-        }
-    }
-
-    [Serializable]
-    public struct ColorBlock
-    {
-        public Color normalColor { get; set; }
-        public Color highlightedColor { get; set; }
-        public Color pressedColor { get; set; }
-        public Color selectedColor { get; set; }
-        public Color disabledColor { get; set; }
-        public float colorMultiplier { get; set; }
-        public float fadeDuration { get; set; }
-
-        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, selectedColor = Color.white, disabledColor = Color.white, colorMultiplier = 1f, fadeDuration = 0.1f };
     }
 
     public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition
-        {
-            None,
-            ColorTint,
-            SpriteSwap,
-            Animation
-        }
-
         static readonly List<Selectable> selectables = new List<Selectable>();
 
         [SerializeField] Navigation m_Navigation = Navigation.defaultNavigation;
-        [SerializeField] Transition m_Transition = Transition.ColorTint;
-        [SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
         [SerializeField] bool m_Interactable = true;
-        [SerializeField] Graphic m_TargetGraphic;
 
         static Selectable()
         {
             EngineLoop.Resetting += selectables.Clear;
         }
-
-        public static Selectable[] allSelectablesArray => selectables.ToArray();
-
-        public static int allSelectableCount => selectables.Count;
 
         public Navigation navigation
         {
@@ -85,54 +50,6 @@ namespace UnityEngine.UI
             set
             {
                 m_Navigation = value;
-            }
-        }
-
-        public Transition transition
-        {
-            get
-            {
-                return m_Transition;
-            }
-            set
-            {
-                m_Transition = value;
-            }
-        }
-
-        public ColorBlock colors
-        {
-            get
-            {
-                return m_Colors;
-            }
-            set
-            {
-                m_Colors = value;
-            }
-        }
-
-        public Graphic targetGraphic
-        {
-            get
-            {
-                return m_TargetGraphic;
-            }
-            set
-            {
-                m_TargetGraphic = value;
-            }
-        }
-
-        public Image image
-        {
-            get
-            {
-                return m_TargetGraphic as Image;
-            }
-            set
-            {
-                m_TargetGraphic = value;
             }
         }
 
@@ -347,63 +264,16 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public enum Direction
-        {
-            LeftToRight,
-            RightToLeft,
-            BottomToTop,
-            TopToBottom
-        }
-
         [Serializable]
         public class SliderEvent : UnityEvent<float>
         {
         }
 
-        [SerializeField] RectTransform m_FillRect;
-        [SerializeField] RectTransform m_HandleRect;
-        [SerializeField] Direction m_Direction;
         [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1f;
         [SerializeField] bool m_WholeNumbers;
         [SerializeField] float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
-
-        public RectTransform fillRect
-        {
-            get
-            {
-                return m_FillRect;
-            }
-            set
-            {
-                m_FillRect = value;
-            }
-        }
-
-        public RectTransform handleRect
-        {
-            get
-            {
-                return m_HandleRect;
-            }
-            set
-            {
-                m_HandleRect = value;
-            }
-        }
-
-        public Direction direction
-        {
-            get
-            {
-                return m_Direction;
-            }
-            set
-            {
-                m_Direction = value;
-            }
-        }
 
         public float minValue
         {
@@ -480,11 +350,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
-        }
-
         protected virtual void Set(float input, bool sendCallback)
         {
             float clamped = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
@@ -503,22 +368,17 @@ namespace UnityEngine.UI
             }
         }
 
+        // A left-to-right slider steps its value on left and right; other moves navigate.
         public override void OnMove(AxisEventData eventData)
         {
-            bool horizontal = m_Direction == Direction.LeftToRight || m_Direction == Direction.RightToLeft;
-            bool alongSlider = horizontal ? eventData.moveDir == MoveDirection.Left || eventData.moveDir == MoveDirection.Right : eventData.moveDir == MoveDirection.Up || eventData.moveDir == MoveDirection.Down;
+            bool alongSlider = eventData.moveDir == MoveDirection.Left || eventData.moveDir == MoveDirection.Right;
             if (!IsActive() || !IsInteractable() || !alongSlider)
             {
                 base.OnMove(eventData);
                 return;
             }
-            bool increase = eventData.moveDir == MoveDirection.Right || eventData.moveDir == MoveDirection.Up;
-            if (m_Direction == Direction.RightToLeft || m_Direction == Direction.TopToBottom)
-            {
-                increase = !increase;
-            }
             float step = m_WholeNumbers ? 1f : (m_MaxValue - m_MinValue) * 0.1f;
-            Set(value + (increase ? step : -step), true);
+            Set(value + (eventData.moveDir == MoveDirection.Right ? step : -step), true);
         }
     }
 }
