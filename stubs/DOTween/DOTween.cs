@@ -64,8 +64,7 @@ namespace DG.Tweening
 
         public static T SetEase<T>(this T tween, Ease ease, float overshoot) where T : Tween
         {
-            tween.easeType = ease;
-            tween.easeOvershootOrAmplitude = overshoot;
+            tween.SetEase(ease).easeOvershootOrAmplitude = overshoot;
             return tween;
         }
 
@@ -89,8 +88,7 @@ namespace DG.Tweening
 
         public static T SetLoops<T>(this T tween, int loops, LoopType loopType) where T : Tween
         {
-            tween.loops = loops == 0 ? 1 : loops;
-            tween.loopType = loopType;
+            tween.SetLoops(loops).loopType = loopType;
             return tween;
         }
 

@@ -428,7 +428,8 @@ namespace DG.Tweening
             {
                 raw = 1f - raw;
             }
-            return EaseCurves.Evaluate(easeType, raw, easeOvershootOrAmplitude) * duration;
+            // The ends of the timeline are exact, so nested tweens land on their end values.
+            return raw >= 1f ? duration : EaseCurves.Evaluate(easeType, raw, easeOvershootOrAmplitude) * duration;
         }
 
         static void AddIncrement(Tween tween)

@@ -15,6 +15,7 @@ namespace UnityEngine.Localization
         TableReference m_TableReference;
         [SerializeField]
         TableEntryReference m_TableEntryReference;
+        Delegate changeHandler;
 
         public TableReference TableReference
         {
@@ -47,17 +48,37 @@ namespace UnityEngine.Localization
 
         protected abstract void ForceUpdate();
 
-        // Subscribers hear of a locale change only while they are registered.
-        internal void ListenToLocale(bool listen)
+        // Subscribers hear of a locale change only while they are registered; a new one hears the current value at once unless the reference is empty.
+        private protected void Subscribe(Delegate value, Action tellCurrent)
         {
-            if (listen)
+            if (value == null)
+            {
+                return;
+            }
+            if (changeHandler == null)
             {
                 LocalizationSettings.SelectedLocaleChanged += OnLocaleChanged;
             }
-            else
+            changeHandler = Delegate.Combine(changeHandler, value);
+            if (!IsEmpty)
+            {
+                tellCurrent();
+            }
+        }
+
+        private protected void Unsubscribe(Delegate value)
+        {
+            changeHandler = Delegate.Remove(changeHandler, value);
+            if (changeHandler == null)
             {
                 LocalizationSettings.SelectedLocaleChanged -= OnLocaleChanged;
             }
+        }
+
+        // The subscribers, or null when there are none or the reference is empty.
+        private protected THandler Subscribers<THandler>() where THandler : Delegate
+        {
+            return IsEmpty ? null : (THandler)changeHandler;
         }
 
         void OnLocaleChanged(Locale locale)
@@ -76,8 +97,6 @@ namespace UnityEngine.Localization
     {
         public delegate void ChangeHandler(string value);
 
-        ChangeHandler changeHandler;
-
         public LocalizedString()
         {
         }
@@ -93,37 +112,22 @@ namespace UnityEngine.Localization
         {
             add
             {
-                if (value == null)
-                {
-                    return;
-                }
-                if (changeHandler == null)
-                {
-                    ListenToLocale(true);
-                }
-                changeHandler += value;
-                if (!IsEmpty)
-                {
-                    value(GetLocalizedString());
-                }
+                Subscribe(value, () => value(GetLocalizedString()));
             }
             remove
             {
-                changeHandler -= value;
-                if (changeHandler == null)
-                {
-                    ListenToLocale(false);
-                }
+                Unsubscribe(value);
             }
         }
 
         public bool RefreshString()
         {
-            if (changeHandler == null || IsEmpty)
+            var handler = Subscribers<ChangeHandler>();
+            if (handler == null)
             {
                 return false;
             }
-            changeHandler(GetLocalizedString());
+            handler(GetLocalizedString());
             return true;
         }
 
@@ -149,33 +153,15 @@ namespace UnityEngine.Localization
     {
         public delegate void ChangeHandler(TObject value);
 
-        ChangeHandler changeHandler;
-
         public event ChangeHandler AssetChanged
         {
             add
             {
-                if (value == null)
-                {
-                    return;
-                }
-                if (changeHandler == null)
-                {
-                    ListenToLocale(true);
-                }
-                changeHandler += value;
-                if (!IsEmpty)
-                {
-                    value(LoadAsset());
-                }
+                Subscribe(value, () => value(LoadAsset()));
             }
             remove
             {
-                changeHandler -= value;
-                if (changeHandler == null)
-                {
-                    ListenToLocale(false);
-                }
+                Unsubscribe(value);
             }
         }
 
@@ -197,10 +183,7 @@ namespace UnityEngine.Localization
 
         protected override void ForceUpdate()
         {
-            if (changeHandler != null && !IsEmpty)
-            {
-                changeHandler(LoadAsset());
-            }
+            Subscribers<ChangeHandler>()?.Invoke(LoadAsset());
         }
     }
 

@@ -81,7 +81,7 @@ namespace Cysharp.Threading.Tasks
                 this.promise = promise;
             }
 
-            public bool IsCompleted => promise == null || promise.IsCompleted;
+            public bool IsCompleted => new UniTask.Awaiter(promise).IsCompleted;
 
             public T GetResult()
             {
@@ -90,12 +90,7 @@ namespace Cysharp.Threading.Tasks
 
             public void OnCompleted(Action continuation)
             {
-                if (promise == null)
-                {
-                    continuation();
-                    return;
-                }
-                promise.OnCompleted(continuation);
+                new UniTask.Awaiter(promise).OnCompleted(continuation);
             }
 
             public void UnsafeOnCompleted(Action continuation)

@@ -1,10 +1,11 @@
-// Stand-in for UnityScreenNavigator's shared parts: eases, transition animation assets, the process handle and the asset loader (Addressables by default, so page prefabs are not found here).
+// Stand-in for UnityScreenNavigator's shared parts: the page and modal lifecycle and container bases, eases, transition animation assets, the process handle and the asset loader (Addressables by default, so page prefabs are not found here).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.StandIn;
 using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
 using UnityScreenNavigator.Runtime.Foundation.Coroutine;
 
@@ -90,6 +91,274 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
         }
     }
 
+    public interface IScreenLifecycleEvent
+    {
+        IEnumerator Initialize();
+
+        IEnumerator WillPushEnter();
+
+        void DidPushEnter();
+
+        IEnumerator WillPushExit();
+
+        void DidPushExit();
+
+        IEnumerator WillPopEnter();
+
+        void DidPopEnter();
+
+        IEnumerator WillPopExit();
+
+        void DidPopExit();
+
+        IEnumerator Cleanup();
+    }
+
+    // The lifecycle event of a page or modal made of delegates; a missing delegate does nothing.
+    public abstract class AnonymousScreenLifecycleEvent : IScreenLifecycleEvent
+    {
+        readonly Func<IEnumerator> initialize;
+        readonly Func<IEnumerator> onWillPushEnter;
+        readonly Action onDidPushEnter;
+        readonly Func<IEnumerator> onWillPushExit;
+        readonly Action onDidPushExit;
+        readonly Func<IEnumerator> onWillPopEnter;
+        readonly Action onDidPopEnter;
+        readonly Func<IEnumerator> onWillPopExit;
+        readonly Action onDidPopExit;
+        readonly Func<IEnumerator> onCleanup;
+
+        private protected AnonymousScreenLifecycleEvent(Func<IEnumerator> initialize, Func<IEnumerator> onWillPushEnter, Action onDidPushEnter, Func<IEnumerator> onWillPushExit, Action onDidPushExit, Func<IEnumerator> onWillPopEnter, Action onDidPopEnter, Func<IEnumerator> onWillPopExit, Action onDidPopExit, Func<IEnumerator> onCleanup)
+        {
+            this.initialize = initialize;
+            this.onWillPushEnter = onWillPushEnter;
+            this.onDidPushEnter = onDidPushEnter;
+            this.onWillPushExit = onWillPushExit;
+            this.onDidPushExit = onDidPushExit;
+            this.onWillPopEnter = onWillPopEnter;
+            this.onDidPopEnter = onDidPopEnter;
+            this.onWillPopExit = onWillPopExit;
+            this.onDidPopExit = onDidPopExit;
+            this.onCleanup = onCleanup;
+        }
+
+        public IEnumerator Initialize()
+        {
+            return initialize?.Invoke();
+        }
+
+        public IEnumerator WillPushEnter()
+        {
+            return onWillPushEnter?.Invoke();
+        }
+
+        public void DidPushEnter()
+        {
+            onDidPushEnter?.Invoke();
+        }
+
+        public IEnumerator WillPushExit()
+        {
+            return onWillPushExit?.Invoke();
+        }
+
+        public void DidPushExit()
+        {
+            onDidPushExit?.Invoke();
+        }
+
+        public IEnumerator WillPopEnter()
+        {
+            return onWillPopEnter?.Invoke();
+        }
+
+        public void DidPopEnter()
+        {
+            onDidPopEnter?.Invoke();
+        }
+
+        public IEnumerator WillPopExit()
+        {
+            return onWillPopExit?.Invoke();
+        }
+
+        public void DidPopExit()
+        {
+            onDidPopExit?.Invoke();
+        }
+
+        public IEnumerator Cleanup()
+        {
+            return onCleanup?.Invoke();
+        }
+    }
+
+    // A page or modal: its own lifecycle steps, which do nothing until overridden, and the lifecycle events of its kind added to it.
+    public abstract class NavigatedScreen<TEvent> : MonoBehaviour, IScreenLifecycleEvent, INavigatedScreen where TEvent : class, IScreenLifecycleEvent
+    {
+        LifecycleEventList lifecycleEvents;
+
+        LifecycleEventList LifecycleEvents
+        {
+            get
+            {
+                return lifecycleEvents ??= new LifecycleEventList(this);
+            }
+        }
+
+        public virtual IEnumerator Initialize()
+        {
+            yield break;
+        }
+
+        public virtual IEnumerator WillPushEnter()
+        {
+            yield break;
+        }
+
+        public virtual void DidPushEnter()
+        {
+        }
+
+        public virtual IEnumerator WillPushExit()
+        {
+            yield break;
+        }
+
+        public virtual void DidPushExit()
+        {
+        }
+
+        public virtual IEnumerator WillPopEnter()
+        {
+            yield break;
+        }
+
+        public virtual void DidPopEnter()
+        {
+        }
+
+        public virtual IEnumerator WillPopExit()
+        {
+            yield break;
+        }
+
+        public virtual void DidPopExit()
+        {
+        }
+
+        public virtual IEnumerator Cleanup()
+        {
+            yield break;
+        }
+
+        public void AddLifecycleEvent(TEvent lifecycleEvent, int priority = 0)
+        {
+            LifecycleEvents.Add(lifecycleEvent, priority);
+        }
+
+        public void RemoveLifecycleEvent(TEvent lifecycleEvent)
+        {
+            LifecycleEvents.Remove(lifecycleEvent);
+        }
+
+        IEnumerator INavigatedScreen.RunLifecycle(LifecycleStep step)
+        {
+            return LifecycleEvents.Run(step);
+        }
+    }
+
+    // A page or modal container, found by its name (the serialized one, or the GameObject's name when none is set).
+    public abstract class ScreenContainer<TContainer, TScreen, TEvent> : MonoBehaviour where TContainer : ScreenContainer<TContainer, TScreen, TEvent> where TScreen : NavigatedScreen<TEvent> where TEvent : class, IScreenLifecycleEvent
+    {
+        static readonly Dictionary<string, TContainer> instances = new Dictionary<string, TContainer>();
+
+        [SerializeField] string _name;
+        readonly bool deactivateCovered;
+        ScreenNavigation<TScreen> navigation;
+
+        static ScreenContainer()
+        {
+            EngineLoop.Resetting += instances.Clear;
+        }
+
+        private protected ScreenContainer(bool deactivateCovered)
+        {
+            this.deactivateCovered = deactivateCovered;
+        }
+
+        private protected ScreenNavigation<TScreen> Navigation
+        {
+            get
+            {
+                return navigation ??= new ScreenNavigation<TScreen>(this, deactivateCovered);
+            }
+        }
+
+        public string ContainerName { get; private set; }
+
+        public bool IsInTransition
+        {
+            get
+            {
+                return Navigation.IsInTransition;
+            }
+        }
+
+        public IAssetLoader AssetLoader
+        {
+            get
+            {
+                return Navigation.AssetLoader;
+            }
+            set
+            {
+                Navigation.AssetLoader = value;
+            }
+        }
+
+        void Awake()
+        {
+            ContainerName = string.IsNullOrWhiteSpace(_name) ? gameObject.name : _name;
+            instances[ContainerName] = (TContainer)this;
+        }
+
+        void OnDestroy()
+        {
+            if (ContainerName != null && instances.TryGetValue(ContainerName, out var container) && container == this)
+            {
+                instances.Remove(ContainerName);
+            }
+        }
+
+        public static TContainer Find(string containerName)
+        {
+            if (containerName != null && instances.TryGetValue(containerName, out var container) && container != null)
+            {
+                return container;
+            }
+            Debug.LogError($"No {typeof(TContainer).Name} named \"{containerName}\" exists.");
+            return null;
+        }
+
+        public AsyncProcessHandle Pop(bool playAnimation = true)
+        {
+            var handle = new AsyncProcessHandle();
+            return Navigation.Start(Navigation.Pop(handle), handle);
+        }
+
+        public AsyncProcessHandle Preload(string resourceKey, bool loadAsync = true)
+        {
+            var handle = new AsyncProcessHandle();
+            return Navigation.Start(Navigation.Preload(resourceKey, loadAsync, handle), handle);
+        }
+
+        public void ReleasePreloaded(string resourceKey)
+        {
+            Navigation.ReleasePreloaded(resourceKey);
+        }
+    }
+
     internal enum LifecycleStep
     {
         Initialize,
@@ -105,37 +374,68 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
     }
 
     // The lifecycle events of one page or modal, the screen itself among them at priority 0; lower priorities run first.
-    internal sealed class LifecycleEventList<TEvent> where TEvent : class
+    internal sealed class LifecycleEventList
     {
-        readonly List<(TEvent lifecycleEvent, int priority)> entries = new List<(TEvent, int)>();
-        readonly Func<TEvent, LifecycleStep, IEnumerator> dispatch;
+        readonly List<(IScreenLifecycleEvent lifecycleEvent, int priority)> entries = new List<(IScreenLifecycleEvent, int)>();
 
-        internal LifecycleEventList(TEvent owner, Func<TEvent, LifecycleStep, IEnumerator> dispatch)
+        internal LifecycleEventList(IScreenLifecycleEvent owner)
         {
             entries.Add((owner, 0));
-            this.dispatch = dispatch;
         }
 
-        internal void Add(TEvent lifecycleEvent, int priority)
+        internal void Add(IScreenLifecycleEvent lifecycleEvent, int priority)
         {
             int index = entries.FindLastIndex(entry => entry.priority <= priority) + 1;
             entries.Insert(index, (lifecycleEvent, priority));
         }
 
-        internal void Remove(TEvent lifecycleEvent)
+        internal void Remove(IScreenLifecycleEvent lifecycleEvent)
         {
             entries.RemoveAll(entry => entry.lifecycleEvent == lifecycleEvent);
         }
 
         internal IEnumerator Run(LifecycleStep step)
         {
-            foreach ((TEvent lifecycleEvent, int priority) in entries.ToArray())
+            foreach ((IScreenLifecycleEvent lifecycleEvent, int priority) in entries.ToArray())
             {
-                var routine = dispatch(lifecycleEvent, step);
+                var routine = Dispatch(lifecycleEvent, step);
                 if (routine != null)
                 {
                     yield return routine;
                 }
+            }
+        }
+
+        static IEnumerator Dispatch(IScreenLifecycleEvent lifecycleEvent, LifecycleStep step)
+        {
+            switch (step)
+            {
+                case LifecycleStep.Initialize:
+                    return lifecycleEvent.Initialize();
+                case LifecycleStep.WillPushEnter:
+                    return lifecycleEvent.WillPushEnter();
+                case LifecycleStep.DidPushEnter:
+                    lifecycleEvent.DidPushEnter();
+                    return null;
+                case LifecycleStep.WillPushExit:
+                    return lifecycleEvent.WillPushExit();
+                case LifecycleStep.DidPushExit:
+                    lifecycleEvent.DidPushExit();
+                    return null;
+                case LifecycleStep.WillPopEnter:
+                    return lifecycleEvent.WillPopEnter();
+                case LifecycleStep.DidPopEnter:
+                    lifecycleEvent.DidPopEnter();
+                    return null;
+                case LifecycleStep.WillPopExit:
+                    return lifecycleEvent.WillPopExit();
+                case LifecycleStep.DidPopExit:
+                    lifecycleEvent.DidPopExit();
+                    return null;
+                case LifecycleStep.Cleanup:
+                    return lifecycleEvent.Cleanup();
+                default:
+                    return null;
             }
         }
     }

@@ -69,6 +69,7 @@ namespace Zenject
             }
             container.ResolveNonLazy();
             List<IInitializable> initializables = container.ResolveAllLocal<IInitializable>();
+            Debug.Log("[Zenject] " + GetType().Name + " '" + name + "' installed in scene '" + gameObject.scene.name + "'; initializing " + initializables.Count + " IInitializable");
             state.Tickables = container.ResolveAllLocal<ITickable>();
             state.Disposables = container.ResolveAllLocal<IDisposable>();
             foreach (IInitializable initializable in initializables)

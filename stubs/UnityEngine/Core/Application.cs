@@ -107,6 +107,7 @@ namespace UnityEngine
             {
                 quitRequested = true;
                 quitCode = exitCode;
+                Debug.Log("[Engine] Application.Quit(" + exitCode + "): the loop stops after this frame");
             }
         }
 
