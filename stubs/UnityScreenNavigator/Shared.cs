@@ -373,14 +373,16 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
         Cleanup
     }
 
-    // The lifecycle events of one page or modal, the screen itself among them at priority 0; lower priorities run first.
+    // The lifecycle events of one page or modal; the screen itself joins at priority 0 when its first step runs, after the events added in Awake; lower priorities run first.
     internal sealed class LifecycleEventList
     {
         readonly List<(IScreenLifecycleEvent lifecycleEvent, int priority)> entries = new List<(IScreenLifecycleEvent, int)>();
 
+        IScreenLifecycleEvent owner;
+
         internal LifecycleEventList(IScreenLifecycleEvent owner)
         {
-            entries.Add((owner, 0));
+            this.owner = owner;
         }
 
         internal void Add(IScreenLifecycleEvent lifecycleEvent, int priority)
@@ -396,6 +398,11 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
 
         internal IEnumerator Run(LifecycleStep step)
         {
+            if (owner != null)
+            {
+                Add(owner, 0);
+                owner = null;
+            }
             foreach ((IScreenLifecycleEvent lifecycleEvent, int priority) in entries.ToArray())
             {
                 var routine = Dispatch(lifecycleEvent, step);
