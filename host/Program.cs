@@ -41,7 +41,7 @@ namespace Gardador.SBW.Host
         }
 
         // The ProjectContext object: ProjectInstaller with blank assets and prefabs in its fields, then ProjectContext, whose Awake installs.
-        static void BuildProjectContext(string inputActionsPath)
+        public static void BuildProjectContext(string inputActionsPath)
         {
             GameObject project = new GameObject("ProjectContext");
             ProjectInstaller installer = project.AddComponent<ProjectInstaller>();

@@ -61,14 +61,14 @@ namespace Gardador.SBW
 		/// <summary>
 		/// Collects every tutorial tied to the given world and stage pair, so one stage can unlock
 		/// several tutorials. The out array is never null, though it can be empty. The returned
-		/// bool comes straight from Extenstions.IsNullOrEmpty on that array.
+		/// bool is true when at least one tutorial was found.
 		/// </summary>
 		public bool TryGetUnlockItemData(int world, int stage, out string[] tutorialNames)
 		{
 			tutorialNames = clearedStages.Where(clearedStage => clearedStage.World == world && clearedStage.Stage == stage)
 										 .Select(x => x.TutorialName)
 										 .ToArray();
-			return Extenstions.IsNullOrEmpty(tutorialNames);
+			return !Extenstions.IsNullOrEmpty(tutorialNames);
 		}
 
 		/// <summary>
@@ -79,7 +79,7 @@ namespace Gardador.SBW
 			tutorialNames = obtainingItems.Where(item => item.ItemId == itemId)
 										  .Select(x => x.TutorialName)
 										  .ToArray();
-			return Extenstions.IsNullOrEmpty(tutorialNames);
+			return !Extenstions.IsNullOrEmpty(tutorialNames);
 		}
 
 		/// <summary>
@@ -90,7 +90,7 @@ namespace Gardador.SBW
 			tutorialNames = firstObtainingItemTypes.Where(item => item.ItemType == itemType)
 												   .Select(x => x.TutorialName)
 												   .ToArray();
-			return Extenstions.IsNullOrEmpty(tutorialNames);
+			return !Extenstions.IsNullOrEmpty(tutorialNames);
 		}
 	}
 }
