@@ -46,6 +46,7 @@ namespace Gardador.SBW
         public async UniTask<T[]> TransitionAsync<T>(string[] sceneNames, FadeType fadeType = FadeType.Normal, CancellationToken cancellationToken = default) where T : IGameFlowScene
         {
             cancellationToken.ThrowIfCancellationRequested();
+            IsTransitioning = true;
 
             // フェードアウト
             await FadeOutAsync(fadeType, cancellationToken);
@@ -65,6 +66,7 @@ namespace Gardador.SBW
 
             // フェードイン
             await FadeInAsync(fadeType, cancellationToken);
+            IsTransitioning = false;
 
             return list.ToArray();
         }

@@ -85,6 +85,9 @@ namespace Gardador.SBW.Tests
             Serialized.Set(player.AddComponent<PlayerGamingInput>(), "inputRaw", raw);
             Serialized.Set(player.AddComponent<PlayerItemPicker>(), "popUpTextSettings", ScriptableObject.CreateInstance<ItemPopUpTextSettings>());
             player.AddComponent<PlayerMenuOpenTrigger>();
+            // The body the physics step finds the player by: its character capsule on a kinematic Rigidbody.
+            player.AddComponent<CapsuleCollider>();
+            player.AddComponent<Rigidbody>().isKinematic = true;
             new GameObject("Main").AddComponent<PageContainer>();
             var context = new GameObject("SceneContext");
             context.AddComponent<StageInstaller>().Test = this;
@@ -116,6 +119,7 @@ namespace Gardador.SBW.Tests
         private static FieldItemObject Item(FieldItemData data, params ItemData[] contents)
         {
             var item = new GameObject("Item") { tag = "Item" };
+            item.transform.position = new Vector3(0f, 0f, 10f);
             var trigger = item.AddComponent<SphereCollider>();
             trigger.isTrigger = true;
             var fieldItem = contents.Length > 0 ? item.AddComponent<PresentBoxGold>() : item.AddComponent<FieldItemObject>();
@@ -128,10 +132,15 @@ namespace Gardador.SBW.Tests
             return fieldItem;
         }
 
-        // The physics stand-in sends no trigger messages: this is the OnTriggerEnter the engine sends when two triggers meet.
+        // The other is carried onto the receiver and frames run until a physics step has passed, which sends OnTriggerEnter.
         private static void Touch(Component receiver, Component other)
         {
-            receiver.GetType().GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(receiver, new object[] { other.GetComponent<Collider>() });
+            other.transform.position = receiver.transform.position;
+            var lastStep = Time.fixedTime;
+            for (var frame = 0; frame < 10 && Time.fixedTime == lastStep; frame++)
+            {
+                Frames(1);
+            }
         }
 
         private static FieldItemData Key() => new FieldItemData(ItemID.Key_PortalKey_Circle, FieldItemType.Key, 0);

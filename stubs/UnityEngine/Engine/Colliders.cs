@@ -62,6 +62,11 @@ namespace UnityEngine
     {
         private PhysicMaterial instanceMaterial;
 
+        static Collider()
+        {
+            TriggerMessages.Start();
+        }
+
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public float contactOffset { get; set; } = 0.01f;

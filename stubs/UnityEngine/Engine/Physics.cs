@@ -145,6 +145,7 @@ namespace UnityEngine
             }
         }
 
+        internal static bool IsIgnoredPair(Collider collider1, Collider collider2) => ignoredPairs.Count > 0 && ignoredPairs.Contains((collider1, collider2));
 
         private static IEnumerable<Collider> Candidates(int layerMask, QueryTriggerInteraction interaction)
         {

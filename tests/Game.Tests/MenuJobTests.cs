@@ -1,0 +1,408 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DarkTonic.MasterAudio;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.InputSystem;
+using UnityEngine.InputSystem.Controls;
+using UnityEngine.InputSystem.UI;
+using UnityEngine.Localization;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using UnityScreenNavigator.Runtime.Core.Modal;
+using UnityScreenNavigator.Runtime.Core.Page;
+using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
+using Xunit;
+using Zenject;
+using Object = UnityEngine.Object;
+
+namespace Gardador.SBW.Tests
+{
+    // Menu jobs on the project context and a scene's installers (blank data but what a test fills); page prefabs built here.
+    public class MenuJobTests : EngineTest
+    {
+        private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        private readonly List<MonoInstaller> installers = new List<MonoInstaller>();
+
+        public MenuJobTests()
+        {
+            SavefileService.initialized = false;
+            AutoInjecter.Prefabs.Clear();
+            Scenes.Create("Title", LoadSceneMode.Single);
+            var project = Blank(new GameObject("ProjectContext").AddComponent<ProjectInstaller>());
+            var playerInput = Prefabs.Create("PlayerInput", typeof(PlayerInput));
+            playerInput.GetComponent<PlayerInput>().actions = InputActionAsset.FromJson(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions")));
+            Set(project, "playerInputPrefab", playerInput, "screenServicePrefab", Wire(Prefabs.Create("ScreenService", typeof(ScreenService), typeof(AutoSaveNoticeController), typeof(CanvasGroup))).GetComponent<ScreenService>(),
+                "systemOptionPrefab", Prefabs.Create("SystemOptionSettings", typeof(SystemOptionSettings)).GetComponent<SystemOptionSettings>());
+        }
+
+        // On a page prefab: injects it from the scene's container (as a ZenAutoInjecter does); its containers load the prefabs.
+        private sealed class AutoInjecter : MonoBehaviour, IAssetLoader
+        {
+            public static DiContainer Container;
+            public static readonly List<GameObject> Prefabs = new List<GameObject>();
+
+            private void Awake()
+            {
+                foreach (var pages in GetComponentsInChildren<PageContainer>(true))
+                {
+                    pages.AssetLoader = this;
+                }
+                Container.InjectGameObject(gameObject);
+            }
+
+            public AssetLoadHandle<T> Load<T>(string key) where T : Object
+            {
+                var prefab = Prefabs.FirstOrDefault(each => each.name == key) as T;
+                return new AssetLoadHandle<T> { IsDone = true, Status = prefab != null ? AssetLoadStatus.Success : AssetLoadStatus.Failed, Result = prefab };
+            }
+
+            public AssetLoadHandle<T> LoadAsync<T>(string key) where T : Object => Load<T>(key);
+
+            public void Release<T>(AssetLoadHandle<T> handle) where T : Object
+            {
+            }
+        }
+
+        // The scene objects (title and stage) that these menus do not use.
+        private sealed class SceneObjects : MonoInstaller
+        {
+            public override void InstallBindings()
+            {
+                None<ITreasurePreview>();
+                None<IStageStartSequence>();
+                None<IAreaWarpSequence>();
+                None<IStageContinueSequence>();
+                None<IAreaOutroSequence>();
+                None<IPlayerCamera>();
+                None<IFieldScorePopUpper>();
+                None<IStageRewardItemUnlocker>();
+            }
+
+            private void None<T>() => Container.Bind<T>().FromInstance(default);
+        }
+
+        private T Blank<T>(T installer) where T : MonoInstaller
+        {
+            foreach (var field in installer.GetType().GetFields(Fields).Where(field => typeof(ScriptableObject).IsAssignableFrom(field.FieldType)))
+            {
+                field.SetValue(installer, ScriptableObject.CreateInstance(field.FieldType));
+            }
+            installers.Add(installer);
+            return installer;
+        }
+
+        private T Asset<T>() => installers.SelectMany(installer => installer.GetType().GetFields(Fields).Where(field => field.FieldType == typeof(T)).Select(field => (T)field.GetValue(installer))).First();
+
+        private static T Set<T>(T target, params object[] fields)
+        {
+            for (var index = 0; index < fields.Length; index += 2)
+            {
+                Serialized.Set(target, (string)fields[index], fields[index + 1]);
+            }
+            return target;
+        }
+
+        // Links the game's components' unset serialised references as a prefab does: to components at or below, a new child or asset.
+        private static GameObject Wire(GameObject root)
+        {
+            foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true).Where(component => component.GetType().Assembly == typeof(ProjectInstaller).Assembly))
+            {
+                for (var type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                {
+                    foreach (var field in type.GetFields(Fields).Where(field => (field.IsPublic || field.IsDefined(typeof(SerializeField))) && field.GetValue(component) is null or Array { Length: 0 }))
+                    {
+                        var element = field.FieldType.GetElementType() ?? field.FieldType;
+                        object value = field.FieldType == typeof(GameObject) ? Part(component.gameObject, field.Name)
+                            : field.FieldType == typeof(Transform) ? Part(component.gameObject, field.Name).transform
+                            : typeof(ScriptableObject).IsAssignableFrom(field.FieldType) ? ScriptableObject.CreateInstance(field.FieldType)
+                            : field.FieldType.IsArray ? Array.CreateInstance(element, 0)
+                            : typeof(Component).IsAssignableFrom(element) ? component.GetComponentInChildren(element, true) : null;
+                        if (value != null)
+                        {
+                            field.SetValue(component, value);
+                        }
+                    }
+                }
+            }
+            return root;
+        }
+
+        // The scene: its installers and main page and modal containers; the player's pad in slot 0.
+        private DiContainer Scene(Action data, params Type[] types)
+        {
+            var scene = new GameObject("SceneContext");
+            foreach (var type in types)
+            {
+                Blank((MonoInstaller)scene.AddComponent(type));
+            }
+            Set(Asset<MainContainerKeyData>(), "mainPageContainerKey", "Main", "mainModalContainerKey", "MainModal");
+            Set(Asset<StageListData>(), "lastWorld", 2, "stageCountPerWorld", 3);
+            data();
+            installers[0].gameObject.AddComponent<ProjectContext>();
+            scene.AddComponent<SceneObjects>();
+            AutoInjecter.Container = scene.AddComponent<SceneContext>().Container;
+            Containers("Main");
+            new GameObject("MainModal", typeof(RectTransform)).AddComponent<ModalContainer>();
+            Assert.True(AutoInjecter.Container.Resolve<PcPlayerInputAssigner>().TryRegisterDevice(Pad));
+            return AutoInjecter.Container;
+        }
+
+        // As the boot and a new game do: the play timer and save service set up, the starting data in place.
+        private static void NewGame(DiContainer container)
+        {
+            new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
+            var saves = container.Resolve<SaveLoadEvent>();
+            saves.Initialize();
+            saves.NewGame();
+        }
+
+        private static void Containers(params string[] names)
+        {
+            foreach (var name in names)
+            {
+                new GameObject(name, typeof(RectTransform)).AddComponent<PageContainer>().AssetLoader = new GameObject().AddComponent<AutoInjecter>();
+            }
+        }
+
+        private GameObject Page(string key, params Type[] components)
+        {
+            var page = Prefabs.Create(key, new[] { typeof(RectTransform), typeof(AutoInjecter) }.Concat(components).ToArray());
+            AutoInjecter.Prefabs.Add(page);
+            return page;
+        }
+
+        private static GameObject Part(GameObject parent, string name, params Type[] components)
+        {
+            var part = Prefabs.Create(name, new[] { typeof(RectTransform) }.Concat(components).ToArray());
+            part.transform.SetParent(parent.transform, false);
+            return part;
+        }
+
+        // A one-column scroll list with its content, and a cursor.
+        private static void List(GameObject page, Type cursor)
+        {
+            var list = Part(page, "List", typeof(ScrollRect), typeof(VerticalLayoutGroup), typeof(VerticalScrollView));
+            list.GetComponent<ScrollRect>().content = Part(list, "Content").GetComponent<RectTransform>();
+            Set(list.GetComponent<VerticalScrollView>(), "viewCount", 5);
+            var image = Part(page, "Cursor", typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString), typeof(ScrollText), cursor).GetComponent<Image>();
+            Set(image.GetComponent(cursor), "graphics", new Graphic[] { image });
+        }
+
+        private static Component Row(string name, Type type) => Wire(Prefabs.Create(name, typeof(RectTransform), typeof(UIButton), typeof(TextMeshProUGUI), typeof(LocalizeString), type)).GetComponent(type);
+
+        private static Gamepad Pad => Gamepad.current;
+
+        private static PlayerInput Slot(int index) => PcPlayerInputAssigner.TryGetDeviceForSlot(index);
+
+        private static string Bound(int slot, string action) => Slot(slot).actions.FindAction(action).bindings[0].effectivePath;
+
+        private static void Press(ButtonControl button)
+        {
+            button.StandInPress();
+            Frames(1);
+            button.StandInRelease();
+            Frames(2);
+        }
+
+        // The title's options as its menu opens them, down to the main menu: buttons Sound, then Controller.
+        private DiContainer Options(Action data = null)
+        {
+            var container = Scene(() =>
+            {
+                Set(Asset<OptionKeyData>(), "topOptionViewKey", "Top", "optionViewKey", "Option", "optionMainMenuViewKey", "Menu", "soundOptionMenuViewKey", "Sound",
+                    "keyRebindOptionMenuViewKey", "Rebind", "topOptionPageContainerKey", "TopPages", "optionPageContainerKey", "OptionPageContainer");
+                var types = new List<OptionButtonType> { OptionButtonType.Sound, OptionButtonType.Controller };
+                Set(Asset<OptionButtonsData>(), "optionButtonDataList", types.Select(type => Set(new OptionButtonData(), "type", type)).ToList(),
+                    "showOptionButtonTypeList", new List<ShowOptionButtonList> { Set(new ShowOptionButtonList(), "type", OptionType.Top, "showOptionButtonTypeList", types) });
+                data?.Invoke();
+            }, typeof(TitleInstaller));
+            Part(Page("Top", typeof(BaseOptionPageView), typeof(TopOptionPresenter), typeof(MultiplayerEventSystem), typeof(InputSystemUIInputModule), typeof(KeyGuideParent)), "TopPages", typeof(PageContainer));
+            Part(Page("Option", typeof(OptionPageView), typeof(OptionPresenter)), "OptionPageContainer", typeof(PageContainer));
+            var menu = Page("Menu", typeof(OptionMainMenuPageView), typeof(OptionMainMenuPresenter));
+            Set(menu.GetComponent<OptionMainMenuPageView>(), "optionButtonPrefab", Row("OptionButton", typeof(OptionButton)));
+            List(menu, typeof(DescriptionTextCursor));
+            AutoInjecter.Prefabs.ForEach(page => Wire(page));
+            var titleModel = container.Resolve<TitleModel>();
+            titleModel.SetPlayerInput();
+            PageContainer.Find("Main").Push(titleModel.TopOptionViewKey, true, true);
+            Frames(5);
+            return container;
+        }
+
+        [Fact]
+        public void TheOptionsMenuOpensTheSoundPageWhereAStickPushStepsTheBgmVolumeByOnePercent()
+        {
+            var container = Options(() => Set(Asset<SoundOptionButtonsData>(), "soundOptionButtonDataList", new List<SoundOptionButtonData> { new SoundOptionButtonData() },
+                "showSoundOptionButtonTypeList", new List<SoundOptionButtonType> { SoundOptionButtonType.BGM }));
+            var mixer = container.Resolve<SystemOptionSettings>().AudioMixer;
+            mixer.SetVolume(AudioMixerExtension.BGM_MasterVolume, 0.5f);
+            var sound = Page("Sound", typeof(SoundOptionMenuPageView), typeof(SoundOptionMenuPresenter));
+            var button = Row("SoundButton", typeof(SoundOptionButton));
+            Part(button.gameObject, "Slider", typeof(Slider));
+            Set(sound.GetComponent<SoundOptionMenuPageView>(), "soundOptionButtonPrefab", Wire(button.gameObject).GetComponent<SoundOptionButton>());
+            Set(sound.GetComponent<SoundOptionMenuPresenter>(), "audioMixer", mixer, "pressSeconds", 0.5f, "pressedIntervalSeconds", 0.1f);
+            List(sound, typeof(Cursor));
+            Wire(sound);
+            var options = PageContainer.Find("OptionPageContainer");
+            Press(Pad.buttonSouth);
+            Assert.IsType<SoundOptionMenuPageView>(options.Pages[1]);
+            Pad.leftStick.StandInSet(Vector2.right);
+            Frames(2);
+            Pad.leftStick.StandInSet(Vector2.zero);
+            Frames(2);
+            Assert.True(mixer.GetFloat(AudioMixerExtension.BGM_MasterVolume, out var decibel));
+            Assert.Equal(0.51f, SoundUtility.DecibelToVolume(decibel), 4);
+
+            Press(Pad.buttonEast);
+            Assert.IsType<OptionMainMenuPageView>(Assert.Single(options.Pages));
+        }
+
+        // The key rebind page: rows for Gaming/Jump, UI/Navigate, Submit and Cancel; the first is selected (rows are not laid out).
+        private void KeyRebindPage(string first = "Jump")
+        {
+            var data = ScriptableObject.CreateInstance<KeyRebindData>();
+            data.maps = new[] { ("Gaming", "Jump", "buttonSouth"), ("UI", "Navigate", "dpad"), ("UI", "Submit", "buttonSouth"), ("UI", "Cancel", "buttonEast") }.OrderBy(row => row.Item2 != first)
+                .Select(row => new KeyRebindData.MapData { mapName = row.Item1, actions = new[] { new KeyRebindData.ActionData { actionName = row.Item2, gamepadBindingPath = "<Gamepad>/" + row.Item3 } } }).ToArray();
+            var page = Page("Rebind", typeof(KeyRebindView), typeof(KeyRebindPresenter));
+            var row = Prefabs.Create("KeyRebindRow", typeof(RectTransform), typeof(UIButton), typeof(KeyRebindButton));
+            Part(row, "Name", typeof(TextMeshProUGUI), typeof(LocalizeString));
+            Part(row, "KeyGuide", typeof(KeyGuide));
+            Set(page.GetComponent<KeyRebindView>(), "keyRebindButtonPrefab", Wire(row).GetComponent<KeyRebindButton>(), "keyRebindData", data,
+                "yesNoDialogUIKeyData", Set(ScriptableObject.CreateInstance<YesNoDialogUIKeyData>(), "yesNoDialogViewKey", "YesNoDialog"));
+            List(page, typeof(Cursor));
+            Wire(page);
+        }
+
+        [Fact]
+        public void AButtonReboundOnTheControllerPageIsSavedOnLeavingAndAPadJoiningLaterGetsIt()
+        {
+            var container = Options();
+            KeyRebindPage();
+            var options = PageContainer.Find("OptionPageContainer");
+            Press(Pad.dpad.down);
+            Press(Pad.buttonSouth);
+            Assert.IsType<KeyRebindView>(options.Pages[1]);
+
+            // Submit on the Jump row waits for a button; the left trigger is taken. Cancel leaves and saves.
+            Press(Pad.buttonSouth);
+            Press(Pad.leftTrigger);
+            Assert.Equal("<Gamepad>/leftTrigger", Bound(0, "Gaming/Jump"));
+            Press(Pad.buttonEast);
+            Assert.Single(options.Pages);
+            Assert.True(File.Exists(Path.Combine(DataPath, "Steam", "Input", "KeyRebind_1_Gamepad.json")));
+
+            Assert.True(container.Resolve<PcPlayerInputAssigner>().TryRegisterDevice(InputSystem.AddDevice<Gamepad>()));
+            Assert.Equal("<Gamepad>/leftTrigger", Bound(1, "Gaming/Jump"));
+        }
+
+        [Theory]
+        [InlineData("Jump", "")]
+        [InlineData("Submit", "<Gamepad>/buttonSouth")]
+        public void DeletingABindingIsUndoneWhenItWouldLeaveTheMenuWithoutSubmit(string action, string left)
+        {
+            Options();
+            KeyRebindPage(action);
+            Press(Pad.dpad.down);
+            Press(Pad.buttonSouth);
+
+            Press(Pad.buttonWest);
+            Assert.Equal(left, Bound(0, action));
+        }
+
+        [Fact]
+        public void TheSoundCollectionPlaysAnOwnedTrackAndBuysALockedOneWithCoins()
+        {
+            var owned = new SoundItemData(ItemID.BGM_Tittle_A_01, new SoundItemExcelRow());
+            var locked = new SoundItemData(ItemID.BGM_Menu_A_01, new SoundItemExcelRow());
+            var container = Scene(() =>
+            {
+                Set(Asset<ItemListData>(), "items", new ItemData[] { owned, locked }, "soundItems", new[] { owned, locked });
+                Set(Asset<ShopItemListData>(), "shopItems", new[] { new ShopItemUnlockData(locked.ID, 1) });
+                var prices = (System.Collections.IList)typeof(CoinMasterData).GetField("priceData", Fields).GetValue(Asset<CoinMasterData>());
+                prices.Add(Activator.CreateInstance(prices.GetType().GetGenericArguments()[0], 1, ItemType.Sound, 30));
+                Set(Asset<ItemConditionSettings>(), "defaultObtainedItems", new[] { owned.ID });
+                Set(Asset<GameSaveDataStartSetting>(), "sushiCoinCount", 100);
+                Set(Asset<CollectionKeyData>(), "collectionSelectMenuPageContainerKey", "Collection");
+            }, typeof(TitleInstaller));
+            NewGame(container);
+            // Master Audio with the track's playlist, its loader, the BGM player.
+            var audio = new GameObject("MasterAudio").AddComponent<MasterAudio>();
+            audio.musicPlaylists = new List<MasterAudio.Playlist> { new MasterAudio.Playlist { playlistName = owned.ID.ToString() } };
+            Set(audio.gameObject.AddComponent<MasterAudioLoader>(), "masterAudioScene", new AssetReferenceScene("MasterAudio"));
+            Func<PlaylistController> playlist = () => new GameObject().AddComponent<PlaylistController>();
+            var bgm = Set(audio.gameObject.AddComponent<BGMPlayer>(), "bgmController", playlist(), "introController", playlist(), "synchronizeSEController", playlist());
+            Containers("Collection", "OptionPageContainer");
+            var page = Page("SoundCollection", typeof(SoundCollectionMenuPageView), typeof(SoundCollectionMenuPresenter), typeof(CollectionListPresenter), typeof(CollectionList), typeof(CollectionPreviewImageUpdater), typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString));
+            Part(page, "Decide", typeof(KeyGuide), typeof(CollectionListDecideKeyGuide));
+            var item = Prefabs.Create("SoundItem", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(SoundCollectionListItem));
+            Part(item, "Name", typeof(TextMeshProUGUI), typeof(LocalizeString), typeof(ScrollText));
+            Set(page.GetComponent<CollectionList>(), "buttonPrefab", Row("CollectionButton", typeof(CollectionListButton)), "itemPrefab", Wire(item).GetComponent<SoundCollectionListItem>());
+            List(page, typeof(Cursor));
+            Wire(page);
+
+            // As the map's player opens the collection (it may buy), and the collection menu opens its sound category.
+            var collection = container.Resolve<CollectionModel>();
+            collection.SetPlayerInput(Slot(0));
+            collection.SetIsPlayerPurchasable(true);
+            PageContainer.Find("Collection").Push("SoundCollection", true, false);
+            Frames(5);
+            var list = PageContainer.Find("Collection").GetComponentInChildren<CollectionList>();
+            Assert.Equal("1 / 2", list.GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal(CollectionListItem.CoverType.Purchasable, list.GetItem(1).Content.CoverType);
+            // Submit on the first row as the event system sends it (it is not selected here: see the report).
+            list.GetComponentInChildren<UIButton>().OnSubmit(null);
+            Frames(2);
+            Assert.Equal(owned.ID.ToString(), bgm.BGMName);
+
+            // What the unlock dialog's Yes runs once the reveal page is left.
+            list.GetComponent<CollectionListPresenter>().OnPurchase(list.GetItem(1).Content);
+            Assert.Equal(70, container.Resolve<SushiCoinHolder>().Count.Value);
+            Assert.Equal("2 / 2", list.GetComponent<TextMeshProUGUI>().text);
+            // Saved: the save took the items' state.
+            Assert.True(container.Resolve<ISaveDataHolder>().GameSave.ItemAcquisitionDictionary.Dictionary[locked.ID].IsObtained);
+        }
+
+        [Fact]
+        public void AStageTutorialPausesForItsMessageThenWaitsForTheActionAndIsRecorded()
+        {
+            var container = Scene(() =>
+            {
+                var steps = Set(new TutorialDataSet("Kick"), "tutorialData", new List<TutorialData> { new MessageTutorialData("Tutorial_Kick", "Winda"), new KeyGuideTutorialData("Tutorial_Kick_Key", default, TutorialActionType.Kick) });
+                Set(Asset<TutorialSettings>(), "tutorialDataSet", new List<TutorialDataSet> { steps });
+                Set(Asset<TutorialKeyData>(), "tutorialViewKey", "Tutorial", "tutorialMessageViewKey", "TutorialMessage", "tutorialKeyGuideViewKey", "TutorialKeyGuide", "tutorialSubContainerKey", "TutorialSub");
+                Set(Asset<InGameKeyData>(), "tutorialContainerKey", "TutorialContainer");
+                Set(Asset<MessageWindowData>(), "speakerDataList", new List<SpeakerData> { Set(new SpeakerData(), "speakerID", "Winda", "iconReferenceSprite", new AssetReferenceSprite("Winda")) });
+            }, typeof(IngameSettingsInstaller), typeof(IngameUIInstaller), typeof(IngameProductionEnvironment));
+            NewGame(container);
+            Containers("TutorialContainer");
+            Part(Page("Tutorial", typeof(TutorialView), typeof(TutorialPresenter), typeof(KeyGuideParent)), "TutorialSub", typeof(PageContainer));
+            Set(Page("TutorialMessage", typeof(TutorialMessageView), typeof(TutorialMessagePresenter), typeof(MessageWindow), typeof(KeyGuideParent), typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString)).GetComponent<TutorialMessageView>(), "stringTable", new LocalizedStringTable());
+            Part(Page("TutorialKeyGuide", typeof(TutorialKeyGuideView), typeof(TutorialKeyGuidePresenter)), "KeyGuide", typeof(KeyGuide));
+            AutoInjecter.Prefabs.ForEach(page => Wire(page));
+            var pause = container.Resolve<IPauseEventSetter>();
+
+            // The area is playable (menus open); the leader's trigger opens the tutorial the area announced.
+            container.Resolve<IInGameModel>().SetEnableMenuOpen(true);
+            container.Resolve<TutorialModel>().StartTutorial("Kick", Slot(0));
+            Frames(5);
+            var steps = PageContainer.Find("TutorialSub");
+            Assert.IsType<TutorialMessageView>(Assert.Single(steps.Pages));
+            Assert.True(pause.IsPause);
+            Assert.True(container.Resolve<ISaveDataHolder>().GameSave.ExistsTutorialName("Kick"));
+
+            Press(Pad.buttonSouth);
+            Frames(3);
+            Assert.IsType<TutorialKeyGuideView>(Assert.Single(steps.Pages));
+            Assert.False(pause.IsPause);
+            container.Resolve<IIngameTutorialActionEventTrigger>().Notify(TutorialActionType.Kick);
+            Frames(5);
+            Assert.Empty(PageContainer.Find("TutorialContainer").Pages);
+        }
+    }
+}

@@ -1,0 +1,396 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UniRx;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using Zenject;
+
+namespace Gardador.SBW.Tests
+{
+    /// <summary>
+    /// Missions, progress and unlock bookkeeping, and the status menu's shop and slots, through the
+    /// program's classes bound as its installers bind them.
+    /// </summary>
+    public class ProgressJobTests : EngineTest
+    {
+        private const int StartCoins = 500;
+
+        public ProgressJobTests()
+        {
+            // SavefileService keeps its folder for the whole process; each test has its own persistentDataPath.
+            SavefileService.initialized = false;
+        }
+
+        private sealed class Installer : MonoInstaller
+        {
+            public Action<DiContainer> Bindings;
+
+            public override void InstallBindings() => Bindings(Container);
+        }
+
+        private static DiContainer Context(Action<DiContainer> bindings)
+        {
+            var context = new GameObject("ProjectContext");
+            context.AddComponent<Installer>().Bindings = bindings;
+            return context.AddComponent<ProjectContext>().Container;
+        }
+
+        private static void BindAsset<T>(DiContainer container, T asset = null) where T : ScriptableObject
+        {
+            container.BindInterfacesAndSelfTo<T>().FromInstance(asset ?? ScriptableObject.CreateInstance<T>()).AsSingle().NonLazy();
+        }
+
+        // The in-stage mission bindings of IngameSettingsInstaller, with the one updater these tests judge by.
+        private static DiContainer BootStage()
+        {
+            return Context(container =>
+            {
+                container.BindInterfacesAndSelfTo<PlayerList>().AsSingle().NonLazy();
+                // GameStateModel asks for it only to count players; missions never do.
+                container.Bind<IPlayerInputAssigner>().FromInstance(null);
+                container.BindInterfacesAndSelfTo<GameStateModel>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<PlayerDamageEvent>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<EnemyList>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<DefeatEnemyEvent>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<GiftbugCounter>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<MissionConditionRepository>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<MissionEvent>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<MissionDefeatAllEnemyUpdater>().AsSingle().NonLazy();
+            });
+        }
+
+        private static AbilityItemData Ability(ItemID id, string type, string parameters)
+        {
+            return new AbilityItemData(id, new AbilityItemExcelRow { id = id.ToString(), abilityType = type, parameters = parameters });
+        }
+
+        // ProjectInstaller's progress, item, shop and save bindings, and the status model of the map scene.
+        private static DiContainer BootProject()
+        {
+            var stageListData = ScriptableObject.CreateInstance<StageListData>();
+            Serialized.Set(stageListData, "lastWorld", 2);
+            Serialized.Set(stageListData, "stageCountPerWorld", 3);
+            var abilities = new[]
+            {
+                Ability(ItemID.Ability_LifeUp_01, "PrinceOfSteel", "HP:1"),
+                Ability(ItemID.Ability_LifeUp_02, "PrinceOfSteel", "HP:2"),
+                Ability(ItemID.Ability_LifeUp_03, "PrinceOfSteel", "HP:3"),
+                Ability(ItemID.Ability_KickPowerUp_01, "PrinceOfFervor", "KickForceMultiplier:1.5"),
+            };
+            var itemListData = ScriptableObject.CreateInstance<ItemListData>();
+            Serialized.Set(itemListData, "items", Array.ConvertAll(abilities, ability => (ItemData)ability));
+            Serialized.Set(itemListData, "abilityItems", abilities);
+            var itemConditionSettings = ScriptableObject.CreateInstance<ItemConditionSettings>();
+            Serialized.Set(itemConditionSettings, "defaultObtainedItems", new[] { ItemID.Ability_LifeUp_01, ItemID.Ability_KickPowerUp_01 });
+            var shopItemListData = ScriptableObject.CreateInstance<ShopItemListData>();
+            Serialized.Set(shopItemListData, "shopItems", new[]
+            {
+                new ShopItemUnlockData(ItemID.Ability_LifeUp_01, 2),
+                new ShopItemUnlockData(ItemID.Ability_LifeUp_02, 2),
+                new ShopItemUnlockData(ItemID.Ability_LifeUp_03, 3),
+            });
+            var coinMasterData = ScriptableObject.CreateInstance<CoinMasterData>();
+            var prices = (IList)typeof(CoinMasterData).GetField("priceData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(coinMasterData);
+            var priceType = typeof(CoinMasterData).GetNestedType("PriceData", BindingFlags.NonPublic);
+            prices.Add(Activator.CreateInstance(priceType, 2, ItemType.Ability, 500));
+            prices.Add(Activator.CreateInstance(priceType, 3, ItemType.Ability, 800));
+            var startSetting = ScriptableObject.CreateInstance<GameSaveDataStartSetting>();
+            Serialized.Set(startSetting, "sushiCoinCount", StartCoins);
+            var screenService = Prefabs.Create("ScreenService", typeof(ScreenService), typeof(AutoSaveNoticeController), typeof(CanvasGroup));
+            Serialized.Set(screenService.GetComponent<ScreenService>(), "autoSaveNoticeController", screenService.GetComponent<AutoSaveNoticeController>());
+            Serialized.Set(screenService.GetComponent<AutoSaveNoticeController>(), "canvasGroup", screenService.GetComponent<CanvasGroup>());
+            var systemOptionPrefab = Prefabs.Create("SystemOptionSettings", typeof(SystemOptionSettings)).GetComponent<SystemOptionSettings>();
+            new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
+
+            return Context(container =>
+            {
+                container.BindInterfacesAndSelfTo<StageListSettings>().FromInstance(new StageListSettings(stageListData)).AsSingle().NonLazy();
+                BindAsset(container, itemListData);
+                container.BindInterfacesAndSelfTo<ItemDataRepository>().AsSingle().NonLazy();
+                BindAsset<ItemPlacementListData>(container);
+                container.BindInterfacesAndSelfTo<ItemPlacementResolver>().AsSingle().NonLazy();
+                BindAsset(container, shopItemListData);
+                container.BindInterfacesAndSelfTo<ShopItemRepository>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<ItemPurchaser>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<PlayerEquipmentSlotList>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<EquipmentSlotUpdateEvent>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<PlayerAbilitySlotList>().AsSingle().NonLazy();
+                BindAsset(container, coinMasterData);
+                container.BindInterfacesAndSelfTo<TutorialUnlocker>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<SystemOptionSettings>().FromComponentsInNewPrefab(systemOptionPrefab).AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<AchievementContentsUnlocker>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<GameProgressHolder>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<GameProgressUpdater>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<SushiCoinHolder>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<StageConditionRepository>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<StageSelectMapUnlockConditionRepository>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<ItemConditionRepository>().AsSingle().NonLazy();
+                container.BindInterfacesTo<ItemConditionSettings>().FromInstance(itemConditionSettings).AsSingle().NonLazy();
+                container.BindInterfacesTo<TutorialConditionSettings>().FromInstance(ScriptableObject.CreateInstance<TutorialConditionSettings>()).AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<HiddenTomConditionRepository>().AsSingle().NonLazy();
+                container.BindInterfacesTo<GameSaveDataStartSetting>().FromInstance(startSetting).AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<SaveDataHolder>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<SaveLoadEvent>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<AchievementService>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<ScreenService>().FromComponentInNewPrefab(screenService.GetComponent<ScreenService>()).AsSingle().NonLazy();
+                container.BindInterfacesTo<VoiceLocalizeSettings>().AsSingle().NonLazy();
+
+                BindAsset<MainContainerKeyData>(container);
+                BindAsset<CursorSettingData>(container);
+                BindAsset<StatusMenuKeyData>(container);
+                BindAsset<StatusTopButtonsData>(container);
+                BindAsset<ItemIconSpriteMasterData>(container);
+                BindAsset<EquipmentCategoryPanelsData>(container);
+                BindAsset<EquipmentPreviewMasterData>(container);
+                BindAsset<YesNoDialogUIKeyData>(container);
+                BindAsset<ResultKeyData>(container);
+                container.BindInterfacesAndSelfTo<TreasureResultModel>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<StatusModel>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<EquipmentPreviewGenerator>().AsSingle().NonLazy();
+            });
+        }
+
+        private static ISaveLoadEventSetter NewGame(DiContainer container)
+        {
+            var saveLoadEvent = container.Resolve<ISaveLoadEventSetter>();
+            saveLoadEvent.Initialize();
+            saveLoadEvent.NewGame();
+            return saveLoadEvent;
+        }
+
+        // The worker task posts back to the loop's context, so frames run until the posted work has come.
+        private static void RunUntil(Func<bool> done)
+        {
+            for (var frame = 0; frame < 1000 && !done(); frame++)
+            {
+                EngineLoop.Frame();
+                Thread.Sleep(1);
+            }
+            Assert.True(done());
+        }
+
+        // What ResultModel.SaveStageCondition does to progress after a clear.
+        private static void Clear(DiContainer container, int world, int stage)
+        {
+            container.Resolve<IStageConditionRepository>().GetCondition(world, stage).AddClearCount();
+            container.Resolve<IGameProgressUpdater>().Update();
+        }
+
+        private static (int, int) Progress(DiContainer container)
+        {
+            var progress = container.Resolve<IGameProgressHolder>().Progress;
+            return (progress.World, progress.Stage);
+        }
+
+        private static MissionData DefeatAllMission(string id, string parameters = null, bool noDamage = false)
+        {
+            return new MissionDefeatAllEnemy(new StageMissionExcelRow { id = id, area = 1, missionType = "AreaMission", parameters = parameters, isNoDamageMission = noDamage });
+        }
+
+        // Registered at the stage start and started when its area runs, as MissionSequencer does.
+        private static MissionCondition StartMission(DiContainer container, MissionData mission)
+        {
+            var updater = container.Resolve<MissionDefeatAllEnemyUpdater>();
+            updater.Register(mission);
+            updater.Start(mission);
+            return container.Resolve<MissionConditionRepository>().GetCondition(mission.ID);
+        }
+
+        [Fact]
+        public void ADefeatAllEnemiesMissionSucceedsOnceTheDefeatLeavesNoEnemyAndFinishesOnlyOnce()
+        {
+            var container = BootStage();
+            container.Resolve<IGameStateSetter>().SetState(GameState.Playing);
+            var finished = new List<string>();
+            container.Resolve<IMissionEvent>().OnFinished.Subscribe(mission => finished.Add(mission.ID));
+            var enemies = container.Resolve<IEnemyListSetter>();
+            var first = new GameObject("Enemy1").AddComponent<EnemyBehaviour>();
+            var second = new GameObject("Enemy2").AddComponent<EnemyBehaviour>();
+            enemies.Add(first);
+            enemies.Add(second);
+            var condition = StartMission(container, DefeatAllMission("DefeatAll"));
+            var defeats = container.Resolve<IDefeatEnemyEventTrigger>();
+
+            // As EnemySpawner and EnemyPresenter do when an enemy dies: off the list, then the defeat.
+            enemies.Remove(first);
+            defeats.Notify(default);
+            Assert.False(condition.IsDone.Value);
+            Assert.Empty(finished);
+            enemies.Remove(second);
+            defeats.Notify(default);
+            Assert.True(condition.IsDone.Value && condition.IsSucceed.Value);
+            defeats.Notify(default);
+            Assert.Equal(new[] { "DefeatAll" }, finished);
+        }
+
+        [Fact]
+        public void AMissionFailsWhenItsTimeRunsOutAndANoDamageMissionWhenAPlayerIsHurtWhilePlaying()
+        {
+            var container = BootStage();
+            var gameState = container.Resolve<IGameStateSetter>();
+            var finished = new List<string>();
+            container.Resolve<IMissionEvent>().OnFinished.Subscribe(mission => finished.Add(mission.ID));
+            var timed = StartMission(container, DefeatAllMission("Timed", "Time:1"));
+            var noDamage = StartMission(container, DefeatAllMission("NoDamage", noDamage: true));
+            var damage = container.Resolve<IPlayerDamageEventTrigger>();
+
+            // Outside Playing a hit counts for nothing and no time passes.
+            damage.Notify(null);
+            Frames(90);
+            Assert.Empty(finished);
+            gameState.SetState(GameState.Playing);
+            damage.Notify(null);
+            Assert.Equal(new[] { "NoDamage" }, finished);
+            Assert.True(noDamage.IsDone.Value && !noDamage.IsSucceed.Value);
+            Assert.False(timed.IsDone.Value);
+            Frames(50);
+            Assert.False(timed.IsDone.Value);
+            Frames(15);
+            Assert.True(timed.IsDone.Value && !timed.IsSucceed.Value);
+            Assert.Equal(new[] { "NoDamage", "Timed" }, finished);
+        }
+
+        [Fact]
+        public void EachClearOpensTheNextStageAndTheLastStageOfAWorldOpensTheNextWorld()
+        {
+            var container = BootProject();
+            NewGame(container);
+            var progress = container.Resolve<IGameProgressHolder>();
+
+            Clear(container, 1, 1);
+            Assert.Equal((1, 2), Progress(container));
+            Clear(container, 1, 2);
+            Assert.Equal((1, 3), Progress(container));
+            Assert.False(progress.IsStageUnlocked(2, 1));
+            Clear(container, 1, 3);
+            Assert.Equal((2, 1), Progress(container));
+            Assert.True(progress.IsStageUnlocked(1, 3) && progress.IsStageUnlocked(2, 1));
+            Assert.False(progress.IsStageUnlocked(2, 2));
+        }
+
+        [Fact]
+        public void ProgressStaysWhileItsStageIsNotClearedAndAtTheLastStageOfTheLastWorld()
+        {
+            var container = BootProject();
+            NewGame(container);
+            var updater = container.Resolve<IGameProgressUpdater>();
+
+            // A replayed earlier stage or no clear at all leaves the progress stage where it is.
+            updater.Update();
+            Assert.Equal((1, 1), Progress(container));
+            container.Resolve<IGameProgressSetter>().SetProgress(2, 3);
+            Clear(container, 2, 1);
+            Assert.Equal((2, 3), Progress(container));
+            Clear(container, 2, 3);
+            Assert.Equal((2, 3), Progress(container));
+        }
+
+        [Fact]
+        public void ALoadedGameWhoseProgressStageIsClearedMovesOnWithItsMapUnlocksAndANewGameLocksTheMapAgain()
+        {
+            var container = BootProject();
+            var saveLoadEvent = NewGame(container);
+            var map = container.Resolve<IStageSelectMapUnlockConditionRepository>();
+            container.Resolve<IGameProgressSetter>().SetProgress(1, 3);
+            container.Resolve<IStageConditionRepository>().GetCondition(1, 3).SetClearCount(1);
+            // As StageSelectMapSequencer.UnlockPanels marks the panels the progress has reached.
+            for (var stage = 1; stage <= 3; stage++)
+            {
+                map.GetUnlockCondition(1, stage).SetIsUnlocked(true);
+            }
+            GameSaveResult saved = null;
+            saveLoadEvent.OnSavedataSaved.Subscribe(result => saved = result);
+            saveLoadEvent.SetSaveFileNumber(0);
+            Assert.True(saveLoadEvent.Save());
+            RunUntil(() => saved != null && !saveLoadEvent.Busying);
+            Assert.True(saved.Success);
+
+            // Play goes on after the save, then the slot is loaded again.
+            container.Resolve<IGameProgressSetter>().SetProgress(1, 1);
+            GameLoadResult loaded = null;
+            saveLoadEvent.OnSavedataLoaded.Subscribe(result => loaded = result);
+            Assert.True(saveLoadEvent.Load());
+            RunUntil(() => loaded != null);
+
+            Assert.True(loaded.Success);
+            Assert.Equal((2, 1), Progress(container));
+            Assert.True(map.GetUnlockCondition(1, 3).IsUnlocked);
+
+            // A new game in the same run leaves nothing of the loaded map open.
+            saveLoadEvent.NewGame();
+            Assert.Equal((1, 1), Progress(container));
+            Assert.False(map.GetUnlockCondition(1, 1).IsUnlocked);
+        }
+
+        [Fact]
+        public void AShopAbilityBoughtWithAllTheCoinsIsOwnedAndEquippedInASlotGivesItsPower()
+        {
+            var container = BootProject();
+            NewGame(container);
+            container.Resolve<IGameProgressSetter>().SetProgress(2, 1);
+            var status = container.Resolve<IStatusModelSetter>();
+            var item = ItemID.Ability_LifeUp_02;
+            Assert.True(status.IsLockedItem(item) == false && !status.ItemConditionRepository.HasItem(item));
+
+            // What StatusModel.Unlock does once the player says yes.
+            var price = status.ShopItemRepository.GetPrice(item);
+            Assert.Equal(StartCoins, price);
+            Assert.True(container.Resolve<IItemPurchaser>().TryPurchase(item, price));
+            Assert.Equal(0, status.SushiCoinHolder.Count.Value);
+            Assert.True(status.ItemConditionRepository.HasItem(item));
+            Assert.Equal(price, container.Resolve<ISaveDataHolder>().GameSave.TotalNumberOfCoinsUsed);
+
+            // What AbilityListMenuPresenter does on submit of an owned ability into a chosen slot.
+            var slot = status.PlayerAbilitySlotList.GetAbilitySlot(0);
+            Assert.True(status.IsSelectableAbility(0, 1, item));
+            slot.SetAbility(1, (AbilityItemData)status.ItemDataRepository.GetItemData(item));
+            Assert.True(status.HasAbility(0, item));
+            Assert.Equal(2, slot.GetPlayerAbilityParameters().Hp);
+        }
+
+        [Fact]
+        public void TooFewCoinsRefuseAPurchaseAndAShopItemIsLockedUntilItsWorldUnlessAlreadyOwned()
+        {
+            var container = BootProject();
+            NewGame(container);
+            var status = container.Resolve<IStatusModelSetter>();
+            var item = ItemID.Ability_LifeUp_03;
+
+            Assert.True(status.IsLockedItem(item));
+            // Owned from the start, so never locked, though the shop sells it only from world 2.
+            Assert.False(status.IsLockedItem(ItemID.Ability_LifeUp_01));
+            container.Resolve<IGameProgressSetter>().SetProgress(3, 1);
+            Assert.False(status.IsLockedItem(item));
+
+            Assert.False(container.Resolve<IItemPurchaser>().TryPurchase(item, status.ShopItemRepository.GetPrice(item)));
+            Assert.Equal(StartCoins, status.SushiCoinHolder.Count.Value);
+            Assert.False(status.ItemConditionRepository.HasItem(item));
+            Assert.Equal(0, container.Resolve<ISaveDataHolder>().GameSave.TotalNumberOfCoinsUsed);
+        }
+
+        [Fact]
+        public void OnlyOneAbilityOfAKindFitsTheSlotsAndASwapWithAnEmptySlotMovesIt()
+        {
+            var container = BootProject();
+            NewGame(container);
+            var status = container.Resolve<IStatusModelSetter>();
+            var slot = status.PlayerAbilitySlotList.GetAbilitySlot(0);
+            slot.SetAbility(0, (AbilityItemData)status.ItemDataRepository.GetItemData(ItemID.Ability_LifeUp_01));
+
+            // Another of the same kind may only replace it in its own slot; another kind goes anywhere.
+            Assert.False(status.IsSelectableAbility(0, 1, ItemID.Ability_LifeUp_02));
+            Assert.True(status.IsSelectableAbility(0, 0, ItemID.Ability_LifeUp_02));
+            Assert.True(status.IsSelectableAbility(0, 1, ItemID.Ability_KickPowerUp_01));
+
+            status.SwapAbilitySlot(0, 2, 0);
+            Assert.Null(slot.Slots[0]);
+            Assert.Equal(ItemID.Ability_LifeUp_01, slot.Slots[2].ID);
+            Assert.Equal(1, slot.GetPlayerAbilityParameters().Hp);
+        }
+    }
+}

@@ -1,0 +1,442 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Cysharp.Threading.Tasks;
+using TMPro;
+using UniRx;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.Events;
+using UnityEngine.InputSystem;
+using UnityEngine.Localization;
+using UnityEngine.Playables;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using UnityScreenNavigator.Runtime.Core.Page;
+using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
+using Xunit;
+using Zenject;
+using Object = UnityEngine.Object;
+
+namespace Gardador.SBW.Tests
+{
+    /// <summary>
+    /// The game's sequences as the program joins them: the title, demo movies, a stage's areas, the way on after a stage.
+    /// </summary>
+    public class SequenceJobTests : EngineTest
+    {
+        private readonly List<UnityAction<Scene, LoadSceneMode>> sceneHooks = new();
+        private DiContainer stage;
+
+        public SequenceJobTests()
+        {
+            Gardador.SavefileService.initialized = false;
+        }
+
+        public override void Dispose()
+        {
+            sceneHooks.ForEach(hook => SceneManager.sceneLoaded -= hook);
+            base.Dispose();
+        }
+
+        // The project context as the host makes it, with the given assets and a loading icon.
+        private static DiContainer Project(params ScriptableObject[] assets)
+        {
+            var project = new GameObject("ProjectContext");
+            var input = Prefabs.Create("PlayerInput", typeof(PlayerInput));
+            input.GetComponent<PlayerInput>().actions = InputActionAsset.FromJson(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions")));
+            var screen = Prefabs.Create("ScreenService", typeof(RectTransform), typeof(ScreenService));
+            foreach (var (type, field) in new[] { (typeof(FadeController), "fadeController"), (typeof(LoadingController), "loadingController"), (typeof(AutoSaveNoticeController), "autoSaveNoticeController") })
+            {
+                var part = Prefabs.Create(type.Name, typeof(RectTransform), typeof(CanvasGroup), type, typeof(Image), typeof(LoadingView));
+                part.transform.SetParent(screen.transform, false);
+                Set(screen.GetComponent<ScreenService>(), (field, Set(part.GetComponent(type), ("canvasGroup", part.GetComponent<CanvasGroup>()))));
+            }
+            var loading = screen.GetComponentInChildren<LoadingController>();
+            var icon = Make<LoadingScreenSprites>(("world", 1), ("icon", new AssetReferenceSprite("Icon")));
+            Set(loading, ("loadingView", Set(loading.GetComponent<LoadingView>(), ("worldIcon", loading.GetComponent<Image>()), ("screenData", Make<LoadingScreenData>(("screenDatas", new[] { icon }))))));
+            var options = Prefabs.Create("SystemOptionSettings", typeof(SystemOptionSettings)).GetComponent<SystemOptionSettings>();
+            Set(Fill(project.AddComponent<ProjectInstaller>(), assets), ("playerInputPrefab", input), ("systemOptionPrefab", options), ("screenServicePrefab", screen.GetComponent<ScreenService>()));
+            new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
+            return project.AddComponent<ProjectContext>().Container;
+        }
+
+        // Each asset field of an installer: the given asset of its type, else a blank one.
+        private static T Fill<T>(T target, params ScriptableObject[] assets) where T : Component
+        {
+            foreach (var field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(field => typeof(ScriptableObject).IsAssignableFrom(field.FieldType)))
+            {
+                field.SetValue(target, assets.FirstOrDefault(field.FieldType.IsInstanceOfType) ?? ScriptableObject.CreateInstance(field.FieldType));
+            }
+            return target;
+        }
+
+        private static T Set<T>(T target, params (string Field, object Value)[] fields)
+        {
+            Array.ForEach(fields, field => Serialized.Set(target, field.Field, field.Value));
+            return target;
+        }
+
+        private static T Make<T>(params (string Field, object Value)[] fields)
+        {
+            var type = typeof(T);
+            return Set(typeof(ScriptableObject).IsAssignableFrom(type) ? (T)(object)ScriptableObject.CreateInstance(type) : (T)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type), fields);
+        }
+
+        private static T Field<T>(object target, string name) => (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+
+        // What a scene holds when it loads (no scene files exist): its objects, then its SceneContext.
+        private void SceneHolds(string name, Action<Scene> fill, Action<GameObject> install = null, Action<DiContainer> made = null, bool context = true)
+        {
+            UnityAction<Scene, LoadSceneMode> hook = (scene, mode) =>
+            {
+                if (scene.name == name)
+                {
+                    fill(scene);
+                    var sceneContext = context ? InScene(scene, new GameObject("SceneContext")) : null;
+                    install?.Invoke(sceneContext);
+                    var container = sceneContext?.AddComponent<SceneContext>().Container;
+                    made?.Invoke(container);
+                }
+            };
+            SceneManager.sceneLoaded += hook;
+            sceneHooks.Add(hook);
+        }
+
+        private static GameObject InScene(Scene scene, GameObject root)
+        {
+            SceneManager.MoveGameObjectToScene(root, scene);
+            return root;
+        }
+
+        private static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).IsValid() && SceneManager.GetSceneByName(scene).isLoaded;
+
+        // Frames until the save service's worker task has posted back.
+        private static void Until(Func<bool> done)
+        {
+            for (var frame = 0; frame < 1000 && !done(); frame++)
+            {
+                Frames(1);
+                System.Threading.Thread.Sleep(1);
+            }
+            Assert.True(done());
+        }
+
+        // Scene objects bound by ZenjectBindings, left inactive (their art is not here).
+        private static GameObject Bound(params Type[] types)
+        {
+            var holder = new GameObject("Bound");
+            holder.SetActive(false);
+            foreach (var type in types)
+            {
+                Set(holder.AddComponent<ZenjectBinding>(), ("_components", new[] { holder.AddComponent(type) }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
+            }
+            return holder;
+        }
+
+        private sealed class Clip : PlayableAsset
+        {
+            public float Seconds;
+
+            public override double duration => Seconds;
+
+            public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Null;
+        }
+
+        // Stands for Zenject's ZenAutoInjecter on page prefabs (not in src).
+        private sealed class AutoInject : MonoBehaviour
+        {
+            public static DiContainer Container;
+
+            private void Awake() => Container.InjectGameObject(gameObject);
+        }
+
+        private sealed class Loader : IAssetLoader
+        {
+            public GameObject[] Prefabs;
+
+            public AssetLoadHandle<T> Load<T>(string key) where T : Object => new AssetLoadHandle<T> { IsDone = true, Status = AssetLoadStatus.Success, Result = Prefabs.First(prefab => prefab.name == key) as T };
+
+            public AssetLoadHandle<T> LoadAsync<T>(string key) where T : Object => Load<T>(key);
+
+            public void Release<T>(AssetLoadHandle<T> handle) where T : Object
+            {
+            }
+        }
+
+        private static T Page<T, TPresenter>(string name, params Type[] more) where T : Page where TPresenter : Component
+        {
+            var page = Prefabs.Create(name, new[] { typeof(RectTransform), typeof(AutoInject), typeof(T), typeof(TPresenter) }.Concat(more).ToArray());
+            Set(page.GetComponent<TPresenter>(), ("pageView", page.GetComponent<T>()));
+            return page.GetComponent<T>();
+        }
+
+        private static PageContainer Pages(string name, params GameObject[] prefabs)
+        {
+            var container = new GameObject(name).AddComponent<PageContainer>();
+            container.AssetLoader = new Loader { Prefabs = prefabs };
+            return container;
+        }
+
+        private static readonly TitleMenuButtonType[] Shown = { TitleMenuButtonType.NewGame, TitleMenuButtonType.Continue, TitleMenuButtonType.FileSelect, TitleMenuButtonType.ExitGame };
+
+        // The title scene: its installer, a TreasurePreview, the page containers, the title page pushed.
+        private static PageContainer Title()
+        {
+            var buttons = Shown.Select(type => Make<TitleMenuButtonData>(("type", type), ("labelEntryKey", type.ToString()))).ToList();
+            var keys = Make<TitleMenuKeyData>(("titlePageContainerKey", "TitlePages"), ("titleLogoKey", "Logo"), ("titleMenuViewKey", "Menu"), ("difficultyMenuViewKey", "Difficulty"));
+            Bound(typeof(TreasurePreview));
+            var context = new GameObject("SceneContext");
+            Fill(context.AddComponent<TitleInstaller>(), keys, Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<TitleMenuButtonsData>(("titleMenuButtonDataList", buttons), ("showTitleMenuButtonTypeList", Shown.ToList())));
+            AutoInject.Container = context.AddComponent<SceneContext>().Container;
+            var logo = Page<TitleLogoPageView, TitleLogoPresenter>("Logo", typeof(TextMeshProUGUI), typeof(KeyGuide));
+            var press = new GameObject("Press").AddComponent<UIButton>();
+            press.transform.SetParent(logo.transform);
+            Set(logo, ("pressButton", press), ("copyrightText", logo.GetComponent<TextMeshProUGUI>()), ("regionData", ScriptableObject.CreateInstance<RegionData>()), ("pressButtonPureKeyGuide", logo.GetComponent<KeyGuide>()));
+            var button = Prefabs.Create("Button", typeof(RectTransform), typeof(UIButton), typeof(Image), typeof(LocalizeSprite), typeof(TitleMenuButton));
+            var label = Set(button.GetComponent<LocalizeSprite>(), ("spriteReference", new LocalizedSprite()));
+            Set(button.GetComponent<TitleMenuButton>(), ("button", button.GetComponent<UIButton>()), ("labelLocalizeSprite", label), ("labelTextImage", label.GetComponent<Image>()), ("selectionImage", label.GetComponent<Image>()));
+            var menu = Page<TitleMenuPageView, TitleMenuPresenter>("Menu", typeof(VerticalScrollView), typeof(ScrollRect), typeof(VerticalLayoutGroup));
+            menu.GetComponent<ScrollRect>().content = menu.GetComponent<RectTransform>();
+            Set(menu.GetComponent<VerticalScrollView>(), ("scrollRect", menu.GetComponent<ScrollRect>()), ("verticalLayoutGroup", menu.GetComponent<VerticalLayoutGroup>()), ("viewCount", 4));
+            Set(menu, ("verticalScrollView", menu.GetComponent<VerticalScrollView>()), ("titleMenuButtonPrefab", button.GetComponent<TitleMenuButton>()));
+            var prefabs = new[] { Page<TitlePageView, TitlePresenter>("Title").gameObject, logo.gameObject, menu.gameObject, Prefabs.Create("Difficulty", typeof(RectTransform), typeof(Page)) };
+            Pages("TitlePages", prefabs);
+            var main = Pages("Main", prefabs);
+            main.Push("Title");
+            return main;
+        }
+
+        private static TitleMenuButton[] PressOnTheLogo()
+        {
+            Frames(5);
+            Gamepad.current.buttonSouth.StandInPress();
+            Until(() => Object.FindObjectOfType<TitleMenuButton>() != null);
+            Frames(5);
+            return Object.FindObjectOfType<TitleMenuPageView>().GetComponentsInChildren<TitleMenuButton>();
+        }
+
+        private static string[] Labels(TitleMenuButton[] buttons) => buttons.Select(button => Field<LocalizedSprite>(Field<LocalizeSprite>(button, "labelLocalizeSprite"), "spriteReference").TableEntryReference.Key).ToArray();
+
+        [Theory]
+        [InlineData(0, 0, 0, 0, -1, -1)]
+        [InlineData(1, 2, 1, 2, 1, 3)]
+        [InlineData(1, 3, 1, 3, 2, 1)]
+        [InlineData(2, 3, 2, 3, 1, 1)]
+        [InlineData(2, 1, 1, 3, 2, 1)]
+        public void APadsSubmitOnTheLogoClaimsItAndOpensTheMenuWhoseFirstButtonStartsANewGameOrContinuesTheSave(int playedWorld, int playedStage, int clearedWorld, int clearedStage, int world, int stage)
+        {
+            var project = Project(StageList(1));
+            var saveLoad = project.Resolve<ISaveLoadEventSetter>();
+            saveLoad.Initialize();
+            if (playedWorld > 0)
+            {
+                saveLoad.NewGame();
+                var save = project.Resolve<ISaveDataHolder>().GameSave;
+                save.SetLastPlayedStage(playedWorld, playedStage);
+                save.SetLastClearedStage(clearedWorld, clearedStage);
+                Assert.True(saveLoad.Save());
+                Until(() => !saveLoad.Busying);
+            }
+            var main = Title();
+
+            var buttons = PressOnTheLogo();
+            Assert.Contains(Gamepad.current, project.Resolve<IPlayerInputAssigner>().GetFirstAssignedInput().Input.devices);
+            Assert.Equal(new[] { playedWorld > 0 ? "Continue" : "NewGame", "FileSelect", "ExitGame" }, Labels(buttons));
+            var started = false;
+            saveLoad.OnNewGameStarted.Subscribe(_ => started = true);
+            // As the event system does on UI/Submit.
+            ((UIButton)buttons[0].Button).OnSubmit(null);
+            Frames(5);
+            Assert.Equal(playedWorld == 0, started);
+            Assert.Equal(playedWorld > 0 ? "Title(Clone)" : "Difficulty(Clone)", main.Pages.Last().name);
+            var selected = project.Resolve<SelectedStageModel>();
+            Assert.Equal((world, stage, playedWorld > 0), (selected.World, selected.Stage, selected.IsForciblyShowWorldName));
+        }
+
+        // A demo scene: a DemoMovie playing a timeline that holds at its end, its skip gauge page and TimelineSkipper.
+        private void Movie(string scene, float seconds)
+        {
+            GameObject skipper = null;
+            SceneHolds(scene, loaded =>
+            {
+                var movie = InScene(loaded, Bound(typeof(PlayableDirector), typeof(DemoMovie)));
+                var director = movie.GetComponent<PlayableDirector>();
+                director.playableAsset = new Clip { Seconds = seconds };
+                director.extrapolationMode = DirectorWrapMode.Hold;
+                Set(movie.GetComponent<DemoMovie>(), ("playableDirector", director), ("isNotStopedBGM", true));
+                movie.SetActive(true);
+                director.Play();
+                skipper = InScene(loaded, Bound(typeof(TimelineSkipper)));
+                var gauge = Page<SkipGaugeView, SkipGaugePresenter>("SkipGauge", typeof(CanvasGroup), typeof(Image));
+                Set(gauge, ("canvasGroup", gauge.GetComponent<CanvasGroup>()), ("gaugeImage", gauge.GetComponent<Image>()));
+                InScene(loaded, Pages("SkipPages", gauge.gameObject).gameObject);
+            }, made: container =>
+            {
+                skipper.SetActive(true);
+                AutoInject.Container = container;
+                PageContainer.Find("SkipPages").Push("SkipGauge");
+            });
+        }
+
+        [Theory]
+        [InlineData(0, false)]
+        [InlineData(45, false)]
+        [InlineData(70, true)]
+        public void TheOpeningPlaysTillItsTimelineHoldsAtTheEndOrTheSkipGaugeFillsThenStageOneOneLoads(int heldFrames, bool skipped)
+        {
+            var project = Project();
+            // The pad claimed at the title.
+            project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
+            Movie("OP", 3f);
+
+            project.Resolve<IDemoMovieModelSetter>().TransitionOPDemoSceneAsync(new AssetReferenceScene("OP")).Forget();
+            Frames(40);
+            Assert.Equal("OP", SceneManager.GetActiveScene().name);
+            if (heldFrames > 0)
+            {
+                Gamepad.current.startButton.StandInPress();
+                Frames(heldFrames);
+                Gamepad.current.startButton.StandInRelease();
+            }
+            Frames(100 - heldFrames);
+            Assert.Equal(skipped, Loaded("StageCommon"));
+            Frames(90);
+            Assert.True(Loaded("StageCommon"));
+            var selected = project.Resolve<SelectedStageModel>();
+            Assert.Equal((1, 1), (selected.World, selected.Stage));
+        }
+
+        private static StageListData StageList(int areas)
+        {
+            var scenes = Enumerable.Range(1, areas).Select(area => new AreaSceneData(1, 1, area, new AssetReferenceScene("W1S1A" + area))).ToArray();
+            return Make<StageListData>(("lastWorld", 2), ("stageCountPerWorld", 3), ("areaSceneDatas", scenes));
+        }
+
+        // The StageCommon scene: its installers, sequence objects and PostIngameSequencer.
+        private void StageCommon(params ScriptableObject[] assets)
+        {
+            SceneHolds("StageCommon", scene =>
+            {
+                var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(GamePlayerGenerator), typeof(MultiplayerLocationResolver), typeof(StageCameraSwitcher), typeof(AreaWarpSequence),
+                    typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(IngamePopUpTextSpawner), typeof(StageRewardItemUnlocker)));
+                Set(holder.GetComponent<AreaWarpSequence>(), ("sequenceCamera", new GameObject("Camera").AddComponent<Cinemachine.CinemachineVirtualCamera>()));
+                Set(InScene(scene, new GameObject("PostIngame")).AddComponent<PostIngameSequencer>(), ("unlockItemSceneReference", new AssetReferenceScene("UnlockItem")));
+            }, context =>
+            {
+                Fill(context.AddComponent<IngameSettingsInstaller>(), assets);
+                Fill(context.AddComponent<IngameUIInstaller>(), assets);
+                Fill(context.AddComponent<IngameProductionEnvironment>(), assets);
+            }, container => stage = container);
+        }
+
+        // An area scene, injected from StageCommon's container (its context's parent).
+        private void Area(string name, bool boss)
+        {
+            SceneHolds(name, scene =>
+            {
+                var area = InScene(scene, new GameObject(name, typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter)));
+                area.SetActive(false);
+                Set(area.AddComponent<AreaObject>(), ("astarPath", area.GetComponent<AstarPath>()), ("areaEventSceneReference", area.GetComponent<AreaEventSceneReference>()), ("bgmStarter", area.GetComponent<BGMStarter>()), ("startPoint", area.transform), ("isBossArea", boss));
+                stage.InjectGameObject(area);
+                area.SetActive(true);
+            }, context: false);
+        }
+
+        // The start stops at player generation (no player prefab exists); the test does the rest of it.
+        private DiContainer StageInBossArea(int areas)
+        {
+            var project = Project(StageList(areas));
+            StageCommon(StageList(areas));
+            Area("W1S1A1", true);
+            Area("W1S1A2", false);
+            project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
+            Frames(10);
+            stage.Resolve<IAreaSceneLoader>().Load(1, 1, 1).Forget();
+            Frames(5);
+            stage.Resolve<IGameStateSetter>().SetState(GameState.Playing);
+            return project;
+        }
+
+        [Theory]
+        [InlineData(2, GameState.Playing, 2)]
+        [InlineData(1, GameState.Success, 1)]
+        public void WhenABossAreasLastEnemyFallsTheStageWarpsToItsNextAreaOrSucceedsInItsLast(int areas, GameState state, int area)
+        {
+            var project = StageInBossArea(areas);
+
+            stage.Resolve<IDefeatEnemyEventTrigger>().Notify(default);
+            Frames(120);
+            Assert.Equal(state, stage.Resolve<IGameState>().Current.Value);
+            Assert.Equal(area, stage.Resolve<ICurrentArea>().Area);
+            Assert.Equal("W1S1A" + area, SceneManager.GetActiveScene().name);
+            Assert.Equal(area == 1, Loaded("W1S1A1"));
+            Assert.False(project.Resolve<IScreenService>().Loading.IsActive);
+        }
+
+        // Stage 3 of the world, cleared that often, whose reward is the movie (None: no reward).
+        private DiContainer ClearedStage(int world, ItemID movie, string announce, int clears, bool movieListed)
+        {
+            var contents = Make<UnlockItemContents>(("items", new[] { movie }), ("descriptionEntryKey", announce));
+            var rewards = movie == ItemID.None ? new ItemUnlockStageData[0] : new[] { Make<ItemUnlockStageData>(("world", world), ("stage", 3), ("contents", new[] { contents })) };
+            var conditions = Make<ItemConditionSettings>(("itemUnlockStageDatas", rewards));
+            var items = Make<ItemListData>(("items", new[] { ItemID.Movie_Opening, ItemID.Movie_Chapter2 }.Select(id => (ItemData)new MovieItemData(id, new MovieItemExcelRow())).ToArray()));
+            var movieData = Make<MovieData>(("itemId", movie), ("loadSceneReference", new AssetReferenceScene(movie.ToString())));
+            var movies = Make<MovieMasterData>(("movieDataList", new[] { movieData }.Where(_ => movieListed).ToList()));
+            var worlds = Make<WorldMasterData>(("worldDataList", Enumerable.Range(0, 2).Select(id => Make<WorldData>(("id", id), ("stageSelectMapKey", "Map_W" + (id + 1)))).ToList()));
+            var project = Project(StageList(1), conditions, items, worlds);
+            StageCommon(StageList(1), movies, worlds);
+            Movie(movie.ToString(), 1f);
+            SceneHolds("UnlockItem", scene => InScene(scene, new GameObject("UnlockItem", typeof(UnlockItemScene))), context => Set(Fill(context.AddComponent<ItemUnlockInstaller>(), conditions), ("unlockWorld", world), ("unlockStage", 3)));
+            project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(world, 3).Forget();
+            Frames(10);
+            project.Resolve<IStageConditionRepository>().GetCondition(world, 3).SetClearCount(clears);
+            return project;
+        }
+
+        [Theory]
+        [InlineData(1, "NewMovie", 2)]
+        [InlineData(2, "", 1)]
+        public void AFirstClearWithAStoryMoviePlaysItAnnouncesItsItemsThenSelectsTheNextWorldsFirstStage(int world, string announce, int nextWorld)
+        {
+            var project = ClearedStage(world, ItemID.Movie_Chapter2, announce, 1, true);
+
+            stage.Resolve<IPostIngameEventTrigger>().Notify();
+            Frames(40);
+            Assert.Equal("Movie_Chapter2", SceneManager.GetActiveScene().name);
+            Assert.False(Loaded("StageCommon"));
+            Frames(70);
+            if (announce != "")
+            {
+                Assert.True(Loaded("UnlockItem"));
+                // As ItemUnlockPresenter does when its pages close.
+                Field<ItemUnlockModel>(Object.FindObjectOfType<UnlockItemScene>(), "unlockModel").NotifyFinished();
+            }
+            Frames(60);
+            var selected = project.Resolve<SelectedStageModel>();
+            Assert.Equal((nextWorld, 1), (selected.World, selected.Stage));
+            Assert.True(project.Resolve<IScreenService>().Loading.IsActive);
+            // Map_W<next> never loads: StageCommon's AreaSequenceEvent is disposed (src fault).
+        }
+
+        [Theory]
+        [InlineData(ItemID.None, 1, true)]
+        [InlineData(ItemID.Movie_Opening, 1, true)]
+        [InlineData(ItemID.Movie_Chapter2, 2, true)]
+        [InlineData(ItemID.Movie_Chapter2, 1, false)]
+        public void WithoutAFirstClearStoryMovieTheStageGoesBackToItsOwnWorldsMap(ItemID movie, int clears, bool movieListed)
+        {
+            var project = ClearedStage(1, movie, "NewMovie", clears, movieListed);
+
+            stage.Resolve<IPostIngameEventTrigger>().Notify();
+            Frames(90);
+            Assert.True(Loaded("Map_W1"));
+            Assert.False(Loaded(movie.ToString()));
+            var selected = project.Resolve<SelectedStageModel>();
+            Assert.Equal((1, 3), (selected.World, selected.Stage));
+        }
+    }
+}
