@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using System.Threading;
 using UniRx;
@@ -278,14 +277,13 @@ namespace Gardador.SBW.Tests
         {
             var container = BootProject();
             NewGame(container);
-            var updater = container.Resolve<IGameProgressUpdater>();
+            var progress = container.Resolve<IGameProgressSetter>();
 
-            // A replayed earlier stage or no clear at all leaves the progress stage where it is.
-            updater.Update();
-            Assert.Equal((1, 1), Progress(container));
-            container.Resolve<IGameProgressSetter>().SetProgress(2, 3);
-            Clear(container, 2, 1);
-            Assert.Equal((2, 3), Progress(container));
+            // A replayed earlier stage leaves the progress stage uncleared, so progress stays.
+            progress.SetProgress(1, 2);
+            Clear(container, 1, 1);
+            Assert.Equal((1, 2), Progress(container));
+            progress.SetProgress(2, 3);
             Clear(container, 2, 3);
             Assert.Equal((2, 3), Progress(container));
         }

@@ -284,6 +284,7 @@ namespace Gardador.SBW.Tests
         public void ALowerScoreOnALaterClearLeavesTheHighScore()
         {
             var scene = StageScene(1, 2, 1);
+            // An earlier clear, as loading the save leaves it.
             var record = scene.Resolve<IStageConditionRepository>().GetCondition(1, 2);
             record.SetHighScore(6000);
             record.SetClearCount(1);

@@ -435,5 +435,28 @@ namespace Gardador.SBW.Tests
                 Assert.False(hiddenTom.TryTalk(null));
             }
         }
+
+        [Fact]
+        public void AClearedStageUnlocksOnlyItsOwnTutorials()
+        {
+            var settings = (TutorialConditionSettings)project.Resolve<ITutorialConditionSettings>();
+            var kick = new TutorialConditionSettings.ClearedStage();
+            Serialized.Set(kick, "world", 1);
+            Serialized.Set(kick, "stage", 2);
+            Serialized.Set(kick, "tutorialName", "Kick");
+            Serialized.Set(settings, "clearedStages", new[] { kick });
+            var projectStages = (StageListData)typeof(ProjectInstaller).GetField("stageListData", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(ProjectContext.Instance.GetComponent<ProjectInstaller>());
+            Serialized.Set(projectStages, "lastWorld", 1);
+            Serialized.Set(projectStages, "stageCountPerWorld", 2);
+            new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
+            project.Resolve<SaveLoadEvent>().NewGame();
+
+            // As ResultModel does at a stage clear.
+            project.Resolve<ITutorialUnlocker>().Unlock(1, 1);
+            Assert.False(project.Resolve<SaveDataHolder>().GameSave.ExistsTutorialName("Kick"));
+            project.Resolve<ITutorialUnlocker>().Unlock(1, 2);
+            Assert.True(project.Resolve<SaveDataHolder>().GameSave.ExistsTutorialName("Kick"));
+        }
     }
 }
