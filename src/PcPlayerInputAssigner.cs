@@ -77,9 +77,7 @@ namespace Gardador.SBW
 
             for (int i = 0; i < slots.Length; ++i)
             {
-                // Counts slots that are null, which never happens after construction, so this
-                // returns 0.
-                cnt += slots[i] == null ? 1 : 0;
+                cnt += IsAssigned(slots[i].Input) ? 1 : 0;
             }
 
             return cnt;

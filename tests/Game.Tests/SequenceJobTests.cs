@@ -181,16 +181,15 @@ namespace Gardador.SBW.Tests
             return container;
         }
 
-        private static readonly TitleMenuButtonType[] Shown = { TitleMenuButtonType.NewGame, TitleMenuButtonType.Continue, TitleMenuButtonType.FileSelect, TitleMenuButtonType.ExitGame };
-
         // The title scene: its installer, a TreasurePreview, the page containers, the title page pushed.
         private static PageContainer Title()
         {
-            var buttons = Shown.Select(type => Make<TitleMenuButtonData>(("type", type), ("labelEntryKey", type.ToString()))).ToList();
+            var shown = new List<TitleMenuButtonType> { TitleMenuButtonType.NewGame, TitleMenuButtonType.Continue, TitleMenuButtonType.FileSelect, TitleMenuButtonType.ExitGame };
+            var buttons = shown.Select(type => Make<TitleMenuButtonData>(("type", type), ("labelEntryKey", type.ToString()))).ToList();
             var keys = Make<TitleMenuKeyData>(("titlePageContainerKey", "TitlePages"), ("titleLogoKey", "Logo"), ("titleMenuViewKey", "Menu"), ("difficultyMenuViewKey", "Difficulty"));
             Bound(typeof(TreasurePreview));
             var context = new GameObject("SceneContext");
-            Fill(context.AddComponent<TitleInstaller>(), keys, Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<TitleMenuButtonsData>(("titleMenuButtonDataList", buttons), ("showTitleMenuButtonTypeList", Shown.ToList())));
+            Fill(context.AddComponent<TitleInstaller>(), keys, Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<TitleMenuButtonsData>(("titleMenuButtonDataList", buttons), ("showTitleMenuButtonTypeList", shown)));
             AutoInject.Container = context.AddComponent<SceneContext>().Container;
             var logo = Page<TitleLogoPageView, TitleLogoPresenter>("Logo", typeof(TextMeshProUGUI), typeof(KeyGuide));
             var press = new GameObject("Press").AddComponent<UIButton>();
@@ -209,17 +208,6 @@ namespace Gardador.SBW.Tests
             main.Push("Title");
             return main;
         }
-
-        private static TitleMenuButton[] PressOnTheLogo()
-        {
-            Frames(5);
-            Gamepad.current.buttonSouth.StandInPress();
-            Until(() => Object.FindObjectOfType<TitleMenuButton>() != null);
-            Frames(5);
-            return Object.FindObjectOfType<TitleMenuPageView>().GetComponentsInChildren<TitleMenuButton>();
-        }
-
-        private static string[] Labels(TitleMenuButton[] buttons) => buttons.Select(button => Field<LocalizedSprite>(Field<LocalizeSprite>(button, "labelLocalizeSprite"), "spriteReference").TableEntryReference.Key).ToArray();
 
         [Theory]
         [InlineData(0, 0, 0, 0, -1, -1)]
@@ -242,10 +230,15 @@ namespace Gardador.SBW.Tests
                 Until(() => !saveLoad.Busying);
             }
             var main = Title();
+            Frames(5);
 
-            var buttons = PressOnTheLogo();
+            Gamepad.current.buttonSouth.StandInPress();
+            Until(() => Object.FindObjectOfType<TitleMenuButton>() != null);
+            Frames(5);
             Assert.Contains(Gamepad.current, project.Resolve<IPlayerInputAssigner>().GetFirstAssignedInput().Input.devices);
-            Assert.Equal(new[] { playedWorld > 0 ? "Continue" : "NewGame", "FileSelect", "ExitGame" }, Labels(buttons));
+            var buttons = Object.FindObjectOfType<TitleMenuPageView>().GetComponentsInChildren<TitleMenuButton>();
+            var labels = buttons.Select(button => Field<LocalizedSprite>(Field<LocalizeSprite>(button, "labelLocalizeSprite"), "spriteReference").TableEntryReference.Key);
+            Assert.Equal(new[] { playedWorld > 0 ? "Continue" : "NewGame", "FileSelect", "ExitGame" }, labels);
             var started = false;
             saveLoad.OnNewGameStarted.Subscribe(_ => started = true);
             // As the event system does on UI/Submit.

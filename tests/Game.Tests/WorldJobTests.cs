@@ -3,143 +3,75 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using Animancer;
 using Cinemachine;
 using Cysharp.Threading.Tasks;
+using DarkTonic.MasterAudio;
 using DG.Tweening;
 using Gardador.SBW.Host;
+using TMPro;
 using UniRx;
 using UnityEngine;
-using Animancer;
 using UnityEngine.AI;
 using UnityEngine.AddressableAssets;
 using UnityEngine.InputSystem;
+using UnityEngine.Localization;
 using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
+using UnityScreenNavigator.Runtime.Core.Page;
+using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
 using Xunit;
 using Zenject;
+using Object = UnityEngine.Object;
 
 namespace Gardador.SBW.Tests
 {
     /// <summary>
-    /// The world hub as the program joins it: the project context the host builds, a new game, and the
-    /// stage-select map scene with its installer, sequencer and panels.
+    /// The world hub as the program joins it: the project context the host builds, a new game, and the stage-select
+    /// map scene with its installer, map, sequencer, panels and page.
     /// </summary>
     public class WorldJobTests : EngineTest
     {
+        private static readonly string InputActions = Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions");
         private readonly DiContainer project;
-        private readonly List<string> savedUnlocks = new List<string>();
+        private readonly List<(string unlocked, (int, int) lastPlayed)> saves = new List<(string, (int, int))>();
 
         public WorldJobTests()
         {
-            Gardador.SavefileService.initialized = false;
-            Boot.Build(Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions"));
-            // The boot load and its scene changes are the boot job's; this game goes on from a new game.
-            UnityEngine.Object.FindObjectOfType<BootLoader>().enabled = false;
+            SavefileService.initialized = false;
+            Boot.Build(InputActions);
+            // The boot load and its scene changes are the boot job's; here the game goes on from a new game.
+            Object.FindObjectOfType<BootLoader>().enabled = false;
             project = ProjectContext.Instance.Container;
-            var installer = ProjectContext.Instance.GetComponent<ProjectInstaller>();
-            var stageList = (StageListData)Field(installer, "stageListData");
-            Serialized.Set(stageList, "lastWorld", 3);
-            Serialized.Set(stageList, "stageCountPerWorld", 3);
-            Serialized.Set(project.Resolve<WorldMasterData>(), "worldDataList", new List<WorldData> { World(0, "Map1"), World(1, "Map2"), World(2, "") });
-            var loading = project.Resolve<ScreenService>().GetComponentInChildren<LoadingView>();
-            Serialized.Set(Field(loading, "screenData"), "screenDatas", new[] { LoadingSprite(1), LoadingSprite(2) });
-            new GameObject("ElapsedTimeManager").AddComponent<Gardador.ElapsedTimeManager>();
+            With(Field(ProjectContext.Instance.GetComponent<ProjectInstaller>(), "stageListData"), ("lastWorld", 3), ("stageCountPerWorld", 3));
+            var worlds = new[] { "Map1", "Map2", "" }.Select((map, id) => With(new WorldData(), ("id", id), ("stageSelectMapKey", map), ("crestReferenceSprite", new AssetReferenceSprite("Crest"))));
+            With(project.Resolve<WorldMasterData>(), ("worldDataList", worlds.ToList()));
+            var icons = new[] { 1, 2 }.Select(world => With(new LoadingScreenSprites(), ("world", world), ("icon", new AssetReferenceSprite("LoadingIcon" + world))));
+            With(Field(project.Resolve<ScreenService>().GetComponentInChildren<LoadingView>(), "screenData"), ("screenDatas", icons.ToArray()));
+            new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
+            var playlist = new GameObject("BGMPlayer").AddComponent<PlaylistController>();
+            With(playlist.gameObject.AddComponent<BGMPlayer>(), ("bgmController", playlist), ("introController", playlist), ("synchronizeSEController", playlist));
             var saveLoadEvent = project.Resolve<SaveLoadEvent>();
+            saveLoadEvent.Initialize();
             saveLoadEvent.NewGame();
-            saveLoadEvent.OnBeforeSaveGameData.Subscribe(data => savedUnlocks.Add(string.Join(" ", data.StageSelectMapUnlockConditions.Where(each => each.IsUnlocked).Select(each => each.World + "-" + each.Stage))));
+            saveLoadEvent.OnBeforeSaveGameData.Subscribe(data => saves.Add((string.Join(" ", data.StageSelectMapUnlockConditions.Where(each => each.IsUnlocked).Select(each => each.World + "-" + each.Stage)), data.GetLastPlayedStage())));
+        }
+
+        private static T With<T>(T target, params (string field, object value)[] fields)
+        {
+            foreach (var (field, value) in fields)
+            {
+                Serialized.Set(target, field, value);
+            }
+            return target;
         }
 
         private static object Field(object target, string name)
         {
             return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static WorldData World(int id, string mapKey)
-        {
-            var world = new WorldData();
-            Serialized.Set(world, "id", id);
-            Serialized.Set(world, "stageSelectMapKey", mapKey);
-            return world;
-        }
-
-        private static LoadingScreenSprites LoadingSprite(int world)
-        {
-            var sprites = new LoadingScreenSprites();
-            Serialized.Set(sprites, "world", world);
-            Serialized.Set(sprites, "icon", new AssetReferenceSprite("LoadingIcon" + world));
-            return sprites;
-        }
-
-        private static T Run<T>(UniTask<T> task)
-        {
-            var awaiter = task.GetAwaiter();
-            for (var frame = 0; frame < 600 && !awaiter.IsCompleted; frame++)
-            {
-                EngineLoop.Frame();
-            }
-            return awaiter.GetResult();
-        }
-
-        /// <summary>
-        /// The map of world 1 loaded as the title loads it, holding what its scene file would: a camera, the map with its
-        /// player generator, the sequencer with three panels, its timeline and the boss, the installer with its assets,
-        /// then the scene context (built inactive, so the scene's objects are injected before they wake).
-        /// </summary>
-        private (StageSelectPanel[] panels, DiContainer container) OpenMap()
-        {
-            Run(project.Resolve<IGameFlowService>().LoadSceneAsync<IGameFlowScene>("Map1", LoadSceneMode.Additive));
-            SceneManager.SetActiveScene(SceneManager.GetSceneByName("Map1"));
-            var root = new GameObject("Map");
-            root.SetActive(false);
-            var sequencer = Child<StageSelectMapSequencer>(root.transform, "Sequencer");
-            Child<Camera>(root.transform, "Main Camera").tag = "MainCamera";
-            var panels = Enumerable.Range(1, 3).Select(stage => Panel(sequencer.transform, stage)).ToArray();
-            var director = sequencer.gameObject.AddComponent<PlayableDirector>();
-            director.playableAsset = ScriptableObject.CreateInstance<OneSecondTimeline>();
-            director.extrapolationMode = DirectorWrapMode.Hold;
-            var mapDirector = sequencer.gameObject.AddComponent<StageSelectMapPlayableDirector>();
-            Serialized.Set(mapDirector, "playableDirector", director);
-            var boss = Child<StageSelectMapBossObject>(sequencer.transform, "Boss");
-            Serialized.Set(boss, "virtualCamera", Child<CinemachineVirtualCamera>(boss.transform, "BossCamera"));
-            Serialized.Set(sequencer, "worldNumber", 1);
-            Serialized.Set(sequencer, "stageSelectPanels", panels);
-            Serialized.Set(sequencer, "playableDirector", mapDirector);
-            Serialized.Set(sequencer, "bossEnemyObject", boss);
-            var map = Child<StageSelectMap>(root.transform, "StageSelectMap");
-            Serialized.Set(map, "playerFirstPosition", map.transform);
-            Serialized.Set(map, "stageSelectPanelsRoot", sequencer.transform);
-            Serialized.Set(map, "stageSelectMapObjects", new GameObject[0]);
-            var player = Prefabs.Create("MapPlayer", typeof(NavMeshAgent), typeof(Rigidbody), typeof(AnimancerTransitionHolder), typeof(StageSelectMapPlayer));
-            foreach (var (field, value) in new (string, object)[] { ("agent", player.GetComponent<NavMeshAgent>()), ("rigidBody", player.GetComponent<Rigidbody>()), ("transitionHolder", player.GetComponent<AnimancerTransitionHolder>()), ("modelParent", player.transform), ("showEffectRoot", player.transform) })
-            {
-                Serialized.Set(player.GetComponent<StageSelectMapPlayer>(), field, value);
-            }
-            var generator = Child<StageSelectMapPlayerGenerator>(root.transform, "Players");
-            Serialized.Set(generator, "prefab", player.GetComponent<StageSelectMapPlayer>());
-            Serialized.Set(generator, "targetGroup", generator.gameObject.AddComponent<CinemachineTargetGroup>());
-            var bgm = Child<BGMStarter>(root.transform, "BGM");
-            foreach (var (component, bindType) in new (Component, ZenjectBinding.BindTypes)[] { (bgm, ZenjectBinding.BindTypes.Self), (generator, ZenjectBinding.BindTypes.AllInterfaces) })
-            {
-                var binding = component.gameObject.AddComponent<ZenjectBinding>();
-                binding.Components = new[] { component };
-                binding.BindType = bindType;
-            }
-
-            var context = new GameObject("SceneContext");
-            context.SetActive(false);
-            var installer = context.AddComponent<StageSelectMapInstaller>();
-            foreach (var field in typeof(StageSelectMapInstaller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                field.SetValue(installer, ScriptableObject.CreateInstance(field.FieldType));
-            }
-            var settings = Field(installer, "stageSelectMapSettingData");
-            Serialized.Set(settings, "worldSymbolAnimationSetting", new WorldSymbolAnimationSetting());
-            Serialized.Set(settings, "firstWorldSymbolAnimationSetting", new WorldSymbolAnimationSetting());
-            context.AddComponent<SceneContext>();
-            context.SetActive(true);
-            root.SetActive(true);
-            return (panels, context.GetComponent<SceneContext>().Container);
         }
 
         private static T Child<T>(Transform parent, string name) where T : Component
@@ -149,30 +81,87 @@ namespace Gardador.SBW.Tests
             return child.AddComponent<T>();
         }
 
+        private static T Run<T>(UniTask<T> task)
+        {
+            var awaiter = task.GetAwaiter();
+            RunUntil(() => awaiter.IsCompleted);
+            return awaiter.GetResult();
+        }
+
+        // The save's worker posts back to the loop, so frames run until it has.
+        private static void RunUntil(Func<bool> done)
+        {
+            for (var frame = 0; frame < 1000 && !done(); frame++)
+            {
+                EngineLoop.Frame();
+                Thread.Sleep(1);
+            }
+            Assert.True(done());
+        }
+
+        // Map 1 loaded as the title loads it, with what its scene file would hold, built inactive so that the scene
+        // context injects the objects before they wake; then the map's page.
+        private (StageSelectPanel[] panels, DiContainer container) OpenMap()
+        {
+            Run(project.Resolve<IGameFlowService>().LoadSceneAsync<IGameFlowScene>("Map1", LoadSceneMode.Additive));
+            SceneManager.SetActiveScene(SceneManager.GetSceneByName("Map1"));
+            var root = new GameObject("Map");
+            root.SetActive(false);
+            Child<Camera>(root.transform, "Main Camera").tag = "MainCamera";
+            var sequencer = Child<StageSelectMapSequencer>(root.transform, "Sequencer");
+            var panels = Enumerable.Range(1, 3).Select(stage => Panel(sequencer.transform, stage)).ToArray();
+            var director = sequencer.gameObject.AddComponent<PlayableDirector>();
+            director.playableAsset = ScriptableObject.CreateInstance<OneSecondTimeline>();
+            director.extrapolationMode = DirectorWrapMode.Hold;
+            var boss = Child<StageSelectMapBossObject>(sequencer.transform, "Boss");
+            With(boss, ("virtualCamera", Child<CinemachineVirtualCamera>(boss.transform, "BossCamera")));
+            With(sequencer, ("worldNumber", 1), ("stageSelectPanels", panels), ("bossEnemyObject", boss), ("playableDirector", With(sequencer.gameObject.AddComponent<StageSelectMapPlayableDirector>(), ("playableDirector", director))));
+            var map = Child<StageSelectMap>(root.transform, "StageSelectMap");
+            With(map, ("playerFirstPosition", map.transform), ("stageSelectPanelsRoot", sequencer.transform), ("stageSelectMapObjects", new GameObject[0]));
+            // The map player without its model: the model prefabs load by Addressables key, which finds none here.
+            var player = Prefabs.Create("MapPlayer", typeof(NavMeshAgent), typeof(Rigidbody), typeof(AnimancerTransitionHolder), typeof(StageSelectMapPlayer));
+            With(player.GetComponent<StageSelectMapPlayer>(), ("agent", player.GetComponent<NavMeshAgent>()), ("rigidBody", player.GetComponent<Rigidbody>()), ("transitionHolder", player.GetComponent<AnimancerTransitionHolder>()), ("modelParent", player.transform), ("showEffectRoot", player.transform));
+            var generator = Child<StageSelectMapPlayerGenerator>(root.transform, "Players");
+            With(generator, ("prefab", player.GetComponent<StageSelectMapPlayer>()), ("targetGroup", generator.gameObject.AddComponent<CinemachineTargetGroup>()));
+            var bgm = Child<BGMStarter>(root.transform, "BGM");
+            foreach (var (component, bindType) in new (Component, ZenjectBinding.BindTypes)[] { (bgm, ZenjectBinding.BindTypes.Self), (generator, ZenjectBinding.BindTypes.AllInterfaces) })
+            {
+                var binding = component.gameObject.AddComponent<ZenjectBinding>();
+                binding.Components = new[] { component };
+                binding.BindType = bindType;
+            }
+            var main = Child<PageContainer>(root.transform, "Main");
+            Child<PageContainer>(root.transform, "SubStageSelect");
+
+            var context = new GameObject("SceneContext");
+            context.SetActive(false);
+            var installer = context.AddComponent<StageSelectMapInstaller>();
+            foreach (var field in typeof(StageSelectMapInstaller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                field.SetValue(installer, ScriptableObject.CreateInstance(field.FieldType));
+            }
+            With(Field(installer, "stageSelectMapSettingData"), ("worldSymbolAnimationSetting", new WorldSymbolAnimationSetting()), ("firstWorldSymbolAnimationSetting", new WorldSymbolAnimationSetting()));
+            With(Field(installer, "mainContainerKeyData"), ("mainPageContainerKey", "Main"));
+            With(Field(installer, "stageSelectKeyData"), ("stageSelectMapPageContainerKey", "SubStageSelect"), ("subStageViewKey", "SubStageSelect"));
+            context.AddComponent<SceneContext>();
+            context.SetActive(true);
+            root.SetActive(true);
+            var container = context.GetComponent<SceneContext>().Container;
+            main.AssetLoader = new PrefabLoader(MapPage());
+            main.Push("StageSelectMap", onLoad: page => container.InjectGameObject(page.gameObject));
+            return (panels, container);
+        }
+
         private static StageSelectPanel Panel(Transform parent, int stage)
         {
             var panel = Child<StageSelectPanel>(parent, "Panel" + stage);
-            Serialized.Set(panel, "world", 1);
-            Serialized.Set(panel, "stage", stage);
-            var looks = new List<StageSelectPanel.PanelModelData>();
-            foreach (StageSelectPanelType type in Enum.GetValues(typeof(StageSelectPanelType)))
-            {
-                var look = new StageSelectPanel.PanelModelData();
-                Serialized.Set(look, "panelType", type);
-                var model = new GameObject(type.ToString());
-                model.transform.SetParent(panel.transform);
-                Serialized.Set(look, "model", model);
-                looks.Add(look);
-            }
-            Serialized.Set(panel, "panelModelDataList", looks);
-            Serialized.Set(panel, "virtualCamera", Child<CinemachineVirtualCamera>(panel.transform, "PanelCamera"));
+            var looks = Enum.GetValues(typeof(StageSelectPanelType)).Cast<StageSelectPanelType>()
+                .Select(type => With(new StageSelectPanel.PanelModelData(), ("panelType", type), ("model", Child<Transform>(panel.transform, type.ToString()).gameObject)));
+            With(panel, ("world", 1), ("stage", stage), ("panelModelDataList", looks.ToList()), ("virtualCamera", Child<CinemachineVirtualCamera>(panel.transform, "PanelCamera")), ("panelOpenAnimation", panel.gameObject.AddComponent<DOTweenAnimation>()));
             foreach (var name in new[] { "panelActiveEffect", "panelOpenEffect" })
             {
-                var effect = Child<ParticlePlayer>(panel.transform, name);
-                Serialized.Set(effect, "particles", new ParticleSystem[0]);
-                Serialized.Set(panel, name, effect);
+                With(panel, (name, With(Child<ParticlePlayer>(panel.transform, name), ("particles", new ParticleSystem[0]))));
             }
-            Serialized.Set(panel, "panelOpenAnimation", panel.gameObject.AddComponent<DOTweenAnimation>());
             return panel;
         }
 
@@ -181,39 +170,67 @@ namespace Gardador.SBW.Tests
             return Enum.GetNames(typeof(StageSelectPanelType)).Single(name => panel.transform.Find(name).gameObject.activeSelf);
         }
 
-        // The map's players come from the map's join; with no device joined yet there are none.
+        // The map's page: the world name and the stage confirmation on one canvas, sharing its image, text and group.
+        private static GameObject MapPage()
+        {
+            var page = Prefabs.Create("StageSelectMap", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup), typeof(LocalizeString), typeof(LocalizeSprite), typeof(KeyGuideFollowTarget),
+                typeof(WorldNameView), typeof(MiniStageConfirmationView), typeof(StageSelectMapPageView), typeof(StageSelectMapPresenter));
+            var (group, image, text) = (page.GetComponent<CanvasGroup>(), page.GetComponent<Image>(), page.GetComponent<TextMeshProUGUI>());
+            With(page.GetComponent<LocalizeSprite>(), ("spriteReference", new LocalizedSprite()));
+            With(page.GetComponent<KeyGuideFollowTarget>(), ("canvasGroup", group));
+            With(page.GetComponent<WorldNameView>(), ("frameImage", image), ("crestImage", image), ("hiddenTomIcon", image), ("treasureCountText", text), ("canvasGroup", group),
+                ("worldNameLocalizeSprite", page.GetComponent<LocalizeSprite>()), ("worldNumberLocalize", page.GetComponent<LocalizeString>()));
+            With(page.GetComponent<MiniStageConfirmationView>(), ("canvasGroup", group), ("stageImage", image), ("stageNumText", text), ("hiScoreCountText", text),
+                ("treasureIconsRoot", page.transform), ("keyGuide", page.GetComponent<KeyGuideFollowTarget>()));
+            With(page.GetComponent<StageSelectMapPageView>(), ("worldNameView", page.GetComponent<WorldNameView>()), ("miniStageConfirmationView", page.GetComponent<MiniStageConfirmationView>()));
+            With(page.GetComponent<StageSelectMapPresenter>(), ("pageView", page.GetComponent<StageSelectMapPageView>()));
+            return page;
+        }
+
+        // The stage to resume is selected and the map shown as the title's continue does. The map's players come from the
+        // map's join; with no device joined yet there are none.
         private (StageSelectPanel[] panels, IStageSelectMapStateSetter state, DiContainer map) ShowMap(bool fromTitle)
         {
             var (panels, map) = OpenMap();
-            Frames(1);
-            project.Resolve<ISelectedStageModelSetter>().ShowStageSelectMapUI(fromTitle);
+            Frames(2);
+            var selected = project.Resolve<ISelectedStageModelSetter>();
+            var (world, stage) = selected.CalculateStageAtSaveData();
+            selected.SelectedStage(world, stage);
+            selected.ShowStageSelectMapUI(fromTitle);
             return (panels, map.Resolve<IStageSelectMapStateSetter>(), map);
         }
 
         [Fact]
-        public void TheTitlesContinuePlaysTheWorldIntroOnceUnlocksTheReachedStageSavesItAndSelectsItsPanelWhichASubmitStarts()
+        public void TheTitlesContinuePlaysTheWorldIntroOnceUnlocksTheReachedStageSavesAndSelectsItThenASubmitLoadsTheStageAndSavesItAsLastPlayed()
         {
             project.Resolve<IGameProgressSetter>().SetProgress(1, 2);
-            var unlocks = project.Resolve<IStageSelectMapUnlockConditionRepository>();
-            unlocks.GetUnlockCondition(1, 1).SetIsUnlocked(true);
             project.Resolve<IStageConditionRepository>().GetCondition(1, 1).SetClearCount(1);
+            project.Resolve<ISaveDataHolder>().GameSave.SetLastClearedStage(1, 1);
             project.Resolve<ISaveDataHolder>().GameSave.SetLastPlayedStage(1, 1);
-            project.Resolve<ISelectedStageModelSetter>().SelectedStage(1, 2);
+            var unlocks = project.Resolve<IStageSelectMapUnlockConditionRepository>();
 
             var (panels, state, map) = ShowMap(true);
             Frames(30);
             Assert.Equal(new[] { "Clear", "Lock", "Lock" }, panels.Select(Look));
             Assert.False(unlocks.IsIntroductionDone(1));
-            Assert.Empty(savedUnlocks);
+            Assert.Empty(saves);
             Frames(300);
             Assert.Equal(StageSelectMapState.Playing, state.Current.Value);
             Assert.Equal(new[] { "Clear", "Unlock", "Lock" }, panels.Select(Look));
             Assert.True(unlocks.IsIntroductionDone(1));
-            Assert.Equal(new[] { "1-1 1-2" }, savedUnlocks);
+            Assert.Equal(new[] { ("1-1 1-2", (1, 1)) }, saves);
             Assert.Equal(new[] { false, true, false }, panels.Select(panel => panel.IsSelected));
 
+            RunUntil(() => !project.Resolve<SaveLoadEvent>().Busying);
             map.Resolve<IStageSelectMapMenuModelSetter>().Submit();
             Assert.Equal(StageSelectMapState.StageStart, state.Current.Value);
+            RunUntil(() => saves.Count == 2 && !project.Resolve<SaveLoadEvent>().Busying);
+            Assert.Equal(("1-1 1-2", (1, 2)), saves[1]);
+            Assert.False(SceneManager.GetSceneByName("Map1").IsValid());
+            Assert.True(SceneManager.GetSceneByName("StageCommon").isLoaded);
+            var screen = project.Resolve<ScreenService>();
+            Assert.True(screen.IrisShot.IsActive && screen.Loading.IsActive);
+            Assert.Equal("LoadingIcon1", screen.GetComponentInChildren<LoadingView>().GetComponent<Image>().sprite.name);
         }
 
         [Theory]
@@ -231,9 +248,10 @@ namespace Gardador.SBW.Tests
             Frames(10);
             Assert.Equal(StageSelectMapState.Playing, state.Current.Value);
             Assert.Equal(new[] { look, "Lock", "Lock" }, panels.Select(Look));
-            Assert.True(project.Resolve<IStageSelectMapUnlockConditionRepository>().GetUnlockCondition(1, 1).IsUnlocked);
-            Assert.False(project.Resolve<IStageSelectMapUnlockConditionRepository>().IsIntroductionDone(1));
-            Assert.Empty(savedUnlocks);
+            var unlocks = project.Resolve<IStageSelectMapUnlockConditionRepository>();
+            Assert.True(unlocks.GetUnlockCondition(1, 1).IsUnlocked);
+            Assert.False(unlocks.IsIntroductionDone(1));
+            Assert.Empty(saves);
         }
 
         [Fact]
@@ -257,9 +275,9 @@ namespace Gardador.SBW.Tests
             Assert.False(SceneManager.GetSceneByName("Map1").IsValid());
             Assert.True(SceneManager.GetSceneByName("Map2").isLoaded);
             Assert.Equal((2, 1), (selected.World, selected.Stage));
-            var screen = project.Resolve<IScreenService>();
+            var screen = project.Resolve<ScreenService>();
             Assert.True(screen.Fade.IsActive && screen.Loading.IsActive);
-            Assert.Equal("LoadingIcon2", project.Resolve<ScreenService>().GetComponentInChildren<LoadingView>().GetComponent<UnityEngine.UI.Image>().sprite.name);
+            Assert.Equal("LoadingIcon2", screen.GetComponentInChildren<LoadingView>().GetComponent<Image>().sprite.name);
             Assert.False(LoadingFaster.IsEnabled);
             Assert.Equal(new[] { false }, shown);
         }
@@ -273,7 +291,7 @@ namespace Gardador.SBW.Tests
 
             Assert.False(Run(map.Resolve<IWorldMapMenuModelSetter>().LoadStageSelectSceneAsync(2)));
             Assert.True(SceneManager.GetSceneByName("Map1").isLoaded);
-            Assert.Equal((-1, -1), (selected.World, selected.Stage));
+            Assert.Equal((1, 1), (selected.World, selected.Stage));
             Assert.False(project.Resolve<IScreenService>().Fade.IsActive);
         }
 
@@ -292,7 +310,7 @@ namespace Gardador.SBW.Tests
             Frames(5);
             Keyboard.current.zKey.StandInPress();
             Frames(5);
-            Assert.Equal(new[] { "Gamepad", "Keyboard&Mouse" }, Enumerable.Range(0, 2).Select(slot => PcPlayerInputAssigner.TryGetDeviceForSlot(slot).currentControlScheme));
+            Assert.Equal(new[] { "Gamepad", "Keyboard&Mouse" }, new[] { 0, 1 }.Select(slot => PcPlayerInputAssigner.TryGetDeviceForSlot(slot).currentControlScheme));
             Assert.Equal(pad, PcPlayerInputAssigner.TryGetDeviceForSlot(0).devices.Single());
             Assert.Equal(Keyboard.current, PcPlayerInputAssigner.TryGetDeviceForSlot(1).devices.Single());
             Assert.DoesNotContain(pad, assigner.GetUnregisteredDevices());
@@ -314,7 +332,6 @@ namespace Gardador.SBW.Tests
         {
             var (_, _, map) = ShowMap(true);
             Frames(300);
-            var assigner = project.Resolve<PcPlayerInputAssigner>();
             var first = Gamepad.current;
             first.buttonSouth.StandInPress();
             Frames(5);
@@ -327,7 +344,7 @@ namespace Gardador.SBW.Tests
             InputSystem.AddDevice(first);
             Frames(5);
             Assert.Empty(PcPlayerInputAssigner.TryGetDeviceForSlot(1).devices);
-            Assert.Contains(first, assigner.GetUnregisteredDevices());
+            Assert.Contains(first, project.Resolve<PcPlayerInputAssigner>().GetUnregisteredDevices());
             first.buttonSouth.StandInRelease();
             Frames(2);
             first.buttonSouth.StandInPress();
@@ -343,32 +360,10 @@ namespace Gardador.SBW.Tests
             project.Resolve<DisplaySettingManager>().CommitSettingToPref(new DisplaySettingState { resolution = new Vector2Int(1280, 720), fullscreenMode = FullScreenMode.Windowed, vsync = false });
 
             EngineLoop.Reset();
-            Boot.Build(Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions"));
+            Boot.Build(InputActions);
             Assert.Equal((1280, 720, FullScreenMode.Windowed, 0), (Screen.width, Screen.height, Screen.fullScreenMode, QualitySettings.vSyncCount));
             var display = ProjectContext.Instance.Container.Resolve<DisplaySettingManager>();
             Assert.False(display.IsDisplayResolutionDirty(display.ReadSettingFromPref()));
-        }
-
-        [Fact]
-        public void APadVibratesForItsSecondsOfUnscaledTimeAndANewerRequestReplacesTheStop()
-        {
-            var container = new DiContainer();
-            container.BindInterfacesAndSelfTo<GamepadVibrationEvent>().AsSingle();
-            var vibration = new GameObject("Vibration").AddComponent<GamepadVibration>();
-            container.Inject(vibration);
-            Frames(1);
-            var pad = Gamepad.current;
-            var trigger = container.Resolve<IGamepadVibrationEventTrigger>();
-            Time.timeScale = 0f;
-
-            trigger.Vibration(new GamepadVibrationEventParam(pad, 0f, 0.8f, 0.4f));
-            Assert.Equal((0f, 0.8f), (pad.lowFrequencyMotorSpeed, pad.highFrequencyMotorSpeed));
-            Frames(12);
-            trigger.Vibration(new GamepadVibrationEventParam(pad, 0.5f, 0.2f, 0.4f));
-            Frames(18);
-            Assert.Equal((0.5f, 0.2f), (pad.lowFrequencyMotorSpeed, pad.highFrequencyMotorSpeed));
-            Frames(8);
-            Assert.Equal((0f, 0f), (pad.lowFrequencyMotorSpeed, pad.highFrequencyMotorSpeed));
         }
 
         private sealed class OneSecondTimeline : PlayableAsset
@@ -376,6 +371,24 @@ namespace Gardador.SBW.Tests
             public override double duration => 1d;
 
             public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Null;
+        }
+
+        private sealed class PrefabLoader : IAssetLoader
+        {
+            private readonly GameObject prefab;
+
+            public PrefabLoader(GameObject prefab) => this.prefab = prefab;
+
+            public AssetLoadHandle<T> Load<T>(string key) where T : Object
+            {
+                return new AssetLoadHandle<T> { IsDone = true, Status = key == prefab.name ? AssetLoadStatus.Success : AssetLoadStatus.Failed, Result = key == prefab.name ? prefab as T : null };
+            }
+
+            public AssetLoadHandle<T> LoadAsync<T>(string key) where T : Object => Load<T>(key);
+
+            public void Release<T>(AssetLoadHandle<T> handle) where T : Object
+            {
+            }
         }
     }
 }

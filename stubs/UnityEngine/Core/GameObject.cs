@@ -175,6 +175,7 @@ namespace UnityEngine
                 }
             }
             Component component = (Component)Activator.CreateInstance(componentType, true);
+            Serialized.FillEmptyCollections(component);
             Attach(component);
             Lifecycle.ComponentAdded(component);
             return component;
