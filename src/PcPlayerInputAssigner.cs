@@ -283,20 +283,19 @@ namespace Gardador.SBW
 
                     // A reconnecting device rejoins its previous slot only if that slot is still
                     // free; otherwise it just becomes unregistered.
+                    bool rejoined = false;
                     for (int i = 0; i < disconnectedDevices.Count; ++i)
                     {
                         var disconnectedOneDevice = disconnectedDevices[i];
                         if (disconnectedOneDevice.device == device)
                         {
-                            TryRegisterDevice(disconnectedOneDevice.device, disconnectedOneDevice.slot, true);
+                            rejoined = TryRegisterDevice(disconnectedOneDevice.device, disconnectedOneDevice.slot, true);
                             disconnectedDevices.RemoveAt(i);
                             break;
                         }
                     }
 
-                    // The device is added even after rejoining a slot, so it also stays in the
-                    // unregistered list.
-                    unregisteredDevices.Add(device);
+                    if (!rejoined) unregisteredDevices.Add(device);
                     RefreshUnregisteredControllerTypes();
                     break;
                 case InputDeviceChange.Removed:

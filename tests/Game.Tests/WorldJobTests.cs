@@ -46,6 +46,7 @@ namespace Gardador.SBW.Tests
             // The boot load and its scene changes are the boot job's; here the game goes on from a new game.
             Object.FindObjectOfType<BootLoader>().enabled = false;
             project = ProjectContext.Instance.Container;
+            // The blank assets the host binds get the data these jobs read: three worlds of three stages, two with a map.
             With(Field(ProjectContext.Instance.GetComponent<ProjectInstaller>(), "stageListData"), ("lastWorld", 3), ("stageCountPerWorld", 3));
             var worlds = new[] { "Map1", "Map2", "" }.Select((map, id) => With(new WorldData(), ("id", id), ("stageSelectMapKey", map), ("crestReferenceSprite", new AssetReferenceSprite("Crest"))));
             With(project.Resolve<WorldMasterData>(), ("worldDataList", worlds.ToList()));
@@ -142,6 +143,7 @@ namespace Gardador.SBW.Tests
             }
             With(Field(installer, "stageSelectMapSettingData"), ("worldSymbolAnimationSetting", new WorldSymbolAnimationSetting()), ("firstWorldSymbolAnimationSetting", new WorldSymbolAnimationSetting()));
             With(Field(installer, "mainContainerKeyData"), ("mainPageContainerKey", "Main"));
+            With(Field(installer, "worldMapMenuKeyData"), ("worldMapMenuKey", "WorldMapMenu"));
             With(Field(installer, "stageSelectKeyData"), ("stageSelectMapPageContainerKey", "SubStageSelect"), ("subStageViewKey", "SubStageSelect"));
             context.AddComponent<SceneContext>();
             context.SetActive(true);
@@ -229,7 +231,8 @@ namespace Gardador.SBW.Tests
             Assert.False(SceneManager.GetSceneByName("Map1").IsValid());
             Assert.True(SceneManager.GetSceneByName("StageCommon").isLoaded);
             var screen = project.Resolve<ScreenService>();
-            Assert.True(screen.IrisShot.IsActive && screen.Loading.IsActive);
+            Assert.Equal(Vector3.zero, screen.GetComponentInChildren<IrisShotController>().transform.localScale);
+            Assert.True(screen.Loading.IsActive);
             Assert.Equal("LoadingIcon1", screen.GetComponentInChildren<LoadingView>().GetComponent<Image>().sprite.name);
         }
 
@@ -316,15 +319,20 @@ namespace Gardador.SBW.Tests
             Assert.DoesNotContain(pad, assigner.GetUnregisteredDevices());
             Assert.Equal(new[] { 0, 1 }, players.Players.Select(player => player.Index).OrderBy(index => index));
 
+            Assert.Equal(2, assigner.GetAssingedCount());
+
             InputSystem.RemoveDevice(pad);
             Frames(5);
             Assert.Empty(PcPlayerInputAssigner.TryGetDeviceForSlot(0).devices);
             Assert.Equal(new[] { 1 }, players.Players.Select(player => player.Index));
+            Assert.Equal(1, assigner.GetAssingedCount());
 
             InputSystem.AddDevice(pad);
             Frames(5);
             Assert.Equal(pad, PcPlayerInputAssigner.TryGetDeviceForSlot(0).devices.Single());
             Assert.Equal(new[] { 0, 1 }, players.Players.Select(player => player.Index).OrderBy(index => index));
+            // A pad back in its slot is not joinable again.
+            Assert.DoesNotContain(pad, assigner.GetUnregisteredDevices());
         }
 
         [Fact]
