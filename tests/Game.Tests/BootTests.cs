@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Reflection;
 using Gardador.SBW.Host;
 using UniRx;
@@ -36,7 +35,7 @@ namespace Gardador.SBW.Tests
         {
             // As in a fresh process: other tests leave the save service initialised.
             Gardador.SavefileService.initialized = false;
-            Boot.Build(Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions"));
+            Boot.Build(Wiring.InputActions);
             ProjectInstaller installer = ProjectContext.Instance.GetComponent<ProjectInstaller>();
             Assert.All(typeof(ProjectInstaller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), field => Assert.NotNull(field.GetValue(installer)));
             DiContainer container = ProjectContext.Instance.Container;

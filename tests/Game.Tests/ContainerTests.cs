@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Gardador.SBW.Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,7 +13,7 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void ASceneInstallerInstallsUnderTheProjectContextTheHostBuilds()
         {
-            Boot.Build(Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions"));
+            Boot.Build(Wiring.InputActions);
             DiContainer project = ProjectContext.Instance.Container;
             Scenes.Create("FirstDifficulty", LoadSceneMode.Single);
             var contextObject = new GameObject("SceneContext");

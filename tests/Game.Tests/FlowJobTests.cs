@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using Gardador.SBW.Host;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
@@ -13,7 +12,6 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using UnityScreenNavigator.Runtime.Core.Modal;
 using UnityScreenNavigator.Runtime.Core.Page;
-using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
 using Xunit;
 using Zenject;
 using static UnityEngine.StandIn.Serialized;
@@ -47,10 +45,10 @@ namespace Gardador.SBW.Tests
         private static void Start(string scene)
         {
             Gardador.SavefileService.initialized = false;
-            Boot.Build(Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions"));
+            Boot.Build(Wiring.InputActions);
             Scenes.Create(scene, LoadSceneMode.Single);
             Object.DontDestroyOnLoad(new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>().gameObject);
-            var stages = typeof(ProjectInstaller).GetField("stageListData", Fields).GetValue(ProjectContext.Instance.GetComponent<ProjectInstaller>());
+            var stages = Wiring.ProjectAsset<StageListData>("stageListData");
             Set(stages, "lastWorld", 3);
             Set(stages, "stageCountPerWorld", 3);
             var icon = New<LoadingScreenSprites>("world", 1, "icon", new AssetReferenceSprite("LoadingIcon"));
@@ -69,16 +67,7 @@ namespace Gardador.SBW.Tests
             return (T)made;
         }
 
-        // Save work runs on a worker task that posts back to the loop.
-        private static void RunUntil(Func<bool> done)
-        {
-            for (var frame = 0; frame < 1500 && !done(); frame++)
-            {
-                EngineLoop.Frame();
-                Thread.Sleep(1);
-            }
-            Assert.True(done());
-        }
+        private static void RunUntil(Func<bool> done) => Wiring.RunUntil(done, 1500);
 
         private static void Save(int slot, (int World, int Stage) played, (int World, int Stage) cleared)
         {
@@ -150,33 +139,10 @@ namespace Gardador.SBW.Tests
             return prefab;
         }
 
-        // Stands for Zenject's ZenAutoInjecter on the game's page prefabs (src names neither).
-        private sealed class AutoInject : MonoBehaviour
-        {
-            private void Awake() => FindObjectOfType<SceneContext>().Container.InjectGameObject(gameObject);
-        }
-
-        private sealed class PrefabLoader : IAssetLoader
-        {
-            public GameObject[] Prefabs;
-
-            public AssetLoadHandle<T> Load<T>(string key) where T : Object
-            {
-                var prefab = Prefabs.FirstOrDefault(each => each.name == key) as T;
-                return new AssetLoadHandle<T> { IsDone = true, Status = prefab != null ? AssetLoadStatus.Success : AssetLoadStatus.Failed, Result = prefab };
-            }
-
-            public AssetLoadHandle<T> LoadAsync<T>(string key) where T : Object => Load<T>(key);
-
-            public void Release<T>(AssetLoadHandle<T> handle) where T : Object
-            {
-            }
-        }
-
         // The scene's installer (every asset blank, then the shared keys and difficulties, then the caller's), containers loading the prefabs, its SceneContext.
         private static DiContainer OpenScene<TInstaller>(Action<TInstaller> assets, params GameObject[] prefabs) where TInstaller : MonoInstaller
         {
-            var loader = new PrefabLoader { Prefabs = prefabs };
+            var loader = new PrefabLoader(prefabs);
             new GameObject(MainPages).AddComponent<PageContainer>().AssetLoader = loader;
             new GameObject("MainModalContainer").AddComponent<ModalContainer>().AssetLoader = loader;
             var installer = new GameObject("SceneContext").AddComponent<TInstaller>();

@@ -16,7 +16,6 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using UnityScreenNavigator.Runtime.Core.Modal;
 using UnityScreenNavigator.Runtime.Core.Page;
-using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
 using Xunit;
 using Zenject;
 using Object = UnityEngine.Object;
@@ -32,41 +31,10 @@ namespace Gardador.SBW.Tests
         public MenuJobTests()
         {
             SavefileService.initialized = false;
-            AutoInjecter.Prefabs.Clear();
             Scenes.Create("Title", LoadSceneMode.Single);
             var project = Blank(new GameObject("ProjectContext").AddComponent<ProjectInstaller>());
-            var playerInput = Prefabs.Create("PlayerInput", typeof(PlayerInput));
-            playerInput.GetComponent<PlayerInput>().actions = InputActionAsset.FromJson(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions")));
-            Set(project, "playerInputPrefab", playerInput, "screenServicePrefab", Wire(Prefabs.Create("ScreenService", typeof(ScreenService), typeof(AutoSaveNoticeController), typeof(CanvasGroup))).GetComponent<ScreenService>(),
-                "systemOptionPrefab", Prefabs.Create("SystemOptionSettings", typeof(SystemOptionSettings)).GetComponent<SystemOptionSettings>());
-        }
-
-        // On a page prefab: injects it from the scene's container (as a ZenAutoInjecter does); its containers load the prefabs.
-        private sealed class AutoInjecter : MonoBehaviour, IAssetLoader
-        {
-            public static DiContainer Container;
-            public static readonly List<GameObject> Prefabs = new List<GameObject>();
-
-            private void Awake()
-            {
-                foreach (var pages in GetComponentsInChildren<PageContainer>(true))
-                {
-                    pages.AssetLoader = this;
-                }
-                Container.InjectGameObject(gameObject);
-            }
-
-            public AssetLoadHandle<T> Load<T>(string key) where T : Object
-            {
-                var prefab = Prefabs.FirstOrDefault(each => each.name == key) as T;
-                return new AssetLoadHandle<T> { IsDone = true, Status = prefab != null ? AssetLoadStatus.Success : AssetLoadStatus.Failed, Result = prefab };
-            }
-
-            public AssetLoadHandle<T> LoadAsync<T>(string key) where T : Object => Load<T>(key);
-
-            public void Release<T>(AssetLoadHandle<T> handle) where T : Object
-            {
-            }
+            Set(project, "playerInputPrefab", Wiring.PlayerInputPrefab(), "screenServicePrefab", Wire(Prefabs.Create("ScreenService", typeof(ScreenService), typeof(AutoSaveNoticeController), typeof(CanvasGroup))).GetComponent<ScreenService>(),
+                "systemOptionPrefab", Wiring.SystemOptionPrefab());
         }
 
         // The scene objects (title and stage) that these menus do not use.
@@ -146,34 +114,32 @@ namespace Gardador.SBW.Tests
             data();
             installers[0].gameObject.AddComponent<ProjectContext>();
             scene.AddComponent<SceneObjects>();
-            AutoInjecter.Container = scene.AddComponent<SceneContext>().Container;
+            AutoInject.Container = scene.AddComponent<SceneContext>().Container;
             Containers("Main");
             new GameObject("MainModal", typeof(RectTransform)).AddComponent<ModalContainer>();
-            Assert.True(AutoInjecter.Container.Resolve<PcPlayerInputAssigner>().TryRegisterDevice(Pad));
-            return AutoInjecter.Container;
+            Assert.True(AutoInject.Container.Resolve<PcPlayerInputAssigner>().TryRegisterDevice(Pad));
+            return AutoInject.Container;
         }
 
         // As the boot and a new game do: the play timer and save service set up, the starting data in place.
         private static void NewGame(DiContainer container)
         {
             new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
-            var saves = container.Resolve<SaveLoadEvent>();
-            saves.Initialize();
-            saves.NewGame();
+            Wiring.NewGame(container);
         }
 
         private static void Containers(params string[] names)
         {
             foreach (var name in names)
             {
-                new GameObject(name, typeof(RectTransform)).AddComponent<PageContainer>().AssetLoader = new GameObject().AddComponent<AutoInjecter>();
+                new GameObject(name, typeof(RectTransform)).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(AutoInject.Prefabs);
             }
         }
 
         private GameObject Page(string key, params Type[] components)
         {
-            var page = Prefabs.Create(key, new[] { typeof(RectTransform), typeof(AutoInjecter) }.Concat(components).ToArray());
-            AutoInjecter.Prefabs.Add(page);
+            var page = Prefabs.Create(key, new[] { typeof(RectTransform), typeof(AutoInject) }.Concat(components).ToArray());
+            AutoInject.Prefabs.Add(page);
             return page;
         }
 
@@ -227,7 +193,7 @@ namespace Gardador.SBW.Tests
             var menu = Page("Menu", typeof(OptionMainMenuPageView), typeof(OptionMainMenuPresenter));
             Set(menu.GetComponent<OptionMainMenuPageView>(), "optionButtonPrefab", Row("OptionButton", typeof(OptionButton)));
             List(menu, typeof(DescriptionTextCursor));
-            AutoInjecter.Prefabs.ForEach(page => Wire(page));
+            AutoInject.Prefabs.ForEach(page => Wire(page));
             var titleModel = container.Resolve<TitleModel>();
             titleModel.SetPlayerInput();
             PageContainer.Find("Main").Push(titleModel.TopOptionViewKey, true, true);
@@ -384,7 +350,7 @@ namespace Gardador.SBW.Tests
             Part(Page("Tutorial", typeof(TutorialView), typeof(TutorialPresenter), typeof(KeyGuideParent)), "TutorialSub", typeof(PageContainer));
             Set(Page("TutorialMessage", typeof(TutorialMessageView), typeof(TutorialMessagePresenter), typeof(MessageWindow), typeof(KeyGuideParent), typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString)).GetComponent<TutorialMessageView>(), "stringTable", new LocalizedStringTable());
             Part(Page("TutorialKeyGuide", typeof(TutorialKeyGuideView), typeof(TutorialKeyGuidePresenter)), "KeyGuide", typeof(KeyGuide));
-            AutoInjecter.Prefabs.ForEach(page => Wire(page));
+            AutoInject.Prefabs.ForEach(page => Wire(page));
             var pause = container.Resolve<IPauseEventSetter>();
 
             // The area is playable (menus open); the leader's trigger opens the tutorial the area announced.

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Threading;
 using UniRx;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -25,20 +24,6 @@ namespace Gardador.SBW.Tests
             SavefileService.initialized = false;
         }
 
-        private sealed class Installer : MonoInstaller
-        {
-            public Action<DiContainer> Bindings;
-
-            public override void InstallBindings() => Bindings(Container);
-        }
-
-        private static DiContainer Context(Action<DiContainer> bindings)
-        {
-            var context = new GameObject("ProjectContext");
-            context.AddComponent<Installer>().Bindings = bindings;
-            return context.AddComponent<ProjectContext>().Container;
-        }
-
         private static void BindAsset<T>(DiContainer container, T asset = null) where T : ScriptableObject
         {
             container.BindInterfacesAndSelfTo<T>().FromInstance(asset ?? ScriptableObject.CreateInstance<T>()).AsSingle().NonLazy();
@@ -47,7 +32,7 @@ namespace Gardador.SBW.Tests
         // The in-stage mission bindings of IngameSettingsInstaller, with the one updater these tests judge by.
         private static DiContainer BootStage()
         {
-            return Context(container =>
+            return Wiring.Context<ProjectContext>(container =>
             {
                 container.BindInterfacesAndSelfTo<PlayerList>().AsSingle().NonLazy();
                 // GameStateModel asks for it only to count players; missions never do.
@@ -100,13 +85,11 @@ namespace Gardador.SBW.Tests
             prices.Add(Activator.CreateInstance(priceType, 3, ItemType.Ability, 800));
             var startSetting = ScriptableObject.CreateInstance<GameSaveDataStartSetting>();
             Serialized.Set(startSetting, "sushiCoinCount", StartCoins);
-            var screenService = Prefabs.Create("ScreenService", typeof(ScreenService), typeof(AutoSaveNoticeController), typeof(CanvasGroup));
-            Serialized.Set(screenService.GetComponent<ScreenService>(), "autoSaveNoticeController", screenService.GetComponent<AutoSaveNoticeController>());
-            Serialized.Set(screenService.GetComponent<AutoSaveNoticeController>(), "canvasGroup", screenService.GetComponent<CanvasGroup>());
-            var systemOptionPrefab = Prefabs.Create("SystemOptionSettings", typeof(SystemOptionSettings)).GetComponent<SystemOptionSettings>();
+            var screenService = Wiring.ScreenServicePrefab();
+            var systemOptionPrefab = Wiring.SystemOptionPrefab();
             new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
 
-            return Context(container =>
+            return Wiring.Context<ProjectContext>(container =>
             {
                 container.BindInterfacesAndSelfTo<StageListSettings>().FromInstance(new StageListSettings(stageListData)).AsSingle().NonLazy();
                 BindAsset(container, itemListData);
@@ -136,7 +119,7 @@ namespace Gardador.SBW.Tests
                 container.BindInterfacesAndSelfTo<SaveDataHolder>().AsSingle().NonLazy();
                 container.BindInterfacesAndSelfTo<SaveLoadEvent>().AsSingle().NonLazy();
                 container.BindInterfacesAndSelfTo<AchievementService>().AsSingle().NonLazy();
-                container.BindInterfacesAndSelfTo<ScreenService>().FromComponentInNewPrefab(screenService.GetComponent<ScreenService>()).AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<ScreenService>().FromComponentInNewPrefab(screenService).AsSingle().NonLazy();
                 container.BindInterfacesTo<VoiceLocalizeSettings>().AsSingle().NonLazy();
 
                 BindAsset<MainContainerKeyData>(container);
@@ -152,25 +135,6 @@ namespace Gardador.SBW.Tests
                 container.BindInterfacesAndSelfTo<StatusModel>().AsSingle().NonLazy();
                 container.BindInterfacesAndSelfTo<EquipmentPreviewGenerator>().AsSingle().NonLazy();
             });
-        }
-
-        private static ISaveLoadEventSetter NewGame(DiContainer container)
-        {
-            var saveLoadEvent = container.Resolve<ISaveLoadEventSetter>();
-            saveLoadEvent.Initialize();
-            saveLoadEvent.NewGame();
-            return saveLoadEvent;
-        }
-
-        // The worker task posts back to the loop's context, so frames run until the posted work has come.
-        private static void RunUntil(Func<bool> done)
-        {
-            for (var frame = 0; frame < 1000 && !done(); frame++)
-            {
-                EngineLoop.Frame();
-                Thread.Sleep(1);
-            }
-            Assert.True(done());
         }
 
         // What ResultModel.SaveStageCondition does to progress after a clear.
@@ -258,7 +222,7 @@ namespace Gardador.SBW.Tests
         public void EachClearOpensTheNextStageAndTheLastStageOfAWorldOpensTheNextWorld()
         {
             var container = BootProject();
-            NewGame(container);
+            Wiring.NewGame(container);
             var progress = container.Resolve<IGameProgressHolder>();
 
             Clear(container, 1, 1);
@@ -276,7 +240,7 @@ namespace Gardador.SBW.Tests
         public void ProgressStaysWhileItsStageIsNotClearedAndAtTheLastStageOfTheLastWorld()
         {
             var container = BootProject();
-            NewGame(container);
+            Wiring.NewGame(container);
             var progress = container.Resolve<IGameProgressSetter>();
 
             // A replayed earlier stage leaves the progress stage uncleared, so progress stays.
@@ -292,7 +256,7 @@ namespace Gardador.SBW.Tests
         public void ALoadedGameWhoseProgressStageIsClearedMovesOnWithItsMapUnlocksAndANewGameLocksTheMapAgain()
         {
             var container = BootProject();
-            var saveLoadEvent = NewGame(container);
+            var saveLoadEvent = Wiring.NewGame(container);
             var map = container.Resolve<IStageSelectMapUnlockConditionRepository>();
             container.Resolve<IGameProgressSetter>().SetProgress(1, 3);
             container.Resolve<IStageConditionRepository>().GetCondition(1, 3).SetClearCount(1);
@@ -305,7 +269,7 @@ namespace Gardador.SBW.Tests
             saveLoadEvent.OnSavedataSaved.Subscribe(result => saved = result);
             saveLoadEvent.SetSaveFileNumber(0);
             Assert.True(saveLoadEvent.Save());
-            RunUntil(() => saved != null && !saveLoadEvent.Busying);
+            Wiring.RunUntil(() => saved != null && !saveLoadEvent.Busying);
             Assert.True(saved.Success);
 
             // Play goes on after the save, then the slot is loaded again.
@@ -313,7 +277,7 @@ namespace Gardador.SBW.Tests
             GameLoadResult loaded = null;
             saveLoadEvent.OnSavedataLoaded.Subscribe(result => loaded = result);
             Assert.True(saveLoadEvent.Load());
-            RunUntil(() => loaded != null);
+            Wiring.RunUntil(() => loaded != null);
 
             Assert.True(loaded.Success);
             Assert.Equal((2, 1), Progress(container));
@@ -329,7 +293,7 @@ namespace Gardador.SBW.Tests
         public void AShopAbilityBoughtWithAllTheCoinsIsOwnedAndEquippedInASlotGivesItsPower()
         {
             var container = BootProject();
-            NewGame(container);
+            Wiring.NewGame(container);
             container.Resolve<IGameProgressSetter>().SetProgress(2, 1);
             var status = container.Resolve<IStatusModelSetter>();
             var item = ItemID.Ability_LifeUp_02;
@@ -355,7 +319,7 @@ namespace Gardador.SBW.Tests
         public void TooFewCoinsRefuseAPurchaseAndAShopItemIsLockedUntilItsWorldUnlessAlreadyOwned()
         {
             var container = BootProject();
-            NewGame(container);
+            Wiring.NewGame(container);
             var status = container.Resolve<IStatusModelSetter>();
             var item = ItemID.Ability_LifeUp_03;
 
@@ -375,7 +339,7 @@ namespace Gardador.SBW.Tests
         public void OnlyOneAbilityOfAKindFitsTheSlotsAndASwapWithAnEmptySlotMovesIt()
         {
             var container = BootProject();
-            NewGame(container);
+            Wiring.NewGame(container);
             var status = container.Resolve<IStatusModelSetter>();
             var slot = status.PlayerAbilitySlotList.GetAbilitySlot(0);
             slot.SetAbility(0, (AbilityItemData)status.ItemDataRepository.GetItemData(ItemID.Ability_LifeUp_01));

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Gardador;
 using UniRx;
 using UnityEngine;
@@ -78,9 +77,7 @@ namespace Gardador.SBW.Tests
             Serialized.Set(itemConditionSettings, "defaultEquipmentSlotElements", new EquipmentSlotElement[0]);
             var startSetting = ScriptableObject.CreateInstance<GameSaveDataStartSetting>();
             Serialized.Set(startSetting, "sushiCoinCount", StartCoins);
-            var screenService = Prefabs.Create("ScreenService", typeof(ScreenService), typeof(AutoSaveNoticeController), typeof(CanvasGroup));
-            Serialized.Set(screenService.GetComponent<ScreenService>(), "autoSaveNoticeController", screenService.GetComponent<AutoSaveNoticeController>());
-            Serialized.Set(screenService.GetComponent<AutoSaveNoticeController>(), "canvasGroup", screenService.GetComponent<CanvasGroup>());
+            var screenService = Wiring.ScreenServicePrefab();
 
             new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
             var context = new GameObject("ProjectContext");
@@ -89,20 +86,9 @@ namespace Gardador.SBW.Tests
             installer.ItemListData = itemListData;
             installer.ItemConditionSettings = itemConditionSettings;
             installer.GameSaveDataStartSetting = startSetting;
-            installer.SystemOptionPrefab = Prefabs.Create("SystemOptionSettings", typeof(SystemOptionSettings)).GetComponent<SystemOptionSettings>();
-            installer.ScreenServicePrefab = screenService.GetComponent<ScreenService>();
+            installer.SystemOptionPrefab = Wiring.SystemOptionPrefab();
+            installer.ScreenServicePrefab = screenService;
             return context.AddComponent<ProjectContext>().Container;
-        }
-
-        // The worker task posts back to the loop's context, so frames run until the posted work has come.
-        private static void RunUntil(Func<bool> done)
-        {
-            for (var frame = 0; frame < 1000 && !done(); frame++)
-            {
-                EngineLoop.Frame();
-                Thread.Sleep(1);
-            }
-            Assert.True(done());
         }
 
         private static void SaveSlot(ISaveLoadEventSetter saveLoadEvent, int slot)
@@ -112,7 +98,7 @@ namespace Gardador.SBW.Tests
             {
                 saveLoadEvent.SetSaveFileNumber(slot);
                 Assert.True(saveLoadEvent.Save());
-                RunUntil(() => saved != null && !saveLoadEvent.Busying);
+                Wiring.RunUntil(() => saved != null && !saveLoadEvent.Busying);
             }
             Assert.True(saved.Success);
             Assert.Equal(slot, saved.FileNo);
@@ -124,7 +110,7 @@ namespace Gardador.SBW.Tests
             using (saveLoadEvent.OnAllSummariesLoaded.Subscribe(_ => done = true))
             {
                 Assert.True(saveLoadEvent.LoadSummaries());
-                RunUntil(() => done);
+                Wiring.RunUntil(() => done);
             }
             return saveLoadEvent.FileInfos;
         }
@@ -165,7 +151,7 @@ namespace Gardador.SBW.Tests
             saveLoadEvent.SetSaveFileNumber(1);
             Assert.True(saveLoadEvent.Save());
             Assert.True(notice.IsActive);
-            RunUntil(() => !saveLoadEvent.Busying);
+            Wiring.RunUntil(() => !saveLoadEvent.Busying);
             Assert.False(notice.IsActive);
             Assert.True(File.Exists(Path.Combine(saveFolder, "save01.dat")));
 
@@ -177,7 +163,7 @@ namespace Gardador.SBW.Tests
             saveLoadEvent.OnSavedataLoaded.Subscribe(result => loaded = result);
             saveLoadEvent.SetSaveFileNumber(1);
             Assert.True(saveLoadEvent.Load());
-            RunUntil(() => loaded != null);
+            Wiring.RunUntil(() => loaded != null);
 
             Assert.True(loaded.Success);
             Assert.Equal(1234, container.Resolve<SushiCoinHolder>().Count.Value);
@@ -270,7 +256,7 @@ namespace Gardador.SBW.Tests
             saveLoadEvent.OnSavedataDeleted.Subscribe(result => deleted = result);
             saveLoadEvent.SetSaveFileNumber(2);
             Assert.True(saveLoadEvent.Delete());
-            RunUntil(() => deleted != null);
+            Wiring.RunUntil(() => deleted != null);
 
             Assert.True(deleted.Success);
             Assert.False(File.Exists(Path.Combine(saveFolder, "save02.dat")));

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using Gardador;
 using UniRx;
 using UnityEngine;
@@ -21,13 +20,6 @@ namespace Gardador.SBW.Tests
         {
             // SavefileService keeps its folder for the whole process; each test has its own persistentDataPath.
             SavefileService.initialized = false;
-        }
-
-        private sealed class Installer : MonoInstaller
-        {
-            public Action<DiContainer> Bindings;
-
-            public override void InstallBindings() => Bindings(Container);
         }
 
         private sealed class Player : IPlayerID
@@ -64,13 +56,6 @@ namespace Gardador.SBW.Tests
             public void Unlock(ItemID item) { }
         }
 
-        private static DiContainer Context<T>(string name, Action<DiContainer> bindings) where T : Context
-        {
-            var context = new GameObject(name);
-            context.AddComponent<Installer>().Bindings = bindings;
-            return context.AddComponent<T>().Container;
-        }
-
         // The score services as IngameSettingsInstaller binds them; DeathPenalty has its own defeat score.
         private static DiContainer ScoreScene(PopUps popUps, int deathPenaltyScore)
         {
@@ -82,7 +67,7 @@ namespace Gardador.SBW.Tests
             Serialized.Set(specific, "score", deathPenaltyScore);
             var scoreSettings = ScriptableObject.CreateInstance<StageScoreSettings>();
             Serialized.Set(scoreSettings, "specificEnemyDefeatScores", new[] { specific });
-            return Context<SceneContext>("SceneContext", container =>
+            return Wiring.Context<SceneContext>(container =>
             {
                 container.BindInterfacesTo<NoUnlocks>().AsSingle().NonLazy();
                 container.BindInterfacesTo<PopUps>().FromInstance(popUps).AsSingle().NonLazy();
@@ -108,12 +93,10 @@ namespace Gardador.SBW.Tests
             Serialized.Set(stageListData, "stageCountPerWorld", 7);
             Serialized.Set(stageListData, "stageStructureDatas", new StageStructure[0]);
             var startSetting = ScriptableObject.CreateInstance<GameSaveDataStartSetting>();
-            var screenService = Prefabs.Create("ScreenService", typeof(ScreenService), typeof(AutoSaveNoticeController), typeof(CanvasGroup));
-            Serialized.Set(screenService.GetComponent<ScreenService>(), "autoSaveNoticeController", screenService.GetComponent<AutoSaveNoticeController>());
-            Serialized.Set(screenService.GetComponent<AutoSaveNoticeController>(), "canvasGroup", screenService.GetComponent<CanvasGroup>());
-            var systemOption = Prefabs.Create("SystemOptionSettings", typeof(SystemOptionSettings)).GetComponent<SystemOptionSettings>();
+            var screenService = Wiring.ScreenServicePrefab();
+            var systemOption = Wiring.SystemOptionPrefab();
             new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
-            var project = Context<ProjectContext>("ProjectContext", container =>
+            var project = Wiring.Context<ProjectContext>(container =>
             {
                 container.BindInterfacesAndSelfTo<StageListSettings>().FromInstance(new StageListSettings(stageListData)).AsSingle().NonLazy();
                 container.BindInterfacesAndSelfTo<SystemOptionSettings>().FromComponentsInNewPrefab(systemOption).AsSingle().NonLazy();
@@ -123,7 +106,7 @@ namespace Gardador.SBW.Tests
                 container.BindInterfacesTo<GameSaveDataStartSetting>().FromInstance(startSetting).AsSingle().NonLazy();
                 container.BindInterfacesAndSelfTo<SaveDataHolder>().AsSingle().NonLazy();
                 container.BindInterfacesAndSelfTo<SaveLoadEvent>().AsSingle().NonLazy();
-                container.BindInterfacesAndSelfTo<ScreenService>().FromComponentInNewPrefab(screenService.GetComponent<ScreenService>()).AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<ScreenService>().FromComponentInNewPrefab(screenService).AsSingle().NonLazy();
                 container.BindInterfacesTo<VoiceLocalizeSettings>().AsSingle().NonLazy();
                 container.BindInterfacesAndSelfTo<SelectedStageModel>().AsSingle().NonLazy();
                 // Scene loading is not used by what is under test.
@@ -133,7 +116,7 @@ namespace Gardador.SBW.Tests
             Serialized.Set(continueCosts, "continueCoinAmounts", new[] { ContinueCost(1, 1, 2, 3), ContinueCost(2, 5, 10, 20) });
             // The stage is chosen as the stage-select map does before the stage scene loads.
             project.Resolve<ISelectedStageModelSetter>().SelectedStage(world, stage);
-            var scene = Context<SceneContext>("SceneContext", container =>
+            var scene = Wiring.Context<SceneContext>(container =>
             {
                 container.BindInterfacesTo<NoUnlocks>().AsSingle().NonLazy();
                 container.BindInterfacesAndSelfTo<CurrentArea>().AsSingle().NonLazy();
@@ -163,9 +146,7 @@ namespace Gardador.SBW.Tests
             });
             // The area as the area sequence sets it; the save service started as BootLoader does.
             scene.Resolve<ICurrentAreaSetter>().SetArea(area);
-            var saveLoadEvent = scene.Resolve<ISaveLoadEventSetter>();
-            saveLoadEvent.Initialize();
-            saveLoadEvent.NewGame();
+            Wiring.NewGame(scene);
             return scene;
         }
 
@@ -180,15 +161,7 @@ namespace Gardador.SBW.Tests
         }
 
         // The save is written on a worker task that posts back to the loop.
-        private static void FinishSave(ISaveLoadEventSetter saveLoadEvent)
-        {
-            for (var frame = 0; frame < 1000 && saveLoadEvent.Busying; frame++)
-            {
-                EngineLoop.Frame();
-                Thread.Sleep(1);
-            }
-            Assert.False(saveLoadEvent.Busying);
-        }
+        private static void FinishSave(ISaveLoadEventSetter saveLoadEvent) => Wiring.RunUntil(() => !saveLoadEvent.Busying);
 
         [Fact]
         public void DefeatsAndPickupsScoreForTheirPlayerWithComboAndKickBonusesAndTheShownTotalCountsUp()

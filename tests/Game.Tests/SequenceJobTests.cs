@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Cysharp.Threading.Tasks;
@@ -16,7 +15,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using UnityScreenNavigator.Runtime.Core.Page;
-using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
 using Xunit;
 using Zenject;
 using Object = UnityEngine.Object;
@@ -46,8 +44,7 @@ namespace Gardador.SBW.Tests
         private static DiContainer Project(params ScriptableObject[] assets)
         {
             var project = new GameObject("ProjectContext");
-            var input = Prefabs.Create("PlayerInput", typeof(PlayerInput));
-            input.GetComponent<PlayerInput>().actions = InputActionAsset.FromJson(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions")));
+            var input = Wiring.PlayerInputPrefab();
             var screen = Prefabs.Create("ScreenService", typeof(RectTransform), typeof(ScreenService));
             foreach (var (type, field) in new[] { (typeof(FadeController), "fadeController"), (typeof(LoadingController), "loadingController"), (typeof(AutoSaveNoticeController), "autoSaveNoticeController") })
             {
@@ -58,7 +55,7 @@ namespace Gardador.SBW.Tests
             var loading = screen.GetComponentInChildren<LoadingController>();
             var icon = Make<LoadingScreenSprites>(("world", 1), ("icon", new AssetReferenceSprite("Icon")));
             Set(loading, ("loadingView", Set(loading.GetComponent<LoadingView>(), ("worldIcon", loading.GetComponent<Image>()), ("screenData", Make<LoadingScreenData>(("screenDatas", new[] { icon }))))));
-            var options = Prefabs.Create("SystemOptionSettings", typeof(SystemOptionSettings)).GetComponent<SystemOptionSettings>();
+            var options = Wiring.SystemOptionPrefab();
             Set(Fill(project.AddComponent<ProjectInstaller>(), assets), ("playerInputPrefab", input), ("systemOptionPrefab", options), ("screenServicePrefab", screen.GetComponent<ScreenService>()));
             new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
             return project.AddComponent<ProjectContext>().Container;
@@ -114,17 +111,6 @@ namespace Gardador.SBW.Tests
 
         private static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).IsValid() && SceneManager.GetSceneByName(scene).isLoaded;
 
-        // Frames until the save service's worker task has posted back.
-        private static void Until(Func<bool> done)
-        {
-            for (var frame = 0; frame < 1000 && !done(); frame++)
-            {
-                Frames(1);
-                System.Threading.Thread.Sleep(1);
-            }
-            Assert.True(done());
-        }
-
         // Scene objects bound by ZenjectBindings, left inactive (their art is not here).
         private static GameObject Bound(params Type[] types)
         {
@@ -146,27 +132,6 @@ namespace Gardador.SBW.Tests
             public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Null;
         }
 
-        // Stands for Zenject's ZenAutoInjecter on page prefabs (not in src).
-        private sealed class AutoInject : MonoBehaviour
-        {
-            public static DiContainer Container;
-
-            private void Awake() => Container.InjectGameObject(gameObject);
-        }
-
-        private sealed class Loader : IAssetLoader
-        {
-            public GameObject[] Prefabs;
-
-            public AssetLoadHandle<T> Load<T>(string key) where T : Object => new AssetLoadHandle<T> { IsDone = true, Status = AssetLoadStatus.Success, Result = Prefabs.First(prefab => prefab.name == key) as T };
-
-            public AssetLoadHandle<T> LoadAsync<T>(string key) where T : Object => Load<T>(key);
-
-            public void Release<T>(AssetLoadHandle<T> handle) where T : Object
-            {
-            }
-        }
-
         private static T Page<T, TPresenter>(string name, params Type[] more) where T : Page where TPresenter : Component
         {
             var page = Prefabs.Create(name, new[] { typeof(RectTransform), typeof(AutoInject), typeof(T), typeof(TPresenter) }.Concat(more).ToArray());
@@ -177,7 +142,7 @@ namespace Gardador.SBW.Tests
         private static PageContainer Pages(string name, params GameObject[] prefabs)
         {
             var container = new GameObject(name).AddComponent<PageContainer>();
-            container.AssetLoader = new Loader { Prefabs = prefabs };
+            container.AssetLoader = new PrefabLoader(prefabs);
             return container;
         }
 
@@ -227,13 +192,13 @@ namespace Gardador.SBW.Tests
                 save.SetLastPlayedStage(playedWorld, playedStage);
                 save.SetLastClearedStage(clearedWorld, clearedStage);
                 Assert.True(saveLoad.Save());
-                Until(() => !saveLoad.Busying);
+                Wiring.RunUntil(() => !saveLoad.Busying);
             }
             var main = Title();
             Frames(5);
 
             Gamepad.current.buttonSouth.StandInPress();
-            Until(() => Object.FindObjectOfType<TitleMenuButton>() != null);
+            Wiring.RunUntil(() => Object.FindObjectOfType<TitleMenuButton>() != null);
             Frames(5);
             Assert.Contains(Gamepad.current, project.Resolve<IPlayerInputAssigner>().GetFirstAssignedInput().Input.devices);
             var buttons = Object.FindObjectOfType<TitleMenuPageView>().GetComponentsInChildren<TitleMenuButton>();

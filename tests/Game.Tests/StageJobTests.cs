@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using Gardador.SBW.Host;
 using UniRx;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.StandIn;
 using UnityScreenNavigator.Runtime.Core.Page;
-using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
 using Xunit;
 using Zenject;
 
@@ -26,7 +23,7 @@ namespace Gardador.SBW.Tests
 
         public StageJobTests()
         {
-            Boot.BuildProjectContext(Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions"));
+            Boot.BuildProjectContext(Wiring.InputActions);
             project = ProjectContext.Instance.Container;
         }
 
@@ -279,7 +276,7 @@ namespace Gardador.SBW.Tests
             Stage<GameStateModel>().SetState(GameState.Playing);
             Stage<InGameModel>().SetEnableMenuOpen(true);
             var maps = new GameObject("StageMapContainer").AddComponent<PageContainer>();
-            maps.AssetLoader = new PageLoader(StageMapPagePrefab());
+            maps.AssetLoader = new PrefabLoader(StageMapPagePrefab());
             // As InGamePresenter pushes the map page at the stage's start.
             maps.Push("StageMap", true, onLoad: page => stage.InjectGameObject(page.gameObject));
             Frames(3);
@@ -341,20 +338,6 @@ namespace Gardador.SBW.Tests
             Assert.Equal(1f, Time.timeScale);
         }
 
-        private sealed class PageLoader : IAssetLoader
-        {
-            private readonly GameObject prefab;
-
-            public PageLoader(GameObject prefab) => this.prefab = prefab;
-
-            public AssetLoadHandle<T> Load<T>(string key) where T : UnityEngine.Object =>
-                new AssetLoadHandle<T> { IsDone = true, Status = AssetLoadStatus.Success, Result = prefab as T };
-
-            public AssetLoadHandle<T> LoadAsync<T>(string key) where T : UnityEngine.Object => Load<T>(key);
-
-            public void Release<T>(AssetLoadHandle<T> handle) where T : UnityEngine.Object { }
-        }
-
         // J20
         private GameObject DeathPenaltySpawner()
         {
@@ -410,8 +393,7 @@ namespace Gardador.SBW.Tests
         [InlineData(2, true)]
         public void AHiddenTomWhoseWorldWasFoundAtAnEarlierClearStaysHiddenAndCannotBeTalkedTo(int foundWorld, bool shown)
         {
-            var projectStages = (StageListData)typeof(ProjectInstaller).GetField("stageListData", BindingFlags.Instance | BindingFlags.NonPublic)
-                .GetValue(ProjectContext.Instance.GetComponent<ProjectInstaller>());
+            var projectStages = Wiring.ProjectAsset<StageListData>("stageListData");
             Serialized.Set(projectStages, "lastWorld", 2);
             Serialized.Set(projectStages, "stageCountPerWorld", 1);
             new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
@@ -445,8 +427,7 @@ namespace Gardador.SBW.Tests
             Serialized.Set(kick, "stage", 2);
             Serialized.Set(kick, "tutorialName", "Kick");
             Serialized.Set(settings, "clearedStages", new[] { kick });
-            var projectStages = (StageListData)typeof(ProjectInstaller).GetField("stageListData", BindingFlags.Instance | BindingFlags.NonPublic)
-                .GetValue(ProjectContext.Instance.GetComponent<ProjectInstaller>());
+            var projectStages = Wiring.ProjectAsset<StageListData>("stageListData");
             Serialized.Set(projectStages, "lastWorld", 1);
             Serialized.Set(projectStages, "stageCountPerWorld", 2);
             new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();

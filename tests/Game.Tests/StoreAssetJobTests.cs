@@ -13,7 +13,6 @@ using UnityEngine.Localization;
 using UnityEngine.Playables;
 using UnityEngine.StandIn;
 using UnityScreenNavigator.Runtime.Core.Page;
-using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
 using Xunit;
 using Zenject;
 
@@ -142,25 +141,6 @@ namespace Gardador.SBW.Tests
             public override double duration => 1d;
 
             public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Null;
-        }
-
-        private sealed class PrefabLoader : IAssetLoader
-        {
-            private readonly GameObject[] prefabs;
-
-            public PrefabLoader(params GameObject[] prefabs) => this.prefabs = prefabs;
-
-            public AssetLoadHandle<T> Load<T>(string key) where T : Object
-            {
-                var prefab = prefabs.FirstOrDefault(each => each.name == key) as T;
-                return new AssetLoadHandle<T> { IsDone = true, Status = prefab != null ? AssetLoadStatus.Success : AssetLoadStatus.Failed, Result = prefab };
-            }
-
-            public AssetLoadHandle<T> LoadAsync<T>(string key) where T : Object => Load<T>(key);
-
-            public void Release<T>(AssetLoadHandle<T> handle) where T : Object
-            {
-            }
         }
 
         private sealed class RecordingResultModel : IResultModelSetter, IResultKeyData

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -12,7 +11,6 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using UnityScreenNavigator.Runtime.Core.Modal;
 using UnityScreenNavigator.Runtime.Core.Page;
-using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
 using Xunit;
 using Zenject;
 using Object = UnityEngine.Object;
@@ -32,9 +30,7 @@ namespace Gardador.SBW.Tests
             strings.StandInAdd("ja", "UI", "Common_Dialogue_YesMessage", "はい");
             strings.StandInAdd("ja", "UI", "Common_Dialogue_NoMessage", "いいえ");
             // The player slots as ProjectInstaller makes them; the pad joins slot 0 as on the title logo.
-            var playerInputPrefab = Prefabs.Create("PlayerInput", typeof(PlayerInput));
-            playerInputPrefab.GetComponent<PlayerInput>().actions = InputActionAsset.FromJson(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions")));
-            var assigner = new PcPlayerInputAssigner(playerInputPrefab, null);
+            var assigner = new PcPlayerInputAssigner(Wiring.PlayerInputPrefab(), null);
             assigner.Initialize();
             Assert.True(assigner.TryRegisterDevice(Gamepad.current));
             // The menu's event system and UI module, switched to as the option menu does.
@@ -164,25 +160,6 @@ namespace Gardador.SBW.Tests
             var child = Prefabs.Create(name, new[] { typeof(RectTransform) }.Concat(components).ToArray());
             child.transform.SetParent(parent.transform, false);
             return child;
-        }
-
-        private sealed class PrefabLoader : IAssetLoader
-        {
-            private readonly GameObject[] prefabs;
-
-            public PrefabLoader(params GameObject[] prefabs) => this.prefabs = prefabs;
-
-            public AssetLoadHandle<T> Load<T>(string key) where T : Object
-            {
-                var prefab = prefabs.FirstOrDefault(each => each.name == key) as T;
-                return new AssetLoadHandle<T> { IsDone = true, Status = prefab != null ? AssetLoadStatus.Success : AssetLoadStatus.Failed, Result = prefab };
-            }
-
-            public AssetLoadHandle<T> LoadAsync<T>(string key) where T : Object => Load<T>(key);
-
-            public void Release<T>(AssetLoadHandle<T> handle) where T : Object
-            {
-            }
         }
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using Animancer;
 using Cinemachine;
 using Cysharp.Threading.Tasks;
@@ -22,7 +20,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using UnityScreenNavigator.Runtime.Core.Page;
-using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
 using Xunit;
 using Zenject;
 using Object = UnityEngine.Object;
@@ -35,19 +32,18 @@ namespace Gardador.SBW.Tests
     /// </summary>
     public class WorldJobTests : EngineTest
     {
-        private static readonly string InputActions = Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions");
         private readonly DiContainer project;
         private readonly List<(string unlocked, (int, int) lastPlayed)> saves = new List<(string, (int, int))>();
 
         public WorldJobTests()
         {
             SavefileService.initialized = false;
-            Boot.Build(InputActions);
+            Boot.Build(Wiring.InputActions);
             // The boot load and its scene changes are the boot job's; here the game goes on from a new game.
             Object.FindObjectOfType<BootLoader>().enabled = false;
             project = ProjectContext.Instance.Container;
             // The blank assets the host binds get the data these jobs read: three worlds of three stages, two with a map.
-            With(Field(ProjectContext.Instance.GetComponent<ProjectInstaller>(), "stageListData"), ("lastWorld", 3), ("stageCountPerWorld", 3));
+            With(Wiring.ProjectAsset<StageListData>("stageListData"), ("lastWorld", 3), ("stageCountPerWorld", 3));
             var worlds = new[] { "Map1", "Map2", "" }.Select((map, id) => With(new WorldData(), ("id", id), ("stageSelectMapKey", map), ("crestReferenceSprite", new AssetReferenceSprite("Crest"))));
             With(project.Resolve<WorldMasterData>(), ("worldDataList", worlds.ToList()));
             var icons = new[] { 1, 2 }.Select(world => With(new LoadingScreenSprites(), ("world", world), ("icon", new AssetReferenceSprite("LoadingIcon" + world))));
@@ -55,10 +51,7 @@ namespace Gardador.SBW.Tests
             new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
             var playlist = new GameObject("BGMPlayer").AddComponent<PlaylistController>();
             With(playlist.gameObject.AddComponent<BGMPlayer>(), ("bgmController", playlist), ("introController", playlist), ("synchronizeSEController", playlist));
-            var saveLoadEvent = project.Resolve<SaveLoadEvent>();
-            saveLoadEvent.Initialize();
-            saveLoadEvent.NewGame();
-            saveLoadEvent.OnBeforeSaveGameData.Subscribe(data => saves.Add((string.Join(" ", data.StageSelectMapUnlockConditions.Where(each => each.IsUnlocked).Select(each => each.World + "-" + each.Stage)), data.GetLastPlayedStage())));
+            Wiring.NewGame(project).OnBeforeSaveGameData.Subscribe(data => saves.Add((string.Join(" ", data.StageSelectMapUnlockConditions.Where(each => each.IsUnlocked).Select(each => each.World + "-" + each.Stage)), data.GetLastPlayedStage())));
         }
 
         private static T With<T>(T target, params (string field, object value)[] fields)
@@ -85,19 +78,8 @@ namespace Gardador.SBW.Tests
         private static T Run<T>(UniTask<T> task)
         {
             var awaiter = task.GetAwaiter();
-            RunUntil(() => awaiter.IsCompleted);
+            Wiring.RunUntil(() => awaiter.IsCompleted);
             return awaiter.GetResult();
-        }
-
-        // The save's worker posts back to the loop, so frames run until it has.
-        private static void RunUntil(Func<bool> done)
-        {
-            for (var frame = 0; frame < 1000 && !done(); frame++)
-            {
-                EngineLoop.Frame();
-                Thread.Sleep(1);
-            }
-            Assert.True(done());
         }
 
         // Map 1 loaded as the title loads it, with what its scene file would hold, built inactive so that the scene
@@ -223,10 +205,10 @@ namespace Gardador.SBW.Tests
             Assert.Equal(new[] { ("1-1 1-2", (1, 1)) }, saves);
             Assert.Equal(new[] { false, true, false }, panels.Select(panel => panel.IsSelected));
 
-            RunUntil(() => !project.Resolve<SaveLoadEvent>().Busying);
+            Wiring.RunUntil(() => !project.Resolve<SaveLoadEvent>().Busying);
             map.Resolve<IStageSelectMapMenuModelSetter>().Submit();
             Assert.Equal(StageSelectMapState.StageStart, state.Current.Value);
-            RunUntil(() => saves.Count == 2 && !project.Resolve<SaveLoadEvent>().Busying);
+            Wiring.RunUntil(() => saves.Count == 2 && !project.Resolve<SaveLoadEvent>().Busying);
             Assert.Equal(("1-1 1-2", (1, 2)), saves[1]);
             Assert.False(SceneManager.GetSceneByName("Map1").IsValid());
             Assert.True(SceneManager.GetSceneByName("StageCommon").isLoaded);
@@ -368,7 +350,7 @@ namespace Gardador.SBW.Tests
             project.Resolve<DisplaySettingManager>().CommitSettingToPref(new DisplaySettingState { resolution = new Vector2Int(1280, 720), fullscreenMode = FullScreenMode.Windowed, vsync = false });
 
             EngineLoop.Reset();
-            Boot.Build(InputActions);
+            Boot.Build(Wiring.InputActions);
             Assert.Equal((1280, 720, FullScreenMode.Windowed, 0), (Screen.width, Screen.height, Screen.fullScreenMode, QualitySettings.vSyncCount));
             var display = ProjectContext.Instance.Container.Resolve<DisplaySettingManager>();
             Assert.False(display.IsDisplayResolutionDirty(display.ReadSettingFromPref()));
@@ -379,24 +361,6 @@ namespace Gardador.SBW.Tests
             public override double duration => 1d;
 
             public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Null;
-        }
-
-        private sealed class PrefabLoader : IAssetLoader
-        {
-            private readonly GameObject prefab;
-
-            public PrefabLoader(GameObject prefab) => this.prefab = prefab;
-
-            public AssetLoadHandle<T> Load<T>(string key) where T : Object
-            {
-                return new AssetLoadHandle<T> { IsDone = true, Status = key == prefab.name ? AssetLoadStatus.Success : AssetLoadStatus.Failed, Result = key == prefab.name ? prefab as T : null };
-            }
-
-            public AssetLoadHandle<T> LoadAsync<T>(string key) where T : Object => Load<T>(key);
-
-            public void Release<T>(AssetLoadHandle<T> handle) where T : Object
-            {
-            }
         }
     }
 }

@@ -1,0 +1,125 @@
+// Test wiring the job tests share: prefabs handed to containers by name, a page prefab's injection, ProjectInstaller's assets, the project and save set-up.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.StandIn;
+using UnityScreenNavigator.Runtime.Core.Page;
+using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
+using Xunit;
+using Zenject;
+using Object = UnityEngine.Object;
+
+namespace Gardador.SBW.Tests
+{
+    // Hands a page or modal container the test's prefabs by name.
+    internal sealed class PrefabLoader : IAssetLoader
+    {
+        private readonly IEnumerable<GameObject> prefabs;
+
+        public PrefabLoader(params GameObject[] prefabs) => this.prefabs = prefabs;
+
+        public PrefabLoader(IEnumerable<GameObject> prefabs) => this.prefabs = prefabs;
+
+        public AssetLoadHandle<T> Load<T>(string key) where T : Object
+        {
+            var prefab = prefabs.FirstOrDefault(each => each.name == key) as T;
+            return new AssetLoadHandle<T> { IsDone = true, Status = prefab != null ? AssetLoadStatus.Success : AssetLoadStatus.Failed, Result = prefab };
+        }
+
+        public AssetLoadHandle<T> LoadAsync<T>(string key) where T : Object => Load<T>(key);
+
+        public void Release<T>(AssetLoadHandle<T> handle) where T : Object
+        {
+        }
+    }
+
+    // Stands for Zenject's ZenAutoInjecter on page prefabs (src names neither): injects the page from Container, else from the
+    // scene context; page containers inside it load Prefabs. Both are cleared with the engine.
+    internal sealed class AutoInject : MonoBehaviour
+    {
+        public static DiContainer Container;
+        public static readonly List<GameObject> Prefabs = new List<GameObject>();
+
+        static AutoInject() => EngineLoop.Resetting += () =>
+        {
+            Container = null;
+            Prefabs.Clear();
+        };
+
+        private void Awake()
+        {
+            foreach (var pages in GetComponentsInChildren<PageContainer>(true))
+            {
+                pages.AssetLoader = new PrefabLoader(Prefabs);
+            }
+            (Container ?? FindObjectOfType<SceneContext>().Container).InjectGameObject(gameObject);
+        }
+    }
+
+    // An installer making the bindings it is given.
+    internal sealed class BindingsInstaller : MonoInstaller
+    {
+        public Action<DiContainer> Bindings;
+
+        public override void InstallBindings() => Bindings(Container);
+    }
+
+    internal static class Wiring
+    {
+        public static readonly string InputActions = Path.Combine(AppContext.BaseDirectory, "GameInputActions.inputactions");
+
+        // A context of type T on a new object of its name, its installer making the given bindings.
+        public static DiContainer Context<T>(Action<DiContainer> bindings) where T : Context
+        {
+            var context = new GameObject(typeof(T).Name);
+            context.AddComponent<BindingsInstaller>().Bindings = bindings;
+            return context.AddComponent<T>().Container;
+        }
+
+        // A serialised asset field of the project context's ProjectInstaller.
+        public static T ProjectAsset<T>(string field) => (T)typeof(ProjectInstaller).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ProjectContext.Instance.GetComponent<ProjectInstaller>());
+
+        public static GameObject PlayerInputPrefab()
+        {
+            var prefab = Prefabs.Create("PlayerInput", typeof(PlayerInput));
+            prefab.GetComponent<PlayerInput>().actions = InputActionAsset.FromJson(File.ReadAllText(InputActions));
+            return prefab;
+        }
+
+        // A ScreenService prefab with the auto-save notice the save path shows.
+        public static ScreenService ScreenServicePrefab()
+        {
+            var prefab = Prefabs.Create("ScreenService", typeof(ScreenService), typeof(AutoSaveNoticeController), typeof(CanvasGroup));
+            Serialized.Set(prefab.GetComponent<ScreenService>(), "autoSaveNoticeController", prefab.GetComponent<AutoSaveNoticeController>());
+            Serialized.Set(prefab.GetComponent<AutoSaveNoticeController>(), "canvasGroup", prefab.GetComponent<CanvasGroup>());
+            return prefab.GetComponent<ScreenService>();
+        }
+
+        public static SystemOptionSettings SystemOptionPrefab() => Prefabs.Create("SystemOptionSettings", typeof(SystemOptionSettings)).GetComponent<SystemOptionSettings>();
+
+        // The save service started and a new game begun, as BootLoader and a new game do.
+        public static ISaveLoadEventSetter NewGame(DiContainer container)
+        {
+            var saveLoadEvent = container.Resolve<ISaveLoadEventSetter>();
+            saveLoadEvent.Initialize();
+            saveLoadEvent.NewGame();
+            return saveLoadEvent;
+        }
+
+        // Save work runs on a worker task that posts back to the loop's context, so frames run until it has come.
+        public static void RunUntil(Func<bool> done, int frames = 1000)
+        {
+            for (var frame = 0; frame < frames && !done(); frame++)
+            {
+                EngineLoop.Frame();
+                Thread.Sleep(1);
+            }
+            Assert.True(done());
+        }
+    }
+}
