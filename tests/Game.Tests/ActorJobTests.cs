@@ -1,0 +1,241 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Animancer;
+using Gardador.SBW.Host;
+using KinematicCharacterController;
+using UniRx;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.StandIn;
+using Xunit;
+using Zenject;
+
+namespace Gardador.SBW.Tests
+{
+    /// <summary>
+    /// J13 (the ice shot, from the Gaming map's Shot press) and J14 (an enemy frozen by ice bullet hits and defeated).
+    /// </summary>
+    public class ActorJobTests : EngineTest
+    {
+        private readonly DiContainer project;
+        private readonly PlayerSettings settings = new PlayerSettings(ScriptableObject.CreateInstance<PlayerSettingsRaw>());
+        private PlayerParameters parameters;
+        private PlayerCondition condition;
+
+        public ActorJobTests()
+        {
+            Boot.BuildProjectContext(Wiring.InputActions);
+            project = ProjectContext.Instance.Container;
+        }
+
+        private static GameObject Inactive(string name)
+        {
+            var gameObject = new GameObject(name);
+            gameObject.SetActive(false);
+            return gameObject;
+        }
+
+        // An ice bullet prefab: its body, its trigger and its rigidbody.
+        private static IceBullet BulletPrefab()
+        {
+            var prefab = Prefabs.Create("IceBullet", typeof(Rigidbody), typeof(SphereCollider), typeof(IceBullet)).GetComponent<IceBullet>();
+            Serialized.Set(prefab, "rigidBody", prefab.GetComponent<Rigidbody>());
+            Serialized.Set(prefab, "bulletShapeBindings", Array.CreateInstance(typeof(IceBullet).GetNestedType("IceBulletShapeBinding", BindingFlags.NonPublic), 0));
+            Serialized.Set(prefab, "bulletTrailBindings", Array.CreateInstance(typeof(IceBullet).GetNestedType("IceBulletTrailBinding", BindingFlags.NonPublic), 0));
+            prefab.GetComponent<Rigidbody>().isKinematic = true;
+            Serialized.Set(prefab, "hitEffect", Prefabs.Create("HitEffect"));
+            return prefab;
+        }
+
+        // The stage's per-player bindings these paths reach, as IngamePlayerInstaller and IngameSettingsInstaller make them.
+        private void PlayerBindings(DiContainer container, DifficultyType difficulty)
+        {
+            parameters = new PlayerParameters(settings, difficulty);
+            condition = new PlayerCondition(settings, parameters);
+            container.BindInterfacesAndSelfTo<PlayerParameters>().FromInstance(parameters).AsSingle();
+            container.BindInterfacesAndSelfTo<PlayerCondition>().FromInstance(condition).AsSingle();
+            container.BindInterfacesAndSelfTo<DamageOwnerPlayer>().FromInstance(new DamageOwnerPlayer(condition)).AsSingle();
+            container.BindInterfacesAndSelfTo<GameStateModel>().AsSingle();
+            container.BindInterfacesAndSelfTo<PlayerList>().AsSingle();
+            container.Bind<IPlayerCamera>().FromInstance(null);
+            container.Bind<IPlayer>().FromInstance(null);
+        }
+
+        private static Transform Launchers(Transform player, string name, int count)
+        {
+            var parent = new GameObject(name).transform;
+            parent.SetParent(player);
+            for (var i = 0; i < count; i++)
+            {
+                new GameObject("Launcher").transform.SetParent(parent);
+            }
+            return parent;
+        }
+
+        [Fact]
+        public void ShotPressFiresOneBulletUsesItUpAndPlaysTheThrow()
+        {
+            var player = Inactive("Player");
+            var raw = player.AddComponent<PlayerGamingInputRaw>();
+            var input = player.AddComponent<PlayerGamingInput>();
+            Serialized.Set(input, "inputRaw", raw);
+            var holder = player.AddComponent<AnimancerTransitionHolder>();
+            var controller = player.AddComponent<PlayerCharacterController>();
+            Serialized.Set(controller, "motor", player.AddComponent<KinematicCharacterMotor>());
+            controller.enabled = false;
+            player.GetComponent<KinematicCharacterMotor>().enabled = false;
+            var charger = player.AddComponent<PlayerGaugeCharger>();
+            charger.enabled = false;
+            var shooter = player.AddComponent<PlayerIceShooter>();
+            Serialized.Set(shooter, "transitionHolder", holder);
+            Serialized.Set(shooter, "controller", controller);
+            Serialized.Set(shooter, "charger", charger);
+            Serialized.Set(shooter, "bulletPrefab", BulletPrefab());
+            Serialized.Set(shooter, "defaultLaunchersParent", Launchers(player.transform, "Default", 1));
+            Serialized.Set(shooter, "spreadLaunchersParent", Launchers(player.transform, "Spread", 3));
+            // The model Player.Initialize generates, with the throw its animation list registers.
+            var model = new GameObject("Model").AddComponent<PlayerModel>();
+            Serialized.Set(model, "animancer", model.gameObject.AddComponent<AnimancerComponent>());
+            var throwAsset = ScriptableObject.CreateInstance<ClipTransitionAsset>();
+            throwAsset.Transition.Clip = new AnimationClip();
+            var pair = new TransitionAssetPair();
+            Serialized.Set(pair, "key", "Throw");
+            Serialized.Set(pair, "assetTransition", new ClipTransitionAsset.UnShared { Asset = throwAsset });
+            var animations = ScriptableObject.CreateInstance<PlayerAnimationAssetList>();
+            Serialized.Set(animations, "assetPairs", new[] { pair });
+            Serialized.Set(animations, "float1AssetPairs", new Float1ControllerTransitionAssetPair[0]);
+            holder.Register(animations);
+            var characterModel = new PlayerCharacterModel(PlayerCharacterType.Nick);
+            characterModel.SetModel(model);
+            var stage = Wiring.Context<SceneContext>(container =>
+            {
+                PlayerBindings(container, DifficultyType.Normal);
+                container.BindInterfacesAndSelfTo<PlayerCharacterModel>().FromInstance(characterModel).AsSingle();
+                container.BindInterfacesAndSelfTo<PlayerGamingInput>().FromInstance(input).AsSingle();
+                container.BindInterfacesAndSelfTo<PlayerActionBehaviour>().AsSingle();
+                container.BindInterfacesAndSelfTo<PlayerBuffCondition>().AsSingle();
+                container.BindInterfacesAndSelfTo<EnemyList>().AsSingle();
+            });
+            // The pad joins as player 1 and Player.Initialize hands its input to the raw input.
+            var assigner = project.Resolve<PcPlayerInputAssigner>();
+            Assert.True(assigner.TryRegisterDevice(Gamepad.current));
+            raw.SetInput(assigner.GetFirstAssignedInput().Input);
+            raw.PlayerInput.SwitchCurrentActionMap(PlayerGamingInputRaw.GamingMapName);
+            player.SetActive(true);
+            Frames(1);
+            // The range-up buff makes the trail without asking the player's ability slot (the Player needs its model prefabs).
+            stage.Resolve<PlayerBuffCondition>().Add(PlayerBuff.ShotRangeUp);
+            // As Player.Reset does at the area's start, the state machine enabling the shot, and the game playing.
+            shooter.Reset();
+            stage.Resolve<PlayerActionBehaviour>().SetIsEnable(PlayerActions.IceShot, true);
+            stage.Resolve<GameStateModel>().SetState(GameState.Playing);
+            var shots = 0;
+            shooter.OnShot.Subscribe(_ => shots++);
+
+            Gamepad.current.rightTrigger.StandInPress();
+            Frames(4);
+            Gamepad.current.rightTrigger.StandInRelease();
+            Frames(1);
+
+            // One bullet per default launcher, one shot only while the interval runs.
+            Assert.Equal(1, shots);
+            Assert.True(shooter.IsShooting);
+            Assert.Equal(9, shooter.BulletRemaining.Remaining);
+            var bullets = UnityEngine.Object.FindObjectsOfType<IceBullet>().Where(each => each.gameObject.activeInHierarchy).ToArray();
+            Assert.Single(bullets);
+            Assert.True(bullets[0].GetComponent<Rigidbody>().velocity.z > 0f);
+            Assert.True(model.Animator.IsPlaying(holder.GetTransition("Throw")));
+        }
+
+        [Fact]
+        public void IceBulletHitsFreezeTheEnemyByItsResistanceAndTheKillingHitReportsTheDefeat()
+        {
+            var enemy = Inactive("Enemy");
+            var behaviour = enemy.AddComponent<EnemyBehaviour>();
+            // Its Start builds the model and the Arbor trees, which a test cannot plainly give.
+            behaviour.enabled = false;
+            var health = enemy.AddComponent<EnemyHealth>();
+            Serialized.Set(health, "enemyHp", 2f);
+            Serialized.Set(behaviour, "hp", health);
+            var processor = enemy.AddComponent<FreezeProcessor>();
+            var freezer = enemy.AddComponent<EnemyFreezer>();
+            Serialized.Set(freezer, "freezeProcessor", processor);
+            Serialized.Set(freezer, "difficultyFreezeResistRatio", ScriptableObject.CreateInstance<EnemyDifficultyFreezeResistRatio>());
+            var id = enemy.AddComponent<EnemyIdSettings>();
+            Serialized.Set(id, "id", (EnemyID)3);
+            var presenter = enemy.AddComponent<EnemyPresenter>();
+            Serialized.Set(presenter, "enemyIdSettings", id);
+            Serialized.Set(presenter, "damageEffectPosition", enemy.transform);
+            Serialized.Set(presenter, "deadStatusId", ScriptableObject.CreateInstance<EnemyStatusId>());
+            var voice = enemy.AddComponent<EnemyVoicePlayer>();
+            var body = new GameObject("Body");
+            body.transform.SetParent(enemy.transform);
+            body.AddComponent<SphereCollider>().isTrigger = true;
+            body.AddComponent<DamageReciever>();
+            var trigger = body.AddComponent<EnemyDamageTrigger>();
+            Serialized.Set(trigger, "group", ScriptableObject.CreateInstance<EnemyDamageTriggerGroup>());
+            Serialized.Set(trigger, "iceBulletDamage", 1f);
+            Serialized.Set(body.AddComponent<EnemyFreezeTrigger>(), "hitToDamage", true);
+            var snowBall = ScriptableObject.CreateInstance<SnowBallSettingsRaw>();
+            Serialized.Set(snowBall, "meltingRatePerSeconds", 0f);
+            var stage = Wiring.Context<SceneContext>(container =>
+            {
+                PlayerBindings(container, DifficultyType.Hard);
+                container.Bind<ISystemOptionSettings>().FromInstance(project.Resolve<ISystemOptionSettings>());
+                container.BindInterfacesAndSelfTo<SnowBallSettings>().FromInstance(new SnowBallSettings(snowBall)).AsSingle();
+                container.BindInterfacesAndSelfTo<SnowBallParameters>().AsSingle();
+                container.BindInterfacesAndSelfTo<DefeatEnemyEvent>().AsSingle();
+                // EnemyInstaller's bindings on this path.
+                container.BindInterfacesTo<EnemyDamageCalculator>().AsSingle();
+                container.BindInterfacesTo<EnemyDamageFilterEvaluator>().AsSingle();
+                container.BindInterfacesTo<EnemyDead>().AsSingle();
+                container.BindInterfacesTo<EnemyStatusSetter>().AsSingle();
+                container.BindInterfacesTo<EnemyBehaviour>().FromInstance(behaviour);
+                container.BindInterfacesTo<EnemyFreezer>().FromInstance(freezer);
+                container.BindInterfacesTo<EnemyHealth>().FromInstance(health);
+                container.BindInterfacesTo<EnemyVoicePlayer>().FromInstance(voice);
+                container.BindInterfacesTo<InGameParticlePool>().FromInstance(null);
+                container.Bind<IEnemyPlayerDetector>().FromInstance(null);
+                container.Bind<ISnowBallSpawner>().FromInstance(null);
+                container.Bind<IEnemyDamageTriggerGroupController>().FromInstance(null);
+                container.Bind<IEnemyTransformFinder>().FromInstance(null);
+                container.Bind<IAreaSequenceEvent>().FromInstance(null);
+            });
+            project.Resolve<ISystemOptionSettings>().SetDifficulty(DifficultyType.Hard);
+            enemy.SetActive(true);
+            // As EnemyBehaviour.Start does: the initializables learn their enemy.
+            foreach (var initializable in stage.Resolve<System.Collections.Generic.List<IEnemyInitializable>>())
+            {
+                initializable.InitializeEnemy(enemy);
+            }
+            var defeats = new System.Collections.Generic.List<DefeatEnemyContents>();
+            stage.Resolve<IDefeatEnemyEvent>().OnTriggered.Subscribe(defeats.Add);
+            Frames(1);
+            condition.SetID(1);
+            var bullet = stage.InstantiatePrefabForComponent<IceBullet>(BulletPrefab());
+            bullet.SetFreezeAmount(parameters.BulletFreezeAmount.Value);
+            bullet.SetDamageOwner(stage.Resolve<IDamageOwner>());
+
+            for (var hit = 0; hit < 2; hit++)
+            {
+                bullet.Launch(Vector3.zero);
+                bullet.transform.position = new Vector3(0f, 0f, 20f);
+                Frames(2);
+                bullet.transform.position = body.transform.position;
+                Frames(3);
+            }
+
+            // Hard makes the resistance 4 x 1.5 = 6, so each hit of 1 freezes a sixth.
+            Assert.Equal(6f, freezer.FreezeResistance, 3);
+            var amount = (ReactiveProperty<float>)typeof(FreezeProcessor).GetField("freezeAmount", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(processor);
+            Assert.Equal(2f / 6f, amount.Value, 3);
+            Assert.False(freezer.IsFrozen);
+            Assert.Equal(0f, health.Hp.Value);
+            var defeat = Assert.Single(defeats);
+            Assert.Equal(1, defeat.OwnerID.ID);
+            Assert.Equal((EnemyID)3, defeat.EnemyID);
+            Assert.IsType<IceBulletDamage>(defeat.Damage);
+        }
+    }
+}
