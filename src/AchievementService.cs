@@ -4,7 +4,7 @@ using Zenject;
 
 namespace Gardador.SBW
 {
-    public class AchievementService : IAchievementService
+    public class AchievementService : IAchievementService, IInitializable
     {
         public bool Initialized
         {

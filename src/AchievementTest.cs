@@ -10,7 +10,7 @@ namespace Gardador.SBW
         IAchievementService achievementService;
 
         /// <summary>
-        /// The listener is registered before Initialize so the unlock run is not missed.
+        /// The project context starts the service; the listener runs once it is initialized.
         /// </summary>
         private void Start()
         {
@@ -18,8 +18,6 @@ namespace Gardador.SBW
             {
                 StartCoroutine(UnlockProc());
             });
-
-            this.achievementService.Initialize();
         }
 
         IEnumerator UnlockProc()

@@ -16,6 +16,9 @@ namespace Gardador.SBW
 
         public void Initialize()
         {
+            Observable.OnApplicationFocusAsObservable()
+                .Subscribe(isFocused => isOnBackGround.Value = !isFocused)
+                .AddTo(disposables);
         }
 
         public void Dispose()

@@ -1,4 +1,4 @@
-// Working replacement for UniRx's main-thread schedulers, frame and time operators and coroutine bridges, run on the engine stand-in's loop.
+// Working replacement for UniRx's main-thread schedulers, frame and time operators, coroutine bridges and application focus, run on the engine stand-in's loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -97,7 +97,7 @@ namespace UniRx
         }
     }
 
-    // Hidden MonoBehaviour that runs the coroutines of FromCoroutine, kept across scene loads.
+    // Hidden MonoBehaviour that runs the coroutines of FromCoroutine and hands on the application's focus, kept across scene loads.
     public sealed class MainThreadDispatcher : MonoBehaviour
     {
         private static MainThreadDispatcher instance;
@@ -122,6 +122,13 @@ namespace UniRx
         }
 
         public static Coroutine SendStartCoroutine(IEnumerator routine) => Instance.StartCoroutine(routine);
+
+        private Subject<bool> onApplicationFocus;
+
+        // The engine sends the focus change to the dispatcher, which hands it on to the subscribers.
+        private void OnApplicationFocus(bool focus) => onApplicationFocus?.OnNext(focus);
+
+        public static IObservable<bool> OnApplicationFocusAsObservable() => Instance.onApplicationFocus ??= new Subject<bool>();
     }
 
     public static partial class Observable
@@ -178,6 +185,8 @@ namespace UniRx
         }
 
         public static IObservable<Unit> NextFrame(FrameCountType frameCountType = FrameCountType.Update) => Once(action => FrameLoop.After(FrameLoop.StageOf(frameCountType), 1, action), Unit.Default);
+
+        public static IObservable<bool> OnApplicationFocusAsObservable() => MainThreadDispatcher.OnApplicationFocusAsObservable();
 
         public static IObservable<long> EveryUpdate()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using DarkTonic.MasterAudio;
 using Gardador.SBW.Host;
 using UniRx;
 using UnityEngine;
@@ -297,6 +298,25 @@ namespace Gardador.SBW.Tests
             Assert.Equal(1f, Time.timeScale);
             Assert.False(background.activeSelf);
             Assert.Equal("Gaming", input.currentActionMap.name);
+        }
+
+        [Fact]
+        public void FocusLostInPlayPausesTheGameAndItsPlaylistsAndFocusBackResumesThem()
+        {
+            StartStage();
+            Stage<GameStateModel>().SetState(GameState.Playing);
+            var playlist = new GameObject("BGM").AddComponent<PlaylistController>();
+            playlist.StartPlaylist("Stage");
+
+            ApplicationEvents.Focus(false);
+            Assert.True(project.Resolve<PauseEvent>().IsPause);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal((PlaylistController.PlaylistStates.Paused, true), (playlist.PlaylistState, MasterAudio.IsMixerPaused));
+
+            ApplicationEvents.Focus(true);
+            Assert.False(project.Resolve<PauseEvent>().IsPause);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal((PlaylistController.PlaylistStates.Playing, false), (playlist.PlaylistState, MasterAudio.IsMixerPaused));
         }
 
         [Fact]
