@@ -41,7 +41,7 @@ namespace Gardador.SBW
             playerInput.SwitchCurrentActionMap(inputActionMap.name);
 
             // Each map is enabled once and remembered, so Dispose can disable every map that was
-            // switched to.
+            // switched to but the one the player still uses.
             if (!inputActionMaps.Contains(inputActionMap))
             {
                 inputActionMap.Enable();
@@ -92,7 +92,7 @@ namespace Gardador.SBW
 
         public void Dispose()
         {
-            foreach (var inputActionMap in inputActionMaps)
+            foreach (var inputActionMap in inputActionMaps.Where(map => map != playerInput.currentActionMap))
             {
                 inputActionMap.Disable();
             }

@@ -268,6 +268,29 @@ namespace Gardador.SBW.Tests
             Assert.Equal((1, 1), (selected.World, selected.Stage));
         }
 
+        [Fact]
+        public void AfterANewGameFromTheTitleAHeldStartSkipsTheOpening()
+        {
+            var project = Project(StageList(1));
+            project.Resolve<ISaveLoadEventSetter>().Initialize();
+            Title();
+            Frames(5);
+            Gamepad.current.buttonSouth.StandInPress();
+            Wiring.RunUntil(() => Object.FindObjectOfType<TitleMenuButton>() != null);
+            Frames(5);
+            ((UIButton)Object.FindObjectOfType<TitleMenuPageView>().GetComponentsInChildren<TitleMenuButton>()[0].Button).OnSubmit(null);
+            Frames(5);
+            Movie("OP", 3f);
+
+            // As the difficulty page does when a difficulty is chosen.
+            Object.FindObjectOfType<SceneContext>().Container.Resolve<IDifficultyMenuModelSetter>().NextScene(DifficultyType.Normal, new AssetReferenceScene("OP"));
+            Frames(40);
+            Assert.Equal("OP", SceneManager.GetActiveScene().name);
+            Gamepad.current.startButton.StandInPress();
+            Frames(70);
+            Assert.True(Loaded("StageCommon"));
+        }
+
         private static StageListData StageList(int areas)
         {
             var scenes = Enumerable.Range(1, areas).Select(area => new AreaSceneData(1, 1, area, new AssetReferenceScene("W1S1A" + area))).ToArray();
