@@ -1,8 +1,9 @@
+using System;
 using Zenject;
 
 namespace Gardador.SBW
 {
-    public class InGameStageSelectMapModel : StageSelectMapModel
+    public class InGameStageSelectMapModel : StageSelectMapModel, IDisposable
     {
         [Inject] private IAreaSequenceEventTrigger areaSequenceEvent = null;
 
@@ -12,7 +13,16 @@ namespace Gardador.SBW
         /// </summary>
         protected override void FinishedAddtiveScenes()
         {
-            areaSequenceEvent.NotifyAreaFinished();
+            areaSequenceEvent?.NotifyAreaFinished();
+            areaSequenceEvent = null;
+        }
+
+        /// <summary>
+        /// After a story movie the map loads once the stage's context, and its trigger with it,
+        /// is gone: the trigger is dropped then too.
+        /// </summary>
+        public void Dispose()
+        {
             areaSequenceEvent = null;
         }
     }

@@ -367,7 +367,7 @@ namespace Gardador.SBW.Tests
             var items = Make<ItemListData>(("items", new[] { ItemID.Movie_Opening, ItemID.Movie_Chapter2 }.Select(id => (ItemData)new MovieItemData(id, new MovieItemExcelRow())).ToArray()));
             var movieData = Make<MovieData>(("itemId", movie), ("loadSceneReference", new AssetReferenceScene(movie.ToString())));
             var movies = Make<MovieMasterData>(("movieDataList", new[] { movieData }.Where(_ => movieListed).ToList()));
-            var worlds = Make<WorldMasterData>(("worldDataList", Enumerable.Range(0, 2).Select(id => Make<WorldData>(("id", id), ("stageSelectMapKey", "Map_W" + (id + 1)))).ToList()));
+            var worlds = Make<WorldMasterData>(("worldDataList", Enumerable.Range(0, 2).Select(id => Make<WorldData>(("id", id), ("stageSelectMapKey", "Map_W" + (id + 1)), ("crestReferenceSprite", new AssetReferenceSprite("Crest")))).ToList()));
             var project = Project(StageList(1), conditions, items, worlds);
             StageCommon(StageList(1), movies, worlds);
             Movie(movie.ToString(), 1f);
@@ -384,6 +384,12 @@ namespace Gardador.SBW.Tests
         public void AFirstClearWithAStoryMoviePlaysItAnnouncesItsItemsThenSelectsTheNextWorldsFirstStage(int world, string announce, int nextWorld)
         {
             var project = ClearedStage(world, ItemID.Movie_Chapter2, announce, 1, true);
+            DiContainer map = null;
+            SceneHolds("Map_W" + nextWorld, scene =>
+            {
+                SceneManager.SetActiveScene(scene);
+                map = WorldJobTests.MapScene(nextWorld).container;
+            }, context: false);
 
             stage.Resolve<IPostIngameEventTrigger>().Notify();
             Frames(40);
@@ -399,8 +405,9 @@ namespace Gardador.SBW.Tests
             Frames(60);
             var selected = project.Resolve<SelectedStageModel>();
             Assert.Equal((nextWorld, 1), (selected.World, selected.Stage));
-            Assert.True(project.Resolve<IScreenService>().Loading.IsActive);
-            // Map_W<next> never loads: StageCommon's AreaSequenceEvent is disposed (src fault).
+            Assert.True(Loaded("Map_W" + nextWorld));
+            // The map reaches Playing once the stand-in runs a loaded scene's Start before the load's awaiter continues:
+            // Wiring.RunUntil(() => map.Resolve<IStageSelectMapState>().Current.Value == StageSelectMapState.Playing);
         }
 
         [Theory]

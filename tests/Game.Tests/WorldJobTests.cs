@@ -88,17 +88,23 @@ namespace Gardador.SBW.Tests
         {
             Run(project.Resolve<IGameFlowService>().LoadSceneAsync<IGameFlowScene>("Map1", LoadSceneMode.Additive));
             SceneManager.SetActiveScene(SceneManager.GetSceneByName("Map1"));
+            return MapScene(1);
+        }
+
+        // What a world's map scene holds, built in the active scene as OpenMap describes.
+        internal static (StageSelectPanel[] panels, DiContainer container) MapScene(int world)
+        {
             var root = new GameObject("Map");
             root.SetActive(false);
             Child<Camera>(root.transform, "Main Camera").tag = "MainCamera";
             var sequencer = Child<StageSelectMapSequencer>(root.transform, "Sequencer");
-            var panels = Enumerable.Range(1, 3).Select(stage => Panel(sequencer.transform, stage)).ToArray();
+            var panels = Enumerable.Range(1, 3).Select(stage => Panel(sequencer.transform, world, stage)).ToArray();
             var director = sequencer.gameObject.AddComponent<PlayableDirector>();
             director.playableAsset = ScriptableObject.CreateInstance<OneSecondTimeline>();
             director.extrapolationMode = DirectorWrapMode.Hold;
             var boss = Child<StageSelectMapBossObject>(sequencer.transform, "Boss");
             With(boss, ("virtualCamera", Child<CinemachineVirtualCamera>(boss.transform, "BossCamera")));
-            With(sequencer, ("worldNumber", 1), ("stageSelectPanels", panels), ("bossEnemyObject", boss), ("playableDirector", With(sequencer.gameObject.AddComponent<StageSelectMapPlayableDirector>(), ("playableDirector", director))));
+            With(sequencer, ("worldNumber", world), ("stageSelectPanels", panels), ("bossEnemyObject", boss), ("playableDirector", With(sequencer.gameObject.AddComponent<StageSelectMapPlayableDirector>(), ("playableDirector", director))));
             var map = Child<StageSelectMap>(root.transform, "StageSelectMap");
             With(map, ("playerFirstPosition", map.transform), ("stageSelectPanelsRoot", sequencer.transform), ("stageSelectMapObjects", new GameObject[0]));
             // The map player without its model: the model prefabs load by Addressables key, which finds none here.
@@ -136,12 +142,12 @@ namespace Gardador.SBW.Tests
             return (panels, container);
         }
 
-        private static StageSelectPanel Panel(Transform parent, int stage)
+        private static StageSelectPanel Panel(Transform parent, int world, int stage)
         {
             var panel = Child<StageSelectPanel>(parent, "Panel" + stage);
             var looks = Enum.GetValues(typeof(StageSelectPanelType)).Cast<StageSelectPanelType>()
                 .Select(type => With(new StageSelectPanel.PanelModelData(), ("panelType", type), ("model", Child<Transform>(panel.transform, type.ToString()).gameObject)));
-            With(panel, ("world", 1), ("stage", stage), ("panelModelDataList", looks.ToList()), ("virtualCamera", Child<CinemachineVirtualCamera>(panel.transform, "PanelCamera")), ("panelOpenAnimation", panel.gameObject.AddComponent<DOTweenAnimation>()));
+            With(panel, ("world", world), ("stage", stage), ("panelModelDataList", looks.ToList()), ("virtualCamera", Child<CinemachineVirtualCamera>(panel.transform, "PanelCamera")), ("panelOpenAnimation", panel.gameObject.AddComponent<DOTweenAnimation>()));
             foreach (var name in new[] { "panelActiveEffect", "panelOpenEffect" })
             {
                 With(panel, (name, With(Child<ParticlePlayer>(panel.transform, name), ("particles", new ParticleSystem[0]))));
