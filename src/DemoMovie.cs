@@ -2,6 +2,7 @@ using DarkTonic.MasterAudio;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Playables;
+using UnityScreenNavigator.Runtime.Core.Page;
 using Zenject;
 
 namespace Gardador.SBW
@@ -16,9 +17,13 @@ namespace Gardador.SBW
         private PlayableDirector playableDirector;
         [SerializeField]
         private bool isNotStopedBGM;
+        [SerializeField]
+        private PageContainer skipGaugePageContainer;
         
         [Inject]
         private IDemoMovieModelSetter demoMovieModelSetter;
+        [Inject]
+        private ISkipMasterData skipMasterData;
 
         public PlayableDirector PlayableDirector => playableDirector;
 
@@ -39,6 +44,7 @@ namespace Gardador.SBW
         private void Start()
         {
             demoMovieModelSetter.SetDemoMovieImplement(this);
+            skipGaugePageContainer.Push(skipMasterData.SkipGaugeViewKey, false);
 
             // The finish handling runs only when the director holds on its last frame; in other
             // wrap modes time may never stay at duration.

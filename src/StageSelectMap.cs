@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.Pool;
 using UnityEngine.SceneManagement;
+using UnityScreenNavigator.Runtime.Core.Page;
 using Zenject;
 
 namespace Gardador.SBW
@@ -32,6 +33,8 @@ namespace Gardador.SBW
         [Inject] private IStageSelectMapStateSetter stageSelectMapState;
         [Inject] private IStageSelectMapOptionModel stageSelectMapOptionModel;
         [Inject] private IOptionModelSetter optionModelSetter;
+        [Inject] private IMainContainerKeyData mainContainerKeyData;
+        [Inject] private IStageSelectKeyData stageSelectKeyData;
 
         private List<StageSelectPanel> stageSelectPanels;
         private bool generatePlayersRequest;
@@ -147,6 +150,7 @@ namespace Gardador.SBW
             // NOTE:Titleの状態でStageSelectPanelに触れてしまうと処理の都合上エラーが発生するため
             // 1フレームListの初期化後どうしてもStageSelectMapにアクセスしなければいけない他のクラスを作るまでの処置
             await gameFlowService.UnloadSceneAsync(TitleSceneName);
+            PageContainer.Find(mainContainerKeyData.MainPageContainerKey).Push(stageSelectKeyData.StageSelectMapViewKey, true);
 
             foreach (var stageSelectMapObject in stageSelectMapObjects)
             {

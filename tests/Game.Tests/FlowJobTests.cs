@@ -265,8 +265,7 @@ namespace Gardador.SBW.Tests
             Start("FirstDifficulty");
             var first = Prefab("FirstDifficultyMenu", page => Set(page.GetComponent<FirstDifficultyMenuPageView>(), "difficultyPageViewKey", "DifficultyMenu"), typeof(AutoInject), typeof(FirstDifficultyMenuPageView), typeof(FirstDifficultyPresenter));
             OpenScene<FirstDifficultyInstaller>(null, first, DifficultyPage());
-            // The scene opens on its first page.
-            Main.Push("FirstDifficultyMenu");
+            Wiring.FirstPage(MainPages, "FirstDifficultyMenu");
             Frames(2);
         }
 

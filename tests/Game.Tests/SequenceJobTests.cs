@@ -146,7 +146,7 @@ namespace Gardador.SBW.Tests
             return container;
         }
 
-        // The title scene: its installer, a TreasurePreview, the page containers, the title page pushed.
+        // The title scene: its installer, a TreasurePreview, the page containers, its start.
         private static PageContainer Title()
         {
             var shown = new List<TitleMenuButtonType> { TitleMenuButtonType.NewGame, TitleMenuButtonType.Continue, TitleMenuButtonType.FileSelect, TitleMenuButtonType.ExitGame };
@@ -169,9 +169,8 @@ namespace Gardador.SBW.Tests
             Set(menu, ("verticalScrollView", menu.GetComponent<VerticalScrollView>()), ("titleMenuButtonPrefab", button.GetComponent<TitleMenuButton>()));
             var prefabs = new[] { Page<TitlePageView, TitlePresenter>("Title").gameObject, logo.gameObject, menu.gameObject, Prefabs.Create("Difficulty", typeof(RectTransform), typeof(Page)) };
             Pages("TitlePages", prefabs);
-            var main = Pages("Main", prefabs);
-            main.Push("Title");
-            return main;
+            Wiring.FirstPage("Main", "Title");
+            return Pages("Main", prefabs);
         }
 
         [Theory]
@@ -215,7 +214,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal((world, stage, playedWorld > 0), (selected.World, selected.Stage, selected.IsForciblyShowWorldName));
         }
 
-        // A demo scene: a DemoMovie playing a timeline that holds at its end, its skip gauge page and TimelineSkipper.
+        // A demo scene: a DemoMovie playing a timeline that holds at its end, its skip gauge pages, TimelineSkipper and EventInstaller.
         private void Movie(string scene, float seconds)
         {
             GameObject skipper = null;
@@ -225,18 +224,17 @@ namespace Gardador.SBW.Tests
                 var director = movie.GetComponent<PlayableDirector>();
                 director.playableAsset = new Clip { Seconds = seconds };
                 director.extrapolationMode = DirectorWrapMode.Hold;
-                Set(movie.GetComponent<DemoMovie>(), ("playableDirector", director), ("isNotStopedBGM", true));
+                var gauge = Page<SkipGaugeView, SkipGaugePresenter>("SkipGauge", typeof(CanvasGroup), typeof(Image));
+                Set(gauge, ("canvasGroup", gauge.GetComponent<CanvasGroup>()), ("gaugeImage", gauge.GetComponent<Image>()));
+                var pages = InScene(loaded, Pages("SkipPages", gauge.gameObject).gameObject);
+                Set(movie.GetComponent<DemoMovie>(), ("playableDirector", director), ("isNotStopedBGM", true), ("skipGaugePageContainer", pages.GetComponent<PageContainer>()));
                 movie.SetActive(true);
                 director.Play();
                 skipper = InScene(loaded, Bound(typeof(TimelineSkipper)));
-                var gauge = Page<SkipGaugeView, SkipGaugePresenter>("SkipGauge", typeof(CanvasGroup), typeof(Image));
-                Set(gauge, ("canvasGroup", gauge.GetComponent<CanvasGroup>()), ("gaugeImage", gauge.GetComponent<Image>()));
-                InScene(loaded, Pages("SkipPages", gauge.gameObject).gameObject);
-            }, made: container =>
+            }, context => Fill(context.AddComponent<EventInstaller>(), Make<SkipMasterData>(("skipGaugeViewKey", "SkipGauge"))), container =>
             {
                 skipper.SetActive(true);
                 AutoInject.Container = container;
-                PageContainer.Find("SkipPages").Push("SkipGauge");
             });
         }
 

@@ -100,6 +100,15 @@ namespace Gardador.SBW.Tests
             return prefab.GetComponent<ScreenService>();
         }
 
+        // A scene's start as its file holds it: the first page's container and page keys.
+        public static GameObject FirstPage(string container, string page)
+        {
+            var start = new GameObject("FirstPage");
+            Serialized.Set(start.AddComponent<FirstPagePusher>(), "pageContainerKey", container);
+            Serialized.Set(start.GetComponent<FirstPagePusher>(), "pageKey", page);
+            return start;
+        }
+
         public static SystemOptionSettings SystemOptionPrefab() => Prefabs.Create("SystemOptionSettings", typeof(SystemOptionSettings)).GetComponent<SystemOptionSettings>();
 
         // The save service started and a new game begun, as BootLoader and a new game do.

@@ -83,7 +83,7 @@ namespace Gardador.SBW.Tests
         }
 
         // Map 1 loaded as the title loads it, with what its scene file would hold, built inactive so that the scene
-        // context injects the objects before they wake; then the map's page.
+        // context injects the objects before they wake.
         private (StageSelectPanel[] panels, DiContainer container) OpenMap()
         {
             Run(project.Resolve<IGameFlowService>().LoadSceneAsync<IGameFlowScene>("Map1", LoadSceneMode.Additive));
@@ -126,14 +126,13 @@ namespace Gardador.SBW.Tests
             With(Field(installer, "stageSelectMapSettingData"), ("worldSymbolAnimationSetting", new WorldSymbolAnimationSetting()), ("firstWorldSymbolAnimationSetting", new WorldSymbolAnimationSetting()));
             With(Field(installer, "mainContainerKeyData"), ("mainPageContainerKey", "Main"));
             With(Field(installer, "worldMapMenuKeyData"), ("worldMapMenuKey", "WorldMapMenu"));
-            With(Field(installer, "stageSelectKeyData"), ("stageSelectMapPageContainerKey", "SubStageSelect"), ("subStageViewKey", "SubStageSelect"));
+            With(Field(installer, "stageSelectKeyData"), ("stageSelectMapPageContainerKey", "SubStageSelect"), ("subStageViewKey", "SubStageSelect"), ("stageSelectMapViewKey", "StageSelectMap"));
+            main.AssetLoader = new PrefabLoader(MapPage());
             context.AddComponent<SceneContext>();
             context.SetActive(true);
+            AutoInject.Container = context.GetComponent<SceneContext>().Container;
             root.SetActive(true);
-            var container = context.GetComponent<SceneContext>().Container;
-            main.AssetLoader = new PrefabLoader(MapPage());
-            main.Push("StageSelectMap", onLoad: page => container.InjectGameObject(page.gameObject));
-            return (panels, container);
+            return (panels, AutoInject.Container);
         }
 
         private static StageSelectPanel Panel(Transform parent, int stage)
@@ -157,7 +156,7 @@ namespace Gardador.SBW.Tests
         // The map's page: the world name and the stage confirmation on one canvas, sharing its image, text and group.
         private static GameObject MapPage()
         {
-            var page = Prefabs.Create("StageSelectMap", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup), typeof(LocalizeString), typeof(LocalizeSprite), typeof(KeyGuideFollowTarget),
+            var page = Prefabs.Create("StageSelectMap", typeof(RectTransform), typeof(AutoInject), typeof(Canvas), typeof(CanvasGroup), typeof(LocalizeString), typeof(LocalizeSprite), typeof(KeyGuideFollowTarget),
                 typeof(WorldNameView), typeof(MiniStageConfirmationView), typeof(StageSelectMapPageView), typeof(StageSelectMapPresenter));
             var (group, image, text) = (page.GetComponent<CanvasGroup>(), page.GetComponent<Image>(), page.GetComponent<TextMeshProUGUI>());
             With(page.GetComponent<LocalizeSprite>(), ("spriteReference", new LocalizedSprite()));
