@@ -351,10 +351,12 @@ namespace Gardador.SBW.Tests
             Set(Page("TutorialMessage", typeof(TutorialMessageView), typeof(TutorialMessagePresenter), typeof(MessageWindow), typeof(KeyGuideParent), typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString)).GetComponent<TutorialMessageView>(), "stringTable", new LocalizedStringTable());
             Part(Page("TutorialKeyGuide", typeof(TutorialKeyGuideView), typeof(TutorialKeyGuidePresenter)), "KeyGuide", typeof(KeyGuide));
             AutoInject.Prefabs.ForEach(page => Wire(page));
+            Wiring.InGameStart("Main", Asset<InGameKeyData>(), Asset<MissionKeyData>(), Asset<ComboCounterKeyData>(), Asset<ScoreKeyData>());
             var pause = container.Resolve<IPauseEventSetter>();
 
-            // The area is playable (menus open); the leader's trigger opens the tutorial the area announced.
-            container.Resolve<IInGameModel>().SetEnableMenuOpen(true);
+            // Once the stage's page has settled (menus open), the leader's trigger opens the tutorial the area announced.
+            Frames(5);
+            Assert.True(container.Resolve<IInGameModel>().IsEnableMenuOpen);
             container.Resolve<TutorialModel>().StartTutorial("Kick", Slot(0));
             Frames(5);
             var steps = PageContainer.Find("TutorialSub");

@@ -18,6 +18,10 @@ namespace Gardador.SBW.Tests
     {
         private readonly DiContainer project;
         private readonly StageListData stageList = ScriptableObject.CreateInstance<StageListData>();
+        private readonly InGameKeyData inGameKeys = ScriptableObject.CreateInstance<InGameKeyData>();
+        private readonly MissionKeyData missionKeys = ScriptableObject.CreateInstance<MissionKeyData>();
+        private readonly ComboCounterKeyData comboKeys = ScriptableObject.CreateInstance<ComboCounterKeyData>();
+        private readonly ScoreKeyData scoreKeys = ScriptableObject.CreateInstance<ScoreKeyData>();
         private DiContainer stage;
         private GameObject player;
 
@@ -48,17 +52,18 @@ namespace Gardador.SBW.Tests
                 Single<AreaSequenceEvent>(); Single<DefeatEnemyEvent>(); Single<PortalConditionUpdater>(); Single<PortalConditionRepository>();
                 Single<PortalUnlocker>(); Single<PortalEvent>(); Single<PortalList>(); Single<CurrentAreaObject>(); Single<InGameTutorialEvent>();
                 Single<FieldItemPickUpEvent>(); Single<DeathPenaltySpawnTimer>(); Single<IngameTutorialActionEvent>(); Single<IngameHiddenTomCondition>();
-                Single<MissionConditionRepository>(); Single<MissionEvent>();
+                Single<MissionConditionRepository>(); Single<MissionEvent>(); Single<StageSuccessEvent>(); Single<PortalOpenMessageModel>();
+                Asset(ScriptableObject.CreateInstance<PortalOpenMessageData>());
                 var keys = ScriptableObject.CreateInstance<MainContainerKeyData>();
                 Serialized.Set(keys, "mainPageContainerKey", "Main");
                 Asset(keys);
-                Asset(ScriptableObject.CreateInstance<InGameKeyData>()); Asset(ScriptableObject.CreateInstance<OptionKeyData>());
+                Asset(Test.inGameKeys); Asset(ScriptableObject.CreateInstance<OptionKeyData>());
                 Asset(ScriptableObject.CreateInstance<OptionButtonsData>()); Asset(ScriptableObject.CreateInstance<SoundOptionButtonsData>());
-                Asset(ScriptableObject.CreateInstance<ComboCounterKeyData>()); Asset(ScriptableObject.CreateInstance<ScoreKeyData>());
-                Asset(ScriptableObject.CreateInstance<TutorialKeyData>()); Asset(ScriptableObject.CreateInstance<MissionKeyData>());
+                Asset(Test.comboKeys); Asset(Test.scoreKeys);
+                Asset(ScriptableObject.CreateInstance<TutorialKeyData>()); Asset(Test.missionKeys);
                 Asset(ScriptableObject.CreateInstance<StageMapMasterData>()); Asset(ScriptableObject.CreateInstance<YesNoDialogUIKeyData>());
                 Single<InGameModel>(); Single<OptionModel>(); Single<InGameOptionModel>(); Single<InGameStageSelectMapModel>(); Single<TutorialModel>(); Single<StageMapModel>();
-                Empty<IResultModel>(); Empty<IGameOverModel>(); Empty<IPortalOpenMessageModel>(); Empty<IInGameMissionGuidMessageEvent>();
+                Empty<IResultModel>(); Empty<IGameOverModel>(); Empty<IInGameMissionGuidMessageEvent>();
                 Empty<IMissionModelSetter>(); Empty<IIngamePopUpTextSpawner>(); Empty<IFieldItemSpawner>(); Empty<IEnemySpawner>(); Empty<IPlayerCamera>();
                 // The scene's Player needs its character model prefabs; nothing on these paths reads it.
                 Empty<IPlayer>();
@@ -69,8 +74,9 @@ namespace Gardador.SBW.Tests
             }
         }
 
-        // The stage scene: the area object, the player with a pad joined as player 1, the main page container, then the
-        // SceneContext, whose Awake injects the scene's objects; the objects wake after, as the area scene loads.
+        // The stage scene: the area object, the player with a pad joined as player 1, the main page container and the start
+        // pushing the in-stage page, then the SceneContext, whose Awake injects the scene's objects; the objects wake after,
+        // as the area scene loads.
         private void StartStage(bool bossArea = false, params GameObject[] sceneObjects)
         {
             project.Resolve<SelectedStageModel>().SelectedStage(1, 1);
@@ -85,10 +91,11 @@ namespace Gardador.SBW.Tests
             // The body the physics step finds the player by: its character capsule on a kinematic Rigidbody.
             player.AddComponent<CapsuleCollider>();
             player.AddComponent<Rigidbody>().isKinematic = true;
-            new GameObject("Main").AddComponent<PageContainer>();
+            new GameObject("Main").AddComponent<PageContainer>().AssetLoader = new PrefabLoader(AutoInject.Prefabs);
+            Wiring.InGameStart("Main", inGameKeys, missionKeys, comboKeys, scoreKeys);
             var context = new GameObject("SceneContext");
             context.AddComponent<StageInstaller>().Test = this;
-            stage = context.AddComponent<SceneContext>().Container;
+            stage = AutoInject.Container = context.AddComponent<SceneContext>().Container;
             // As Player.Initialize does with the input the pad joined.
             var assigner = project.Resolve<PcPlayerInputAssigner>();
             Assert.True(assigner.TryRegisterDevice(Gamepad.current));
@@ -254,7 +261,7 @@ namespace Gardador.SBW.Tests
         // J19
         private static GameObject StageMapPagePrefab()
         {
-            var prefab = Prefabs.Create("StageMap", typeof(RectTransform), typeof(CanvasGroup), typeof(StageMapPageView), typeof(StageMapPresenter));
+            var prefab = Prefabs.Create("StageMap", typeof(RectTransform), typeof(AutoInject), typeof(CanvasGroup), typeof(StageMapPageView), typeof(StageMapPresenter));
             var mapRoot = new GameObject("MapRoot");
             var background = new GameObject("BackGround");
             mapRoot.transform.SetParent(prefab.transform);
@@ -272,14 +279,12 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void SelectInPlayPausesTheStageAndOpensTheMapAndSelectAgainClosesItAndResumes()
         {
+            Serialized.Set(inGameKeys, "stageMapViewKey", "StageMap");
+            AutoInject.Prefabs.Add(StageMapPagePrefab());
             StartStage();
             Stage<GameStateModel>().SetState(GameState.Playing);
-            Stage<InGameModel>().SetEnableMenuOpen(true);
-            var maps = new GameObject("StageMapContainer").AddComponent<PageContainer>();
-            maps.AssetLoader = new PrefabLoader(StageMapPagePrefab());
-            // As InGamePresenter pushes the map page at the stage's start.
-            maps.Push("StageMap", true, onLoad: page => stage.InjectGameObject(page.gameObject));
             Frames(3);
+            var maps = PageContainer.Find(inGameKeys.StageMapContainerKey);
             var background = Assert.Single(maps.Pages).transform.Find("BackGround").gameObject;
             var input = player.GetComponent<PlayerGamingInput>().Input;
 
@@ -304,7 +309,7 @@ namespace Gardador.SBW.Tests
         {
             StartStage();
             Stage<GameStateModel>().SetState(GameState.Playing);
-            Stage<InGameModel>().SetEnableMenuOpen(true);
+            Frames(3);
 
             Press(pad => pad.startButton);
             Frames(1);
@@ -318,12 +323,12 @@ namespace Gardador.SBW.Tests
         [Theory]
         [InlineData("not playing")]
         [InlineData("boss area")]
-        [InlineData("menus disabled")]
+        [InlineData("the HUD has not settled")]
         public void NoMenuOpensNorPauseComesWhen(string situation)
         {
             StartStage(bossArea: situation == "boss area");
             Stage<GameStateModel>().SetState(situation == "not playing" ? GameState.Standby : GameState.Playing);
-            Stage<InGameModel>().SetEnableMenuOpen(situation != "menus disabled");
+            Frames(situation == "the HUD has not settled" ? 0 : 3);
 
             Press(pad => pad.selectButton);
             if (situation != "boss area")

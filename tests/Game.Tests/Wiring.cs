@@ -109,6 +109,34 @@ namespace Gardador.SBW.Tests
             return start;
         }
 
+        // The in-stage page that StageCommon's start pushes into the main container: InGamePresenter on a canvas holding its HUD
+        // containers; each blank key of the given key data (in-game, mission, combo, score) takes its field's name.
+        public static GameObject InGameStart(string mainContainer, params ScriptableObject[] keyData)
+        {
+            foreach (var keys in keyData)
+            {
+                foreach (var field in keys.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(field => field.FieldType == typeof(string) && field.GetValue(keys) == null))
+                {
+                    field.SetValue(keys, field.Name);
+                }
+            }
+            var page = Prefabs.Create("InGame", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup), typeof(AutoInject), typeof(PlayerIceShooterGaugeView), typeof(InGamePageView), typeof(InGamePresenter));
+            var view = page.GetComponent<InGamePageView>();
+            foreach (var (field, value) in new (string, object)[] { ("playerIceShooterGaugeView", page.GetComponent<PlayerIceShooterGaugeView>()), ("rootCanvasGroup", page.GetComponent<CanvasGroup>()), ("missionCanvasGroup", page.GetComponent<CanvasGroup>()) })
+            {
+                Serialized.Set(view, field, value);
+            }
+            Serialized.Set(page.GetComponent<InGamePresenter>(), "pageView", view);
+            var inGame = keyData.OfType<InGameKeyData>().Single();
+            foreach (var key in new[] { inGame.ComboCounterContainerKey, inGame.ScoreContainerKey, inGame.MissionGuidMessageContainerKey, inGame.BossLifeGaugeContainerKey, inGame.StageMapContainerKey,
+                inGame.PortalKeyCounterPageContainerKey, inGame.LifeGaugePageCounterKey, inGame.PresentBoxCounterContainerKey, keyData.OfType<MissionKeyData>().Single().MissionContainerKey })
+            {
+                Prefabs.Create(key, typeof(RectTransform), typeof(PageContainer)).transform.SetParent(page.transform, false);
+            }
+            AutoInject.Prefabs.Add(page);
+            return FirstPage(mainContainer, "InGame");
+        }
+
         public static SystemOptionSettings SystemOptionPrefab() => Prefabs.Create("SystemOptionSettings", typeof(SystemOptionSettings)).GetComponent<SystemOptionSettings>();
 
         // The save service started and a new game begun, as BootLoader and a new game do.
