@@ -272,21 +272,28 @@ namespace Gardador.SBW.Tests
             return Make<StageListData>(("lastWorld", 2), ("stageCountPerWorld", 3), ("areaSceneDatas", scenes));
         }
 
-        // The StageCommon scene: its installers, sequence objects and PostIngameSequencer.
+        // The StageCommon scene: its installers, sequence objects, PostIngameSequencer, main page container and start (the
+        // in-stage page), with a result and a game-over page.
         private void StageCommon(params ScriptableObject[] assets)
         {
+            var keys = new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result")), Make<GameOverKeyData>(("gameOverViewKey", "GameOver")),
+                Make<InGameKeyData>(), Make<MissionKeyData>(), Make<ComboCounterKeyData>(), Make<ScoreKeyData>() };
+            assets = assets.Concat(keys).ToArray();
             SceneHolds("StageCommon", scene =>
             {
                 var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(GamePlayerGenerator), typeof(MultiplayerLocationResolver), typeof(StageCameraSwitcher), typeof(AreaWarpSequence),
                     typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(IngamePopUpTextSpawner), typeof(StageRewardItemUnlocker)));
                 Set(holder.GetComponent<AreaWarpSequence>(), ("sequenceCamera", new GameObject("Camera").AddComponent<Cinemachine.CinemachineVirtualCamera>()));
                 Set(InScene(scene, new GameObject("PostIngame")).AddComponent<PostIngameSequencer>(), ("unlockItemSceneReference", new AssetReferenceScene("UnlockItem")));
+                AutoInject.Prefabs.AddRange(new[] { "Result", "GameOver" }.Select(page => Prefabs.Create(page, typeof(RectTransform), typeof(Page))));
+                InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(AutoInject.Prefabs);
+                InScene(scene, Wiring.InGameStart("Main", keys.Skip(3).ToArray()));
             }, context =>
             {
                 Fill(context.AddComponent<IngameSettingsInstaller>(), assets);
                 Fill(context.AddComponent<IngameUIInstaller>(), assets);
                 Fill(context.AddComponent<IngameProductionEnvironment>(), assets);
-            }, container => stage = container);
+            }, container => stage = AutoInject.Container = container);
         }
 
         // An area scene, injected from StageCommon's container (its context's parent).
@@ -333,6 +340,20 @@ namespace Gardador.SBW.Tests
             Assert.False(project.Resolve<IScreenService>().Loading.IsActive);
         }
 
+        [Theory]
+        [InlineData(GameState.Result, "Result")]
+        [InlineData(GameState.GameOver, "GameOver")]
+        public void OnTheStagesPageAClearPushesTheResultPageAndAGameOverTheGameOverPage(GameState state, string page)
+        {
+            StageInBossArea(1);
+            Frames(5);
+
+            // As GameSequencer does on the result event (the winner's "Win" animation) and the game-over event; no player is generated here.
+            stage.Resolve<IGameStateSetter>().SetState(state);
+            Frames(5);
+            Assert.Equal(new[] { "InGame(Clone)", page + "(Clone)" }, PageContainer.Find("Main").Pages.Select(each => each.name));
+        }
+
         // Stage 3 of the world, cleared that often, whose reward is the movie (None: no reward).
         private DiContainer ClearedStage(int world, ItemID movie, string announce, int clears, bool movieListed)
         {
@@ -346,11 +367,35 @@ namespace Gardador.SBW.Tests
             var project = Project(StageList(1), conditions, items, worlds);
             StageCommon(StageList(1), movies, worlds);
             Movie(movie.ToString(), 1f);
-            SceneHolds("UnlockItem", scene => InScene(scene, new GameObject("UnlockItem", typeof(UnlockItemScene))), context => Set(Fill(context.AddComponent<ItemUnlockInstaller>(), conditions), ("unlockWorld", world), ("unlockStage", 3)));
+            UnlockItem(world, conditions, items);
             project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(world, 3).Forget();
             Frames(10);
             project.Resolve<IStageConditionRepository>().GetCondition(world, 3).SetClearCount(clears);
             return project;
+        }
+
+        // The UnlockItem scene: its installer, UnlockItemScene, the main page container and its start (ItemUnlockPresenter's page,
+        // which shows each announced content's page in its own container).
+        private void UnlockItem(int world, params ScriptableObject[] assets)
+        {
+            SceneHolds("UnlockItem", scene =>
+            {
+                InScene(scene, new GameObject("UnlockItem", typeof(UnlockItemScene)));
+                var icon = Prefabs.Create("Icon", typeof(RectTransform), typeof(Image), typeof(TreasureItemIcon));
+                Set(icon.GetComponent<TreasureItemIcon>(), ("iconImage", icon.GetComponent<Image>()));
+                var contents = Prefabs.Create("Contents", typeof(RectTransform), typeof(ParticlePlayer), typeof(LocalizeString), typeof(ItemUnlockView));
+                Set(contents.GetComponent<ParticlePlayer>(), ("particles", new ParticleSystem[0]));
+                Set(contents.GetComponent<ItemUnlockView>(), ("iconParent", contents.transform), ("itemIconPrefab", icon.GetComponent<TreasureItemIcon>()), ("unlockEffectParticle", contents.GetComponent<ParticlePlayer>()),
+                    ("descriptionLocalizeString", contents.GetComponent<LocalizeString>()));
+                var page = Page<Page, ItemUnlockPresenter>("ItemUnlock");
+                var shown = Prefabs.Create("ContentsPages", typeof(RectTransform), typeof(PageContainer));
+                shown.transform.SetParent(page.transform, false);
+                Set(page.GetComponent<ItemUnlockPresenter>(), ("container", shown.GetComponent<PageContainer>()), ("contentsKey", "Contents"), ("timeUntilSkippable", 0.5f));
+                AutoInject.Prefabs.Add(contents);
+                InScene(scene, Pages("Main", page.gameObject).gameObject);
+                InScene(scene, Wiring.FirstPage("Main", "ItemUnlock"));
+            }, context => Set(Fill(context.AddComponent<ItemUnlockInstaller>(), assets.Append(Make<MainContainerKeyData>(("mainPageContainerKey", "Main")))
+                .Append(Make<ItemIconSpriteMasterData>(("itemListData", assets.OfType<ItemListData>().Single()))).ToArray()), ("unlockWorld", world), ("unlockStage", 3)), container => AutoInject.Container = container);
         }
 
         [Theory]
@@ -368,8 +413,9 @@ namespace Gardador.SBW.Tests
             if (announce != "")
             {
                 Assert.True(Loaded("UnlockItem"));
-                // As ItemUnlockPresenter does when its pages close.
-                Field<ItemUnlockModel>(Object.FindObjectOfType<UnlockItemScene>(), "unlockModel").NotifyFinished();
+                Frames(40);
+                Assert.Equal("Contents(Clone)", PageContainer.Find("ContentsPages").Pages.Single().name);
+                Gamepad.current.buttonSouth.StandInPress();
             }
             Frames(60);
             var selected = project.Resolve<SelectedStageModel>();
