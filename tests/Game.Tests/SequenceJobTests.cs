@@ -276,9 +276,8 @@ namespace Gardador.SBW.Tests
         // in-stage page), with a result and a game-over page.
         private void StageCommon(params ScriptableObject[] assets)
         {
-            var keys = new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result")), Make<GameOverKeyData>(("gameOverViewKey", "GameOver")),
-                Make<InGameKeyData>(), Make<MissionKeyData>(), Make<ComboCounterKeyData>(), Make<ScoreKeyData>() };
-            assets = assets.Concat(keys).ToArray();
+            var hudKeys = new ScriptableObject[] { Make<InGameKeyData>(), Make<MissionKeyData>(), Make<ComboCounterKeyData>(), Make<ScoreKeyData>() };
+            assets = assets.Concat(hudKeys).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result")), Make<GameOverKeyData>(("gameOverViewKey", "GameOver")) }).ToArray();
             SceneHolds("StageCommon", scene =>
             {
                 var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(GamePlayerGenerator), typeof(MultiplayerLocationResolver), typeof(StageCameraSwitcher), typeof(AreaWarpSequence),
@@ -287,7 +286,7 @@ namespace Gardador.SBW.Tests
                 Set(InScene(scene, new GameObject("PostIngame")).AddComponent<PostIngameSequencer>(), ("unlockItemSceneReference", new AssetReferenceScene("UnlockItem")));
                 AutoInject.Prefabs.AddRange(new[] { "Result", "GameOver" }.Select(page => Prefabs.Create(page, typeof(RectTransform), typeof(Page))));
                 InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(AutoInject.Prefabs);
-                InScene(scene, Wiring.InGameStart("Main", keys.Skip(3).ToArray()));
+                InScene(scene, Wiring.InGameStart("Main", hudKeys));
             }, context =>
             {
                 Fill(context.AddComponent<IngameSettingsInstaller>(), assets);
