@@ -146,7 +146,7 @@ namespace Gardador.SBW.Tests
             return container;
         }
 
-        // The title scene: its installer, a TreasurePreview, the page containers, the title page pushed.
+        // The title scene: its installer, a TreasurePreview, the page containers, its start.
         private static PageContainer Title()
         {
             var shown = new List<TitleMenuButtonType> { TitleMenuButtonType.NewGame, TitleMenuButtonType.Continue, TitleMenuButtonType.FileSelect, TitleMenuButtonType.ExitGame };
@@ -169,9 +169,8 @@ namespace Gardador.SBW.Tests
             Set(menu, ("verticalScrollView", menu.GetComponent<VerticalScrollView>()), ("titleMenuButtonPrefab", button.GetComponent<TitleMenuButton>()));
             var prefabs = new[] { Page<TitlePageView, TitlePresenter>("Title").gameObject, logo.gameObject, menu.gameObject, Prefabs.Create("Difficulty", typeof(RectTransform), typeof(Page)) };
             Pages("TitlePages", prefabs);
-            var main = Pages("Main", prefabs);
-            main.Push("Title");
-            return main;
+            Wiring.FirstPage("Main", "Title");
+            return Pages("Main", prefabs);
         }
 
         [Theory]
@@ -215,7 +214,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal((world, stage, playedWorld > 0), (selected.World, selected.Stage, selected.IsForciblyShowWorldName));
         }
 
-        // A demo scene: a DemoMovie playing a timeline that holds at its end, its skip gauge page and TimelineSkipper.
+        // A demo scene: a DemoMovie playing a timeline that holds at its end, its skip gauge pages, TimelineSkipper and EventInstaller.
         private void Movie(string scene, float seconds)
         {
             GameObject skipper = null;
@@ -225,18 +224,17 @@ namespace Gardador.SBW.Tests
                 var director = movie.GetComponent<PlayableDirector>();
                 director.playableAsset = new Clip { Seconds = seconds };
                 director.extrapolationMode = DirectorWrapMode.Hold;
-                Set(movie.GetComponent<DemoMovie>(), ("playableDirector", director), ("isNotStopedBGM", true));
+                var gauge = Page<SkipGaugeView, SkipGaugePresenter>("SkipGauge", typeof(CanvasGroup), typeof(Image));
+                Set(gauge, ("canvasGroup", gauge.GetComponent<CanvasGroup>()), ("gaugeImage", gauge.GetComponent<Image>()));
+                var pages = InScene(loaded, Pages("SkipPages", gauge.gameObject).gameObject);
+                Set(movie.GetComponent<DemoMovie>(), ("playableDirector", director), ("isNotStopedBGM", true), ("skipGaugePageContainer", pages.GetComponent<PageContainer>()));
                 movie.SetActive(true);
                 director.Play();
                 skipper = InScene(loaded, Bound(typeof(TimelineSkipper)));
-                var gauge = Page<SkipGaugeView, SkipGaugePresenter>("SkipGauge", typeof(CanvasGroup), typeof(Image));
-                Set(gauge, ("canvasGroup", gauge.GetComponent<CanvasGroup>()), ("gaugeImage", gauge.GetComponent<Image>()));
-                InScene(loaded, Pages("SkipPages", gauge.gameObject).gameObject);
-            }, made: container =>
+            }, context => Fill(context.AddComponent<EventInstaller>(), Make<SkipMasterData>(("skipGaugeViewKey", "SkipGauge"))), container =>
             {
                 skipper.SetActive(true);
                 AutoInject.Container = container;
-                PageContainer.Find("SkipPages").Push("SkipGauge");
             });
         }
 
@@ -297,21 +295,27 @@ namespace Gardador.SBW.Tests
             return Make<StageListData>(("lastWorld", 2), ("stageCountPerWorld", 3), ("areaSceneDatas", scenes));
         }
 
-        // The StageCommon scene: its installers, sequence objects and PostIngameSequencer.
+        // The StageCommon scene: its installers, sequence objects, PostIngameSequencer, main page container and start (the
+        // in-stage page), with a result and a game-over page.
         private void StageCommon(params ScriptableObject[] assets)
         {
+            var hudKeys = new ScriptableObject[] { Make<InGameKeyData>(), Make<MissionKeyData>(), Make<ComboCounterKeyData>(), Make<ScoreKeyData>() };
+            assets = assets.Concat(hudKeys).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result")), Make<GameOverKeyData>(("gameOverViewKey", "GameOver")) }).ToArray();
             SceneHolds("StageCommon", scene =>
             {
                 var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(GamePlayerGenerator), typeof(MultiplayerLocationResolver), typeof(StageCameraSwitcher), typeof(AreaWarpSequence),
                     typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(IngamePopUpTextSpawner), typeof(StageRewardItemUnlocker)));
                 Set(holder.GetComponent<AreaWarpSequence>(), ("sequenceCamera", new GameObject("Camera").AddComponent<Cinemachine.CinemachineVirtualCamera>()));
                 Set(InScene(scene, new GameObject("PostIngame")).AddComponent<PostIngameSequencer>(), ("unlockItemSceneReference", new AssetReferenceScene("UnlockItem")));
+                AutoInject.Prefabs.AddRange(new[] { "Result", "GameOver" }.Select(page => Prefabs.Create(page, typeof(RectTransform), typeof(Page))));
+                InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(AutoInject.Prefabs);
+                InScene(scene, Wiring.InGameStart("Main", hudKeys));
             }, context =>
             {
                 Fill(context.AddComponent<IngameSettingsInstaller>(), assets);
                 Fill(context.AddComponent<IngameUIInstaller>(), assets);
                 Fill(context.AddComponent<IngameProductionEnvironment>(), assets);
-            }, container => stage = container);
+            }, container => stage = AutoInject.Container = container);
         }
 
         // An area scene, injected from StageCommon's container (its context's parent).
@@ -358,6 +362,20 @@ namespace Gardador.SBW.Tests
             Assert.False(project.Resolve<IScreenService>().Loading.IsActive);
         }
 
+        [Theory]
+        [InlineData(GameState.Result, "Result")]
+        [InlineData(GameState.GameOver, "GameOver")]
+        public void OnTheStagesPageAClearPushesTheResultPageAndAGameOverTheGameOverPage(GameState state, string page)
+        {
+            StageInBossArea(1);
+            Frames(5);
+
+            // As GameSequencer does on the result event (the winner's "Win" animation) and the game-over event; no player is generated here.
+            stage.Resolve<IGameStateSetter>().SetState(state);
+            Frames(5);
+            Assert.Equal(new[] { "InGame(Clone)", page + "(Clone)" }, PageContainer.Find("Main").Pages.Select(each => each.name));
+        }
+
         // Stage 3 of the world, cleared that often, whose reward is the movie (None: no reward).
         private DiContainer ClearedStage(int world, ItemID movie, string announce, int clears, bool movieListed)
         {
@@ -371,11 +389,35 @@ namespace Gardador.SBW.Tests
             var project = Project(StageList(1), conditions, items, worlds);
             StageCommon(StageList(1), movies, worlds);
             Movie(movie.ToString(), 1f);
-            SceneHolds("UnlockItem", scene => InScene(scene, new GameObject("UnlockItem", typeof(UnlockItemScene))), context => Set(Fill(context.AddComponent<ItemUnlockInstaller>(), conditions), ("unlockWorld", world), ("unlockStage", 3)));
+            UnlockItem(world, conditions, items);
             project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(world, 3).Forget();
             Frames(10);
             project.Resolve<IStageConditionRepository>().GetCondition(world, 3).SetClearCount(clears);
             return project;
+        }
+
+        // The UnlockItem scene: its installer, UnlockItemScene, the main page container and its start (ItemUnlockPresenter's page,
+        // which shows each announced content's page in its own container).
+        private void UnlockItem(int world, params ScriptableObject[] assets)
+        {
+            SceneHolds("UnlockItem", scene =>
+            {
+                InScene(scene, new GameObject("UnlockItem", typeof(UnlockItemScene)));
+                var icon = Prefabs.Create("Icon", typeof(RectTransform), typeof(Image), typeof(TreasureItemIcon));
+                Set(icon.GetComponent<TreasureItemIcon>(), ("iconImage", icon.GetComponent<Image>()));
+                var contents = Prefabs.Create("Contents", typeof(RectTransform), typeof(ParticlePlayer), typeof(LocalizeString), typeof(ItemUnlockView));
+                Set(contents.GetComponent<ParticlePlayer>(), ("particles", new ParticleSystem[0]));
+                Set(contents.GetComponent<ItemUnlockView>(), ("iconParent", contents.transform), ("itemIconPrefab", icon.GetComponent<TreasureItemIcon>()), ("unlockEffectParticle", contents.GetComponent<ParticlePlayer>()),
+                    ("descriptionLocalizeString", contents.GetComponent<LocalizeString>()));
+                var page = Page<Page, ItemUnlockPresenter>("ItemUnlock");
+                var shown = Prefabs.Create("ContentsPages", typeof(RectTransform), typeof(PageContainer));
+                shown.transform.SetParent(page.transform, false);
+                Set(page.GetComponent<ItemUnlockPresenter>(), ("container", shown.GetComponent<PageContainer>()), ("contentsKey", "Contents"), ("timeUntilSkippable", 0.5f));
+                AutoInject.Prefabs.Add(contents);
+                InScene(scene, Pages("Main", page.gameObject).gameObject);
+                InScene(scene, Wiring.FirstPage("Main", "ItemUnlock"));
+            }, context => Set(Fill(context.AddComponent<ItemUnlockInstaller>(), assets.Append(Make<MainContainerKeyData>(("mainPageContainerKey", "Main")))
+                .Append(Make<ItemIconSpriteMasterData>(("itemListData", assets.OfType<ItemListData>().Single()))).ToArray()), ("unlockWorld", world), ("unlockStage", 3)), container => AutoInject.Container = container);
         }
 
         [Theory]
@@ -399,8 +441,9 @@ namespace Gardador.SBW.Tests
             if (announce != "")
             {
                 Assert.True(Loaded("UnlockItem"));
-                // As ItemUnlockPresenter does when its pages close.
-                Field<ItemUnlockModel>(Object.FindObjectOfType<UnlockItemScene>(), "unlockModel").NotifyFinished();
+                Frames(40);
+                Assert.Equal("Contents(Clone)", PageContainer.Find("ContentsPages").Pages.Single().name);
+                Gamepad.current.buttonSouth.StandInPress();
             }
             Frames(60);
             var selected = project.Resolve<SelectedStageModel>();
