@@ -276,6 +276,8 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
         [SerializeField] string _name;
         readonly bool deactivateCovered;
         ScreenNavigation<TScreen> navigation;
+        // Held apart from the navigation, so a container on a prefab hands its loader to its copies.
+        IAssetLoader assetLoader = new AddressableAssetLoader();
 
         static ScreenContainer()
         {
@@ -291,7 +293,7 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
         {
             get
             {
-                return navigation ??= new ScreenNavigation<TScreen>(this, deactivateCovered);
+                return navigation ??= new ScreenNavigation<TScreen>(this, deactivateCovered) { AssetLoader = assetLoader };
             }
         }
 
@@ -309,11 +311,15 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
         {
             get
             {
-                return Navigation.AssetLoader;
+                return assetLoader;
             }
             set
             {
-                Navigation.AssetLoader = value;
+                assetLoader = value;
+                if (navigation != null)
+                {
+                    navigation.AssetLoader = value;
+                }
             }
         }
 
@@ -473,7 +479,7 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
 
         internal bool IsInTransition { get; private set; }
 
-        internal IAssetLoader AssetLoader { get; set; } = new AddressableAssetLoader();
+        internal IAssetLoader AssetLoader { get; set; }
 
         internal AsyncProcessHandle Start(IEnumerator routine, AsyncProcessHandle handle)
         {

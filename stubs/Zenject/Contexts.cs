@@ -1,4 +1,4 @@
-// Working replacement for Zenject's contexts. Host: add ProjectInstaller (fields set) to a GameObject, then ProjectContext (its Awake installs); per scene add the installers, then SceneContext last (its Awake injects the scene's existing objects).
+// Working replacement for Zenject's contexts. Host: add ProjectInstaller (fields set) to a GameObject, then ProjectContext (its Awake installs); per scene add the installers, then SceneContext last (its Awake injects the scene's existing objects; with parent contract names its container is a child of the loaded scene context that has one as its contract name).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -215,6 +215,33 @@ namespace Zenject
 
     public class SceneContext : Context
     {
+        [SerializeField] private List<string> _contractNames = new List<string>();
+        [SerializeField] private List<string> _parentContractNames = new List<string>();
+
+        public IEnumerable<string> ContractNames
+        {
+            get
+            {
+                return _contractNames;
+            }
+            set
+            {
+                _contractNames = value.ToList();
+            }
+        }
+
+        public IEnumerable<string> ParentContractNames
+        {
+            get
+            {
+                return _parentContractNames;
+            }
+            set
+            {
+                _parentContractNames = value.ToList();
+            }
+        }
+
         private void Awake()
         {
             Run();
@@ -227,12 +254,27 @@ namespace Zenject
                 return;
             }
             ProjectContext project = ProjectContext.Instance;
-            DiContainer container = project.Container.CreateSubContainer();
+            DiContainer container = ParentContainer(project).CreateSubContainer();
             container.Bind<Context>().FromInstance(this).AsSingle();
             container.Bind<SceneContext>().FromInstance(this).AsSingle();
             container.Bind<ZenjectSceneLoader>().AsSingle();
             project.Registry.Add(this);
             RunContext(container, gameObject.scene.GetRootGameObjects());
+        }
+
+        // With parent contract names, the running scene context of a loaded scene that has one of them as a contract name; else the project context.
+        DiContainer ParentContainer(ProjectContext project)
+        {
+            if (_parentContractNames.Count == 0)
+            {
+                return project.Container;
+            }
+            SceneContext parent = project.Registry.SceneContexts.FirstOrDefault(sceneContext => sceneContext != null && sceneContext != this && sceneContext.State.Running && sceneContext._contractNames.Intersect(_parentContractNames).Any());
+            if (parent == null)
+            {
+                throw new ZenjectException("SceneContext '" + name + "' in scene '" + gameObject.scene.name + "': no loaded scene context has the parent contract name(s) " + string.Join(", ", _parentContractNames));
+            }
+            return parent.Container;
         }
 
         private void OnDestroy()

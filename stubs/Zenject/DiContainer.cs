@@ -240,7 +240,7 @@ namespace Zenject
             return copy;
         }
 
-        // A GameObjectContext below the root takes its own subtree; contexts and installers are left to their context.
+        // A GameObjectContext below the root takes its own subtree; contexts and installers are left to their context; a ZenAutoInjecter is marked done.
         internal void InjectHierarchy(GameObject gameObject, Context owner, HashSet<object> done)
         {
             GameObjectContext context = gameObject.GetComponent<GameObjectContext>();
@@ -253,7 +253,11 @@ namespace Zenject
             GameObject[] children = Enumerable.Range(0, transform.childCount).Select(index => transform.GetChild(index).gameObject).ToArray();
             foreach (MonoBehaviour behaviour in gameObject.GetComponents<MonoBehaviour>())
             {
-                if (!(behaviour is Context) && !(behaviour is MonoInstaller) && (done == null || done.Add(behaviour)))
+                if (behaviour is ZenAutoInjecter autoInjecter)
+                {
+                    autoInjecter.MarkInjected();
+                }
+                else if (!(behaviour is Context) && !(behaviour is MonoInstaller) && (done == null || done.Add(behaviour)))
                 {
                     InjectMembers(behaviour, null);
                 }

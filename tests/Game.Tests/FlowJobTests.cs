@@ -127,7 +127,7 @@ namespace Gardador.SBW.Tests
             }
         }
 
-        // A prefab of the components, fields set by the caller and its parts filled in; page and modal prefabs are injected by the scene when copied.
+        // A prefab of the components, fields set by the caller and its parts filled in; page and modal prefabs carry ZenAutoInjecter.
         private static GameObject Prefab(string name, Action<GameObject> set, params Type[] components)
         {
             var prefab = UnityEngine.StandIn.Prefabs.Create(name, new[] { typeof(RectTransform) }.Concat(components).ToArray());
@@ -165,7 +165,7 @@ namespace Gardador.SBW.Tests
                 var view = page.GetComponent<DifficultyMenuPageView>();
                 Set(view, "itemPrefab", item.GetComponent<DifficultyMenuItem>());
                 Set(view, "opDemoLoadSceneReference", new AssetReferenceScene("OPDemo"));
-            }, typeof(AutoInject), typeof(DifficultyMenuPageView), typeof(DifficultyMenuPresenter));
+            }, typeof(ZenAutoInjecter), typeof(DifficultyMenuPageView), typeof(DifficultyMenuPresenter));
         }
 
         // The opening plays for a while, then ends; stage 1-1 loads.
@@ -263,7 +263,7 @@ namespace Gardador.SBW.Tests
         private static void FirstDifficulty()
         {
             Start("FirstDifficulty");
-            var first = Prefab("FirstDifficultyMenu", page => Set(page.GetComponent<FirstDifficultyMenuPageView>(), "difficultyPageViewKey", "DifficultyMenu"), typeof(AutoInject), typeof(FirstDifficultyMenuPageView), typeof(FirstDifficultyPresenter));
+            var first = Prefab("FirstDifficultyMenu", page => Set(page.GetComponent<FirstDifficultyMenuPageView>(), "difficultyPageViewKey", "DifficultyMenu"), typeof(ZenAutoInjecter), typeof(FirstDifficultyMenuPageView), typeof(FirstDifficultyPresenter));
             OpenScene<FirstDifficultyInstaller>(null, first, DifficultyPage());
             // The scene opens on its first page.
             Main.Push("FirstDifficultyMenu");
@@ -360,9 +360,9 @@ namespace Gardador.SBW.Tests
             {
                 Set(prefab.GetComponent<FileSelectMenuPageView>(), "fileButtonPrefab", fileButton.GetComponent<FileButton>());
                 Set(prefab.GetComponent<TitleLoader>(), "titleSceneReference", new AssetReferenceScene("Title"));
-            }, typeof(AutoInject), typeof(FileSelectMenuPageView), typeof(FileSelectMenuPresenter), typeof(TitleLoader));
+            }, typeof(ZenAutoInjecter), typeof(FileSelectMenuPageView), typeof(FileSelectMenuPresenter), typeof(TitleLoader));
             var dialogButton = Prefab("DialogButton", _ => { }, typeof(UIButton), typeof(YesNoDialogButton));
-            var dialog = Prefab("FileSelectDialog", prefab => Set(prefab.GetComponent<FileSelectDialogModalView>(), "dialogButtonPrefab", dialogButton.GetComponent<YesNoDialogButton>()), typeof(AutoInject), typeof(FileSelectDialogModalView), typeof(FileSelectDialogPresenter));
+            var dialog = Prefab("FileSelectDialog", prefab => Set(prefab.GetComponent<FileSelectDialogModalView>(), "dialogButtonPrefab", dialogButton.GetComponent<YesNoDialogButton>()), typeof(ZenAutoInjecter), typeof(FileSelectDialogModalView), typeof(FileSelectDialogPresenter));
             var title = Title(page, dialog, DifficultyPage());
             Save(2, (2, 3), (2, 1));
             Save(0, (1, 2), (1, 1));

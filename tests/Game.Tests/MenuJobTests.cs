@@ -27,6 +27,7 @@ namespace Gardador.SBW.Tests
     {
         private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private readonly List<MonoInstaller> installers = new List<MonoInstaller>();
+        private readonly List<GameObject> pages = new List<GameObject>();
 
         public MenuJobTests()
         {
@@ -114,11 +115,11 @@ namespace Gardador.SBW.Tests
             data();
             installers[0].gameObject.AddComponent<ProjectContext>();
             scene.AddComponent<SceneObjects>();
-            AutoInject.Container = scene.AddComponent<SceneContext>().Container;
+            var container = scene.AddComponent<SceneContext>().Container;
             Containers("Main");
             new GameObject("MainModal", typeof(RectTransform)).AddComponent<ModalContainer>();
-            Assert.True(AutoInject.Container.Resolve<PcPlayerInputAssigner>().TryRegisterDevice(Pad));
-            return AutoInject.Container;
+            Assert.True(container.Resolve<PcPlayerInputAssigner>().TryRegisterDevice(Pad));
+            return container;
         }
 
         // As the boot and a new game do: the play timer and save service set up, the starting data in place.
@@ -128,20 +129,23 @@ namespace Gardador.SBW.Tests
             Wiring.NewGame(container);
         }
 
-        private static void Containers(params string[] names)
+        private void Containers(params string[] names)
         {
             foreach (var name in names)
             {
-                new GameObject(name, typeof(RectTransform)).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(AutoInject.Prefabs);
+                new GameObject(name, typeof(RectTransform)).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
             }
         }
 
         private GameObject Page(string key, params Type[] components)
         {
-            var page = Prefabs.Create(key, new[] { typeof(RectTransform), typeof(AutoInject) }.Concat(components).ToArray());
-            AutoInject.Prefabs.Add(page);
+            var page = Prefabs.Create(key, new[] { typeof(RectTransform), typeof(ZenAutoInjecter) }.Concat(components).ToArray());
+            pages.Add(page);
             return page;
         }
+
+        // A page container inside a page prefab, loading this test's pages.
+        private void Pages(GameObject page, string name) => Part(page, name, typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
 
         private static GameObject Part(GameObject parent, string name, params Type[] components)
         {
@@ -188,12 +192,12 @@ namespace Gardador.SBW.Tests
                     "showOptionButtonTypeList", new List<ShowOptionButtonList> { Set(new ShowOptionButtonList(), "type", OptionType.Top, "showOptionButtonTypeList", types) });
                 data?.Invoke();
             }, typeof(TitleInstaller));
-            Part(Page("Top", typeof(BaseOptionPageView), typeof(TopOptionPresenter), typeof(MultiplayerEventSystem), typeof(InputSystemUIInputModule), typeof(KeyGuideParent)), "TopPages", typeof(PageContainer));
-            Part(Page("Option", typeof(OptionPageView), typeof(OptionPresenter)), "OptionPageContainer", typeof(PageContainer));
+            Pages(Page("Top", typeof(BaseOptionPageView), typeof(TopOptionPresenter), typeof(MultiplayerEventSystem), typeof(InputSystemUIInputModule), typeof(KeyGuideParent)), "TopPages");
+            Pages(Page("Option", typeof(OptionPageView), typeof(OptionPresenter)), "OptionPageContainer");
             var menu = Page("Menu", typeof(OptionMainMenuPageView), typeof(OptionMainMenuPresenter));
             Set(menu.GetComponent<OptionMainMenuPageView>(), "optionButtonPrefab", Row("OptionButton", typeof(OptionButton)));
             List(menu, typeof(DescriptionTextCursor));
-            AutoInject.Prefabs.ForEach(page => Wire(page));
+            pages.ForEach(page => Wire(page));
             var titleModel = container.Resolve<TitleModel>();
             titleModel.SetPlayerInput();
             PageContainer.Find("Main").Push(titleModel.TopOptionViewKey, true, true);
@@ -347,10 +351,10 @@ namespace Gardador.SBW.Tests
             }, typeof(IngameSettingsInstaller), typeof(IngameUIInstaller), typeof(IngameProductionEnvironment));
             NewGame(container);
             Containers("TutorialContainer");
-            Part(Page("Tutorial", typeof(TutorialView), typeof(TutorialPresenter), typeof(KeyGuideParent)), "TutorialSub", typeof(PageContainer));
+            Pages(Page("Tutorial", typeof(TutorialView), typeof(TutorialPresenter), typeof(KeyGuideParent)), "TutorialSub");
             Set(Page("TutorialMessage", typeof(TutorialMessageView), typeof(TutorialMessagePresenter), typeof(MessageWindow), typeof(KeyGuideParent), typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString)).GetComponent<TutorialMessageView>(), "stringTable", new LocalizedStringTable());
             Part(Page("TutorialKeyGuide", typeof(TutorialKeyGuideView), typeof(TutorialKeyGuidePresenter)), "KeyGuide", typeof(KeyGuide));
-            AutoInject.Prefabs.ForEach(page => Wire(page));
+            pages.ForEach(page => Wire(page));
             var pause = container.Resolve<IPauseEventSetter>();
 
             // The area is playable (menus open); the leader's trigger opens the tutorial the area announced.

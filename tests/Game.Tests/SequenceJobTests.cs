@@ -85,18 +85,22 @@ namespace Gardador.SBW.Tests
 
         private static T Field<T>(object target, string name) => (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 
-        // What a scene holds when it loads (no scene files exist): its objects, then its SceneContext.
-        private void SceneHolds(string name, Action<Scene> fill, Action<GameObject> install = null, Action<DiContainer> made = null, bool context = true)
+        // What a scene holds when it loads (no scene files exist): its objects, then its SceneContext with its contract or parent contract name.
+        private void SceneHolds(string name, Action<Scene> fill, Action<GameObject> install = null, Action<DiContainer> made = null, string contract = null, string parent = null)
         {
             UnityAction<Scene, LoadSceneMode> hook = (scene, mode) =>
             {
                 if (scene.name == name)
                 {
                     fill(scene);
-                    var sceneContext = context ? InScene(scene, new GameObject("SceneContext")) : null;
+                    var sceneContext = InScene(scene, new GameObject("SceneContext"));
                     install?.Invoke(sceneContext);
-                    var container = sceneContext?.AddComponent<SceneContext>().Container;
-                    made?.Invoke(container);
+                    sceneContext.SetActive(false);
+                    var component = sceneContext.AddComponent<SceneContext>();
+                    component.ContractNames = new[] { contract }.Where(each => each != null);
+                    component.ParentContractNames = new[] { parent }.Where(each => each != null);
+                    sceneContext.SetActive(true);
+                    made?.Invoke(component.Container);
                 }
             };
             SceneManager.sceneLoaded += hook;
@@ -134,7 +138,7 @@ namespace Gardador.SBW.Tests
 
         private static T Page<T, TPresenter>(string name, params Type[] more) where T : Page where TPresenter : Component
         {
-            var page = Prefabs.Create(name, new[] { typeof(RectTransform), typeof(AutoInject), typeof(T), typeof(TPresenter) }.Concat(more).ToArray());
+            var page = Prefabs.Create(name, new[] { typeof(RectTransform), typeof(ZenAutoInjecter), typeof(T), typeof(TPresenter) }.Concat(more).ToArray());
             Set(page.GetComponent<TPresenter>(), ("pageView", page.GetComponent<T>()));
             return page.GetComponent<T>();
         }
@@ -155,7 +159,7 @@ namespace Gardador.SBW.Tests
             Bound(typeof(TreasurePreview));
             var context = new GameObject("SceneContext");
             Fill(context.AddComponent<TitleInstaller>(), keys, Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<TitleMenuButtonsData>(("titleMenuButtonDataList", buttons), ("showTitleMenuButtonTypeList", shown)));
-            AutoInject.Container = context.AddComponent<SceneContext>().Container;
+            context.AddComponent<SceneContext>();
             var logo = Page<TitleLogoPageView, TitleLogoPresenter>("Logo", typeof(TextMeshProUGUI), typeof(KeyGuide));
             var press = new GameObject("Press").AddComponent<UIButton>();
             press.transform.SetParent(logo.transform);
@@ -235,7 +239,6 @@ namespace Gardador.SBW.Tests
             }, made: container =>
             {
                 skipper.SetActive(true);
-                AutoInject.Container = container;
                 PageContainer.Find("SkipPages").Push("SkipGauge");
             });
         }
@@ -288,20 +291,19 @@ namespace Gardador.SBW.Tests
                 Fill(context.AddComponent<IngameSettingsInstaller>(), assets);
                 Fill(context.AddComponent<IngameUIInstaller>(), assets);
                 Fill(context.AddComponent<IngameProductionEnvironment>(), assets);
-            }, container => stage = container);
+            }, container => stage = container, contract: "StageCommon");
         }
 
-        // An area scene, injected from StageCommon's container (its context's parent).
+        // An area scene, its SceneContext a child of StageCommon's by its parent contract name; the area wakes once injected.
         private void Area(string name, bool boss)
         {
+            GameObject area = null;
             SceneHolds(name, scene =>
             {
-                var area = InScene(scene, new GameObject(name, typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter)));
+                area = InScene(scene, new GameObject(name, typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter)));
                 area.SetActive(false);
                 Set(area.AddComponent<AreaObject>(), ("astarPath", area.GetComponent<AstarPath>()), ("areaEventSceneReference", area.GetComponent<AreaEventSceneReference>()), ("bgmStarter", area.GetComponent<BGMStarter>()), ("startPoint", area.transform), ("isBossArea", boss));
-                stage.InjectGameObject(area);
-                area.SetActive(true);
-            }, context: false);
+            }, made: _ => area.SetActive(true), parent: "StageCommon");
         }
 
         // The start stops at player generation (no player prefab exists); the test does the rest of it.

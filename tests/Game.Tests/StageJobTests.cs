@@ -254,7 +254,7 @@ namespace Gardador.SBW.Tests
         // J19
         private static GameObject StageMapPagePrefab()
         {
-            var prefab = Prefabs.Create("StageMap", typeof(RectTransform), typeof(CanvasGroup), typeof(StageMapPageView), typeof(StageMapPresenter));
+            var prefab = Prefabs.Create("StageMap", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(CanvasGroup), typeof(StageMapPageView), typeof(StageMapPresenter));
             var mapRoot = new GameObject("MapRoot");
             var background = new GameObject("BackGround");
             mapRoot.transform.SetParent(prefab.transform);
@@ -278,7 +278,7 @@ namespace Gardador.SBW.Tests
             var maps = new GameObject("StageMapContainer").AddComponent<PageContainer>();
             maps.AssetLoader = new PrefabLoader(StageMapPagePrefab());
             // As InGamePresenter pushes the map page at the stage's start.
-            maps.Push("StageMap", true, onLoad: page => stage.InjectGameObject(page.gameObject));
+            maps.Push("StageMap", true);
             Frames(3);
             var background = Assert.Single(maps.Pages).transform.Find("BackGround").gameObject;
             var input = player.GetComponent<PlayerGamingInput>().Input;

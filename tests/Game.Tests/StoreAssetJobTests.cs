@@ -58,13 +58,12 @@ namespace Gardador.SBW.Tests
         public void AResultScorePageShowsItsStartAnimationThenAfterItsWaitAddsTheRewardPopsItselfAndReportsThePop()
         {
             var model = new RecordingResultModel();
-            var container = new DiContainer();
-            container.Bind<IResultModelSetter>().FromInstance(model);
+            Wiring.Context<SceneContext>(container => container.Bind<IResultModelSetter>().FromInstance(model));
             new GameObject("Main").AddComponent<PageContainer>();
             var resultPages = new GameObject("Result").AddComponent<PageContainer>();
             resultPages.AssetLoader = new PrefabLoader(ResultScorePagePrefab());
 
-            resultPages.Push("ResultScore", onLoad: page => container.InjectGameObject(page.gameObject));
+            resultPages.Push("ResultScore");
             Frames(3);
             var pushed = Assert.Single(resultPages.Pages);
             Assert.True(pushed.transform.Find("NewRecord").gameObject.activeSelf);
@@ -116,7 +115,7 @@ namespace Gardador.SBW.Tests
 
         private static GameObject ResultScorePagePrefab()
         {
-            var prefab = Prefabs.Create("ResultScore", typeof(ResultScorePageView), typeof(ResultScorePresenter), typeof(PlayableDirector));
+            var prefab = Prefabs.Create("ResultScore", typeof(ZenAutoInjecter), typeof(ResultScorePageView), typeof(ResultScorePresenter), typeof(PlayableDirector));
             var label = new GameObject("NewRecord");
             label.transform.SetParent(prefab.transform);
             label.SetActive(false);

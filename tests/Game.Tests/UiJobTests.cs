@@ -41,18 +41,19 @@ namespace Gardador.SBW.Tests
             var keys = ScriptableObject.CreateInstance<MainContainerKeyData>();
             Serialized.Set(keys, "mainPageContainerKey", "Main");
             Serialized.Set(keys, "mainModalContainerKey", "MainModal");
-            var container = new DiContainer();
-            container.BindInterfacesAndSelfTo<MainContainerKeyData>().FromInstance(keys).AsSingle();
-            container.BindInterfacesAndSelfTo<ScrollViewSettingData>().FromInstance(ScriptableObject.CreateInstance<ScrollViewSettingData>()).AsSingle();
+            Wiring.Context<SceneContext>(container =>
+            {
+                container.BindInterfacesAndSelfTo<MainContainerKeyData>().FromInstance(keys).AsSingle();
+                container.BindInterfacesAndSelfTo<ScrollViewSettingData>().FromInstance(ScriptableObject.CreateInstance<ScrollViewSettingData>()).AsSingle();
+            });
             new GameObject("Main").AddComponent<PageContainer>();
             var modals = new GameObject("MainModal").AddComponent<ModalContainer>();
             modals.AssetLoader = new PrefabLoader(YesNoDialogPrefab());
             var answers = new List<string>();
 
-            // As SettingOptionMenuPagePresenter pushes it; the injection that the game's prefab gets is done on load.
+            // As SettingOptionMenuPagePresenter pushes it.
             modals.Push("YesNoDialog", true, modal =>
             {
-                container.InjectGameObject(modal.gameObject);
                 var model = new YesNoDialogModel
                 {
                     MessageEntryKey = "Option_Exit_Dialog_Message",
@@ -118,7 +119,7 @@ namespace Gardador.SBW.Tests
         // The dialog prefab: view and presenter on the root, a one-row scroll view, the message and timer texts; buttons from their own prefab.
         private static GameObject YesNoDialogPrefab()
         {
-            var prefab = Prefabs.Create("YesNoDialog", typeof(RectTransform), typeof(YesNoDialogModalView), typeof(YesNoDialogPresenter));
+            var prefab = Prefabs.Create("YesNoDialog", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(YesNoDialogModalView), typeof(YesNoDialogPresenter));
             var scrollView = Child(prefab, "ScrollView", typeof(ScrollRect), typeof(HorizontalLayoutGroup), typeof(HorizontalScrollView));
             var content = Child(scrollView, "Content");
             scrollView.GetComponent<ScrollRect>().content = content.GetComponent<RectTransform>();

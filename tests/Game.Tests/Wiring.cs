@@ -1,4 +1,4 @@
-// Test wiring the job tests share: prefabs handed to containers by name, a page prefab's injection, ProjectInstaller's assets, the project and save set-up.
+// Test wiring the job tests share: prefabs handed to containers by name, ProjectInstaller's assets, the project and save set-up.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,7 +8,6 @@ using System.Threading;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.StandIn;
-using UnityScreenNavigator.Runtime.Core.Page;
 using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
 using Xunit;
 using Zenject;
@@ -35,29 +34,6 @@ namespace Gardador.SBW.Tests
 
         public void Release<T>(AssetLoadHandle<T> handle) where T : Object
         {
-        }
-    }
-
-    // Stands for Zenject's ZenAutoInjecter on page prefabs (src names neither): injects the page from Container, else from the
-    // scene context; page containers inside it load Prefabs. Both are cleared with the engine.
-    internal sealed class AutoInject : MonoBehaviour
-    {
-        public static DiContainer Container;
-        public static readonly List<GameObject> Prefabs = new List<GameObject>();
-
-        static AutoInject() => EngineLoop.Resetting += () =>
-        {
-            Container = null;
-            Prefabs.Clear();
-        };
-
-        private void Awake()
-        {
-            foreach (var pages in GetComponentsInChildren<PageContainer>(true))
-            {
-                pages.AssetLoader = new PrefabLoader(Prefabs);
-            }
-            (Container ?? FindObjectOfType<SceneContext>().Container).InjectGameObject(gameObject);
         }
     }
 

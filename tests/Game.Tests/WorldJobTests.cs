@@ -102,7 +102,7 @@ namespace Gardador.SBW.Tests
             var map = Child<StageSelectMap>(root.transform, "StageSelectMap");
             With(map, ("playerFirstPosition", map.transform), ("stageSelectPanelsRoot", sequencer.transform), ("stageSelectMapObjects", new GameObject[0]));
             // The map player without its model: the model prefabs load by Addressables key, which finds none here.
-            var player = Prefabs.Create("MapPlayer", typeof(NavMeshAgent), typeof(Rigidbody), typeof(AnimancerTransitionHolder), typeof(StageSelectMapPlayer));
+            var player = Prefabs.Create("MapPlayer", typeof(ZenAutoInjecter), typeof(NavMeshAgent), typeof(Rigidbody), typeof(AnimancerTransitionHolder), typeof(StageSelectMapPlayer));
             With(player.GetComponent<StageSelectMapPlayer>(), ("agent", player.GetComponent<NavMeshAgent>()), ("rigidBody", player.GetComponent<Rigidbody>()), ("transitionHolder", player.GetComponent<AnimancerTransitionHolder>()), ("modelParent", player.transform), ("showEffectRoot", player.transform));
             var generator = Child<StageSelectMapPlayerGenerator>(root.transform, "Players");
             With(generator, ("prefab", player.GetComponent<StageSelectMapPlayer>()), ("targetGroup", generator.gameObject.AddComponent<CinemachineTargetGroup>()));
@@ -132,7 +132,7 @@ namespace Gardador.SBW.Tests
             root.SetActive(true);
             var container = context.GetComponent<SceneContext>().Container;
             main.AssetLoader = new PrefabLoader(MapPage());
-            main.Push("StageSelectMap", onLoad: page => container.InjectGameObject(page.gameObject));
+            main.Push("StageSelectMap");
             return (panels, container);
         }
 
@@ -157,7 +157,7 @@ namespace Gardador.SBW.Tests
         // The map's page: the world name and the stage confirmation on one canvas, sharing its image, text and group.
         private static GameObject MapPage()
         {
-            var page = Prefabs.Create("StageSelectMap", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup), typeof(LocalizeString), typeof(LocalizeSprite), typeof(KeyGuideFollowTarget),
+            var page = Prefabs.Create("StageSelectMap", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(Canvas), typeof(CanvasGroup), typeof(LocalizeString), typeof(LocalizeSprite), typeof(KeyGuideFollowTarget),
                 typeof(WorldNameView), typeof(MiniStageConfirmationView), typeof(StageSelectMapPageView), typeof(StageSelectMapPresenter));
             var (group, image, text) = (page.GetComponent<CanvasGroup>(), page.GetComponent<Image>(), page.GetComponent<TextMeshProUGUI>());
             With(page.GetComponent<LocalizeSprite>(), ("spriteReference", new LocalizedSprite()));
