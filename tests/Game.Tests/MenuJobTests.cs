@@ -77,30 +77,7 @@ namespace Gardador.SBW.Tests
             return target;
         }
 
-        // Links the game's components' unset serialised references as a prefab does: to components at or below, a new child or asset.
-        private static GameObject Wire(GameObject root)
-        {
-            foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true).Where(component => component.GetType().Assembly == typeof(ProjectInstaller).Assembly))
-            {
-                for (var type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
-                {
-                    foreach (var field in type.GetFields(Fields).Where(field => (field.IsPublic || field.IsDefined(typeof(SerializeField))) && field.GetValue(component) is null or Array { Length: 0 }))
-                    {
-                        var element = field.FieldType.GetElementType() ?? field.FieldType;
-                        object value = field.FieldType == typeof(GameObject) ? Part(component.gameObject, field.Name)
-                            : field.FieldType == typeof(Transform) ? Part(component.gameObject, field.Name).transform
-                            : typeof(ScriptableObject).IsAssignableFrom(field.FieldType) ? ScriptableObject.CreateInstance(field.FieldType)
-                            : field.FieldType.IsArray ? Array.CreateInstance(element, 0)
-                            : typeof(Component).IsAssignableFrom(element) ? component.GetComponentInChildren(element, true) : null;
-                        if (value != null)
-                        {
-                            field.SetValue(component, value);
-                        }
-                    }
-                }
-            }
-            return root;
-        }
+        private static GameObject Wire(GameObject root) => Wiring.Wire(root);
 
         // The scene: its installers and main page and modal containers; the player's pad in slot 0.
         private DiContainer Scene(Action data, params Type[] types)
@@ -147,12 +124,7 @@ namespace Gardador.SBW.Tests
         // A page container inside a page prefab, loading this test's pages.
         private void Pages(GameObject page, string name) => Part(page, name, typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
 
-        private static GameObject Part(GameObject parent, string name, params Type[] components)
-        {
-            var part = Prefabs.Create(name, new[] { typeof(RectTransform) }.Concat(components).ToArray());
-            part.transform.SetParent(parent.transform, false);
-            return part;
-        }
+        private static GameObject Part(GameObject parent, string name, params Type[] components) => Wiring.Part(parent, name, components);
 
         // A one-column scroll list with its content, and a cursor.
         private static void List(GameObject page, Type cursor)

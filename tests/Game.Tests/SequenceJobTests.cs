@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Animancer;
 using Cysharp.Threading.Tasks;
+using KinematicCharacterController;
 using TMPro;
 using UniRx;
 using UnityEngine;
@@ -28,6 +30,7 @@ namespace Gardador.SBW.Tests
     {
         private readonly List<UnityAction<Scene, LoadSceneMode>> sceneHooks = new();
         private DiContainer stage;
+        private GameObject playerPrefab;
 
         public SequenceJobTests()
         {
@@ -46,12 +49,14 @@ namespace Gardador.SBW.Tests
             var project = new GameObject("ProjectContext");
             var input = Wiring.PlayerInputPrefab();
             var screen = Prefabs.Create("ScreenService", typeof(RectTransform), typeof(ScreenService));
-            foreach (var (type, field) in new[] { (typeof(FadeController), "fadeController"), (typeof(LoadingController), "loadingController"), (typeof(AutoSaveNoticeController), "autoSaveNoticeController") })
+            foreach (var (type, field) in new[] { (typeof(FadeController), "fadeController"), (typeof(LoadingController), "loadingController"), (typeof(AutoSaveNoticeController), "autoSaveNoticeController"), (typeof(IrisShotController), "irisShotController") })
             {
                 var part = Prefabs.Create(type.Name, typeof(RectTransform), typeof(CanvasGroup), type, typeof(Image), typeof(LoadingView));
                 part.transform.SetParent(screen.transform, false);
                 Set(screen.GetComponent<ScreenService>(), (field, Set(part.GetComponent(type), ("canvasGroup", part.GetComponent<CanvasGroup>()))));
             }
+            var iris = screen.GetComponentInChildren<IrisShotController>();
+            Set(iris, ("unmaskImage", iris.GetComponent<Image>()));
             var loading = screen.GetComponentInChildren<LoadingController>();
             var icon = Make<LoadingScreenSprites>(("world", 1), ("icon", new AssetReferenceSprite("Icon")));
             Set(loading, ("loadingView", Set(loading.GetComponent<LoadingView>(), ("worldIcon", loading.GetComponent<Image>()), ("screenData", Make<LoadingScreenData>(("screenDatas", new[] { icon }))))));
@@ -282,9 +287,16 @@ namespace Gardador.SBW.Tests
         {
             SceneHolds("StageCommon", scene =>
             {
-                var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(GamePlayerGenerator), typeof(MultiplayerLocationResolver), typeof(StageCameraSwitcher), typeof(AreaWarpSequence),
-                    typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(IngamePopUpTextSpawner), typeof(StageRewardItemUnlocker)));
-                Set(holder.GetComponent<AreaWarpSequence>(), ("sequenceCamera", new GameObject("Camera").AddComponent<Cinemachine.CinemachineVirtualCamera>()));
+                var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(StageCameraSwitcher), typeof(AreaWarpSequence),
+                    typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(IngamePopUpTextSpawner), typeof(StageRewardItemUnlocker), typeof(KickBackBonusView)));
+                var camera = new GameObject("Camera").AddComponent<Cinemachine.CinemachineVirtualCamera>();
+                Set(holder.GetComponent<AreaWarpSequence>(), ("sequenceCamera", camera));
+                Set(holder.GetComponent<StageStartSequence>(), ("sequenceCamera", camera));
+                Set(holder.GetComponent<StageCameraSwitcher>(), ("mainCamera", camera.gameObject.AddComponent<Camera>()));
+                // The players' parent, awake so that the players it makes wake.
+                var players = InScene(scene, new GameObject("Players"));
+                var generator = Set(players.AddComponent<GamePlayerGenerator>(), ("prefabBindings", new[] { Make<GamePlayerGenerator.PrefabBindings>(("character", PlayerCharacterType.Nick), ("prefab", playerPrefab)) }));
+                Set(players.AddComponent<ZenjectBinding>(), ("_components", new Component[] { generator }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
                 Set(InScene(scene, new GameObject("PostIngame")).AddComponent<PostIngameSequencer>(), ("unlockItemSceneReference", new AssetReferenceScene("UnlockItem")));
             }, context =>
             {
@@ -319,6 +331,37 @@ namespace Gardador.SBW.Tests
             Frames(5);
             stage.Resolve<IGameStateSetter>().SetState(GameState.Playing);
             return project;
+        }
+
+        [Fact(Skip = "Waits on issue 16: Player.Initialize loads its model prefab by its Addressables address, which the stand-in finds only once a Prefabs.Create prefab is found by its name")]
+        public void AStartedStageMakesThePadsPlayerFromItsPrefabLoadsAreaOneAndPlays()
+        {
+            // The model the player loads by its address, with the animations its first states play (it falls: nothing grounds it here).
+            var locomotion = Make<Float1ControllerTransitionAssetPair>(("key", "Locomotion"), ("assetTransition", new Float1ControllerTransitionAsset.UnShared { Asset = ScriptableObject.CreateInstance<Float1ControllerTransitionAsset>() }));
+            var clips = new[] { "Falling01", "Landing01" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
+            var animations = Make<PlayerAnimationAssetList>(("assetPairs", clips.ToArray()), ("float1AssetPairs", new[] { locomotion }));
+            var model = Wiring.Wire(Prefabs.Create("NickModel", typeof(PlayerModel), typeof(AnimancerComponent), typeof(PlayerAccessoryChanger)));
+            Set(model.GetComponent<PlayerModel>(), ("animationAssetList", animations));
+            var project = Project(StageList(1), Make<PlayerModelPrefabListData>(("defaultModels", new[] { new AssetReferenceGameObject(model.name) })));
+            // The player prefab as its file holds it: ZenAutoInjecter, its GameObjectContext with IngamePlayerInstaller, the Player and its parts.
+            playerPrefab = Wiring.Wire(Prefabs.Create("Nick", typeof(ZenAutoInjecter), typeof(GameObjectContext), typeof(IngamePlayerInstaller), typeof(Player), typeof(PlayerGameState), typeof(PlayerGamingInputRaw),
+                typeof(PlayerGamingInput), typeof(KinematicCharacterMotor), typeof(PlayerCharacterController), typeof(PlayerJumpAction), typeof(PlayerKickAction), typeof(PlayerDribbleAction), typeof(PlayerDrillKick),
+                typeof(PlayerIceShooter), typeof(PlayerWrapper), typeof(PlayerDamageReaction), typeof(PlayerGaugeCharger), typeof(PlayerFollowPoint), typeof(PlayerStepAction), typeof(PlayerAim), typeof(PlayerKnockBacker),
+                typeof(AnimancerTransitionHolder), typeof(PlayerWarp), typeof(PlayerEffects), typeof(ParticleEmmisionController), typeof(PlayerHolder), typeof(PlayerGimmickReciever), typeof(TagObjectDetector), typeof(PlayerKickableFocus),
+                typeof(PlayerKickEffect), typeof(PlayerRotator), typeof(TriggerEventObserver), typeof(PlayerDamageReciever), typeof(PlayerInvincibleBlinker), typeof(PlayerIceTrapSpawner), typeof(ParticleSystem), typeof(BoxCollider)));
+            StageCommon(StageList(1));
+            Area("W1S1A1", false);
+            // The pad claimed at the title.
+            project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
+
+            project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
+            Frames(60);
+
+            Assert.Equal(GameState.Playing, stage.Resolve<IGameState>().Current.Value);
+            var player = Assert.Single(stage.Resolve<IPlayerList>().Players);
+            Assert.Equal(0, player.Condition.ID);
+            Assert.Equal("NickModel(Clone)", player.Transform.GetComponentInChildren<PlayerModel>().name);
+            Assert.Equal("W1S1A1", ((AreaObject)stage.Resolve<ICurrentAreaObject>().Current).name);
         }
 
         [Theory]

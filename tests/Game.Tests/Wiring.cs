@@ -60,6 +60,38 @@ namespace Gardador.SBW.Tests
         // A serialised asset field of the project context's ProjectInstaller.
         public static T ProjectAsset<T>(string field) => (T)typeof(ProjectInstaller).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ProjectContext.Instance.GetComponent<ProjectInstaller>());
 
+        // Links the game's components' unset serialised references as a prefab does: to components at or below, a new child or asset.
+        public static GameObject Wire(GameObject root)
+        {
+            foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true).Where(component => component.GetType().Assembly == typeof(ProjectInstaller).Assembly))
+            {
+                for (var type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                {
+                    foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(field => (field.IsPublic || field.IsDefined(typeof(SerializeField))) && field.GetValue(component) is null or Array { Length: 0 }))
+                    {
+                        var element = field.FieldType.GetElementType() ?? field.FieldType;
+                        object value = field.FieldType == typeof(GameObject) ? Part(component.gameObject, field.Name)
+                            : field.FieldType == typeof(Transform) ? Part(component.gameObject, field.Name).transform
+                            : typeof(ScriptableObject).IsAssignableFrom(field.FieldType) ? ScriptableObject.CreateInstance(field.FieldType)
+                            : field.FieldType.IsArray ? Array.CreateInstance(element, 0)
+                            : typeof(Component).IsAssignableFrom(element) ? component.GetComponentInChildren(element, true) : null;
+                        if (value != null)
+                        {
+                            field.SetValue(component, value);
+                        }
+                    }
+                }
+            }
+            return root;
+        }
+
+        public static GameObject Part(GameObject parent, string name, params Type[] components)
+        {
+            var part = Prefabs.Create(name, new[] { typeof(RectTransform) }.Concat(components).ToArray());
+            part.transform.SetParent(parent.transform, false);
+            return part;
+        }
+
         public static GameObject PlayerInputPrefab()
         {
             var prefab = Prefabs.Create("PlayerInput", typeof(PlayerInput));
