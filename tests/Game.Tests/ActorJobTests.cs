@@ -148,12 +148,14 @@ namespace Gardador.SBW.Tests
             Assert.True(model.Animator.IsPlaying(holder.GetTransition("Throw")));
         }
 
-        [Fact]
-        public void IceBulletHitsFreezeTheEnemyByItsResistanceAndTheKillingHitReportsTheDefeat()
+        // An enemy prefab as its file holds it: a root with its GameObjectContext, EnemyInstaller and the ZenjectBinding of the enemy's
+        // components; the enemy below it (its behaviour off: its Start builds the model and the Arbor trees, which a test cannot plainly give).
+        private static GameObject EnemyPrefab()
         {
-            var enemy = Inactive("Enemy");
+            var root = Prefabs.Create("EnemyRoot", typeof(GameObjectContext), typeof(EnemyInstaller), typeof(ZenjectBinding));
+            var enemy = Prefabs.Create("Enemy");
+            enemy.transform.SetParent(root.transform);
             var behaviour = enemy.AddComponent<EnemyBehaviour>();
-            // Its Start builds the model and the Arbor trees, which a test cannot plainly give.
             behaviour.enabled = false;
             var health = enemy.AddComponent<EnemyHealth>();
             Serialized.Set(health, "enemyHp", 2f);
@@ -168,8 +170,7 @@ namespace Gardador.SBW.Tests
             Serialized.Set(presenter, "enemyIdSettings", id);
             Serialized.Set(presenter, "damageEffectPosition", enemy.transform);
             Serialized.Set(presenter, "deadStatusId", ScriptableObject.CreateInstance<EnemyStatusId>());
-            var voice = enemy.AddComponent<EnemyVoicePlayer>();
-            var body = new GameObject("Body");
+            var body = Prefabs.Create("Body");
             body.transform.SetParent(enemy.transform);
             body.AddComponent<SphereCollider>().isTrigger = true;
             body.AddComponent<DamageReciever>();
@@ -177,6 +178,15 @@ namespace Gardador.SBW.Tests
             Serialized.Set(trigger, "group", ScriptableObject.CreateInstance<EnemyDamageTriggerGroup>());
             Serialized.Set(trigger, "iceBulletDamage", 1f);
             Serialized.Set(body.AddComponent<EnemyFreezeTrigger>(), "hitToDamage", true);
+            var binding = root.GetComponent<ZenjectBinding>();
+            binding.Components = new Component[] { behaviour, freezer, health, enemy.AddComponent<EnemyVoicePlayer>(), enemy.AddComponent<EnemyGadgetPreSpawnList>() };
+            binding.BindType = ZenjectBinding.BindTypes.AllInterfaces;
+            return root;
+        }
+
+        [Fact]
+        public void IceBulletHitsFreezeTheEnemyByItsResistanceAndTheKillingHitReportsTheDefeat()
+        {
             var snowBall = ScriptableObject.CreateInstance<SnowBallSettingsRaw>();
             Serialized.Set(snowBall, "meltingRatePerSeconds", 0f);
             var stage = Wiring.Context<SceneContext>(container =>
@@ -186,29 +196,20 @@ namespace Gardador.SBW.Tests
                 container.BindInterfacesAndSelfTo<SnowBallSettings>().FromInstance(new SnowBallSettings(snowBall)).AsSingle();
                 container.BindInterfacesAndSelfTo<SnowBallParameters>().AsSingle();
                 container.BindInterfacesAndSelfTo<DefeatEnemyEvent>().AsSingle();
-                // EnemyInstaller's bindings on this path.
-                container.BindInterfacesTo<EnemyDamageCalculator>().AsSingle();
-                container.BindInterfacesTo<EnemyDamageFilterEvaluator>().AsSingle();
-                container.BindInterfacesTo<EnemyDead>().AsSingle();
-                container.BindInterfacesTo<EnemyStatusSetter>().AsSingle();
-                container.BindInterfacesTo<EnemyBehaviour>().FromInstance(behaviour);
-                container.BindInterfacesTo<EnemyFreezer>().FromInstance(freezer);
-                container.BindInterfacesTo<EnemyHealth>().FromInstance(health);
-                container.BindInterfacesTo<EnemyVoicePlayer>().FromInstance(voice);
                 container.BindInterfacesTo<InGameParticlePool>().FromInstance(null);
                 container.Bind<IEnemyPlayerDetector>().FromInstance(null);
                 container.Bind<ISnowBallSpawner>().FromInstance(null);
-                container.Bind<IEnemyDamageTriggerGroupController>().FromInstance(null);
-                container.Bind<IEnemyTransformFinder>().FromInstance(null);
                 container.Bind<IAreaSequenceEvent>().FromInstance(null);
             });
             project.Resolve<ISystemOptionSettings>().SetDifficulty(DifficultyType.Hard);
-            enemy.SetActive(true);
-            // As EnemyBehaviour.Start does: the initializables learn their enemy.
-            foreach (var initializable in stage.Resolve<System.Collections.Generic.List<IEnemyInitializable>>())
+            // As EnemyObjectPool makes an enemy; then, as EnemyBehaviour.Start does, the initializables learn their enemy.
+            var behaviour = stage.InstantiatePrefabForComponent<EnemyBehaviour>(EnemyPrefab(), Vector3.zero, Quaternion.identity, null);
+            var enemy = behaviour.gameObject;
+            foreach (var initializable in enemy.GetComponentInParent<GameObjectContext>().Container.Resolve<System.Collections.Generic.List<IEnemyInitializable>>())
             {
                 initializable.InitializeEnemy(enemy);
             }
+            var (health, freezer, body) = (enemy.GetComponent<EnemyHealth>(), enemy.GetComponent<EnemyFreezer>(), enemy.transform.Find("Body"));
             var defeats = new System.Collections.Generic.List<DefeatEnemyContents>();
             stage.Resolve<IDefeatEnemyEvent>().OnTriggered.Subscribe(defeats.Add);
             Frames(1);
@@ -228,7 +229,7 @@ namespace Gardador.SBW.Tests
 
             // Hard makes the resistance 4 x 1.5 = 6, so each hit of 1 freezes a sixth.
             Assert.Equal(6f, freezer.FreezeResistance, 3);
-            var amount = (ReactiveProperty<float>)typeof(FreezeProcessor).GetField("freezeAmount", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(processor);
+            var amount = (ReactiveProperty<float>)typeof(FreezeProcessor).GetField("freezeAmount", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(enemy.GetComponent<FreezeProcessor>());
             Assert.Equal(2f / 6f, amount.Value, 3);
             Assert.False(freezer.IsFrozen);
             Assert.Equal(0f, health.Hp.Value);
