@@ -29,10 +29,10 @@ namespace Gardador.SBW.Tests
             container.BindInterfacesAndSelfTo<T>().FromInstance(asset ?? ScriptableObject.CreateInstance<T>()).AsSingle().NonLazy();
         }
 
-        // The in-stage mission bindings of IngameSettingsInstaller, with the one updater these tests judge by.
-        private static DiContainer BootStage()
+        // The in-stage mission bindings of IngameSettingsInstaller, with the updaters these tests judge by; the missions that finish go to the list.
+        private static DiContainer BootStage(List<string> finished)
         {
-            return Wiring.Context<ProjectContext>(container =>
+            var stage = Wiring.Context<ProjectContext>(container =>
             {
                 container.BindInterfacesAndSelfTo<PlayerList>().AsSingle().NonLazy();
                 // GameStateModel asks for it only to count players; missions never do.
@@ -45,7 +45,12 @@ namespace Gardador.SBW.Tests
                 container.BindInterfacesAndSelfTo<MissionConditionRepository>().AsSingle().NonLazy();
                 container.BindInterfacesAndSelfTo<MissionEvent>().AsSingle().NonLazy();
                 container.BindInterfacesAndSelfTo<MissionDefeatAllEnemyUpdater>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<CheckPointEnterEvent>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<CheckPointWaveSpawner>().AsSingle().NonLazy();
+                container.BindInterfacesAndSelfTo<MissionReachCheckPointUpdater>().AsSingle().NonLazy();
             });
+            stage.Resolve<IMissionEvent>().OnFinished.Subscribe(mission => finished.Add(mission.ID));
+            return stage;
         }
 
         private static AbilityItemData Ability(ItemID id, string type, string parameters)
@@ -156,9 +161,9 @@ namespace Gardador.SBW.Tests
         }
 
         // Registered at the stage start and started when its area runs, as MissionSequencer does.
-        private static MissionCondition StartMission(DiContainer container, MissionData mission)
+        private static MissionCondition StartMission<TUpdater>(DiContainer container, MissionData mission) where TUpdater : IMissionUpdater
         {
-            var updater = container.Resolve<MissionDefeatAllEnemyUpdater>();
+            var updater = container.Resolve<TUpdater>();
             updater.Register(mission);
             updater.Start(mission);
             return container.Resolve<MissionConditionRepository>().GetCondition(mission.ID);
@@ -167,16 +172,15 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void ADefeatAllEnemiesMissionSucceedsOnceTheDefeatLeavesNoEnemyAndFinishesOnlyOnce()
         {
-            var container = BootStage();
-            container.Resolve<IGameStateSetter>().SetState(GameState.Playing);
             var finished = new List<string>();
-            container.Resolve<IMissionEvent>().OnFinished.Subscribe(mission => finished.Add(mission.ID));
+            var container = BootStage(finished);
+            container.Resolve<IGameStateSetter>().SetState(GameState.Playing);
             var enemies = container.Resolve<IEnemyListSetter>();
             var first = new GameObject("Enemy1").AddComponent<EnemyBehaviour>();
             var second = new GameObject("Enemy2").AddComponent<EnemyBehaviour>();
             enemies.Add(first);
             enemies.Add(second);
-            var condition = StartMission(container, DefeatAllMission("DefeatAll"));
+            var condition = StartMission<MissionDefeatAllEnemyUpdater>(container, DefeatAllMission("DefeatAll"));
             var defeats = container.Resolve<IDefeatEnemyEventTrigger>();
 
             // As EnemySpawner and EnemyPresenter do when an enemy dies: off the list, then the defeat.
@@ -192,14 +196,46 @@ namespace Gardador.SBW.Tests
         }
 
         [Fact]
+        public void AReachCheckPointMissionSpawnsItsWavesCheckPointAndSucceedsWhenAPlayerTouchesIt()
+        {
+            var finished = new List<string>();
+            var container = BootStage(finished);
+            container.Resolve<IGameStateSetter>().SetState(GameState.Playing);
+            // The area's spawn point of wave 0, woken once the scene's context has injected it; its check point prefab carries ZenAutoInjecter.
+            var prefab = Prefabs.Create("CheckPoint", typeof(ZenAutoInjecter), typeof(SphereCollider), typeof(TriggerEventObserver), typeof(CheckPointObject));
+            prefab.GetComponent<SphereCollider>().isTrigger = true;
+            Serialized.Set(prefab.GetComponent<CheckPointObject>(), "triggerEvent", prefab.GetComponent<TriggerEventObserver>());
+            Serialized.Set(prefab.GetComponent<CheckPointObject>(), "effectPrefab", Prefabs.Create("Effect"));
+            var point = new GameObject("SpawnPoint");
+            point.SetActive(false);
+            point.transform.position = new Vector3(0f, 0f, 10f);
+            Serialized.Set(point.AddComponent<CheckPointSpawnPoint>(), "prefab", prefab.GetComponent<CheckPointObject>());
+            new GameObject("SceneContext").AddComponent<SceneContext>();
+            point.SetActive(true);
+
+            var condition = StartMission<MissionReachCheckPointUpdater>(container, new MissionReachCheckPoint(new StageMissionExcelRow { id = "Reach", area = 1, missionType = "AreaMission", parameters = "Wave:0" }));
+            var checkPoint = point.GetComponentInChildren<CheckPointObject>();
+            Frames(1);
+            Assert.False(condition.IsDone.Value);
+            var player = new GameObject("Player") { tag = "Player" };
+            player.AddComponent<CapsuleCollider>();
+            player.AddComponent<Rigidbody>().isKinematic = true;
+            player.transform.position = checkPoint.transform.position;
+            Frames(5);
+
+            Assert.True(condition.IsDone.Value && condition.IsSucceed.Value);
+            Assert.Equal(new[] { "Reach" }, finished);
+            Assert.True(checkPoint == null);
+        }
+
+        [Fact]
         public void AMissionFailsWhenItsTimeRunsOutAndANoDamageMissionWhenAPlayerIsHurtWhilePlaying()
         {
-            var container = BootStage();
-            var gameState = container.Resolve<IGameStateSetter>();
             var finished = new List<string>();
-            container.Resolve<IMissionEvent>().OnFinished.Subscribe(mission => finished.Add(mission.ID));
-            var timed = StartMission(container, DefeatAllMission("Timed", "Time:1"));
-            var noDamage = StartMission(container, DefeatAllMission("NoDamage", noDamage: true));
+            var container = BootStage(finished);
+            var gameState = container.Resolve<IGameStateSetter>();
+            var timed = StartMission<MissionDefeatAllEnemyUpdater>(container, DefeatAllMission("Timed", "Time:1"));
+            var noDamage = StartMission<MissionDefeatAllEnemyUpdater>(container, DefeatAllMission("NoDamage", noDamage: true));
             var damage = container.Resolve<IPlayerDamageEventTrigger>();
 
             // Outside Playing a hit counts for nothing and no time passes.
