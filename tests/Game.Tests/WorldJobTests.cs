@@ -113,15 +113,23 @@ namespace Gardador.SBW.Tests
                 binding.Components = new[] { component };
                 binding.BindType = bindType;
             }
+            // The collection menu's model preview, bound by its ZenjectBinding; not shown here.
+            var preview = Child<TreasurePreview>(root.transform, "TreasurePreview");
+            preview.gameObject.SetActive(false);
+            With(preview.gameObject.AddComponent<ZenjectBinding>(), ("_components", new Component[] { preview }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
             var main = Child<PageContainer>(root.transform, "Main");
             Child<PageContainer>(root.transform, "SubStageSelect");
 
             var context = new GameObject("SceneContext");
             context.SetActive(false);
             var installer = context.AddComponent<StageSelectMapInstaller>();
-            foreach (var field in typeof(StageSelectMapInstaller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            // With the collection menu's installer, whose models the map players take.
+            foreach (var each in new MonoInstaller[] { installer, context.AddComponent<CollectionInstaller>() })
             {
-                field.SetValue(installer, ScriptableObject.CreateInstance(field.FieldType));
+                foreach (var field in each.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    field.SetValue(each, ScriptableObject.CreateInstance(field.FieldType));
+                }
             }
             With(Field(installer, "stageSelectMapSettingData"), ("worldSymbolAnimationSetting", new WorldSymbolAnimationSetting()), ("firstWorldSymbolAnimationSetting", new WorldSymbolAnimationSetting()));
             With(Field(installer, "mainContainerKeyData"), ("mainPageContainerKey", "Main"));
