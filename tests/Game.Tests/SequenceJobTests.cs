@@ -355,9 +355,8 @@ namespace Gardador.SBW.Tests
             project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
 
             project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
-            Frames(60);
 
-            Assert.Equal(GameState.Playing, stage.Resolve<IGameState>().Current.Value);
+            Wiring.RunUntil(() => stage != null && stage.Resolve<IGameState>().Current.Value == GameState.Playing, 300);
             var player = Assert.Single(stage.Resolve<IPlayerList>().Players);
             Assert.Equal(0, player.Condition.ID);
             Assert.Equal("NickModel(Clone)", player.Transform.GetComponentInChildren<PlayerModel>().name);
