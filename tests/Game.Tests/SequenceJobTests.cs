@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Animancer;
 using Cysharp.Threading.Tasks;
+using KinematicCharacterController;
 using TMPro;
 using UniRx;
 using UnityEngine;
@@ -28,6 +30,7 @@ namespace Gardador.SBW.Tests
     {
         private readonly List<UnityAction<Scene, LoadSceneMode>> sceneHooks = new();
         private DiContainer stage;
+        private GameObject playerPrefab;
 
         public SequenceJobTests()
         {
@@ -46,12 +49,14 @@ namespace Gardador.SBW.Tests
             var project = new GameObject("ProjectContext");
             var input = Wiring.PlayerInputPrefab();
             var screen = Prefabs.Create("ScreenService", typeof(RectTransform), typeof(ScreenService));
-            foreach (var (type, field) in new[] { (typeof(FadeController), "fadeController"), (typeof(LoadingController), "loadingController"), (typeof(AutoSaveNoticeController), "autoSaveNoticeController") })
+            foreach (var (type, field) in new[] { (typeof(FadeController), "fadeController"), (typeof(LoadingController), "loadingController"), (typeof(AutoSaveNoticeController), "autoSaveNoticeController"), (typeof(IrisShotController), "irisShotController") })
             {
                 var part = Prefabs.Create(type.Name, typeof(RectTransform), typeof(CanvasGroup), type, typeof(Image), typeof(LoadingView));
                 part.transform.SetParent(screen.transform, false);
                 Set(screen.GetComponent<ScreenService>(), (field, Set(part.GetComponent(type), ("canvasGroup", part.GetComponent<CanvasGroup>()))));
             }
+            var iris = screen.GetComponentInChildren<IrisShotController>();
+            Set(iris, ("unmaskImage", iris.GetComponent<Image>()));
             var loading = screen.GetComponentInChildren<LoadingController>();
             var icon = Make<LoadingScreenSprites>(("world", 1), ("icon", new AssetReferenceSprite("Icon")));
             Set(loading, ("loadingView", Set(loading.GetComponent<LoadingView>(), ("worldIcon", loading.GetComponent<Image>()), ("screenData", Make<LoadingScreenData>(("screenDatas", new[] { icon }))))));
@@ -85,18 +90,26 @@ namespace Gardador.SBW.Tests
 
         private static T Field<T>(object target, string name) => (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 
-        // What a scene holds when it loads (no scene files exist): its objects, then its SceneContext.
-        private void SceneHolds(string name, Action<Scene> fill, Action<GameObject> install = null, Action<DiContainer> made = null, bool context = true)
+        // What a scene holds when it loads (no scene files exist): its objects, then (unless it builds its own) its SceneContext with its contract or parent contract name.
+        private void SceneHolds(string name, Action<Scene> fill, Action<GameObject> install = null, Action<DiContainer> made = null, string contract = null, string parent = null, bool context = true)
         {
             UnityAction<Scene, LoadSceneMode> hook = (scene, mode) =>
             {
                 if (scene.name == name)
                 {
                     fill(scene);
-                    var sceneContext = context ? InScene(scene, new GameObject("SceneContext")) : null;
+                    if (!context)
+                    {
+                        return;
+                    }
+                    var sceneContext = InScene(scene, new GameObject("SceneContext"));
                     install?.Invoke(sceneContext);
-                    var container = sceneContext?.AddComponent<SceneContext>().Container;
-                    made?.Invoke(container);
+                    sceneContext.SetActive(false);
+                    var component = sceneContext.AddComponent<SceneContext>();
+                    component.ContractNames = new[] { contract }.Where(each => each != null);
+                    component.ParentContractNames = new[] { parent }.Where(each => each != null);
+                    sceneContext.SetActive(true);
+                    made?.Invoke(component.Container);
                 }
             };
             SceneManager.sceneLoaded += hook;
@@ -134,7 +147,7 @@ namespace Gardador.SBW.Tests
 
         private static T Page<T, TPresenter>(string name, params Type[] more) where T : Page where TPresenter : Component
         {
-            var page = Prefabs.Create(name, new[] { typeof(RectTransform), typeof(AutoInject), typeof(T), typeof(TPresenter) }.Concat(more).ToArray());
+            var page = Prefabs.Create(name, new[] { typeof(RectTransform), typeof(ZenAutoInjecter), typeof(T), typeof(TPresenter) }.Concat(more).ToArray());
             Set(page.GetComponent<TPresenter>(), ("pageView", page.GetComponent<T>()));
             return page.GetComponent<T>();
         }
@@ -155,7 +168,7 @@ namespace Gardador.SBW.Tests
             Bound(typeof(TreasurePreview));
             var context = new GameObject("SceneContext");
             Fill(context.AddComponent<TitleInstaller>(), keys, Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<TitleMenuButtonsData>(("titleMenuButtonDataList", buttons), ("showTitleMenuButtonTypeList", shown)));
-            AutoInject.Container = context.AddComponent<SceneContext>().Container;
+            context.AddComponent<SceneContext>();
             var logo = Page<TitleLogoPageView, TitleLogoPresenter>("Logo", typeof(TextMeshProUGUI), typeof(KeyGuide));
             var press = new GameObject("Press").AddComponent<UIButton>();
             press.transform.SetParent(logo.transform);
@@ -231,11 +244,7 @@ namespace Gardador.SBW.Tests
                 movie.SetActive(true);
                 director.Play();
                 skipper = InScene(loaded, Bound(typeof(TimelineSkipper)));
-            }, context => Fill(context.AddComponent<EventInstaller>(), Make<SkipMasterData>(("skipGaugeViewKey", "SkipGauge"))), container =>
-            {
-                skipper.SetActive(true);
-                AutoInject.Container = container;
-            });
+            }, context => Fill(context.AddComponent<EventInstaller>(), Make<SkipMasterData>(("skipGaugeViewKey", "SkipGauge"))), _ => skipper.SetActive(true));
         }
 
         [Theory]
@@ -303,32 +312,38 @@ namespace Gardador.SBW.Tests
             assets = assets.Concat(hudKeys).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result")), Make<GameOverKeyData>(("gameOverViewKey", "GameOver")) }).ToArray();
             SceneHolds("StageCommon", scene =>
             {
-                var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(GamePlayerGenerator), typeof(MultiplayerLocationResolver), typeof(StageCameraSwitcher), typeof(AreaWarpSequence),
-                    typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(IngamePopUpTextSpawner), typeof(StageRewardItemUnlocker)));
-                Set(holder.GetComponent<AreaWarpSequence>(), ("sequenceCamera", new GameObject("Camera").AddComponent<Cinemachine.CinemachineVirtualCamera>()));
+                var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(StageCameraSwitcher), typeof(AreaWarpSequence),
+                    typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(IngamePopUpTextSpawner), typeof(StageRewardItemUnlocker), typeof(KickBackBonusView)));
+                var camera = new GameObject("Camera").AddComponent<Cinemachine.CinemachineVirtualCamera>();
+                Set(holder.GetComponent<AreaWarpSequence>(), ("sequenceCamera", camera));
+                Set(holder.GetComponent<StageStartSequence>(), ("sequenceCamera", camera));
+                Set(holder.GetComponent<StageCameraSwitcher>(), ("mainCamera", camera.gameObject.AddComponent<Camera>()));
+                // The players' parent, awake so that the players it makes wake.
+                var players = InScene(scene, new GameObject("Players"));
+                var generator = Set(players.AddComponent<GamePlayerGenerator>(), ("prefabBindings", new[] { Make<GamePlayerGenerator.PrefabBindings>(("character", PlayerCharacterType.Nick), ("prefab", playerPrefab)) }));
+                Set(players.AddComponent<ZenjectBinding>(), ("_components", new Component[] { generator }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
                 Set(InScene(scene, new GameObject("PostIngame")).AddComponent<PostIngameSequencer>(), ("unlockItemSceneReference", new AssetReferenceScene("UnlockItem")));
-                AutoInject.Prefabs.AddRange(new[] { "Result", "GameOver" }.Select(page => Prefabs.Create(page, typeof(RectTransform), typeof(Page))));
-                InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(AutoInject.Prefabs);
-                InScene(scene, Wiring.InGameStart("Main", hudKeys));
+                var pages = new[] { "Result", "GameOver" }.Select(page => Prefabs.Create(page, typeof(RectTransform), typeof(Page))).ToList();
+                InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
+                InScene(scene, Wiring.InGameStart(pages, "Main", hudKeys));
             }, context =>
             {
                 Fill(context.AddComponent<IngameSettingsInstaller>(), assets);
                 Fill(context.AddComponent<IngameUIInstaller>(), assets);
                 Fill(context.AddComponent<IngameProductionEnvironment>(), assets);
-            }, container => stage = AutoInject.Container = container);
+            }, container => stage = container, contract: "StageCommon");
         }
 
-        // An area scene, injected from StageCommon's container (its context's parent).
+        // An area scene, its SceneContext a child of StageCommon's by its parent contract name; the area wakes once injected.
         private void Area(string name, bool boss)
         {
+            GameObject area = null;
             SceneHolds(name, scene =>
             {
-                var area = InScene(scene, new GameObject(name, typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter)));
+                area = InScene(scene, new GameObject(name, typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter)));
                 area.SetActive(false);
                 Set(area.AddComponent<AreaObject>(), ("astarPath", area.GetComponent<AstarPath>()), ("areaEventSceneReference", area.GetComponent<AreaEventSceneReference>()), ("bgmStarter", area.GetComponent<BGMStarter>()), ("startPoint", area.transform), ("isBossArea", boss));
-                stage.InjectGameObject(area);
-                area.SetActive(true);
-            }, context: false);
+            }, made: _ => area.SetActive(true), parent: "StageCommon");
         }
 
         // The start stops at player generation (no player prefab exists); the test does the rest of it.
@@ -344,6 +359,36 @@ namespace Gardador.SBW.Tests
             Frames(5);
             stage.Resolve<IGameStateSetter>().SetState(GameState.Playing);
             return project;
+        }
+
+        [Fact(Skip = "Waits on issue 16: Player.Initialize loads its model prefab by its Addressables address, which the stand-in finds only once a Prefabs.Create prefab is found by its name")]
+        public void AStartedStageMakesThePadsPlayerFromItsPrefabLoadsAreaOneAndPlays()
+        {
+            // The model the player loads by its address, with the animations its first states play (it falls: nothing grounds it here).
+            var locomotion = Make<Float1ControllerTransitionAssetPair>(("key", "Locomotion"), ("assetTransition", new Float1ControllerTransitionAsset.UnShared { Asset = ScriptableObject.CreateInstance<Float1ControllerTransitionAsset>() }));
+            var clips = new[] { "Falling01", "Landing01" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
+            var animations = Make<PlayerAnimationAssetList>(("assetPairs", clips.ToArray()), ("float1AssetPairs", new[] { locomotion }));
+            var model = Wiring.Wire(Prefabs.Create("NickModel", typeof(PlayerModel), typeof(AnimancerComponent), typeof(PlayerAccessoryChanger)));
+            Set(model.GetComponent<PlayerModel>(), ("animationAssetList", animations));
+            var project = Project(StageList(1), Make<PlayerModelPrefabListData>(("defaultModels", new[] { new AssetReferenceGameObject(model.name) })));
+            // The player prefab as its file holds it: ZenAutoInjecter, its GameObjectContext with IngamePlayerInstaller, the Player and its parts.
+            playerPrefab = Wiring.Wire(Prefabs.Create("Nick", typeof(ZenAutoInjecter), typeof(GameObjectContext), typeof(IngamePlayerInstaller), typeof(Player), typeof(PlayerGameState), typeof(PlayerGamingInputRaw),
+                typeof(PlayerGamingInput), typeof(KinematicCharacterMotor), typeof(PlayerCharacterController), typeof(PlayerJumpAction), typeof(PlayerKickAction), typeof(PlayerDribbleAction), typeof(PlayerDrillKick),
+                typeof(PlayerIceShooter), typeof(PlayerWrapper), typeof(PlayerDamageReaction), typeof(PlayerGaugeCharger), typeof(PlayerFollowPoint), typeof(PlayerStepAction), typeof(PlayerAim), typeof(PlayerKnockBacker),
+                typeof(AnimancerTransitionHolder), typeof(PlayerWarp), typeof(PlayerEffects), typeof(ParticleEmmisionController), typeof(PlayerHolder), typeof(PlayerGimmickReciever), typeof(TagObjectDetector), typeof(PlayerKickableFocus),
+                typeof(PlayerKickEffect), typeof(PlayerRotator), typeof(TriggerEventObserver), typeof(PlayerDamageReciever), typeof(PlayerInvincibleBlinker), typeof(PlayerIceTrapSpawner), typeof(ParticleSystem), typeof(BoxCollider)));
+            StageCommon(StageList(1));
+            Area("W1S1A1", false);
+            // The pad claimed at the title.
+            project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
+
+            project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
+
+            Wiring.RunUntil(() => stage != null && stage.Resolve<IGameState>().Current.Value == GameState.Playing, 300);
+            var player = Assert.Single(stage.Resolve<IPlayerList>().Players);
+            Assert.Equal(0, player.Condition.ID);
+            Assert.Equal("NickModel(Clone)", player.Transform.GetComponentInChildren<PlayerModel>().name);
+            Assert.Equal("W1S1A1", ((AreaObject)stage.Resolve<ICurrentAreaObject>().Current).name);
         }
 
         [Theory]
@@ -413,11 +458,11 @@ namespace Gardador.SBW.Tests
                 var shown = Prefabs.Create("ContentsPages", typeof(RectTransform), typeof(PageContainer));
                 shown.transform.SetParent(page.transform, false);
                 Set(page.GetComponent<ItemUnlockPresenter>(), ("container", shown.GetComponent<PageContainer>()), ("contentsKey", "Contents"), ("timeUntilSkippable", 0.5f));
-                AutoInject.Prefabs.Add(contents);
+                shown.GetComponent<PageContainer>().AssetLoader = new PrefabLoader(contents);
                 InScene(scene, Pages("Main", page.gameObject).gameObject);
                 InScene(scene, Wiring.FirstPage("Main", "ItemUnlock"));
             }, context => Set(Fill(context.AddComponent<ItemUnlockInstaller>(), assets.Append(Make<MainContainerKeyData>(("mainPageContainerKey", "Main")))
-                .Append(Make<ItemIconSpriteMasterData>(("itemListData", assets.OfType<ItemListData>().Single()))).ToArray()), ("unlockWorld", world), ("unlockStage", 3)), container => AutoInject.Container = container);
+                .Append(Make<ItemIconSpriteMasterData>(("itemListData", assets.OfType<ItemListData>().Single()))).ToArray()), ("unlockWorld", world), ("unlockStage", 3)));
         }
 
         [Theory]

@@ -25,6 +25,7 @@ namespace Gardador.SBW.Tests
         private readonly ScoreKeyData scoreKeys = ScriptableObject.CreateInstance<ScoreKeyData>();
         private DiContainer stage;
         private GameObject player;
+        private readonly List<GameObject> pages = new List<GameObject>();
 
         public StageJobTests()
         {
@@ -92,11 +93,11 @@ namespace Gardador.SBW.Tests
             // The body the physics step finds the player by: its character capsule on a kinematic Rigidbody.
             player.AddComponent<CapsuleCollider>();
             player.AddComponent<Rigidbody>().isKinematic = true;
-            new GameObject("Main").AddComponent<PageContainer>().AssetLoader = new PrefabLoader(AutoInject.Prefabs);
-            Wiring.InGameStart("Main", inGameKeys, missionKeys, comboKeys, scoreKeys);
+            new GameObject("Main").AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
+            Wiring.InGameStart(pages, "Main", inGameKeys, missionKeys, comboKeys, scoreKeys);
             var context = new GameObject("SceneContext");
             context.AddComponent<StageInstaller>().Test = this;
-            stage = AutoInject.Container = context.AddComponent<SceneContext>().Container;
+            stage = context.AddComponent<SceneContext>().Container;
             // As Player.Initialize does with the input the pad joined.
             var assigner = project.Resolve<PcPlayerInputAssigner>();
             Assert.True(assigner.TryRegisterDevice(Gamepad.current));
@@ -262,7 +263,7 @@ namespace Gardador.SBW.Tests
         // J19
         private static GameObject StageMapPagePrefab()
         {
-            var prefab = Prefabs.Create("StageMap", typeof(RectTransform), typeof(AutoInject), typeof(CanvasGroup), typeof(StageMapPageView), typeof(StageMapPresenter));
+            var prefab = Prefabs.Create("StageMap", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(CanvasGroup), typeof(StageMapPageView), typeof(StageMapPresenter));
             var mapRoot = new GameObject("MapRoot");
             var background = new GameObject("BackGround");
             mapRoot.transform.SetParent(prefab.transform);
@@ -281,7 +282,7 @@ namespace Gardador.SBW.Tests
         public void SelectInPlayPausesTheStageAndOpensTheMapAndSelectAgainClosesItAndResumes()
         {
             Serialized.Set(inGameKeys, "stageMapViewKey", "StageMap");
-            AutoInject.Prefabs.Add(StageMapPagePrefab());
+            pages.Add(StageMapPagePrefab());
             StartStage();
             Stage<GameStateModel>().SetState(GameState.Playing);
             Frames(3);

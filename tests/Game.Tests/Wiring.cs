@@ -1,4 +1,4 @@
-// Test wiring the job tests share: prefabs handed to containers by name, a page prefab's injection, ProjectInstaller's assets, the project and save set-up.
+// Test wiring the job tests share: prefabs handed to containers by name, ProjectInstaller's assets, the project and save set-up.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,29 +38,6 @@ namespace Gardador.SBW.Tests
         }
     }
 
-    // Stands for Zenject's ZenAutoInjecter on page prefabs (src names neither): injects the page from Container, else from the
-    // scene context; page containers inside it load Prefabs. Both are cleared with the engine.
-    internal sealed class AutoInject : MonoBehaviour
-    {
-        public static DiContainer Container;
-        public static readonly List<GameObject> Prefabs = new List<GameObject>();
-
-        static AutoInject() => EngineLoop.Resetting += () =>
-        {
-            Container = null;
-            Prefabs.Clear();
-        };
-
-        private void Awake()
-        {
-            foreach (var pages in GetComponentsInChildren<PageContainer>(true))
-            {
-                pages.AssetLoader = new PrefabLoader(Prefabs);
-            }
-            (Container ?? FindObjectOfType<SceneContext>().Container).InjectGameObject(gameObject);
-        }
-    }
-
     // An installer making the bindings it is given.
     internal sealed class BindingsInstaller : MonoInstaller
     {
@@ -83,6 +60,38 @@ namespace Gardador.SBW.Tests
 
         // A serialised asset field of the project context's ProjectInstaller.
         public static T ProjectAsset<T>(string field) => (T)typeof(ProjectInstaller).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ProjectContext.Instance.GetComponent<ProjectInstaller>());
+
+        // Links the game's components' unset serialised references as a prefab does: to components at or below, a new child or asset.
+        public static GameObject Wire(GameObject root)
+        {
+            foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true).Where(component => component.GetType().Assembly == typeof(ProjectInstaller).Assembly))
+            {
+                for (var type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                {
+                    foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(field => (field.IsPublic || field.IsDefined(typeof(SerializeField))) && field.GetValue(component) is null or Array { Length: 0 }))
+                    {
+                        var element = field.FieldType.GetElementType() ?? field.FieldType;
+                        object value = field.FieldType == typeof(GameObject) ? Part(component.gameObject, field.Name)
+                            : field.FieldType == typeof(Transform) ? Part(component.gameObject, field.Name).transform
+                            : typeof(ScriptableObject).IsAssignableFrom(field.FieldType) ? ScriptableObject.CreateInstance(field.FieldType)
+                            : field.FieldType.IsArray ? Array.CreateInstance(element, 0)
+                            : typeof(Component).IsAssignableFrom(element) ? component.GetComponentInChildren(element, true) : null;
+                        if (value != null)
+                        {
+                            field.SetValue(component, value);
+                        }
+                    }
+                }
+            }
+            return root;
+        }
+
+        public static GameObject Part(GameObject parent, string name, params Type[] components)
+        {
+            var part = Prefabs.Create(name, new[] { typeof(RectTransform) }.Concat(components).ToArray());
+            part.transform.SetParent(parent.transform, false);
+            return part;
+        }
 
         public static GameObject PlayerInputPrefab()
         {
@@ -110,8 +119,8 @@ namespace Gardador.SBW.Tests
         }
 
         // The in-stage page that StageCommon's start pushes into the main container: InGamePresenter on a canvas holding its HUD
-        // containers; each blank key of the given key data (in-game, mission, combo, score) takes its field's name.
-        public static GameObject InGameStart(string mainContainer, params ScriptableObject[] keyData)
+        // containers, added to the pages; each blank key of the given key data (in-game, mission, combo, score) takes its field's name.
+        public static GameObject InGameStart(ICollection<GameObject> pages, string mainContainer, params ScriptableObject[] keyData)
         {
             foreach (var keys in keyData)
             {
@@ -120,7 +129,7 @@ namespace Gardador.SBW.Tests
                     field.SetValue(keys, field.Name);
                 }
             }
-            var page = Prefabs.Create("InGame", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup), typeof(AutoInject), typeof(PlayerIceShooterGaugeView), typeof(InGamePageView), typeof(InGamePresenter));
+            var page = Prefabs.Create("InGame", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup), typeof(ZenAutoInjecter), typeof(PlayerIceShooterGaugeView), typeof(InGamePageView), typeof(InGamePresenter));
             var view = page.GetComponent<InGamePageView>();
             foreach (var (field, value) in new (string, object)[] { ("playerIceShooterGaugeView", page.GetComponent<PlayerIceShooterGaugeView>()), ("rootCanvasGroup", page.GetComponent<CanvasGroup>()), ("missionCanvasGroup", page.GetComponent<CanvasGroup>()) })
             {
@@ -131,9 +140,11 @@ namespace Gardador.SBW.Tests
             foreach (var key in new[] { inGame.ComboCounterContainerKey, inGame.ScoreContainerKey, inGame.MissionGuidMessageContainerKey, inGame.BossLifeGaugeContainerKey, inGame.StageMapContainerKey,
                 inGame.PortalKeyCounterPageContainerKey, inGame.LifeGaugePageCounterKey, inGame.PresentBoxCounterContainerKey, keyData.OfType<MissionKeyData>().Single().MissionContainerKey })
             {
-                Prefabs.Create(key, typeof(RectTransform), typeof(PageContainer)).transform.SetParent(page.transform, false);
+                var container = Prefabs.Create(key, typeof(RectTransform), typeof(PageContainer));
+                container.transform.SetParent(page.transform, false);
+                container.GetComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
             }
-            AutoInject.Prefabs.Add(page);
+            pages.Add(page);
             return FirstPage(mainContainer, "InGame");
         }
 

@@ -108,7 +108,7 @@ namespace Gardador.SBW.Tests
             var map = Child<StageSelectMap>(root.transform, "StageSelectMap");
             With(map, ("playerFirstPosition", map.transform), ("stageSelectPanelsRoot", sequencer.transform), ("stageSelectMapObjects", new GameObject[0]));
             // The map player without its model: the model prefabs load by Addressables key, which finds none here.
-            var player = Prefabs.Create("MapPlayer", typeof(NavMeshAgent), typeof(Rigidbody), typeof(AnimancerTransitionHolder), typeof(StageSelectMapPlayer));
+            var player = Prefabs.Create("MapPlayer", typeof(ZenAutoInjecter), typeof(NavMeshAgent), typeof(Rigidbody), typeof(AnimancerTransitionHolder), typeof(StageSelectMapPlayer));
             With(player.GetComponent<StageSelectMapPlayer>(), ("agent", player.GetComponent<NavMeshAgent>()), ("rigidBody", player.GetComponent<Rigidbody>()), ("transitionHolder", player.GetComponent<AnimancerTransitionHolder>()), ("modelParent", player.transform), ("showEffectRoot", player.transform));
             var generator = Child<StageSelectMapPlayerGenerator>(root.transform, "Players");
             With(generator, ("prefab", player.GetComponent<StageSelectMapPlayer>()), ("targetGroup", generator.gameObject.AddComponent<CinemachineTargetGroup>()));
@@ -119,15 +119,23 @@ namespace Gardador.SBW.Tests
                 binding.Components = new[] { component };
                 binding.BindType = bindType;
             }
+            // The collection menu's model preview, bound by its ZenjectBinding; not shown here.
+            var preview = Child<TreasurePreview>(root.transform, "TreasurePreview");
+            preview.gameObject.SetActive(false);
+            With(preview.gameObject.AddComponent<ZenjectBinding>(), ("_components", new Component[] { preview }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
             var main = Child<PageContainer>(root.transform, "Main");
             Child<PageContainer>(root.transform, "SubStageSelect");
 
             var context = new GameObject("SceneContext");
             context.SetActive(false);
             var installer = context.AddComponent<StageSelectMapInstaller>();
-            foreach (var field in typeof(StageSelectMapInstaller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            // With the collection menu's installer, whose models the map players take.
+            foreach (var each in new MonoInstaller[] { installer, context.AddComponent<CollectionInstaller>() })
             {
-                field.SetValue(installer, ScriptableObject.CreateInstance(field.FieldType));
+                foreach (var field in each.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    field.SetValue(each, ScriptableObject.CreateInstance(field.FieldType));
+                }
             }
             With(Field(installer, "stageSelectMapSettingData"), ("worldSymbolAnimationSetting", new WorldSymbolAnimationSetting()), ("firstWorldSymbolAnimationSetting", new WorldSymbolAnimationSetting()));
             With(Field(installer, "mainContainerKeyData"), ("mainPageContainerKey", "Main"));
@@ -136,9 +144,8 @@ namespace Gardador.SBW.Tests
             main.AssetLoader = new PrefabLoader(MapPage());
             context.AddComponent<SceneContext>();
             context.SetActive(true);
-            AutoInject.Container = context.GetComponent<SceneContext>().Container;
             root.SetActive(true);
-            return (panels, AutoInject.Container);
+            return (panels, context.GetComponent<SceneContext>().Container);
         }
 
         private static StageSelectPanel Panel(Transform parent, int world, int stage)
@@ -162,7 +169,7 @@ namespace Gardador.SBW.Tests
         // The map's page: the world name and the stage confirmation on one canvas, sharing its image, text and group.
         private static GameObject MapPage()
         {
-            var page = Prefabs.Create("StageSelectMap", typeof(RectTransform), typeof(AutoInject), typeof(Canvas), typeof(CanvasGroup), typeof(LocalizeString), typeof(LocalizeSprite), typeof(KeyGuideFollowTarget),
+            var page = Prefabs.Create("StageSelectMap", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(Canvas), typeof(CanvasGroup), typeof(LocalizeString), typeof(LocalizeSprite), typeof(KeyGuideFollowTarget),
                 typeof(WorldNameView), typeof(MiniStageConfirmationView), typeof(StageSelectMapPageView), typeof(StageSelectMapPresenter));
             var (group, image, text) = (page.GetComponent<CanvasGroup>(), page.GetComponent<Image>(), page.GetComponent<TextMeshProUGUI>());
             With(page.GetComponent<LocalizeSprite>(), ("spriteReference", new LocalizedSprite()));
