@@ -1,4 +1,4 @@
-// Stand-in for Unity's Addressables: a scene key loads an empty scene of that name, art types load as blank placeholders, prefabs and other assets are not found.
+// Stand-in for Unity's Addressables: a scene key loads an empty scene of that name, art types load as blank placeholders, a prefab made by Prefabs.Create is found under its name; other assets are not found.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,9 +40,18 @@ namespace UnityEngine.AddressableAssets
         internal static Object LoadNow(object key, Type type)
         {
             string name = KeyName(key);
+            GameObject prefab = Prefabs.Find(name);
+            if (prefab != null && (type == typeof(GameObject) || type == typeof(Object)))
+            {
+                return prefab;
+            }
+            if (prefab != null && typeof(Component).IsAssignableFrom(type) && prefab.GetComponent(type) != null)
+            {
+                return prefab.GetComponent(type);
+            }
             if (!IsArt(type))
             {
-                string message = "[Addressables] no asset for key '" + name + "' (no prefabs or asset files exist here)";
+                string message = "[Addressables] no asset for key '" + name + "' (no prefab made under that address, and no asset files exist here)";
                 Debug.LogError(message);
                 throw new Exception(message);
             }
@@ -77,7 +86,7 @@ namespace UnityEngine.AddressableAssets
 
         public static AsyncOperationHandle<SceneInstance> LoadSceneAsync(object key, LoadSceneMode loadMode = LoadSceneMode.Single, bool activateOnLoad = true, int priority = 100)
         {
-            return new AsyncOperationHandle<SceneInstance>(StandInOperation.NextFrame(() => new SceneInstance(Scenes.Create(KeyName(key), loadMode))));
+            return new AsyncOperationHandle<SceneInstance>(StandInOperation.SceneLoad(() => new SceneInstance(Scenes.Create(KeyName(key), loadMode))));
         }
 
         public static AsyncOperationHandle<GameObject> InstantiateAsync(object key, Transform parent = null, bool instantiateInWorldSpace = false)

@@ -1,4 +1,4 @@
-// Stand-in for Addressables' AsyncOperationHandle: a load that completes on a later frame of the engine loop (or at once on WaitForCompletion).
+// Stand-in for Addressables' AsyncOperationHandle: a load that completes on a later frame of the engine loop (or at once on WaitForCompletion); a scene load activates a frame before it completes.
 using System;
 using System.Collections;
 using System.Threading;
@@ -37,6 +37,31 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
             StandInOperation operation = new StandInOperation(work);
             EngineLoop.Schedule(LoopStage.Update, () =>
             {
+                operation.Complete();
+                return false;
+            });
+            return operation;
+        }
+
+        // The scene is made on the next frame's update, where its objects wake and enable; the load completes on the
+        // frame after, once they have had their Start, as Addressables delivers its completions from its own update.
+        internal static StandInOperation SceneLoad(Func<object> activate)
+        {
+            Lazy<object> scene = new Lazy<object>(activate, LazyThreadSafetyMode.None);
+            StandInOperation operation = new StandInOperation(() => scene.Value);
+            EngineLoop.Schedule(LoopStage.Update, () =>
+            {
+                if (!scene.IsValueCreated && !operation.IsDone)
+                {
+                    try
+                    {
+                        _ = scene.Value;
+                        return true;
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
                 operation.Complete();
                 return false;
             });

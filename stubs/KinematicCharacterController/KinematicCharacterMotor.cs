@@ -1,4 +1,5 @@
-// Stand-in for KCC's motor: each fixed step calls its controller's callbacks in KCC's order and moves the transform by the rotation and velocity given; it solves no collisions and finds no ground.
+// Stand-in for KCC's motor: each fixed step calls its controller's callbacks in KCC's order and moves the transform by the rotation and velocity given; it probes below its capsule for ground (placed colliders, through the physics stand-in) and snaps and lands on it; it solves no other collisions.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -97,6 +98,13 @@ namespace KinematicCharacterController
         private CharacterGroundingReport groundingStatus;
         private bool moveRequested;
         private Vector3 movePosition;
+        private float ungroundedUntil = float.NegativeInfinity;
+
+        // Ground this far below the capsule counts as under it; the probe starts this far inside the capsule.
+        private const float GroundingDistance = 0.05f;
+        private const float ProbeSkin = 0.01f;
+
+        public float MaxStableSlopeAngle = 60f;
 
         public LayerMask CollidableLayers = -1;
 
@@ -168,6 +176,60 @@ namespace KinematicCharacterController
         public void ForceUnground(float time = 0.1f)
         {
             groundingStatus = new CharacterGroundingReport();
+            ungroundedUntil = Time.fixedTime + time;
+        }
+
+        // The nearest non-trigger collider below the capsule at the transient position, within the distance, that the
+        // controller accepts; its distance is negative when the capsule has sunk into it by less than the skin.
+        private bool ProbeGround(float distance, out RaycastHit ground)
+        {
+            ground = default;
+            bool found = false;
+            Bounds shape = Capsule.bounds;
+            Vector3 origin = shape.center + TransientPosition - transform.position + CharacterUp * ProbeSkin;
+            Collider[] own = GetComponentsInChildren<Collider>(true);
+            foreach (Collider collider in FindObjectsOfType<Collider>())
+            {
+                if (collider.IsQueryable && !collider.isTrigger && (CollidableLayers & (1 << collider.gameObject.layer)) != 0 && Array.IndexOf(own, collider) < 0
+                    && Physics.CastAgainst(collider, origin, -CharacterUp, shape.extents, distance + ProbeSkin, out RaycastHit hit)
+                    && (!found || hit.distance < ground.distance + ProbeSkin) && CharacterController.IsColliderValidForCollisions(collider))
+                {
+                    ground = hit;
+                    ground.distance = hit.distance - ProbeSkin;
+                    found = true;
+                }
+            }
+            return found;
+        }
+
+        private bool IsStable(Vector3 normal) => Vector3.Angle(CharacterUp, normal) <= MaxStableSlopeAngle;
+
+        // Grounding: ground within the grounding distance is reported, and stable ground is snapped to, unless ungrounded by force.
+        private void UpdateGrounding()
+        {
+            groundingStatus = new CharacterGroundingReport();
+            if (Time.fixedTime < ungroundedUntil || !ProbeGround(GroundingDistance, out RaycastHit ground))
+            {
+                return;
+            }
+            groundingStatus.FoundAnyGround = true;
+            groundingStatus.GroundNormal = ground.normal;
+            groundingStatus.IsStableOnGround = IsStable(ground.normal);
+            if (groundingStatus.IsStableOnGround)
+            {
+                TransientPosition -= CharacterUp * ground.distance;
+            }
+        }
+
+        // A move whose downward part would pass into stable ground stops on it.
+        private Vector3 Land(Vector3 move)
+        {
+            float down = -Vector3.Dot(move, CharacterUp);
+            if (down > 0f && ProbeGround(down, out RaycastHit ground) && IsStable(ground.normal))
+            {
+                move += CharacterUp * (down - Math.Max(0f, ground.distance));
+            }
+            return move;
         }
 
         private void OnEnable()
@@ -182,7 +244,7 @@ namespace KinematicCharacterController
             KinematicCharacterSystem.Unregister(this);
         }
 
-        // Grounding is probed before the rotation and velocity updates; with no collision solving no ground is found.
+        // Grounding is probed before the rotation and velocity updates, as in KCC.
         internal void Simulate(float deltaTime)
         {
             ICharacterController controller = CharacterController;
@@ -191,7 +253,7 @@ namespace KinematicCharacterController
                 return;
             }
             controller.BeforeCharacterUpdate(deltaTime);
-            groundingStatus = new CharacterGroundingReport();
+            UpdateGrounding();
             controller.PostGroundingUpdate(deltaTime);
             Quaternion rotation = TransientRotation;
             controller.UpdateRotation(ref rotation, deltaTime);
@@ -199,7 +261,7 @@ namespace KinematicCharacterController
             Vector3 velocity = BaseVelocity;
             controller.UpdateVelocity(ref velocity, deltaTime);
             BaseVelocity = velocity;
-            TransientPosition = moveRequested ? movePosition : TransientPosition + BaseVelocity * deltaTime;
+            TransientPosition = moveRequested ? movePosition : TransientPosition + Land(BaseVelocity * deltaTime);
             moveRequested = false;
             transform.SetPositionAndRotation(TransientPosition, TransientRotation);
             controller.AfterCharacterUpdate(deltaTime);

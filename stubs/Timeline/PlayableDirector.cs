@@ -1,4 +1,4 @@
-// Stand-in for Unity's PlayableDirector: plays its asset's duration on the engine loop (hold, loop or stop at the end) and raises played, paused and stopped; it evaluates no tracks (a MonoBehaviour here, so the loop drives it).
+// Stand-in for Unity's PlayableDirector: plays its asset's duration (from when it is enabled, with playOnAwake) on the engine loop (hold, loop or stop at the end) and raises played, paused and stopped; it evaluates no tracks (a MonoBehaviour here, so the loop drives it).
 using System;
 using System.Collections.Generic;
 
@@ -10,6 +10,7 @@ namespace UnityEngine.Playables
         PlayableGraph graph;
 
         public PlayableAsset playableAsset { get; set; }
+        public bool playOnAwake { get; set; } = true;
         public double time { get; set; }
         public double initialTime { get; set; }
         public double duration => playableAsset != null ? playableAsset.duration : 0d;
@@ -86,6 +87,14 @@ namespace UnityEngine.Playables
         public Object GetGenericBinding(Object key)
         {
             return key != null && bindings.TryGetValue(key, out Object value) ? value : null;
+        }
+
+        void OnEnable()
+        {
+            if (playOnAwake)
+            {
+                Play();
+            }
         }
 
         void Update()

@@ -1,5 +1,6 @@
-// Stand-in for Unity's navigation: no NavMesh exists here, so sampling, paths and warps fail honestly; agents hold what is set on them.
+// Stand-in for Unity's navigation: no NavMesh exists here, so sampling and paths fail honestly; an enabled agent counts as on the mesh and moves straight on its plane.
 using System;
+using UnityEngine.StandIn;
 
 namespace UnityEngine.AI
 {
@@ -64,10 +65,30 @@ namespace UnityEngine.AI
         }
     }
 
+    // With no baked mesh here, an enabled agent counts as on the mesh and moves on its own horizontal plane:
+    // straight toward its destination at its speed, or by the velocity or offset it is given.
     public class NavMeshAgent : Behaviour
     {
+        static NavMeshAgent()
+        {
+            EngineLoop.Resetting += Schedule;
+            Schedule();
+        }
+
+        static void Schedule()
+        {
+            EngineLoop.Schedule(LoopStage.PreLateUpdate, () =>
+            {
+                foreach (NavMeshAgent agent in FindObjectsOfType<NavMeshAgent>())
+                {
+                    agent.Step(Time.deltaTime);
+                }
+                return true;
+            });
+        }
+
         public Vector3 destination { get; set; }
-        public float speed { get; set; }
+        public float speed { get; set; } = 3.5f;
         public float angularSpeed { get; set; }
         public float acceleration { get; set; }
         public float stoppingDistance { get; set; }
@@ -78,28 +99,62 @@ namespace UnityEngine.AI
         public bool updateRotation { get; set; } = true;
         public Vector3 velocity { get; set; }
         public Vector3 nextPosition { get; set; }
-        public float remainingDistance => 0f;
-        public bool hasPath => false;
+        public float remainingDistance => hasPath ? OnPlane(destination - transform.position).magnitude : 0f;
+        public bool hasPath { get; private set; }
         public bool pathPending => false;
-        public bool isOnNavMesh => false;
+        public bool isOnNavMesh => isActiveAndEnabled;
+
+        static Vector3 OnPlane(Vector3 offset) => new Vector3(offset.x, 0f, offset.z);
 
         public bool SetDestination(Vector3 target)
         {
             destination = target;
-            return false;
+            hasPath = isOnNavMesh;
+            return hasPath;
         }
 
         public bool Warp(Vector3 newPosition)
         {
-            return false;
+            if (!isOnNavMesh)
+            {
+                return false;
+            }
+            transform.position = newPosition;
+            ResetPath();
+            return true;
         }
 
         public void Move(Vector3 offset)
         {
+            if (isOnNavMesh && updatePosition)
+            {
+                transform.position += OnPlane(offset);
+            }
         }
 
         public void ResetPath()
         {
+            hasPath = false;
+            velocity = Vector3.zero;
+        }
+
+        void Step(float deltaTime)
+        {
+            if (!isOnNavMesh || isStopped)
+            {
+                return;
+            }
+            if (hasPath)
+            {
+                Vector3 remaining = OnPlane(destination - transform.position);
+                float left = Math.Max(0f, remaining.magnitude - stoppingDistance);
+                float step = Math.Min(left, speed * deltaTime);
+                hasPath = left > step;
+                velocity = hasPath ? remaining.normalized * speed : Vector3.zero;
+                Move(remaining.normalized * step);
+                return;
+            }
+            Move(velocity * deltaTime);
         }
     }
 }

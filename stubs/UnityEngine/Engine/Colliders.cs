@@ -1,4 +1,4 @@
-// Stand-in for Unity's colliders and Rigidbody: hold their settings and report world bounds; nothing is simulated.
+// Stand-in for Unity's colliders and Rigidbody: hold their settings and report world bounds; a non-kinematic body moves by its velocity and gravity, stopping on the world bounds of the non-trigger colliders it meets (no friction, bounce or rotation).
 using System;
 
 namespace UnityEngine
@@ -179,6 +179,11 @@ namespace UnityEngine
     {
         private Vector3 velocityValue;
 
+        static Rigidbody()
+        {
+            TriggerMessages.Start();
+        }
+
         public Vector3 velocity
         {
             get => velocityValue;
@@ -215,7 +220,77 @@ namespace UnityEngine
         public void MovePosition(Vector3 position) => transform.position = position;
         public void MoveRotation(Quaternion rot) => transform.rotation = rot;
 
-        // A force changes the held velocity as one fixed step of it would; nothing integrates the velocity.
+        // One physics step: gravity is added, then the body moves axis by axis; a move into a non-trigger collider stops
+        // at its surface and the velocity into it is dropped.
+        internal void Simulate(float deltaTime)
+        {
+            if (isKinematic || !gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            if (useGravity)
+            {
+                velocityValue += Physics.gravity * deltaTime;
+            }
+            for (int axis = 0; axis < 3; axis++)
+            {
+                if (((int)constraints & (2 << axis)) != 0)
+                {
+                    velocityValue[axis] = 0f;
+                }
+            }
+            Collider[] own = Array.FindAll(GetComponentsInChildren<Collider>(), collider => collider.attachedRigidbody == this && collider.IsQueryable && !collider.isTrigger);
+            Collider[] obstacles = own.Length == 0 ? Array.Empty<Collider>() : Array.FindAll(Object.FindObjectsOfType<Collider>(), collider => collider.IsQueryable && !collider.isTrigger
+                && collider.attachedRigidbody != this && !Physics.GetIgnoreLayerCollision(gameObject.layer, collider.gameObject.layer) && !Array.Exists(own, mine => Physics.IsIgnoredPair(mine, collider)));
+            foreach (int axis in new[] { 1, 0, 2 })
+            {
+                float move = velocityValue[axis] * deltaTime;
+                if (move == 0f)
+                {
+                    continue;
+                }
+                Bounds shape = own.Length == 0 ? default : own[0].bounds;
+                foreach (Collider mine in own)
+                {
+                    shape.Encapsulate(mine.bounds);
+                }
+                bool blocked = false;
+                foreach (Collider obstacle in obstacles)
+                {
+                    Bounds other = obstacle.bounds;
+                    float gap = move > 0f ? other.min[axis] - shape.max[axis] : shape.min[axis] - other.max[axis];
+                    if (gap > -Epsilon && gap < Math.Abs(move) && Across(shape, other, axis))
+                    {
+                        move = Math.Sign(move) * Math.Max(0f, gap);
+                        blocked = true;
+                    }
+                }
+                Vector3 step = Vector3.zero;
+                step[axis] = move;
+                transform.position += step;
+                if (blocked)
+                {
+                    velocityValue[axis] = 0f;
+                }
+            }
+        }
+
+        const float Epsilon = 1E-04f;
+
+        // Whether the two boxes overlap on both axes other than the one moved along.
+        static bool Across(Bounds shape, Bounds other, int axis)
+        {
+            for (int each = 0; each < 3; each++)
+            {
+                if (each != axis && (shape.min[each] >= other.max[each] - Epsilon || shape.max[each] <= other.min[each] + Epsilon))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        // A force changes the held velocity as one fixed step of it would; the physics step then moves the body by it.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic)

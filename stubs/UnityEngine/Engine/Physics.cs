@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics queries: they test the world bounds of the enabled colliders that exist (a box approximation); no simulation runs.
+// Stand-in for Unity's physics queries: they test the world bounds of the enabled colliders that exist (a box approximation); the physics step that moves bodies and sends messages is in Triggers.cs.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -348,21 +348,27 @@ namespace UnityEngine
             {
                 return false;
             }
-            float best = float.PositiveInfinity;
+            Separation(a, b, out direction, out distance);
+            return distance > 0f;
+        }
+
+        // The direction moving box a out of box b along the axis of least overlap, and how far.
+        internal static void Separation(Bounds a, Bounds b, out Vector3 direction, out float distance)
+        {
+            direction = Vector3.zero;
+            distance = float.PositiveInfinity;
             for (int axis = 0; axis < 3; axis++)
             {
                 float pushPositive = b.max[axis] - a.min[axis];
                 float pushNegative = a.max[axis] - b.min[axis];
                 float push = Math.Min(pushPositive, pushNegative);
-                if (push < best)
+                if (push < distance)
                 {
-                    best = push;
+                    distance = push;
                     direction = Vector3.zero;
                     direction[axis] = pushPositive < pushNegative ? 1f : -1f;
                 }
             }
-            distance = best;
-            return best > 0f;
         }
     }
 }
