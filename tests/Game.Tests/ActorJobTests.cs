@@ -19,7 +19,7 @@ namespace Gardador.SBW.Tests
     public class ActorJobTests : EngineTest
     {
         private readonly DiContainer project;
-        private readonly PlayerSettings settings = new PlayerSettings(ScriptableObject.CreateInstance<PlayerSettingsRaw>());
+        private PlayerSettings settings = new PlayerSettings(ScriptableObject.CreateInstance<PlayerSettingsRaw>());
         private PlayerParameters parameters;
         private PlayerCondition condition;
 
@@ -146,6 +146,67 @@ namespace Gardador.SBW.Tests
             Assert.Single(bullets);
             Assert.True(bullets[0].GetComponent<Rigidbody>().velocity.z > 0f);
             Assert.True(model.Animator.IsPlaying(holder.GetTransition("Throw")));
+        }
+
+        // J13: a jump from a floor placed under the player.
+        [Fact]
+        public void AJumpPressOnTheFloorLiftsThePlayerOffItAndHeLandsBackOnIt()
+        {
+            var floor = new GameObject("Floor").AddComponent<BoxCollider>();
+            floor.size = new Vector3(20f, 1f, 20f);
+            floor.transform.position = new Vector3(0f, -0.5f, 0f);
+            var raw = ScriptableObject.CreateInstance<PlayerSettingsRaw>();
+            Serialized.Set(raw, "jumpCurve", AnimationCurve.EaseInOut(0f, 0f, 1f, 1f));
+            settings = new PlayerSettings(raw);
+            var player = Inactive("Player");
+            player.transform.position = new Vector3(0f, 0.5f, 0f);
+            var input = player.AddComponent<PlayerGamingInput>();
+            Serialized.Set(input, "inputRaw", player.AddComponent<PlayerGamingInputRaw>());
+            player.AddComponent<CapsuleCollider>().center = Vector3.up;
+            var motor = player.AddComponent<KinematicCharacterMotor>();
+            var controller = player.AddComponent<PlayerCharacterController>();
+            // Its Update steers by the stage camera, which this test does not build; the motor still calls it each step.
+            controller.enabled = false;
+            var holder = player.AddComponent<PlayerHolder>();
+            var gimmicks = player.AddComponent<PlayerGimmickReciever>();
+            var jump = player.AddComponent<PlayerJumpAction>();
+            Serialized.Set(controller, "motor", motor);
+            Serialized.Set(controller, "holder", holder);
+            Serialized.Set(holder, "playerController", controller);
+            Serialized.Set(gimmicks, "controller", controller);
+            Serialized.Set(gimmicks, "tagObjectDetector", player.AddComponent<TagObjectDetector>());
+            Serialized.Set(jump, "controller", controller);
+            Serialized.Set(jump, "holder", holder);
+            Serialized.Set(jump, "gimmickReciever", gimmicks);
+            var stage = Wiring.Context<SceneContext>(container =>
+            {
+                PlayerBindings(container, DifficultyType.Normal);
+                container.BindInterfacesAndSelfTo<PlayerGamingInput>().FromInstance(input).AsSingle();
+                container.BindInterfacesAndSelfTo<PlayerActionBehaviour>().AsSingle();
+                container.BindInterfacesAndSelfTo<PlayerBuffCondition>().AsSingle();
+                container.BindInterfacesAndSelfTo<PlayerHealEvent>().AsSingle();
+                container.Bind<IPortalUnlocker>().FromInstance(null);
+            });
+            var assigner = project.Resolve<PcPlayerInputAssigner>();
+            Assert.True(assigner.TryRegisterDevice(Gamepad.current));
+            player.GetComponent<PlayerGamingInputRaw>().SetInput(assigner.GetFirstAssignedInput().Input);
+            player.GetComponent<PlayerGamingInputRaw>().PlayerInput.SwitchCurrentActionMap(PlayerGamingInputRaw.GamingMapName);
+            player.SetActive(true);
+            stage.Resolve<PlayerActionBehaviour>().SetIsEnable(PlayerActions.Jump, true);
+            stage.Resolve<GameStateModel>().SetState(GameState.Playing);
+            Frames(30);
+            Assert.True(controller.IsGrounded);
+            Assert.Equal(0f, player.transform.position.y, 3);
+
+            Gamepad.current.buttonSouth.StandInPress();
+            Frames(10);
+            Gamepad.current.buttonSouth.StandInRelease();
+            Assert.True(jump.IsOnJumping);
+            Assert.False(controller.IsGrounded);
+            Assert.True(player.transform.position.y > 1f);
+            Frames(60);
+            Assert.True(controller.IsGrounded);
+            Assert.Equal(0f, player.transform.position.y, 3);
         }
 
         [Fact]

@@ -87,18 +87,23 @@ namespace Gardador.SBW.Tests
         private (StageSelectPanel[] panels, DiContainer container) OpenMap()
         {
             Run(project.Resolve<IGameFlowService>().LoadSceneAsync<IGameFlowScene>("Map1", LoadSceneMode.Additive));
-            SceneManager.SetActiveScene(SceneManager.GetSceneByName("Map1"));
+            return BuildMap("Map1", 1);
+        }
+
+        private (StageSelectPanel[] panels, DiContainer container) BuildMap(string key, int world)
+        {
+            SceneManager.SetActiveScene(SceneManager.GetSceneByName(key));
             var root = new GameObject("Map");
             root.SetActive(false);
             Child<Camera>(root.transform, "Main Camera").tag = "MainCamera";
             var sequencer = Child<StageSelectMapSequencer>(root.transform, "Sequencer");
-            var panels = Enumerable.Range(1, 3).Select(stage => Panel(sequencer.transform, stage)).ToArray();
+            var panels = Enumerable.Range(1, 3).Select(stage => Panel(sequencer.transform, world, stage)).ToArray();
             var director = sequencer.gameObject.AddComponent<PlayableDirector>();
             director.playableAsset = ScriptableObject.CreateInstance<OneSecondTimeline>();
             director.extrapolationMode = DirectorWrapMode.Hold;
             var boss = Child<StageSelectMapBossObject>(sequencer.transform, "Boss");
             With(boss, ("virtualCamera", Child<CinemachineVirtualCamera>(boss.transform, "BossCamera")));
-            With(sequencer, ("worldNumber", 1), ("stageSelectPanels", panels), ("bossEnemyObject", boss), ("playableDirector", With(sequencer.gameObject.AddComponent<StageSelectMapPlayableDirector>(), ("playableDirector", director))));
+            With(sequencer, ("worldNumber", world), ("stageSelectPanels", panels), ("bossEnemyObject", boss), ("playableDirector", With(sequencer.gameObject.AddComponent<StageSelectMapPlayableDirector>(), ("playableDirector", director))));
             var map = Child<StageSelectMap>(root.transform, "StageSelectMap");
             With(map, ("playerFirstPosition", map.transform), ("stageSelectPanelsRoot", sequencer.transform), ("stageSelectMapObjects", new GameObject[0]));
             // The map player without its model: the model prefabs load by Addressables key, which finds none here.
@@ -136,12 +141,12 @@ namespace Gardador.SBW.Tests
             return (panels, container);
         }
 
-        private static StageSelectPanel Panel(Transform parent, int stage)
+        private static StageSelectPanel Panel(Transform parent, int world, int stage)
         {
             var panel = Child<StageSelectPanel>(parent, "Panel" + stage);
             var looks = Enum.GetValues(typeof(StageSelectPanelType)).Cast<StageSelectPanelType>()
                 .Select(type => With(new StageSelectPanel.PanelModelData(), ("panelType", type), ("model", Child<Transform>(panel.transform, type.ToString()).gameObject)));
-            With(panel, ("world", 1), ("stage", stage), ("panelModelDataList", looks.ToList()), ("virtualCamera", Child<CinemachineVirtualCamera>(panel.transform, "PanelCamera")), ("panelOpenAnimation", panel.gameObject.AddComponent<DOTweenAnimation>()));
+            With(panel, ("world", world), ("stage", stage), ("panelModelDataList", looks.ToList()), ("virtualCamera", Child<CinemachineVirtualCamera>(panel.transform, "PanelCamera")), ("panelOpenAnimation", panel.gameObject.AddComponent<DOTweenAnimation>()));
             foreach (var name in new[] { "panelActiveEffect", "panelOpenEffect" })
             {
                 With(panel, (name, With(Child<ParticlePlayer>(panel.transform, name), ("particles", new ParticleSystem[0]))));
@@ -252,6 +257,10 @@ namespace Gardador.SBW.Tests
             var shown = new List<bool>();
             selected.OnShowStageSelectMapUI.Subscribe(_ => shown.Add(selected.IsForciblyShowWorldName));
 
+            // Map 2's scene file holds its map as map 1's does; its objects wake as the scene activates.
+            IStageSelectMapStateSetter newState = null;
+            SceneManager.sceneLoaded += (scene, _) => newState = scene.name == "Map2" ? BuildMap("Map2", 2).container.Resolve<IStageSelectMapStateSetter>() : newState;
+
             var task = worldMap.LoadStageSelectSceneAsync(1);
             Frames(2);
             Assert.True(worldMap.IsLoading);
@@ -265,6 +274,8 @@ namespace Gardador.SBW.Tests
             Assert.Equal("LoadingIcon2", screen.GetComponentInChildren<LoadingView>().GetComponent<Image>().sprite.name);
             Assert.False(LoadingFaster.IsEnabled);
             Assert.Equal(new[] { false }, shown);
+            Frames(300);
+            Assert.Equal(StageSelectMapState.Playing, newState.Current.Value);
         }
 
         [Fact]
