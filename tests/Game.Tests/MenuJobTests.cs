@@ -370,5 +370,32 @@ namespace Gardador.SBW.Tests
             Frames(5);
             Assert.Empty(PageContainer.Find("TutorialContainer").Pages);
         }
+
+        // J16: an item the stage spawns is made by FieldItemFactory from the prefab found at its address, in the current area.
+        [Fact]
+        public void AnItemTheStageSpawnsIsThePrefabAtItsAddressMadeInTheCurrentAreaWithItsData()
+        {
+            var key = new FieldItemData(ItemID.Key_PortalKey_Circle, FieldItemType.Key, 0);
+            var prefab = Prefabs.Create("PortalKeyItem", typeof(SphereCollider), typeof(FieldItemObject));
+            Set(prefab.GetComponent<FieldItemObject>(), "getTrigger", prefab.GetComponent<SphereCollider>());
+            var area = new GameObject("Area");
+            area.SetActive(false);
+            Set(area.AddComponent<AreaObject>(), "astarPath", area.AddComponent<AstarPath>(), "itemSpawner", area.AddComponent<AreaItemSpawner>());
+            var container = Scene(() =>
+            {
+                Set(Asset<ItemListData>(), "items", new ItemData[] { key }, "fieldItems", new[] { key });
+                Set(Asset<FieldItemPrefabListData>(), "prefabDatas", new[] { Set(new FieldItemPrefabData(), "id", key.ID, "prefab", new AssetReferenceGameObject("PortalKeyItem")) });
+            }, typeof(IngameSettingsInstaller), typeof(IngameUIInstaller), typeof(IngameProductionEnvironment));
+            area.SetActive(true);
+
+            var item = container.Resolve<IFieldItemSpawner>().SpawnItem(key.ID);
+            Frames(1);
+
+            Assert.NotSame(prefab, item.gameObject);
+            Assert.Same(area.transform, item.gameObject.transform.parent);
+            Assert.Same(key, item.Container.Item);
+            Assert.Same(item, Assert.Single(area.GetComponent<AreaItemSpawner>().ItemObjList));
+            Assert.False(item.IsGot.Value);
+        }
     }
 }
