@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Animancer;
@@ -43,8 +44,9 @@ namespace Gardador.SBW.Tests
             Serialized.Set(prefab, "rigidBody", prefab.GetComponent<Rigidbody>());
             Serialized.Set(prefab, "bulletShapeBindings", Array.CreateInstance(typeof(IceBullet).GetNestedType("IceBulletShapeBinding", BindingFlags.NonPublic), 0));
             Serialized.Set(prefab, "bulletTrailBindings", Array.CreateInstance(typeof(IceBullet).GetNestedType("IceBulletTrailBinding", BindingFlags.NonPublic), 0));
-            prefab.GetComponent<Rigidbody>().isKinematic = true;
+            prefab.GetComponent<Rigidbody>().useGravity = false;
             Serialized.Set(prefab, "hitEffect", Prefabs.Create("HitEffect"));
+            Serialized.Set(prefab, "breakEffect", Prefabs.Create("BreakEffect"));
             return prefab;
         }
 
@@ -76,6 +78,9 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void ShotPressFiresOneBulletUsesItUpAndPlaysTheThrow()
         {
+            var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+            wall.size = new Vector3(10f, 10f, 1f);
+            wall.transform.position = new Vector3(0f, 0f, 4.5f);
             var player = Inactive("Player");
             var raw = player.AddComponent<PlayerGamingInputRaw>();
             var input = player.AddComponent<PlayerGamingInput>();
@@ -146,15 +151,26 @@ namespace Gardador.SBW.Tests
             Assert.Single(bullets);
             Assert.True(bullets[0].GetComponent<Rigidbody>().velocity.z > 0f);
             Assert.True(model.Animator.IsPlaying(holder.GetTransition("Throw")));
+
+            // It flies on, stops on the wall ahead, breaks there and goes back to the pool.
+            Frames(40);
+            Assert.False(bullets[0].gameObject.activeInHierarchy);
+            Assert.Equal(3.5f, bullets[0].transform.position.z, 2);
+        }
+
+        // A floor whose top is at height 0.
+        private static void Floor()
+        {
+            var floor = new GameObject("Floor").AddComponent<BoxCollider>();
+            floor.size = new Vector3(20f, 1f, 20f);
+            floor.transform.position = new Vector3(0f, -0.5f, 0f);
         }
 
         // J13: a jump from a floor placed under the player.
         [Fact]
         public void AJumpPressOnTheFloorLiftsThePlayerOffItAndHeLandsBackOnIt()
         {
-            var floor = new GameObject("Floor").AddComponent<BoxCollider>();
-            floor.size = new Vector3(20f, 1f, 20f);
-            floor.transform.position = new Vector3(0f, -0.5f, 0f);
+            Floor();
             var raw = ScriptableObject.CreateInstance<PlayerSettingsRaw>();
             Serialized.Set(raw, "jumpCurve", AnimationCurve.EaseInOut(0f, 0f, 1f, 1f));
             settings = new PlayerSettings(raw);
@@ -209,8 +225,9 @@ namespace Gardador.SBW.Tests
             Assert.Equal(0f, player.transform.position.y, 3);
         }
 
-        [Fact]
-        public void IceBulletHitsFreezeTheEnemyByItsResistanceAndTheKillingHitReportsTheDefeat()
+        // An enemy of 2 HP whose body takes ice and snowball hits, in a stage context with EnemyInstaller's bindings on these
+        // paths and the given ones, woken as EnemyBehaviour.Start would; its defeats are collected.
+        private (GameObject body, EnemyFreezer freezer, EnemyHealth health, DiContainer stage, List<DefeatEnemyContents> defeats) Enemy(DifficultyType difficulty, Action<DiContainer> more)
         {
             var enemy = Inactive("Enemy");
             var behaviour = enemy.AddComponent<EnemyBehaviour>();
@@ -233,16 +250,17 @@ namespace Gardador.SBW.Tests
             var body = new GameObject("Body");
             body.transform.SetParent(enemy.transform);
             body.AddComponent<SphereCollider>().isTrigger = true;
-            body.AddComponent<DamageReciever>();
+            Serialized.Set(body.AddComponent<DamageReciever>(), "layer", DamageLayer.Enemy);
             var trigger = body.AddComponent<EnemyDamageTrigger>();
             Serialized.Set(trigger, "group", ScriptableObject.CreateInstance<EnemyDamageTriggerGroup>());
             Serialized.Set(trigger, "iceBulletDamage", 1f);
+            Serialized.Set(trigger, "snowBallDamage", 2f);
             Serialized.Set(body.AddComponent<EnemyFreezeTrigger>(), "hitToDamage", true);
             var snowBall = ScriptableObject.CreateInstance<SnowBallSettingsRaw>();
             Serialized.Set(snowBall, "meltingRatePerSeconds", 0f);
             var stage = Wiring.Context<SceneContext>(container =>
             {
-                PlayerBindings(container, DifficultyType.Hard);
+                PlayerBindings(container, difficulty);
                 container.Bind<ISystemOptionSettings>().FromInstance(project.Resolve<ISystemOptionSettings>());
                 container.BindInterfacesAndSelfTo<SnowBallSettings>().FromInstance(new SnowBallSettings(snowBall)).AsSingle();
                 container.BindInterfacesAndSelfTo<SnowBallParameters>().AsSingle();
@@ -258,22 +276,33 @@ namespace Gardador.SBW.Tests
                 container.BindInterfacesTo<EnemyVoicePlayer>().FromInstance(voice);
                 container.BindInterfacesTo<InGameParticlePool>().FromInstance(null);
                 container.Bind<IEnemyPlayerDetector>().FromInstance(null);
-                container.Bind<ISnowBallSpawner>().FromInstance(null);
                 container.Bind<IEnemyDamageTriggerGroupController>().FromInstance(null);
                 container.Bind<IEnemyTransformFinder>().FromInstance(null);
-                container.Bind<IAreaSequenceEvent>().FromInstance(null);
+                more(container);
             });
-            project.Resolve<ISystemOptionSettings>().SetDifficulty(DifficultyType.Hard);
+            project.Resolve<ISystemOptionSettings>().SetDifficulty(difficulty);
             enemy.SetActive(true);
             // As EnemyBehaviour.Start does: the initializables learn their enemy.
-            foreach (var initializable in stage.Resolve<System.Collections.Generic.List<IEnemyInitializable>>())
+            foreach (var initializable in stage.Resolve<List<IEnemyInitializable>>())
             {
                 initializable.InitializeEnemy(enemy);
             }
-            var defeats = new System.Collections.Generic.List<DefeatEnemyContents>();
+            var defeats = new List<DefeatEnemyContents>();
             stage.Resolve<IDefeatEnemyEvent>().OnTriggered.Subscribe(defeats.Add);
             Frames(1);
             condition.SetID(1);
+            return (body, freezer, health, stage, defeats);
+        }
+
+        [Fact]
+        public void IceBulletHitsFreezeTheEnemyByItsResistanceAndTheKillingHitReportsTheDefeat()
+        {
+            var (body, freezer, health, stage, defeats) = Enemy(DifficultyType.Hard, container =>
+            {
+                container.Bind<ISnowBallSpawner>().FromInstance(null);
+                container.Bind<IAreaSequenceEvent>().FromInstance(null);
+            });
+            var processor = freezer.GetComponent<FreezeProcessor>();
             var bullet = stage.InstantiatePrefabForComponent<IceBullet>(BulletPrefab());
             bullet.SetFreezeAmount(parameters.BulletFreezeAmount.Value);
             bullet.SetDamageOwner(stage.Resolve<IDamageOwner>());
@@ -297,6 +326,97 @@ namespace Gardador.SBW.Tests
             Assert.Equal(1, defeat.OwnerID.ID);
             Assert.Equal((EnemyID)3, defeat.EnemyID);
             Assert.IsType<IceBulletDamage>(defeat.Damage);
+        }
+
+        // A snowball prefab as SnowBallSpawner spawns it: its body and solid sphere, the parts a roll and a hit use, and the
+        // hit trigger on a child.
+        private static SnowBall SnowBallPrefab()
+        {
+            var prefab = Prefabs.Create("SnowBall", typeof(Rigidbody), typeof(SphereCollider), typeof(SnowBallConditionContainer), typeof(SnowBall), typeof(SnowBallMovement),
+                typeof(SnowBallPhysics), typeof(SnowBallWrapper), typeof(SnowBallBreak), typeof(WithinAreaObserver), typeof(DamageReciever), typeof(SnowBallHitStop), typeof(RigidbodyPauser));
+            prefab.GetComponent<Rigidbody>().useGravity = false;
+            var hitTrigger = new GameObject("HitTrigger").AddComponent<SphereCollider>();
+            hitTrigger.transform.SetParent(prefab.transform);
+            hitTrigger.isTrigger = true;
+            hitTrigger.radius = 0.6f;
+            var hitDetection = hitTrigger.gameObject.AddComponent<SnowBallHitDetection>();
+            var (ball, movement, conditions, wrapper, breaker) = (prefab.GetComponent<SnowBall>(), prefab.GetComponent<SnowBallMovement>(), prefab.GetComponent<SnowBallConditionContainer>(),
+                prefab.GetComponent<SnowBallWrapper>(), prefab.GetComponent<SnowBallBreak>());
+            foreach (var (target, field, value) in new (object, string, object)[]
+            {
+                (ball, "movement", movement), (ball, "snowBallBreak", breaker), (ball, "damageReciever", prefab.GetComponent<DamageReciever>()), (ball, "hitDetection", hitDetection),
+                (ball, "withinAreaObserver", prefab.GetComponent<WithinAreaObserver>()), (ball, "conditionContainer", conditions), (ball, "wrapper", wrapper),
+                (ball, "sphereCollider", prefab.GetComponent<SphereCollider>()), (movement, "rigidBody", prefab.GetComponent<Rigidbody>()), (movement, "snowBallPhysics", prefab.GetComponent<SnowBallPhysics>()),
+                (movement, "conditionContainer", conditions), (prefab.GetComponent<SnowBallPhysics>(), "rigidBody", prefab.GetComponent<Rigidbody>()),
+                (prefab.GetComponent<SnowBallPhysics>(), "sphereCollider", prefab.GetComponent<SphereCollider>()), (wrapper, "wrapParent", prefab.transform), (wrapper, "conditionContainer", conditions),
+                (breaker, "wrapper", wrapper), (breaker, "conditionContainer", conditions), (breaker, "breakEffectPrefab", Prefabs.Create("BreakEffect")), (hitDetection, "snowBall", ball),
+                (hitDetection, "breaker", breaker), (hitDetection, "movement", movement), (hitDetection, "hitTrigger", hitTrigger), (hitDetection, "wrapper", wrapper),
+                (hitDetection, "hitStoper", prefab.GetComponent<SnowBallHitStop>()), (hitDetection, "conditionContainer", conditions), (prefab.GetComponent<SnowBallHitStop>(), "conditionContainer", conditions),
+                (prefab.GetComponent<SnowBallHitStop>(), "rigidbodyPauser", prefab.GetComponent<RigidbodyPauser>()), (prefab.GetComponent<RigidbodyPauser>(), "rigidBody", prefab.GetComponent<Rigidbody>()),
+            })
+            {
+                Serialized.Set(target, field, value);
+            }
+            return ball;
+        }
+
+        // J14: an obstacle frozen by a flying ice shot becomes a snowball around it; kicked, the ball rolls along the floor into an
+        // enemy and defeats it.
+        [Fact]
+        public void AShotFreezesAnObstacleIntoASnowBallThatRollsWhenKickedAndDefeatsTheEnemyItHits()
+        {
+            Floor();
+            var spawner = new GameObject("SnowBalls").AddComponent<SnowBallSpawner>();
+            Serialized.Set(spawner, "snowBallPrefab", SnowBallPrefab());
+            var obstacle = Inactive("Obstacle");
+            obstacle.transform.position = new Vector3(0f, 0.5f, 0f);
+            obstacle.AddComponent<Rigidbody>().isKinematic = true;
+            var hitTrigger = obstacle.AddComponent<SphereCollider>();
+            hitTrigger.isTrigger = true;
+            hitTrigger.radius = 1.5f;
+            var obstacleFreezer = obstacle.AddComponent<FreezableObstacleFreezer>();
+            Serialized.Set(obstacleFreezer, "freezeProcessor", obstacle.AddComponent<FreezeProcessor>());
+            Serialized.Set(obstacleFreezer, "powerOfResistance", 1);
+            var obstacleWrapper = obstacle.AddComponent<FreezableObstacleWrapper>();
+            foreach (var (field, value) in new (string, object)[] { ("wrapObj", obstacle), ("rigidBody", obstacle.GetComponent<Rigidbody>()), ("bodyCollider", obstacle.AddComponent<SphereCollider>()), ("hitTrigger", hitTrigger) })
+            {
+                Serialized.Set(obstacleWrapper, field, value);
+            }
+            var obstacleCondition = obstacle.AddComponent<FreezableObstacleCondition>();
+            var (body, _, health, stage, defeats) = Enemy(DifficultyType.Normal, container =>
+            {
+                container.BindInterfacesTo<SnowBallSpawner>().FromInstance(spawner);
+                container.BindInterfacesTo<FreezableObstacleCondition>().FromInstance(obstacleCondition);
+                container.BindInterfacesAndSelfTo<AreaSequenceEvent>().AsSingle();
+                container.BindInterfacesAndSelfTo<StageContinueEvent>().AsSingle();
+                container.BindInterfacesAndSelfTo<HitCombo>().AsSingle();
+                container.BindInterfacesAndSelfTo<HitComboSettings>().FromInstance(ScriptableObject.CreateInstance<HitComboSettings>()).AsSingle();
+                container.BindInterfacesAndSelfTo<HitComboUpdater>().AsSingle();
+                container.Bind<ICurrentAreaObject>().FromInstance(null);
+                container.Bind<IPrizeSpawnEventTrigger>().FromInstance(null);
+                container.Bind<IPrizeSpawnerSettings>().FromInstance(null);
+                container.Bind<IKickBackBonusView>().FromInstance(null);
+            });
+            body.transform.parent.position = new Vector3(0f, 0.5f, 6f);
+            obstacle.SetActive(true);
+            Frames(1);
+
+            var bullet = stage.InstantiatePrefabForComponent<IceBullet>(BulletPrefab());
+            bullet.transform.position = new Vector3(-6f, 1f, 0f);
+            bullet.SetFreezeAmount(parameters.BulletFreezeAmount.Value);
+            bullet.SetDamageOwner(stage.Resolve<IDamageOwner>());
+            bullet.Launch(new Vector3(20f, 0f, 0f));
+            Frames(30);
+            var ball = Assert.Single(spawner.BallList);
+            Assert.Same(obstacleWrapper, Assert.Single(ball.Wrapper.Wrapables));
+            Assert.Equal(2f, health.Hp.Value);
+
+            ball.Kick(new Vector3(0f, 0f, 10f));
+            Frames(60);
+            Assert.True(ball.transform.position.z > 6f);
+            Assert.Equal(0f, ball.transform.position.y - ball.Collider.bounds.extents.y, 2);
+            Assert.Equal(0f, health.Hp.Value);
+            Assert.IsType<BallDetectDamage>(Assert.Single(defeats).Damage);
         }
     }
 }

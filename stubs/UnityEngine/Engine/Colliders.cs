@@ -242,18 +242,28 @@ namespace UnityEngine
             Collider[] own = Array.FindAll(GetComponentsInChildren<Collider>(), collider => collider.attachedRigidbody == this && collider.IsQueryable && !collider.isTrigger);
             Collider[] obstacles = own.Length == 0 ? Array.Empty<Collider>() : Array.FindAll(Object.FindObjectsOfType<Collider>(), collider => collider.IsQueryable && !collider.isTrigger
                 && collider.attachedRigidbody != this && !Physics.GetIgnoreLayerCollision(gameObject.layer, collider.gameObject.layer) && !Array.Exists(own, mine => Physics.IsIgnoredPair(mine, collider)));
+            // A body found inside a collider (grown or placed there) is first pushed out the shortest way.
+            foreach (Collider obstacle in obstacles)
+            {
+                Bounds other = obstacle.bounds;
+                if (Across(Shape(own), other, -1))
+                {
+                    Physics.Separation(Shape(own), other, out Vector3 direction, out float depth);
+                    transform.position += direction * depth;
+                    if (Vector3.Dot(velocityValue, direction) < 0f)
+                    {
+                        velocityValue -= Vector3.Project(velocityValue, direction);
+                    }
+                }
+            }
             foreach (int axis in new[] { 1, 0, 2 })
             {
                 float move = velocityValue[axis] * deltaTime;
-                if (move == 0f)
+                if (move == 0f || own.Length == 0)
                 {
                     continue;
                 }
-                Bounds shape = own.Length == 0 ? default : own[0].bounds;
-                foreach (Collider mine in own)
-                {
-                    shape.Encapsulate(mine.bounds);
-                }
+                Bounds shape = Shape(own);
                 bool blocked = false;
                 foreach (Collider obstacle in obstacles)
                 {
@@ -275,9 +285,19 @@ namespace UnityEngine
             }
         }
 
+        static Bounds Shape(Collider[] own)
+        {
+            Bounds shape = own[0].bounds;
+            foreach (Collider mine in own)
+            {
+                shape.Encapsulate(mine.bounds);
+            }
+            return shape;
+        }
+
         const float Epsilon = 1E-04f;
 
-        // Whether the two boxes overlap on both axes other than the one moved along.
+        // Whether the two boxes overlap on every axis but the one moved along (on all, for -1).
         static bool Across(Bounds shape, Bounds other, int axis)
         {
             for (int each = 0; each < 3; each++)
