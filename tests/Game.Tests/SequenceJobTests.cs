@@ -227,7 +227,6 @@ namespace Gardador.SBW.Tests
                 director.extrapolationMode = DirectorWrapMode.Hold;
                 Set(movie.GetComponent<DemoMovie>(), ("playableDirector", director), ("isNotStopedBGM", true));
                 movie.SetActive(true);
-                director.Play();
                 skipper = InScene(loaded, Bound(typeof(TimelineSkipper)));
                 var gauge = Page<SkipGaugeView, SkipGaugePresenter>("SkipGauge", typeof(CanvasGroup), typeof(Image));
                 Set(gauge, ("canvasGroup", gauge.GetComponent<CanvasGroup>()), ("gaugeImage", gauge.GetComponent<Image>()));

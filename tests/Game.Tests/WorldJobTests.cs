@@ -48,6 +48,13 @@ namespace Gardador.SBW.Tests
             With(project.Resolve<WorldMasterData>(), ("worldDataList", worlds.ToList()));
             var icons = new[] { 1, 2 }.Select(world => With(new LoadingScreenSprites(), ("world", world), ("icon", new AssetReferenceSprite("LoadingIcon" + world))));
             With(Field(project.Resolve<ScreenService>().GetComponentInChildren<LoadingView>(), "screenData"), ("screenDatas", icons.ToArray()));
+            // The players' default models, each found at its address, with the locomotion blend the map plays.
+            var locomotion = With(new Float1ControllerTransitionAssetPair(), ("key", "Locomotion"),
+                ("assetTransition", new Float1ControllerTransitionAsset.UnShared { Asset = ScriptableObject.CreateInstance<Float1ControllerTransitionAsset>() }));
+            var animations = With(ScriptableObject.CreateInstance<PlayerAnimationAssetList>(), ("assetPairs", new TransitionAssetPair[0]), ("float1AssetPairs", new[] { locomotion }));
+            var models = Enumerable.Range(1, PlayerInputAssigner.MaxPlayerCount).Select(player => Prefabs.Create("PlayerModel" + player, typeof(Animator), typeof(PlayerModel), typeof(PlayerAccessoryChanger)));
+            With(Wiring.ProjectAsset<PlayerModelPrefabListData>("playerModelPrefabListData"),
+                ("defaultModels", models.Select(model => With(model.GetComponent<PlayerModel>(), ("animationAssetList", animations)).name).Select(name => new AssetReferenceGameObject(name)).ToArray()));
             new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
             var playlist = new GameObject("BGMPlayer").AddComponent<PlaylistController>();
             With(playlist.gameObject.AddComponent<BGMPlayer>(), ("bgmController", playlist), ("introController", playlist), ("synchronizeSEController", playlist));
@@ -101,18 +108,23 @@ namespace Gardador.SBW.Tests
             var director = sequencer.gameObject.AddComponent<PlayableDirector>();
             director.playableAsset = ScriptableObject.CreateInstance<OneSecondTimeline>();
             director.extrapolationMode = DirectorWrapMode.Hold;
+            // The sequencer plays it when the map needs it.
+            director.playOnAwake = false;
             var boss = Child<StageSelectMapBossObject>(sequencer.transform, "Boss");
             With(boss, ("virtualCamera", Child<CinemachineVirtualCamera>(boss.transform, "BossCamera")));
             With(sequencer, ("worldNumber", world), ("stageSelectPanels", panels), ("bossEnemyObject", boss), ("playableDirector", With(sequencer.gameObject.AddComponent<StageSelectMapPlayableDirector>(), ("playableDirector", director))));
             var map = Child<StageSelectMap>(root.transform, "StageSelectMap");
             With(map, ("playerFirstPosition", map.transform), ("stageSelectPanelsRoot", sequencer.transform), ("stageSelectMapObjects", new GameObject[0]));
-            // The map player without its model: the model prefabs load by Addressables key, which finds none here.
-            var player = Prefabs.Create("MapPlayer", typeof(NavMeshAgent), typeof(Rigidbody), typeof(AnimancerTransitionHolder), typeof(StageSelectMapPlayer));
-            With(player.GetComponent<StageSelectMapPlayer>(), ("agent", player.GetComponent<NavMeshAgent>()), ("rigidBody", player.GetComponent<Rigidbody>()), ("transitionHolder", player.GetComponent<AnimancerTransitionHolder>()), ("modelParent", player.transform), ("showEffectRoot", player.transform));
+            // The map player, injected as it wakes; the model he wears is loaded by its address.
+            var player = Prefabs.Create("MapPlayer", typeof(AutoInject), typeof(NavMeshAgent), typeof(Rigidbody), typeof(AnimancerTransitionHolder), typeof(StageSelectMapPlayer));
+            With(player.GetComponent<StageSelectMapPlayer>(), ("agent", player.GetComponent<NavMeshAgent>()), ("rigidBody", player.GetComponent<Rigidbody>()), ("transitionHolder", player.GetComponent<AnimancerTransitionHolder>()),
+                ("modelParent", Child<Transform>(player.transform, "Model")), ("showEffectRoot", player.transform), ("moveSpeed", 5f), ("crown", With(Child<PlayerCrown>(player.transform, "Crown"), ("prefab", Prefabs.Create("CrownModel")))));
             var generator = Child<StageSelectMapPlayerGenerator>(root.transform, "Players");
             With(generator, ("prefab", player.GetComponent<StageSelectMapPlayer>()), ("targetGroup", generator.gameObject.AddComponent<CinemachineTargetGroup>()));
             var bgm = Child<BGMStarter>(root.transform, "BGM");
-            foreach (var (component, bindType) in new (Component, ZenjectBinding.BindTypes)[] { (bgm, ZenjectBinding.BindTypes.Self), (generator, ZenjectBinding.BindTypes.AllInterfaces) })
+            // The collection menu's treasure preview.
+            var preview = Child<TreasurePreview>(root.transform, "TreasurePreview");
+            foreach (var (component, bindType) in new (Component, ZenjectBinding.BindTypes)[] { (bgm, ZenjectBinding.BindTypes.Self), (generator, ZenjectBinding.BindTypes.AllInterfaces), (preview, ZenjectBinding.BindTypes.AllInterfaces) })
             {
                 var binding = component.gameObject.AddComponent<ZenjectBinding>();
                 binding.Components = new[] { component };
@@ -124,9 +136,12 @@ namespace Gardador.SBW.Tests
             var context = new GameObject("SceneContext");
             context.SetActive(false);
             var installer = context.AddComponent<StageSelectMapInstaller>();
-            foreach (var field in typeof(StageSelectMapInstaller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (var each in new MonoInstaller[] { installer, context.AddComponent<CollectionInstaller>() })
             {
-                field.SetValue(installer, ScriptableObject.CreateInstance(field.FieldType));
+                foreach (var field in each.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    field.SetValue(each, ScriptableObject.CreateInstance(field.FieldType));
+                }
             }
             With(Field(installer, "stageSelectMapSettingData"), ("worldSymbolAnimationSetting", new WorldSymbolAnimationSetting()), ("firstWorldSymbolAnimationSetting", new WorldSymbolAnimationSetting()));
             With(Field(installer, "mainContainerKeyData"), ("mainPageContainerKey", "Main"));
@@ -135,7 +150,7 @@ namespace Gardador.SBW.Tests
             context.AddComponent<SceneContext>();
             context.SetActive(true);
             root.SetActive(true);
-            var container = context.GetComponent<SceneContext>().Container;
+            var container = AutoInject.Container = context.GetComponent<SceneContext>().Container;
             main.AssetLoader = new PrefabLoader(MapPage());
             main.Push("StageSelectMap", onLoad: page => container.InjectGameObject(page.gameObject));
             return (panels, container);
@@ -352,6 +367,26 @@ namespace Gardador.SBW.Tests
             Frames(5);
             Assert.Equal(first, PcPlayerInputAssigner.TryGetDeviceForSlot(1).devices.Single());
             Assert.Equal(new[] { 0, 1 }, map.Resolve<IStageSelectMapPlayerList>().Players.Select(player => player.Index).OrderBy(index => index));
+        }
+
+        // J8: a joined player wears his default model, found at its address, and walks on the map where the stick points.
+        [Fact]
+        public void AJoinedPlayerWearsTheModelAtItsAddressAndWalksOnTheMapWhereTheStickPoints()
+        {
+            var (_, _, map) = ShowMap(true);
+            Frames(300);
+            Gamepad.current.buttonSouth.StandInPress();
+            Frames(10);
+            var player = (StageSelectMapPlayer)map.Resolve<IStageSelectMapPlayerList>().Players.Single();
+            Assert.NotNull(player.GetComponentInChildren<PlayerModel>());
+            var start = player.transform.position;
+
+            Gamepad.current.leftStick.StandInSet(new Vector2(0f, 1f));
+            Frames(30);
+            var moved = player.transform.position - start;
+            Assert.True(moved.z > 1f);
+            Assert.Equal(0f, moved.x, 3);
+            Assert.Equal(0f, moved.y, 3);
         }
 
         [Fact]
