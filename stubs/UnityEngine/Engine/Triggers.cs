@@ -102,6 +102,10 @@ namespace UnityEngine
         {
             if (contact.Solid)
             {
+                if (!contact.First || !contact.Second)
+                {
+                    return;
+                }
                 Deliver(contact.FirstTargets, "OnCollision" + phase, Hit(contact.First, contact.Second));
                 Deliver(contact.SecondTargets, "OnCollision" + phase, Hit(contact.Second, contact.First));
                 return;
