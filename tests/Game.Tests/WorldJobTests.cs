@@ -274,12 +274,14 @@ namespace Gardador.SBW.Tests
 
             // Map 2's scene file holds its map as map 1's does; its objects wake as the scene activates.
             IStageSelectMapStateSetter newState = null;
-            SceneManager.sceneLoaded += (scene, _) => newState = scene.name == "Map2" ? BuildMap("Map2", 2).container.Resolve<IStageSelectMapStateSetter>() : newState;
+            UnityEngine.Events.UnityAction<Scene, LoadSceneMode> mapTwo = (scene, _) => newState = scene.name == "Map2" ? BuildMap("Map2", 2).container.Resolve<IStageSelectMapStateSetter>() : newState;
+            SceneManager.sceneLoaded += mapTwo;
 
             var task = worldMap.LoadStageSelectSceneAsync(1);
             Frames(2);
             Assert.True(worldMap.IsLoading);
             Assert.True(Run(task));
+            SceneManager.sceneLoaded -= mapTwo;
             Assert.False(worldMap.IsLoading);
             Assert.False(SceneManager.GetSceneByName("Map1").IsValid());
             Assert.True(SceneManager.GetSceneByName("Map2").isLoaded);
