@@ -103,8 +103,8 @@ namespace KinematicCharacterController
         // Ground this far below the capsule counts as under it; the probe starts this far inside the capsule.
         private const float GroundingDistance = 0.05f;
         private const float ProbeSkin = 0.01f;
-
-        public float MaxStableSlopeAngle = 60f;
+        // Ground tilted more than this is found but is not stable.
+        private const float MaxStableSlopeAngle = 60f;
 
         public LayerMask CollidableLayers = -1;
 
