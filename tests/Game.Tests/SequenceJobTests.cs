@@ -242,7 +242,6 @@ namespace Gardador.SBW.Tests
                 var pages = InScene(loaded, Pages("SkipPages", gauge.gameObject).gameObject);
                 Set(movie.GetComponent<DemoMovie>(), ("playableDirector", director), ("isNotStopedBGM", true), ("skipGaugePageContainer", pages.GetComponent<PageContainer>()));
                 movie.SetActive(true);
-                director.Play();
                 skipper = InScene(loaded, Bound(typeof(TimelineSkipper)));
             }, context => Fill(context.AddComponent<EventInstaller>(), Make<SkipMasterData>(("skipGaugeViewKey", "SkipGauge"))), _ => skipper.SetActive(true));
         }
@@ -361,7 +360,7 @@ namespace Gardador.SBW.Tests
             return project;
         }
 
-        [Fact(Skip = "Waits on issue 16: Player.Initialize loads its model prefab by its Addressables address, which the stand-in finds only once a Prefabs.Create prefab is found by its name")]
+        [Fact]
         public void AStartedStageMakesThePadsPlayerFromItsPrefabLoadsAreaOneAndPlays()
         {
             // The model the player loads by its address, with the animations its first states play (it falls: nothing grounds it here).
@@ -494,8 +493,7 @@ namespace Gardador.SBW.Tests
             var selected = project.Resolve<SelectedStageModel>();
             Assert.Equal((nextWorld, 1), (selected.World, selected.Stage));
             Assert.True(Loaded("Map_W" + nextWorld));
-            // The map reaches Playing once the stand-in runs a loaded scene's Start before the load's awaiter continues:
-            // Wiring.RunUntil(() => map.Resolve<IStageSelectMapState>().Current.Value == StageSelectMapState.Playing);
+            Wiring.RunUntil(() => map.Resolve<IStageSelectMapState>().Current.Value == StageSelectMapState.Playing);
         }
 
         [Theory]

@@ -135,6 +135,9 @@ namespace Gardador.SBW.Tests
             {
                 Serialized.Set(view, field, value);
             }
+            var gauge = Wire(Prefabs.Create("IceShooterGauge", typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(PlayerIceShooterGaugeElement)));
+            Serialized.Set(page.GetComponent<PlayerIceShooterGaugeView>(), "prefab", gauge.GetComponent<PlayerIceShooterGaugeElement>());
+            Serialized.Set(page.GetComponent<PlayerIceShooterGaugeView>(), "root", page.transform);
             Serialized.Set(page.GetComponent<InGamePresenter>(), "pageView", view);
             var inGame = keyData.OfType<InGameKeyData>().Single();
             foreach (var key in new[] { inGame.ComboCounterContainerKey, inGame.ScoreContainerKey, inGame.MissionGuidMessageContainerKey, inGame.BossLifeGaugeContainerKey, inGame.StageMapContainerKey,
