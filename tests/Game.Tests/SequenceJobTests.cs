@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Animancer;
 using Cysharp.Threading.Tasks;
-using KinematicCharacterController;
 using TMPro;
 using UniRx;
 using UnityEngine;
@@ -26,116 +24,8 @@ namespace Gardador.SBW.Tests
     /// <summary>
     /// The game's sequences as the program joins them: the title, demo movies, a stage's areas, the way on after a stage.
     /// </summary>
-    public class SequenceJobTests : EngineTest
+    public class SequenceJobTests : SceneTest
     {
-        private readonly List<UnityAction<Scene, LoadSceneMode>> sceneHooks = new();
-        private DiContainer stage;
-        private GameObject playerPrefab;
-
-        public SequenceJobTests()
-        {
-            Gardador.SavefileService.initialized = false;
-        }
-
-        public override void Dispose()
-        {
-            sceneHooks.ForEach(hook => SceneManager.sceneLoaded -= hook);
-            base.Dispose();
-        }
-
-        // The project context as the host makes it, with the given assets and a loading icon.
-        private static DiContainer Project(params ScriptableObject[] assets)
-        {
-            var project = new GameObject("ProjectContext");
-            var input = Wiring.PlayerInputPrefab();
-            var screen = Prefabs.Create("ScreenService", typeof(RectTransform), typeof(ScreenService));
-            foreach (var (type, field) in new[] { (typeof(FadeController), "fadeController"), (typeof(LoadingController), "loadingController"), (typeof(AutoSaveNoticeController), "autoSaveNoticeController"), (typeof(IrisShotController), "irisShotController") })
-            {
-                var part = Prefabs.Create(type.Name, typeof(RectTransform), typeof(CanvasGroup), type, typeof(Image), typeof(LoadingView));
-                part.transform.SetParent(screen.transform, false);
-                Set(screen.GetComponent<ScreenService>(), (field, Set(part.GetComponent(type), ("canvasGroup", part.GetComponent<CanvasGroup>()))));
-            }
-            var iris = screen.GetComponentInChildren<IrisShotController>();
-            Set(iris, ("unmaskImage", iris.GetComponent<Image>()));
-            var loading = screen.GetComponentInChildren<LoadingController>();
-            var icon = Make<LoadingScreenSprites>(("world", 1), ("icon", new AssetReferenceSprite("Icon")));
-            Set(loading, ("loadingView", Set(loading.GetComponent<LoadingView>(), ("worldIcon", loading.GetComponent<Image>()), ("screenData", Make<LoadingScreenData>(("screenDatas", new[] { icon }))))));
-            var options = Wiring.SystemOptionPrefab();
-            Set(Fill(project.AddComponent<ProjectInstaller>(), assets), ("playerInputPrefab", input), ("systemOptionPrefab", options), ("screenServicePrefab", screen.GetComponent<ScreenService>()));
-            new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
-            return project.AddComponent<ProjectContext>().Container;
-        }
-
-        // Each asset field of an installer: the given asset of its type, else a blank one.
-        private static T Fill<T>(T target, params ScriptableObject[] assets) where T : Component
-        {
-            foreach (var field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(field => typeof(ScriptableObject).IsAssignableFrom(field.FieldType)))
-            {
-                field.SetValue(target, assets.FirstOrDefault(field.FieldType.IsInstanceOfType) ?? ScriptableObject.CreateInstance(field.FieldType));
-            }
-            return target;
-        }
-
-        private static T Set<T>(T target, params (string Field, object Value)[] fields)
-        {
-            Array.ForEach(fields, field => Serialized.Set(target, field.Field, field.Value));
-            return target;
-        }
-
-        private static T Make<T>(params (string Field, object Value)[] fields)
-        {
-            var type = typeof(T);
-            return Set(typeof(ScriptableObject).IsAssignableFrom(type) ? (T)(object)ScriptableObject.CreateInstance(type) : (T)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type), fields);
-        }
-
-        private static T Field<T>(object target, string name) => (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-
-        // What a scene holds when it loads (no scene files exist): its objects, then (unless it builds its own) its SceneContext with its contract or parent contract name.
-        private void SceneHolds(string name, Action<Scene> fill, Action<GameObject> install = null, Action<DiContainer> made = null, string contract = null, string parent = null, bool context = true)
-        {
-            UnityAction<Scene, LoadSceneMode> hook = (scene, mode) =>
-            {
-                if (scene.name == name)
-                {
-                    fill(scene);
-                    if (!context)
-                    {
-                        return;
-                    }
-                    var sceneContext = InScene(scene, new GameObject("SceneContext"));
-                    install?.Invoke(sceneContext);
-                    sceneContext.SetActive(false);
-                    var component = sceneContext.AddComponent<SceneContext>();
-                    component.ContractNames = new[] { contract }.Where(each => each != null);
-                    component.ParentContractNames = new[] { parent }.Where(each => each != null);
-                    sceneContext.SetActive(true);
-                    made?.Invoke(component.Container);
-                }
-            };
-            SceneManager.sceneLoaded += hook;
-            sceneHooks.Add(hook);
-        }
-
-        private static GameObject InScene(Scene scene, GameObject root)
-        {
-            SceneManager.MoveGameObjectToScene(root, scene);
-            return root;
-        }
-
-        private static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).IsValid() && SceneManager.GetSceneByName(scene).isLoaded;
-
-        // Scene objects bound by ZenjectBindings, left inactive (their art is not here).
-        private static GameObject Bound(params Type[] types)
-        {
-            var holder = new GameObject("Bound");
-            holder.SetActive(false);
-            foreach (var type in types)
-            {
-                Set(holder.AddComponent<ZenjectBinding>(), ("_components", new[] { holder.AddComponent(type) }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
-            }
-            return holder;
-        }
-
         private sealed class Clip : PlayableAsset
         {
             public float Seconds;
@@ -143,20 +33,6 @@ namespace Gardador.SBW.Tests
             public override double duration => Seconds;
 
             public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Null;
-        }
-
-        private static T Page<T, TPresenter>(string name, params Type[] more) where T : Page where TPresenter : Component
-        {
-            var page = Prefabs.Create(name, new[] { typeof(RectTransform), typeof(ZenAutoInjecter), typeof(T), typeof(TPresenter) }.Concat(more).ToArray());
-            Set(page.GetComponent<TPresenter>(), ("pageView", page.GetComponent<T>()));
-            return page.GetComponent<T>();
-        }
-
-        private static PageContainer Pages(string name, params GameObject[] prefabs)
-        {
-            var container = new GameObject(name).AddComponent<PageContainer>();
-            container.AssetLoader = new PrefabLoader(prefabs);
-            return container;
         }
 
         // The title scene: its installer, a TreasurePreview, the page containers, its start.
@@ -297,54 +173,6 @@ namespace Gardador.SBW.Tests
             Assert.True(Loaded("StageCommon"));
         }
 
-        private static StageListData StageList(int areas)
-        {
-            var scenes = Enumerable.Range(1, areas).Select(area => new AreaSceneData(1, 1, area, new AssetReferenceScene("W1S1A" + area))).ToArray();
-            return Make<StageListData>(("lastWorld", 2), ("stageCountPerWorld", 3), ("areaSceneDatas", scenes));
-        }
-
-        // The StageCommon scene: its installers, sequence objects, PostIngameSequencer, main page container and start (the
-        // in-stage page), with a result and a game-over page.
-        private void StageCommon(params ScriptableObject[] assets)
-        {
-            var hudKeys = new ScriptableObject[] { Make<InGameKeyData>(), Make<MissionKeyData>(), Make<ComboCounterKeyData>(), Make<ScoreKeyData>() };
-            assets = assets.Concat(hudKeys).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result")), Make<GameOverKeyData>(("gameOverViewKey", "GameOver")) }).ToArray();
-            SceneHolds("StageCommon", scene =>
-            {
-                var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(StageCameraSwitcher), typeof(AreaWarpSequence),
-                    typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(IngamePopUpTextSpawner), typeof(StageRewardItemUnlocker), typeof(KickBackBonusView)));
-                var camera = new GameObject("Camera").AddComponent<Cinemachine.CinemachineVirtualCamera>();
-                Set(holder.GetComponent<AreaWarpSequence>(), ("sequenceCamera", camera));
-                Set(holder.GetComponent<StageStartSequence>(), ("sequenceCamera", camera));
-                Set(holder.GetComponent<StageCameraSwitcher>(), ("mainCamera", camera.gameObject.AddComponent<Camera>()));
-                // The players' parent, awake so that the players it makes wake.
-                var players = InScene(scene, new GameObject("Players"));
-                var generator = Set(players.AddComponent<GamePlayerGenerator>(), ("prefabBindings", new[] { Make<GamePlayerGenerator.PrefabBindings>(("character", PlayerCharacterType.Nick), ("prefab", playerPrefab)) }));
-                Set(players.AddComponent<ZenjectBinding>(), ("_components", new Component[] { generator }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
-                Set(InScene(scene, new GameObject("PostIngame")).AddComponent<PostIngameSequencer>(), ("unlockItemSceneReference", new AssetReferenceScene("UnlockItem")));
-                var pages = new[] { "Result", "GameOver" }.Select(page => Prefabs.Create(page, typeof(RectTransform), typeof(Page))).ToList();
-                InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
-                InScene(scene, Wiring.InGameStart(pages, "Main", hudKeys));
-            }, context =>
-            {
-                Fill(context.AddComponent<IngameSettingsInstaller>(), assets);
-                Fill(context.AddComponent<IngameUIInstaller>(), assets);
-                Fill(context.AddComponent<IngameProductionEnvironment>(), assets);
-            }, container => stage = container, contract: "StageCommon");
-        }
-
-        // An area scene, its SceneContext a child of StageCommon's by its parent contract name; the area wakes once injected.
-        private void Area(string name, bool boss)
-        {
-            GameObject area = null;
-            SceneHolds(name, scene =>
-            {
-                area = InScene(scene, new GameObject(name, typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter)));
-                area.SetActive(false);
-                Set(area.AddComponent<AreaObject>(), ("astarPath", area.GetComponent<AstarPath>()), ("areaEventSceneReference", area.GetComponent<AreaEventSceneReference>()), ("bgmStarter", area.GetComponent<BGMStarter>()), ("startPoint", area.transform), ("isBossArea", boss));
-            }, made: _ => area.SetActive(true), parent: "StageCommon");
-        }
-
         // The start stops at player generation (no player prefab exists); the test does the rest of it.
         private DiContainer StageInBossArea(int areas)
         {
@@ -363,19 +191,7 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void AStartedStageMakesThePadsPlayerFromItsPrefabLoadsAreaOneAndPlays()
         {
-            // The model the player loads by its address, with the animations its first states play (it falls: nothing grounds it here).
-            var locomotion = Make<Float1ControllerTransitionAssetPair>(("key", "Locomotion"), ("assetTransition", new Float1ControllerTransitionAsset.UnShared { Asset = ScriptableObject.CreateInstance<Float1ControllerTransitionAsset>() }));
-            var clips = new[] { "Falling01", "Landing01" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
-            var animations = Make<PlayerAnimationAssetList>(("assetPairs", clips.ToArray()), ("float1AssetPairs", new[] { locomotion }));
-            var model = Wiring.Wire(Prefabs.Create("NickModel", typeof(PlayerModel), typeof(AnimancerComponent), typeof(PlayerAccessoryChanger)));
-            Set(model.GetComponent<PlayerModel>(), ("animationAssetList", animations));
-            var project = Project(StageList(1), Make<PlayerModelPrefabListData>(("defaultModels", new[] { new AssetReferenceGameObject(model.name) })));
-            // The player prefab as its file holds it: ZenAutoInjecter, its GameObjectContext with IngamePlayerInstaller, the Player and its parts.
-            playerPrefab = Wiring.Wire(Prefabs.Create("Nick", typeof(ZenAutoInjecter), typeof(GameObjectContext), typeof(IngamePlayerInstaller), typeof(Player), typeof(PlayerGameState), typeof(PlayerGamingInputRaw),
-                typeof(PlayerGamingInput), typeof(KinematicCharacterMotor), typeof(PlayerCharacterController), typeof(PlayerJumpAction), typeof(PlayerKickAction), typeof(PlayerDribbleAction), typeof(PlayerDrillKick),
-                typeof(PlayerIceShooter), typeof(PlayerWrapper), typeof(PlayerDamageReaction), typeof(PlayerGaugeCharger), typeof(PlayerFollowPoint), typeof(PlayerStepAction), typeof(PlayerAim), typeof(PlayerKnockBacker),
-                typeof(AnimancerTransitionHolder), typeof(PlayerWarp), typeof(PlayerEffects), typeof(ParticleEmmisionController), typeof(PlayerHolder), typeof(PlayerGimmickReciever), typeof(TagObjectDetector), typeof(PlayerKickableFocus),
-                typeof(PlayerKickEffect), typeof(PlayerRotator), typeof(TriggerEventObserver), typeof(PlayerDamageReciever), typeof(PlayerInvincibleBlinker), typeof(PlayerIceTrapSpawner), typeof(ParticleSystem), typeof(BoxCollider)));
+            var project = Project(StageList(1));
             StageCommon(StageList(1));
             Area("W1S1A1", false);
             // The pad claimed at the title.
