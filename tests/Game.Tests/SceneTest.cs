@@ -24,6 +24,8 @@ namespace Gardador.SBW.Tests
         protected readonly List<UnityAction<Scene, LoadSceneMode>> sceneHooks = new();
         protected DiContainer stage;
         protected GameObject PlayerPrefab;
+        // More page prefabs that StageCommon's page containers load.
+        protected readonly List<GameObject> StagePages = new();
 
         protected SceneTest()
         {
@@ -77,6 +79,7 @@ namespace Gardador.SBW.Tests
                 typeof(PlayerGamingInput), typeof(KinematicCharacterMotor), typeof(PlayerCharacterController), typeof(PlayerJumpAction), typeof(PlayerKickAction), typeof(PlayerDribbleAction), typeof(PlayerDrillKick),
                 typeof(PlayerIceShooter), typeof(PlayerWrapper), typeof(PlayerDamageReaction), typeof(PlayerGaugeCharger), typeof(PlayerFollowPoint), typeof(PlayerStepAction), typeof(PlayerAim), typeof(PlayerKnockBacker),
                 typeof(AnimancerTransitionHolder), typeof(PlayerWarp), typeof(PlayerEffects), typeof(ParticleEmmisionController), typeof(PlayerHolder), typeof(PlayerGimmickReciever), typeof(TagObjectDetector), typeof(PlayerKickableFocus),
+                typeof(PlayerItemPicker), typeof(PlayerMenuOpenTrigger),
                 typeof(PlayerKickEffect), typeof(PlayerRotator), typeof(TriggerEventObserver), typeof(PlayerDamageReciever), typeof(PlayerInvincibleBlinker), typeof(PlayerIceTrapSpawner), typeof(ParticleSystem), typeof(BoxCollider)));
         }
 
@@ -190,6 +193,7 @@ namespace Gardador.SBW.Tests
                 Set(players.AddComponent<ZenjectBinding>(), ("_components", new Component[] { generator }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
                 Set(InScene(scene, new GameObject("PostIngame")).AddComponent<PostIngameSequencer>(), ("unlockItemSceneReference", new AssetReferenceScene("UnlockItem")));
                 var pages = new[] { "Result", "GameOver" }.Select(page => Prefabs.Create(page, typeof(RectTransform), typeof(Page))).ToList();
+                pages.AddRange(StagePages);
                 InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
                 InScene(scene, Wiring.InGameStart(pages, "Main", hudKeys));
             }, context =>

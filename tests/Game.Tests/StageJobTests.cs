@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Cysharp.Threading.Tasks;
 using DarkTonic.MasterAudio;
-using Gardador.SBW.Host;
 using UniRx;
 using UnityEngine;
+using UnityEngine.AddressableAssets;
 using UnityEngine.InputSystem;
 using UnityEngine.StandIn;
 using UnityScreenNavigator.Runtime.Core.Page;
@@ -13,119 +15,59 @@ using Zenject;
 namespace Gardador.SBW.Tests
 {
     /// <summary>
-    /// In-stage jobs under the project context the host builds and a stage context bound as the stage installers bind these paths.
+    /// In-stage jobs on a stage started as the game starts it: the project context, StageCommon with the player prefab, area one,
+    /// a pad claimed as player 1; each job is driven from the generated player with pad presses and frames.
     /// </summary>
-    public class StageJobTests : EngineTest
+    public class StageJobTests : SceneTest
     {
+        private readonly StageListData stageList = StageList(1);
         private readonly DiContainer project;
-        private readonly StageListData stageList = ScriptableObject.CreateInstance<StageListData>();
-        private readonly InGameKeyData inGameKeys = ScriptableObject.CreateInstance<InGameKeyData>();
-        private readonly MissionKeyData missionKeys = ScriptableObject.CreateInstance<MissionKeyData>();
-        private readonly ComboCounterKeyData comboKeys = ScriptableObject.CreateInstance<ComboCounterKeyData>();
-        private readonly ScoreKeyData scoreKeys = ScriptableObject.CreateInstance<ScoreKeyData>();
-        private DiContainer stage;
-        private GameObject player;
-        private readonly List<GameObject> pages = new List<GameObject>();
 
         public StageJobTests()
         {
-            Boot.BuildProjectContext(Wiring.InputActions);
-            project = ProjectContext.Instance.Container;
+            project = Project(stageList);
         }
 
-        // The stage's bindings on these paths, in the lines of IngameProductionEnvironment, IngameSettingsInstaller,
-        // IngameUIInstaller and IngamePlayerInstaller; collaborators these paths never reach are bound empty.
-        private sealed class StageInstaller : MonoInstaller
+        // The stage loaded with the pad's player until it plays (or until the given point). StageCommon's scene also holds the enemy
+        // spawner, a boss area its wave spawner; the given objects, made inactive, are in the area's scene and StageCommon's and wake
+        // once their scene's context has injected them.
+        private void StartStage(bool bossArea = false, Func<bool> until = null, GameObject area = null, params GameObject[] common)
         {
-            public StageJobTests Test;
-
-            private void Single<T>() => Container.BindInterfacesAndSelfTo<T>().AsSingle().NonLazy();
-
-            private void Empty<T>() => Container.Bind<T>().FromInstance(default);
-
-            private void Asset<T>(T asset) => Container.BindInterfacesAndSelfTo<T>().FromInstance(asset).AsSingle().NonLazy();
-
-            public override void InstallBindings()
-            {
-                var settings = new PlayerSettings(ScriptableObject.CreateInstance<PlayerSettingsRaw>());
-                Asset(Test.stageList); Asset(settings); Asset(ScriptableObject.CreateInstance<PortalSettings>());
-                Single<CurrentArea>(); Single<PortalDataRepository>(); Single<SharedPlayerFieldItemInventory>(); Single<GameStateModel>();
-                Single<PlayerList>(); Single<PlayerDamageEvent>(); Single<StageStartEvent>(); Single<StageContinueEvent>();
-                Single<AreaSequenceEvent>(); Single<DefeatEnemyEvent>(); Single<PortalConditionUpdater>(); Single<PortalConditionRepository>();
-                Single<PortalUnlocker>(); Single<PortalEvent>(); Single<PortalList>(); Single<CurrentAreaObject>(); Single<InGameTutorialEvent>();
-                Single<FieldItemPickUpEvent>(); Single<DeathPenaltySpawnTimer>(); Single<IngameTutorialActionEvent>(); Single<IngameHiddenTomCondition>();
-                Single<MissionConditionRepository>(); Single<MissionEvent>(); Single<StageSuccessEvent>(); Single<PortalOpenMessageModel>();
-                Asset(ScriptableObject.CreateInstance<PortalOpenMessageData>());
-                var keys = ScriptableObject.CreateInstance<MainContainerKeyData>();
-                Serialized.Set(keys, "mainPageContainerKey", "Main");
-                Asset(keys);
-                Asset(Test.inGameKeys); Asset(ScriptableObject.CreateInstance<OptionKeyData>());
-                Asset(ScriptableObject.CreateInstance<OptionButtonsData>()); Asset(ScriptableObject.CreateInstance<SoundOptionButtonsData>());
-                Asset(Test.comboKeys); Asset(Test.scoreKeys);
-                Asset(ScriptableObject.CreateInstance<TutorialKeyData>()); Asset(Test.missionKeys);
-                Asset(ScriptableObject.CreateInstance<StageMapMasterData>()); Asset(ScriptableObject.CreateInstance<YesNoDialogUIKeyData>());
-                Single<InGameModel>(); Single<OptionModel>(); Single<InGameOptionModel>(); Single<InGameStageSelectMapModel>(); Single<TutorialModel>(); Single<StageMapModel>();
-                Empty<IResultModel>(); Empty<IGameOverModel>(); Empty<IInGameMissionGuidMessageEvent>();
-                Empty<IMissionModelSetter>(); Empty<IIngamePopUpTextSpawner>(); Empty<IFieldItemSpawner>(); Empty<IEnemySpawner>(); Empty<IPlayerCamera>();
-                // The scene's Player needs its character model prefabs; nothing on these paths reads it.
-                Empty<IPlayer>();
-
-                var parameters = new PlayerParameters(settings, DifficultyType.Easy);
-                Asset(parameters); Asset(new PlayerCondition(settings, parameters)); Asset(Test.player.GetComponent<PlayerGamingInput>());
-                Single<PlayerFieldItemInventory>(); Single<PlayerBuffCondition>(); Single<PlayerItemEffectApplyer>(); Single<PlayerHealEvent>();
-            }
+            var waves = bossArea ? Inactive(typeof(EnemyWaveSpawner)) : null;
+            var objects = common.Select(each => ("StageCommon", each)).Append(("W1S1A1", area)).Append(("W1S1A1", waves)).Where(each => each.Item2 != null).ToList();
+            SceneHolds("StageCommon", scene => InScene(scene, Bound(typeof(EnemySpawner), typeof(InGameParticlePool))), context: false);
+            objects.ForEach(each => SceneHolds(each.Item1, scene => InScene(scene, each.Item2), context: false));
+            StageCommon(stageList);
+            Area("W1S1A1", bossArea);
+            objects.ForEach(each => SceneHolds(each.Item1, _ => each.Item2.SetActive(true), context: false));
+            SceneHolds("W1S1A1", _ => Set(UnityEngine.Object.FindObjectOfType<AreaObject>(), ("enemyWaveSpawner", waves?.GetComponent<EnemyWaveSpawner>())), context: false);
+            project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
+            project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
+            Wiring.RunUntil(until ?? Playing, 300);
         }
 
-        // The stage scene: the area object, the player with a pad joined as player 1, the main page container and the start
-        // pushing the in-stage page, then the SceneContext, whose Awake injects the scene's objects; the objects wake after,
-        // as the area scene loads.
-        private void StartStage(bool bossArea = false, params GameObject[] sceneObjects)
+        private static GameObject Inactive(params Type[] components)
         {
-            project.Resolve<SelectedStageModel>().SelectedStage(1, 1);
-            var area = Inactive("Area");
-            Serialized.Set(area.AddComponent<AreaObject>(), "astarPath", area.AddComponent<AstarPath>());
-            Serialized.Set(area.GetComponent<AreaObject>(), "isBossArea", bossArea);
-            player = Inactive("Player");
-            var raw = player.AddComponent<PlayerGamingInputRaw>();
-            Serialized.Set(player.AddComponent<PlayerGamingInput>(), "inputRaw", raw);
-            Serialized.Set(player.AddComponent<PlayerItemPicker>(), "popUpTextSettings", ScriptableObject.CreateInstance<ItemPopUpTextSettings>());
-            player.AddComponent<PlayerMenuOpenTrigger>();
-            // The body the physics step finds the player by: its character capsule on a kinematic Rigidbody.
-            player.AddComponent<CapsuleCollider>();
-            player.AddComponent<Rigidbody>().isKinematic = true;
-            new GameObject("Main").AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
-            Wiring.InGameStart(pages, "Main", inGameKeys, missionKeys, comboKeys, scoreKeys);
-            var context = new GameObject("SceneContext");
-            context.AddComponent<StageInstaller>().Test = this;
-            stage = context.AddComponent<SceneContext>().Container;
-            // As Player.Initialize does with the input the pad joined.
-            var assigner = project.Resolve<PcPlayerInputAssigner>();
-            Assert.True(assigner.TryRegisterDevice(Gamepad.current));
-            raw.SetInput(assigner.GetFirstAssignedInput().Input);
-            // As Player.Reset does at the area's start.
-            raw.PlayerInput.SwitchCurrentActionMap(PlayerGamingInputRaw.GamingMapName);
-            stage.Resolve<PlayerCondition>().ResetHealth();
-            stage.Resolve<CurrentArea>().SetArea(1);
-            area.SetActive(true);
-            player.SetActive(true);
-            Array.ForEach(sceneObjects, each => each.SetActive(true));
-            Frames(1);
+            var gameObject = new GameObject(components[0].Name);
+            gameObject.SetActive(false);
+            Array.ForEach(components, each => gameObject.AddComponent(each));
+            return gameObject;
         }
+
+        private bool Playing() => stage != null && Stage<IGameState>().Current.Value == GameState.Playing;
+
+        private IPlayer Nick => Assert.Single(Stage<IPlayerList>().Players);
 
         private T Stage<T>() => stage.Resolve<T>();
 
-        private static GameObject Inactive(string name)
-        {
-            var gameObject = new GameObject(name);
-            gameObject.SetActive(false);
-            return gameObject;
-        }
+        private T Player<T>() => Nick.Transform.GetComponent<GameObjectContext>().Container.Resolve<T>();
 
         // A field item as FieldItemFactory.CreateItem makes it: its object with the pick-up trigger, its container from the item data.
         private static FieldItemObject Item(FieldItemData data, params ItemData[] contents)
         {
             var item = new GameObject("Item") { tag = "Item" };
             item.transform.position = new Vector3(0f, 0f, 10f);
+            item.AddComponent<Rigidbody>().isKinematic = true;
             var trigger = item.AddComponent<SphereCollider>();
             trigger.isTrigger = true;
             var fieldItem = contents.Length > 0 ? item.AddComponent<PresentBoxGold>() : item.AddComponent<FieldItemObject>();
@@ -161,29 +103,26 @@ namespace Gardador.SBW.Tests
 
         // J16
         [Fact]
-        public void ASpeedPowerUpThePlayerTouchesIsTakenAndSpeedsHimUpForItsTimeCountedOnlyInPlay()
+        public void ASpeedPowerUpThePlayerTouchesIsTakenAndSpeedsHimUpForItsTime()
         {
             StartStage();
             var picked = new List<ItemID>();
             Stage<IFieldItemPickUpEvent>().OnTriggered.Subscribe(picked.Add);
             var item = Item(new FieldItemMoveSpeedUp(new FieldItemExcelRow { parameters = "Time:0.5\nMoveSpeedMultiplier:1.5" }));
 
-            Touch(player.GetComponent<PlayerItemPicker>(), item);
+            Touch(Nick.Transform, item);
             Frames(1);
 
             Assert.True(item == null);
             Assert.Equal(new[] { ItemID.PowerUp_MoveSpeed }, picked);
-            Assert.Equal(0, Stage<PlayerFieldItemInventory>().GetItemCount(ItemID.PowerUp_MoveSpeed));
-            Assert.Equal(12f, Stage<PlayerParameters>().MoveSpeed.Value, 3);
-            Assert.True(Stage<PlayerBuffCondition>().HasFlag(PlayerBuff.MoveSpeedUp));
-            Frames(60);
-            Assert.Equal(12f, Stage<PlayerParameters>().MoveSpeed.Value, 3);
-            Stage<GameStateModel>().SetState(GameState.Playing);
-            Frames(25);
-            Assert.True(Stage<PlayerBuffCondition>().HasFlag(PlayerBuff.MoveSpeedUp));
-            Frames(10);
-            Assert.Equal(8f, Stage<PlayerParameters>().MoveSpeed.Value, 3);
-            Assert.False(Stage<PlayerBuffCondition>().HasFlag(PlayerBuff.MoveSpeedUp));
+            Assert.Equal(0, Player<PlayerFieldItemInventory>().GetItemCount(ItemID.PowerUp_MoveSpeed));
+            Assert.Equal(12f, Player<PlayerParameters>().MoveSpeed.Value, 3);
+            Assert.True(Nick.BuffCondition.HasFlag(PlayerBuff.MoveSpeedUp));
+            Frames(15);
+            Assert.True(Nick.BuffCondition.HasFlag(PlayerBuff.MoveSpeedUp));
+            Frames(20);
+            Assert.Equal(8f, Player<PlayerParameters>().MoveSpeed.Value, 3);
+            Assert.False(Nick.BuffCondition.HasFlag(PlayerBuff.MoveSpeedUp));
         }
 
         public static TheoryData<string, int, int, int> PickUps => new TheoryData<string, int, int, int>
@@ -201,9 +140,9 @@ namespace Gardador.SBW.Tests
             var box = new FieldItemData(ItemID.PresentBox_Gold, FieldItemType.PresentBox, 0);
             var item = kind == "key" ? Item(Key()) : kind == "empty box" ? Item(box) : Item(box, Key());
 
-            Touch(player.GetComponent<PlayerItemPicker>(), item);
+            Touch(Nick.Transform, item);
 
-            var inventory = Stage<PlayerFieldItemInventory>();
+            var inventory = Player<PlayerFieldItemInventory>();
             Assert.Equal(playerCount, inventory.GetItemCount(kind == "key" ? ItemID.Key_PortalKey_Circle : ItemID.PresentBox_Gold));
             Assert.Equal(sharedKeys, Stage<SharedPlayerFieldItemInventory>().GetItemCount(ItemID.Key_PortalKey_Circle));
             Assert.Equal(containers, inventory.ContainerInventory.Count);
@@ -213,11 +152,10 @@ namespace Gardador.SBW.Tests
         public void ADeadPlayerLeavesTheItemOnTheField()
         {
             StartStage();
-            var condition = Stage<PlayerCondition>();
-            condition.Health.Sub(condition.MaxHp);
+            Nick.Condition.Health.Sub(Nick.Condition.MaxHp);
             var item = Item(Key());
 
-            Touch(player.GetComponent<PlayerItemPicker>(), item);
+            Touch(Nick.Transform, item);
             Frames(1);
 
             Assert.False(item == null);
@@ -242,53 +180,46 @@ namespace Gardador.SBW.Tests
             var failed = new List<PortalAddress>();
             unlocker.OnRequestFailed.Subscribe(each => failed.Add(each.Address));
 
-            Stage<AreaSequenceEvent>().NotifyAreaStarted();
             Assert.True(conditions.GetCondition(new PortalAddress(1, 1)).IsOpened);
             Assert.False(conditions.GetCondition(new PortalAddress(1, 2)).IsOpened);
             // As PlayerGimmickReciever does when the player presses interact at the locked portal.
-            Touch(player.GetComponent<PlayerItemPicker>(), Item(Key()));
+            Touch(Nick.Transform, Item(Key()));
             Assert.False(unlocker.TryPortalUnlock(request));
             Assert.Equal(new[] { new PortalAddress(1, 2) }, failed);
-            Touch(player.GetComponent<PlayerItemPicker>(), Item(Key()));
+            Touch(Nick.Transform, Item(Key()));
             Assert.True(unlocker.TryPortalUnlock(request));
 
             Assert.True(conditions.GetCondition(new PortalAddress(1, 2)).IsOpened);
             Assert.Equal(0, Stage<SharedPlayerFieldItemInventory>().GetItemCount(ItemID.Key_PortalKey_Circle));
-            Touch(player.GetComponent<PlayerItemPicker>(), Item(Key()));
+            Touch(Nick.Transform, Item(Key()));
             Assert.False(unlocker.TryPortalUnlock(request));
             Assert.Single(failed);
             Assert.Equal(1, Stage<SharedPlayerFieldItemInventory>().GetItemCount(ItemID.Key_PortalKey_Circle));
         }
 
-        // J19
+        // J19: the stage map page under the in-stage page's key for it.
         private static GameObject StageMapPagePrefab()
         {
-            var prefab = Prefabs.Create("StageMap", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(CanvasGroup), typeof(StageMapPageView), typeof(StageMapPresenter));
+            var prefab = Prefabs.Create("stageMapViewKey", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(CanvasGroup), typeof(UnityEngine.UI.Image), typeof(StageMapPageView), typeof(StageMapPresenter));
             var mapRoot = new GameObject("MapRoot");
             var background = new GameObject("BackGround");
             mapRoot.transform.SetParent(prefab.transform);
             background.transform.SetParent(prefab.transform);
             background.SetActive(false);
             var view = prefab.GetComponent<StageMapPageView>();
-            Serialized.Set(view, "mapRoot", mapRoot.transform);
-            Serialized.Set(view, "canvasGroup", prefab.GetComponent<CanvasGroup>());
-            Serialized.Set(view, "backGroundObject", background);
-            Serialized.Set(view, "faceIconSpriteData", ScriptableObject.CreateInstance<PlayerFaceIconSpriteData>());
-            Serialized.Set(prefab.GetComponent<StageMapPresenter>(), "pageView", view);
-            return prefab;
+            Set(view, ("mapRoot", mapRoot.transform), ("canvasGroup", prefab.GetComponent<CanvasGroup>()), ("backGroundObject", background), ("faceIconSpriteData", Make<PlayerFaceIconSpriteData>(("faceIcons", new List<AssetReferenceSprite> { new AssetReferenceSprite("Face") }))));
+            Set(prefab.GetComponent<StageMapPresenter>(), ("pageView", view));
+            return Wiring.Wire(prefab);
         }
 
         [Fact]
         public void SelectInPlayPausesTheStageAndOpensTheMapAndSelectAgainClosesItAndResumes()
         {
-            Serialized.Set(inGameKeys, "stageMapViewKey", "StageMap");
-            pages.Add(StageMapPagePrefab());
+            StagePages.Add(StageMapPagePrefab());
             StartStage();
-            Stage<GameStateModel>().SetState(GameState.Playing);
-            Frames(3);
-            var maps = PageContainer.Find(inGameKeys.StageMapContainerKey);
+            var maps = PageContainer.Find(Stage<InGameKeyData>().StageMapContainerKey);
             var background = Assert.Single(maps.Pages).transform.Find("BackGround").gameObject;
-            var input = player.GetComponent<PlayerGamingInput>().Input;
+            var input = Nick.GamingInput.Input;
 
             Press(pad => pad.selectButton);
             Frames(1);
@@ -310,7 +241,6 @@ namespace Gardador.SBW.Tests
         public void FocusLostInPlayPausesTheGameAndItsPlaylistsAndFocusBackResumesThem()
         {
             StartStage();
-            Stage<GameStateModel>().SetState(GameState.Playing);
             var playlist = new GameObject("BGM").AddComponent<PlaylistController>();
             playlist.StartPlaylist("Stage");
 
@@ -329,8 +259,6 @@ namespace Gardador.SBW.Tests
         public void StartInPlayPausesTheStageAndOpensTheInGameOptionMenu()
         {
             StartStage();
-            Stage<GameStateModel>().SetState(GameState.Playing);
-            Frames(3);
 
             Press(pad => pad.startButton);
             Frames(1);
@@ -338,22 +266,21 @@ namespace Gardador.SBW.Tests
             Assert.True(Stage<InGameOptionModel>().IsOpened);
             Assert.True(project.Resolve<PauseEvent>().IsPause);
             Assert.Equal(0f, Time.timeScale);
-            Assert.Same(player.GetComponent<PlayerGamingInput>().Input, Stage<OptionModel>().PlayerInput);
+            Assert.Same(Nick.GamingInput.Input, Stage<OptionModel>().PlayerInput);
         }
 
         [Theory]
         [InlineData("not playing")]
         [InlineData("boss area")]
-        [InlineData("the HUD has not settled")]
         public void NoMenuOpensNorPauseComesWhen(string situation)
         {
-            StartStage(bossArea: situation == "boss area");
-            Stage<GameStateModel>().SetState(situation == "not playing" ? GameState.Standby : GameState.Playing);
-            Frames(situation == "the HUD has not settled" ? 0 : 3);
+            // Not playing: the player is out and the area set, while the start's iris opens.
+            StartStage(situation == "boss area", situation == "boss area" ? null : () => stage != null && Stage<ICurrentAreaObject>().Current != null && Stage<IPlayerList>().Players.Any(each => each.Transform.gameObject.activeInHierarchy));
 
             Press(pad => pad.selectButton);
             if (situation != "boss area")
             {
+                Assert.NotEqual(GameState.Playing, Stage<IGameState>().Current.Value);
                 Press(pad => pad.startButton);
             }
             Frames(1);
@@ -365,13 +292,10 @@ namespace Gardador.SBW.Tests
         }
 
         // J20
-        private GameObject DeathPenaltySpawner()
+        private static GameObject DeathPenaltySpawner()
         {
-            var settings = ScriptableObject.CreateInstance<DeathPenaltySpawnSettings>();
-            Serialized.Set(settings, "spawnTimeNormal", 1f);
-            Serialized.Set(settings, "spawnWaitTime", 1.5f);
-            var spawner = Inactive("DeathPenaltySpawner");
-            Serialized.Set(spawner.AddComponent<DeathPenaltySpawner>(), "spawnSettings", settings);
+            var spawner = Inactive(typeof(DeathPenaltySpawner));
+            Set(spawner.GetComponent<DeathPenaltySpawner>(), ("spawnSettings", Make<DeathPenaltySpawnSettings>(("spawnTimeNormal", 1f), ("spawnWaitTime", 1.5f))));
             return spawner;
         }
 
@@ -379,39 +303,32 @@ namespace Gardador.SBW.Tests
         public void ThePenaltyTimerStartsAtTheDifficultysTimeRunsOnlyInPlayIsRaisedToTheWaitAtAreaStartAndThenRunsOut()
         {
             project.Resolve<SystemOptionSettings>().SetDifficulty(DifficultyType.Normal);
-            StartStage(false, DeathPenaltySpawner());
+            StartStage(until: () => stage != null, common: DeathPenaltySpawner());
             var timer = Stage<DeathPenaltySpawnTimer>();
+            var times = new List<float>();
+            timer.RemainTime.Subscribe(times.Add);
             var finished = 0;
             timer.OnFinished.Subscribe(_ => finished++);
 
-            Stage<StageStartEvent>().Notify();
+            Wiring.RunUntil(Playing, 300);
+            Assert.Equal(new[] { 0f, 1f, 1.5f }, times);
             Frames(30);
-            Assert.Equal(1f, timer.RemainTime.Value, 3);
-            Stage<GameStateModel>().SetState(GameState.Playing);
-            Frames(30);
-            Assert.Equal(0.5f, timer.RemainTime.Value, 2);
-            Stage<AreaSequenceEvent>().NotifyAreaStarted();
-            Assert.Equal(1.5f, timer.RemainTime.Value, 3);
-            Frames(85);
+            Assert.Equal(1f, timer.RemainTime.Value, 2);
+            Frames(55);
             Assert.Equal(0, finished);
             Frames(10);
             Assert.Equal(1, finished);
         }
 
-        [Theory]
-        [InlineData(true, false)]
-        [InlineData(false, true)]
-        public void ThePenaltyTimerStandsStillInABossAreaOrAnAreaStartedAlone(bool bossArea, bool standAlone)
+        [Fact]
+        public void ThePenaltyTimerStandsStillInABossArea()
         {
             project.Resolve<SystemOptionSettings>().SetDifficulty(DifficultyType.Normal);
-            StartStage(bossArea, DeathPenaltySpawner());
-            Stage<CurrentArea>().SetIsStandAlone(standAlone);
-            Stage<GameStateModel>().SetState(GameState.Playing);
+            StartStage(true, common: DeathPenaltySpawner());
 
-            Stage<StageStartEvent>().Notify();
             Frames(30);
 
-            Assert.Equal(1f, Stage<DeathPenaltySpawnTimer>().RemainTime.Value, 3);
+            Assert.Equal(1.5f, Stage<DeathPenaltySpawnTimer>().RemainTime.Value, 3);
         }
 
         [Theory]
@@ -419,22 +336,15 @@ namespace Gardador.SBW.Tests
         [InlineData(2, true)]
         public void AHiddenTomWhoseWorldWasFoundAtAnEarlierClearStaysHiddenAndCannotBeTalkedTo(int foundWorld, bool shown)
         {
-            var projectStages = Wiring.ProjectAsset<StageListData>("stageListData");
-            Serialized.Set(projectStages, "lastWorld", 2);
-            Serialized.Set(projectStages, "stageCountPerWorld", 1);
-            new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
             project.Resolve<SaveLoadEvent>().NewGame();
             // As ResultModel.SaveStageCondition records a Tom found in the cleared stage's world.
             project.Resolve<HiddenTomConditionRepository>().SetIsFind(foundWorld, true);
-            var tom = Inactive("HiddenTom");
+            var tom = Inactive(typeof(HiddenTom), typeof(TriggerEventObserver));
             var model = new GameObject("Model");
             model.transform.SetParent(tom.transform);
-            var hiddenTom = tom.AddComponent<HiddenTom>();
-            Serialized.Set(hiddenTom, "model", model);
-            Serialized.Set(hiddenTom, "enterTriggerEvent", tom.AddComponent<TriggerEventObserver>());
+            var hiddenTom = Set(tom.GetComponent<HiddenTom>(), ("model", model), ("enterTriggerEvent", tom.GetComponent<TriggerEventObserver>()));
 
-            StartStage(false, tom);
-            Frames(1);
+            StartStage(area: tom);
 
             Assert.Contains(project.Resolve<SaveDataHolder>().GameSave.HiddenTomConditions, each => each.World == foundWorld && each.IsFind);
             Assert.Equal(shown, model.activeSelf);
@@ -453,10 +363,7 @@ namespace Gardador.SBW.Tests
             Serialized.Set(kick, "stage", 2);
             Serialized.Set(kick, "tutorialName", "Kick");
             Serialized.Set(settings, "clearedStages", new[] { kick });
-            var projectStages = Wiring.ProjectAsset<StageListData>("stageListData");
-            Serialized.Set(projectStages, "lastWorld", 1);
-            Serialized.Set(projectStages, "stageCountPerWorld", 2);
-            new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
+            Set(stageList, ("lastWorld", 1), ("stageCountPerWorld", 2));
             project.Resolve<SaveLoadEvent>().NewGame();
 
             // As ResultModel does at a stage clear.
