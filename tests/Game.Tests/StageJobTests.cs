@@ -37,6 +37,8 @@ namespace Gardador.SBW.Tests
             var objects = common.Select(each => ("StageCommon", each)).Append(("W1S1A1", area)).Append(("W1S1A1", waves)).Where(each => each.Item2 != null).ToList();
             SceneHolds("StageCommon", scene => InScene(scene, Bound(typeof(EnemySpawner), typeof(InGameParticlePool))), context: false);
             objects.ForEach(each => SceneHolds(each.Item1, scene => InScene(scene, each.Item2), context: false));
+            // The player prefab with its tag, by which portals and Tom know the player.
+            (PlayerPrefab = NickPrefab()).tag = "Player";
             StageCommon(stageList);
             Area("W1S1A1", bossArea);
             objects.ForEach(each => SceneHolds(each.Item1, _ => each.Item2.SetActive(true), context: false));
@@ -56,13 +58,17 @@ namespace Gardador.SBW.Tests
 
         private bool Playing() => stage != null && Stage<IGameState>().Current.Value == GameState.Playing;
 
+        // While the start's iris opens: the area is set and the player is out, but the stage does not play yet.
+        private bool IrisOpening() => stage != null && Stage<ICurrentAreaObject>().Current != null && Stage<IPlayerList>().Players.Any(each => each.Transform.gameObject.activeInHierarchy);
+
         private IPlayer Nick => Assert.Single(Stage<IPlayerList>().Players);
 
         private T Stage<T>() => stage.Resolve<T>();
 
         private T Player<T>() => Nick.Transform.GetComponent<GameObjectContext>().Container.Resolve<T>();
 
-        // A field item as FieldItemFactory.CreateItem makes it: its object with the pick-up trigger, its container from the item data.
+        // A field item as FieldItemFactory.CreateItem makes it: its object with the pick-up trigger on a kinematic body (by which the
+        // physics step pairs it with the player), its container from the item data.
         private static FieldItemObject Item(FieldItemData data, params ItemData[] contents)
         {
             var item = new GameObject("Item") { tag = "Item" };
@@ -80,10 +86,10 @@ namespace Gardador.SBW.Tests
             return fieldItem;
         }
 
-        // The other is carried onto the receiver and frames run until a physics step has passed, which sends OnTriggerEnter.
-        private static void Touch(Component receiver, Component other)
+        // The item is carried onto the player and frames run until a physics step has passed, which sends OnTriggerEnter.
+        private void Touch(Component item)
         {
-            other.transform.position = receiver.transform.position;
+            item.transform.position = Nick.Transform.position;
             var lastStep = Time.fixedTime;
             for (var frame = 0; frame < 10 && Time.fixedTime == lastStep; frame++)
             {
@@ -103,14 +109,14 @@ namespace Gardador.SBW.Tests
 
         // J16
         [Fact]
-        public void ASpeedPowerUpThePlayerTouchesIsTakenAndSpeedsHimUpForItsTime()
+        public void ASpeedPowerUpThePlayerTouchesIsTakenAndSpeedsHimUpForItsTimeCountedOnlyInPlay()
         {
-            StartStage();
+            StartStage(until: IrisOpening);
             var picked = new List<ItemID>();
             Stage<IFieldItemPickUpEvent>().OnTriggered.Subscribe(picked.Add);
             var item = Item(new FieldItemMoveSpeedUp(new FieldItemExcelRow { parameters = "Time:0.5\nMoveSpeedMultiplier:1.5" }));
 
-            Touch(Nick.Transform, item);
+            Touch(item);
             Frames(1);
 
             Assert.True(item == null);
@@ -118,9 +124,11 @@ namespace Gardador.SBW.Tests
             Assert.Equal(0, Player<PlayerFieldItemInventory>().GetItemCount(ItemID.PowerUp_MoveSpeed));
             Assert.Equal(12f, Player<PlayerParameters>().MoveSpeed.Value, 3);
             Assert.True(Nick.BuffCondition.HasFlag(PlayerBuff.MoveSpeedUp));
-            Frames(15);
+            Wiring.RunUntil(Playing);
+            Assert.Equal(12f, Player<PlayerParameters>().MoveSpeed.Value, 3);
+            Frames(25);
             Assert.True(Nick.BuffCondition.HasFlag(PlayerBuff.MoveSpeedUp));
-            Frames(20);
+            Frames(10);
             Assert.Equal(8f, Player<PlayerParameters>().MoveSpeed.Value, 3);
             Assert.False(Nick.BuffCondition.HasFlag(PlayerBuff.MoveSpeedUp));
         }
@@ -140,7 +148,7 @@ namespace Gardador.SBW.Tests
             var box = new FieldItemData(ItemID.PresentBox_Gold, FieldItemType.PresentBox, 0);
             var item = kind == "key" ? Item(Key()) : kind == "empty box" ? Item(box) : Item(box, Key());
 
-            Touch(Nick.Transform, item);
+            Touch(item);
 
             var inventory = Player<PlayerFieldItemInventory>();
             Assert.Equal(playerCount, inventory.GetItemCount(kind == "key" ? ItemID.Key_PortalKey_Circle : ItemID.PresentBox_Gold));
@@ -155,7 +163,7 @@ namespace Gardador.SBW.Tests
             Nick.Condition.Health.Sub(Nick.Condition.MaxHp);
             var item = Item(Key());
 
-            Touch(Nick.Transform, item);
+            Touch(item);
             Frames(1);
 
             Assert.False(item == null);
@@ -167,32 +175,45 @@ namespace Gardador.SBW.Tests
         private static PortalData Portal(int number, string unlockKey) =>
             new PortalData(new StagePortalExcelRow { area = 1, number = number, isBootedFromTheBeginning = true, unlockKey = unlockKey });
 
+        // A warp portal as its prefab holds it: its trigger, unlock director, charger, lock icons and parts.
+        private static GameObject WarpPortal(int number)
+        {
+            var portal = Inactive(typeof(BoxCollider), typeof(Rigidbody), typeof(TriggerEventObserver), typeof(WarpPortal), typeof(PortalUnlockDirector), typeof(PortalCharger), typeof(PortalLockIconView),
+                typeof(ConsumeItemIcon), typeof(UnityEngine.UI.Image), typeof(TMPro.TextMeshProUGUI), typeof(Animancer.AnimancerComponent), typeof(DG.Tweening.DOTweenAnimation));
+            portal.GetComponent<BoxCollider>().isTrigger = true;
+            portal.GetComponent<Rigidbody>().isKinematic = true;
+            portal.transform.position = new Vector3(0f, 0f, 20f);
+            Set(portal.GetComponent<WarpPortal>(), ("portalNumber", number));
+            return Wiring.Wire(portal);
+        }
+
         [Fact]
         public void AtAreaStartAKeylessPortalOpensAndAKeyedOneOpensOnlyOnceThePlayersPickedUpKeysPayForIt()
         {
             var structure = new StageStructure(1, 1);
             structure.SetPortalDatas(new[] { Portal(1, null), Portal(2, "Key_PortalKey_Circle@2") });
             Serialized.Set(stageList, "stageStructureDatas", new[] { structure });
-            StartStage();
+            var portal = WarpPortal(2);
+            StartStage(area: portal);
             var conditions = Stage<PortalConditionRepository>();
-            var unlocker = Stage<PortalUnlocker>();
-            var request = new PortalUnlockRequest(new PortalAddress(1, 2));
             var failed = new List<PortalAddress>();
-            unlocker.OnRequestFailed.Subscribe(each => failed.Add(each.Address));
-
+            Stage<PortalUnlocker>().OnRequestFailed.Subscribe(each => failed.Add(each.Address));
             Assert.True(conditions.GetCondition(new PortalAddress(1, 1)).IsOpened);
             Assert.False(conditions.GetCondition(new PortalAddress(1, 2)).IsOpened);
-            // As PlayerGimmickReciever does when the player presses interact at the locked portal.
-            Touch(Nick.Transform, Item(Key()));
-            Assert.False(unlocker.TryPortalUnlock(request));
+
+            // The player, put on the locked portal, presses interact with one key, then with two.
+            Nick.SetPosition(portal.transform.position);
+            Touch(Item(Key()));
+            Press(pad => pad.buttonSouth);
             Assert.Equal(new[] { new PortalAddress(1, 2) }, failed);
-            Touch(Nick.Transform, Item(Key()));
-            Assert.True(unlocker.TryPortalUnlock(request));
+            Assert.False(conditions.GetCondition(new PortalAddress(1, 2)).IsOpened);
+            Touch(Item(Key()));
+            Press(pad => pad.buttonSouth);
 
             Assert.True(conditions.GetCondition(new PortalAddress(1, 2)).IsOpened);
             Assert.Equal(0, Stage<SharedPlayerFieldItemInventory>().GetItemCount(ItemID.Key_PortalKey_Circle));
-            Touch(Nick.Transform, Item(Key()));
-            Assert.False(unlocker.TryPortalUnlock(request));
+            Touch(Item(Key()));
+            Press(pad => pad.buttonSouth);
             Assert.Single(failed);
             Assert.Equal(1, Stage<SharedPlayerFieldItemInventory>().GetItemCount(ItemID.Key_PortalKey_Circle));
         }
@@ -274,8 +295,7 @@ namespace Gardador.SBW.Tests
         [InlineData("boss area")]
         public void NoMenuOpensNorPauseComesWhen(string situation)
         {
-            // Not playing: the player is out and the area set, while the start's iris opens.
-            StartStage(situation == "boss area", situation == "boss area" ? null : () => stage != null && Stage<ICurrentAreaObject>().Current != null && Stage<IPlayerList>().Players.Any(each => each.Transform.gameObject.activeInHierarchy));
+            StartStage(situation == "boss area", situation == "boss area" ? null : IrisOpening);
 
             Press(pad => pad.selectButton);
             if (situation != "boss area")
@@ -339,18 +359,25 @@ namespace Gardador.SBW.Tests
             project.Resolve<SaveLoadEvent>().NewGame();
             // As ResultModel.SaveStageCondition records a Tom found in the cleared stage's world.
             project.Resolve<HiddenTomConditionRepository>().SetIsFind(foundWorld, true);
-            var tom = Inactive(typeof(HiddenTom), typeof(TriggerEventObserver));
+            var tom = Inactive(typeof(BoxCollider), typeof(Rigidbody), typeof(TriggerEventObserver), typeof(HiddenTom));
+            tom.GetComponent<BoxCollider>().isTrigger = true;
+            tom.GetComponent<Rigidbody>().isKinematic = true;
+            tom.transform.position = new Vector3(0f, 0f, 30f);
             var model = new GameObject("Model");
             model.transform.SetParent(tom.transform);
-            var hiddenTom = Set(tom.GetComponent<HiddenTom>(), ("model", model), ("enterTriggerEvent", tom.GetComponent<TriggerEventObserver>()));
+            Set(tom.GetComponent<HiddenTom>(), ("model", model), ("enterTriggerEvent", tom.GetComponent<TriggerEventObserver>()));
 
             StartStage(area: tom);
+            // The player, put by Tom, presses interact.
+            Nick.SetPosition(tom.transform.position);
+            Frames(2);
+            Press(pad => pad.buttonSouth);
 
             Assert.Contains(project.Resolve<SaveDataHolder>().GameSave.HiddenTomConditions, each => each.World == foundWorld && each.IsFind);
             Assert.Equal(shown, model.activeSelf);
             if (!shown)
             {
-                Assert.False(hiddenTom.TryTalk(null));
+                Assert.False(Stage<IIngameHiddenTomCondition>().IsFind);
             }
         }
 
