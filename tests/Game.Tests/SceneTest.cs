@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Animancer;
+using Cinemachine;
 using KinematicCharacterController;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
@@ -64,6 +65,10 @@ namespace Gardador.SBW.Tests
         {
             var locomotion = Make<Float1ControllerTransitionAssetPair>(("key", "Locomotion"), ("assetTransition", new Float1ControllerTransitionAsset.UnShared { Asset = ScriptableObject.CreateInstance<Float1ControllerTransitionAsset>() }));
             var clips = new[] { "Falling01", "Landing01" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
+            // The clear's animation, with the "Win" moment its asset names.
+            var success = new ClipTransition { Clip = new AnimationClip() };
+            success.Events.SetName(success.Events.Add(0.5f, null), "Win");
+            clips = clips.Append(Make<TransitionAssetPair>(("key", "Success"), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", success)) })));
             var animations = Make<PlayerAnimationAssetList>(("assetPairs", clips.ToArray()), ("float1AssetPairs", new[] { locomotion }));
             var model = Wiring.Wire(Prefabs.Create("NickModel", typeof(PlayerModel), typeof(AnimancerComponent), typeof(PlayerAccessoryChanger)));
             Set(model.GetComponent<PlayerModel>(), ("animationAssetList", animations));
@@ -73,11 +78,13 @@ namespace Gardador.SBW.Tests
         // The player prefab as its file holds it: ZenAutoInjecter, its GameObjectContext with IngamePlayerInstaller, the Player and its parts.
         protected static GameObject NickPrefab()
         {
-            return Wiring.Wire(Prefabs.Create("Nick", typeof(ZenAutoInjecter), typeof(GameObjectContext), typeof(IngamePlayerInstaller), typeof(Player), typeof(PlayerGameState), typeof(PlayerGamingInputRaw),
+            var nick = Wiring.Wire(Prefabs.Create("Nick", typeof(ZenAutoInjecter), typeof(GameObjectContext), typeof(IngamePlayerInstaller), typeof(Player), typeof(PlayerGameState), typeof(PlayerGamingInputRaw),
                 typeof(PlayerGamingInput), typeof(KinematicCharacterMotor), typeof(PlayerCharacterController), typeof(PlayerJumpAction), typeof(PlayerKickAction), typeof(PlayerDribbleAction), typeof(PlayerDrillKick),
                 typeof(PlayerIceShooter), typeof(PlayerWrapper), typeof(PlayerDamageReaction), typeof(PlayerGaugeCharger), typeof(PlayerFollowPoint), typeof(PlayerStepAction), typeof(PlayerAim), typeof(PlayerKnockBacker),
                 typeof(AnimancerTransitionHolder), typeof(PlayerWarp), typeof(PlayerEffects), typeof(ParticleEmmisionController), typeof(PlayerHolder), typeof(PlayerGimmickReciever), typeof(TagObjectDetector), typeof(PlayerKickableFocus),
-                typeof(PlayerKickEffect), typeof(PlayerRotator), typeof(TriggerEventObserver), typeof(PlayerDamageReciever), typeof(PlayerInvincibleBlinker), typeof(PlayerIceTrapSpawner), typeof(ParticleSystem), typeof(BoxCollider)));
+                typeof(PlayerKickEffect), typeof(PlayerRotator), typeof(TriggerEventObserver), typeof(PlayerDamageReciever), typeof(PlayerInvincibleBlinker), typeof(PlayerIceTrapSpawner), typeof(ParticleSystem), typeof(BoxCollider), typeof(PlayerMenuOpenTrigger), typeof(CinemachineImpulseSource)));
+            Set(nick.GetComponent<PlayerDamageReciever>(), ("layer", DamageLayer.Player));
+            return nick;
         }
 
         // Each asset field of an installer: the given asset of its type, else a blank one.
@@ -178,12 +185,17 @@ namespace Gardador.SBW.Tests
             assets = assets.Concat(hudKeys).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result")), Make<GameOverKeyData>(("gameOverViewKey", "GameOver")) }).ToArray();
             SceneHolds("StageCommon", scene =>
             {
-                var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(StageCameraSwitcher), typeof(AreaWarpSequence),
-                    typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(IngamePopUpTextSpawner), typeof(StageRewardItemUnlocker), typeof(KickBackBonusView)));
-                var camera = new GameObject("Camera").AddComponent<Cinemachine.CinemachineVirtualCamera>();
+                var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(AreaWarpSequence),
+                    typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(IngamePopUpTextSpawner), typeof(StageRewardItemUnlocker), typeof(KickBackBonusView), typeof(EnemySpawner), typeof(InGameParticlePool)));
+                var camera = new GameObject("Camera").AddComponent<CinemachineVirtualCamera>();
                 Set(holder.GetComponent<AreaWarpSequence>(), ("sequenceCamera", camera));
                 Set(holder.GetComponent<StageStartSequence>(), ("sequenceCamera", camera));
-                Set(holder.GetComponent<StageCameraSwitcher>(), ("mainCamera", camera.gameObject.AddComponent<Camera>()));
+                var cameras = Linked(scene, "StageCamera", typeof(StageCameraSwitcher), typeof(CinemachineBrain), typeof(Camera), typeof(ZenjectBinding));
+                Set(cameras.GetComponent<StageCameraSwitcher>(), ("cameraLookAreaSettings", new StageCameraLookAreaSettings()));
+                Set(cameras.GetComponent<ZenjectBinding>(), ("_components", new Component[] { cameras.GetComponent<StageCameraSwitcher>() }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
+                var clear = Linked(scene, "StageSuccess", typeof(StageSuccessSequence), typeof(PlayerStageClearLocations), typeof(BGMStarter));
+                Set(clear.GetComponent<PlayerStageClearLocations>(), ("locations", new[] { clear.transform }));
+                new[] { cameras, clear, Linked(scene, "StageFailed", typeof(StageFailedSequencer)) }.ToList().ForEach(each => each.SetActive(true));
                 // The players' parent, awake so that the players it makes wake.
                 var players = InScene(scene, new GameObject("Players"));
                 var generator = Set(players.AddComponent<GamePlayerGenerator>(), ("prefabBindings", new[] { Make<GamePlayerGenerator.PrefabBindings>(("character", PlayerCharacterType.Nick), ("prefab", PlayerPrefab ??= NickPrefab())) }));
@@ -200,15 +212,25 @@ namespace Gardador.SBW.Tests
             }, container => stage = container, contract: "StageCommon");
         }
 
+        // A scene object with its parts and a virtual camera below it, linked as its file links them; it wakes when activated.
+        private static GameObject Linked(Scene scene, string name, params Type[] components)
+        {
+            var holder = InScene(scene, new GameObject(name));
+            holder.SetActive(false);
+            Array.ForEach(components, type => holder.AddComponent(type));
+            new GameObject(name + "Camera", typeof(CinemachineVirtualCamera), typeof(CinemachineConfiner), typeof(CinemachineCustomFramingTransposer)).transform.SetParent(holder.transform);
+            return Wiring.Wire(holder);
+        }
+
         // An area scene, its SceneContext a child of StageCommon's by its parent contract name; the area wakes once injected.
         protected void Area(string name, bool boss)
         {
             GameObject area = null;
             SceneHolds(name, scene =>
             {
-                area = InScene(scene, new GameObject(name, typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter)));
+                area = InScene(scene, new GameObject(name, typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter), typeof(EnemyWaveSpawner)));
                 area.SetActive(false);
-                Set(area.AddComponent<AreaObject>(), ("astarPath", area.GetComponent<AstarPath>()), ("areaEventSceneReference", area.GetComponent<AreaEventSceneReference>()), ("bgmStarter", area.GetComponent<BGMStarter>()), ("startPoint", area.transform), ("isBossArea", boss));
+                Set(area.AddComponent<AreaObject>(), ("astarPath", area.GetComponent<AstarPath>()), ("areaEventSceneReference", area.GetComponent<AreaEventSceneReference>()), ("bgmStarter", area.GetComponent<BGMStarter>()), ("enemyWaveSpawner", area.GetComponent<EnemyWaveSpawner>()), ("startPoint", area.transform), ("isBossArea", boss));
             }, made: _ => area.SetActive(true), parent: "StageCommon");
         }
 

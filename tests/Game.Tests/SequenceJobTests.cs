@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Cysharp.Threading.Tasks;
+using DarkTonic.MasterAudio;
 using TMPro;
 using UniRx;
 using UnityEngine;
@@ -173,33 +174,27 @@ namespace Gardador.SBW.Tests
             Assert.True(Loaded("StageCommon"));
         }
 
-        // The start stops at player generation (no player prefab exists); the test does the rest of it.
+        // Stage 1-1 started as the game does, its first area a boss area: the pad claimed at the title, the stage played.
         private DiContainer StageInBossArea(int areas)
         {
             var project = Project(StageList(areas));
+            // The BGM player that the MasterAudio scene holds.
+            var playlist = new GameObject("BGMPlayer").AddComponent<PlaylistController>();
+            Set(playlist.gameObject.AddComponent<BGMPlayer>(), ("bgmController", playlist), ("introController", playlist), ("synchronizeSEController", playlist));
             StageCommon(StageList(areas));
             Area("W1S1A1", true);
             Area("W1S1A2", false);
+            project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
             project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
-            Frames(10);
-            stage.Resolve<IAreaSceneLoader>().Load(1, 1, 1).Forget();
-            Frames(5);
-            stage.Resolve<IGameStateSetter>().SetState(GameState.Playing);
+            Wiring.RunUntil(() => stage != null && stage.Resolve<IGameState>().Current.Value == GameState.Playing, 300);
             return project;
         }
 
         [Fact]
         public void AStartedStageMakesThePadsPlayerFromItsPrefabLoadsAreaOneAndPlays()
         {
-            var project = Project(StageList(1));
-            StageCommon(StageList(1));
-            Area("W1S1A1", false);
-            // The pad claimed at the title.
-            project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
+            StageInBossArea(1);
 
-            project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
-
-            Wiring.RunUntil(() => stage != null && stage.Resolve<IGameState>().Current.Value == GameState.Playing, 300);
             var player = Assert.Single(stage.Resolve<IPlayerList>().Players);
             Assert.Equal(0, player.Condition.ID);
             Assert.Equal("NickModel(Clone)", player.Transform.GetComponentInChildren<PlayerModel>().name);
@@ -208,7 +203,7 @@ namespace Gardador.SBW.Tests
 
         [Theory]
         [InlineData(2, GameState.Playing, 2)]
-        [InlineData(1, GameState.Success, 1)]
+        [InlineData(1, GameState.Result, 1)]
         public void WhenABossAreasLastEnemyFallsTheStageWarpsToItsNextAreaOrSucceedsInItsLast(int areas, GameState state, int area)
         {
             var project = StageInBossArea(areas);
@@ -222,17 +217,35 @@ namespace Gardador.SBW.Tests
             Assert.False(project.Resolve<IScreenService>().Loading.IsActive);
         }
 
+        [Fact]
+        public void OnceTheHudHasSettledStartOpensTheInStageMenu()
+        {
+            var project = StageInBossArea(1);
+            Frames(30);
+
+            Gamepad.current.startButton.StandInPress();
+            Frames(5);
+            Assert.True(stage.Resolve<IInGameOptionModel>().IsOpened);
+            Assert.True(project.Resolve<IPauseEvent>().IsPause);
+        }
+
         [Theory]
-        [InlineData(GameState.Result, "Result")]
-        [InlineData(GameState.GameOver, "GameOver")]
-        public void OnTheStagesPageAClearPushesTheResultPageAndAGameOverTheGameOverPage(GameState state, string page)
+        [InlineData(false, "Result")]
+        [InlineData(true, "GameOver")]
+        public void OnTheStagesPageAClearPushesTheResultPageAndAGameOverTheGameOverPage(bool hit, string page)
         {
             StageInBossArea(1);
-            Frames(5);
+            var player = stage.Resolve<IPlayerList>().Players[0];
 
-            // As GameSequencer does on the result event (the winner's "Win" animation) and the game-over event; no player is generated here.
-            stage.Resolve<IGameStateSetter>().SetState(state);
-            Frames(5);
+            if (hit)
+            {
+                player.Transform.GetComponent<PlayerDamageReciever>().ApplyDamage(new Damage(Damage.MaxDamageAmount, DamageLayer.Player));
+            }
+            else
+            {
+                stage.Resolve<IDefeatEnemyEventTrigger>().Notify(default);
+            }
+            Frames(180);
             Assert.Equal(new[] { "InGame(Clone)", page + "(Clone)" }, PageContainer.Find("Main").Pages.Select(each => each.name));
         }
 
