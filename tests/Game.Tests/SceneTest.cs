@@ -4,7 +4,10 @@ using System.Linq;
 using System.Reflection;
 using Animancer;
 using Cinemachine;
+using DG.Tweening;
 using KinematicCharacterController;
+using LeTai.TrueShadow;
+using TMPro;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.Events;
@@ -182,7 +185,8 @@ namespace Gardador.SBW.Tests
         protected void StageCommon(params ScriptableObject[] assets)
         {
             var hudKeys = new ScriptableObject[] { Make<InGameKeyData>(), Make<MissionKeyData>(), Make<ComboCounterKeyData>(), Make<ScoreKeyData>() };
-            assets = assets.Concat(hudKeys).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result")), Make<GameOverKeyData>(("gameOverViewKey", "GameOver")) }).ToArray();
+            assets = assets.Concat(hudKeys).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result"), ("resultPageContainerKey", "ResultPages"), ("resultScoreViewKey", "ResultScore")),
+                Make<GameOverKeyData>(("gameOverViewKey", "GameOver"), ("gameOverContainerKey", "GameOverPages"), ("gameOverMenuViewKey", "GameOverMenu")) }).ToArray();
             SceneHolds("StageCommon", scene =>
             {
                 var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(AreaWarpSequence),
@@ -201,7 +205,10 @@ namespace Gardador.SBW.Tests
                 var generator = Set(players.AddComponent<GamePlayerGenerator>(), ("prefabBindings", new[] { Make<GamePlayerGenerator.PrefabBindings>(("character", PlayerCharacterType.Nick), ("prefab", PlayerPrefab ??= NickPrefab())) }));
                 Set(players.AddComponent<ZenjectBinding>(), ("_components", new Component[] { generator }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
                 Set(InScene(scene, new GameObject("PostIngame")).AddComponent<PostIngameSequencer>(), ("unlockItemSceneReference", new AssetReferenceScene("UnlockItem")));
-                var pages = new[] { "Result", "GameOver" }.Select(page => Prefabs.Create(page, typeof(RectTransform), typeof(Page))).ToList();
+                // The result page and the game-over page with its coin counter, each holding its sub container (their score page and menu are not built here).
+                var pages = new List<GameObject> { Page<ResultPageView, ResultPresenter>("Result").gameObject,
+                    Wiring.Wire(Page<GameOverPageView, GameOverPresenter>("GameOver", typeof(TextMeshProUGUI), typeof(TrueShadow), typeof(DOTweenAnimation), typeof(SushiCoinCounterView)).gameObject) };
+                pages.ForEach(page => Wiring.Part(page, page.name + "Pages", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader());
                 InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
                 InScene(scene, Wiring.InGameStart(pages, "Main", hudKeys));
             }, context =>
