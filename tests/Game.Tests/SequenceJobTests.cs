@@ -235,14 +235,15 @@ namespace Gardador.SBW.Tests
         public void OnTheStagesPageAClearPushesTheResultPageAndAGameOverTheGameOverPage(bool hit, string page)
         {
             StageInBossArea(1);
-            var player = stage.Resolve<IPlayerList>().Players[0];
 
             if (hit)
             {
-                player.Transform.GetComponent<PlayerDamageReciever>().ApplyDamage(new Damage(Damage.MaxDamageAmount, DamageLayer.Player));
+                // An enemy's hit for all of the player's health; no continue is chosen.
+                stage.Resolve<IPlayerList>().Players[0].Transform.GetComponent<PlayerDamageReciever>().ApplyDamage(new Damage(Damage.MaxDamageAmount, DamageLayer.Player));
             }
             else
             {
+                // The boss area's last enemy falls.
                 stage.Resolve<IDefeatEnemyEventTrigger>().Notify(default);
             }
             Frames(180);
