@@ -28,21 +28,17 @@ namespace Gardador.SBW.Tests
             project = Project(stageList);
         }
 
-        // The stage loaded with the pad's player until it plays (or until the given point). StageCommon's scene also holds the enemy
-        // spawner, a boss area its wave spawner; the given objects, made inactive, are in the area's scene and StageCommon's and wake
-        // once their scene's context has injected them.
+        // The stage loaded with the pad's player until it plays (or until the given point); the given objects, made inactive, are in
+        // the area's scene and StageCommon's and wake once their scene's context has injected them.
         private void StartStage(bool bossArea = false, Func<bool> until = null, GameObject area = null, params GameObject[] common)
         {
-            var waves = bossArea ? Inactive(typeof(EnemyWaveSpawner)) : null;
-            var objects = common.Select(each => ("StageCommon", each)).Append(("W1S1A1", area)).Append(("W1S1A1", waves)).Where(each => each.Item2 != null).ToList();
-            SceneHolds("StageCommon", scene => InScene(scene, Bound(typeof(EnemySpawner), typeof(InGameParticlePool))), context: false);
+            var objects = common.Select(each => ("StageCommon", each)).Append(("W1S1A1", area)).Where(each => each.Item2 != null).ToList();
             objects.ForEach(each => SceneHolds(each.Item1, scene => InScene(scene, each.Item2), context: false));
             // The player prefab with its tag, by which portals and Tom know the player.
             (PlayerPrefab = NickPrefab()).tag = "Player";
             StageCommon(stageList);
             Area("W1S1A1", bossArea);
             objects.ForEach(each => SceneHolds(each.Item1, _ => each.Item2.SetActive(true), context: false));
-            SceneHolds("W1S1A1", _ => Set(UnityEngine.Object.FindObjectOfType<AreaObject>(), ("enemyWaveSpawner", waves?.GetComponent<EnemyWaveSpawner>())), context: false);
             project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
             project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
             Wiring.RunUntil(until ?? Playing, 300);
