@@ -201,19 +201,17 @@ namespace Gardador.SBW.Tests
             Assert.Equal("W1S1A1", ((AreaObject)stage.Resolve<ICurrentAreaObject>().Current).name);
         }
 
-        [Theory]
-        [InlineData(2, GameState.Playing, 2)]
-        [InlineData(1, GameState.Result, 1)]
-        public void WhenABossAreasLastEnemyFallsTheStageWarpsToItsNextAreaOrSucceedsInItsLast(int areas, GameState state, int area)
+        [Fact]
+        public void WhenABossAreasLastEnemyFallsTheStageWarpsToItsNextArea()
         {
-            var project = StageInBossArea(areas);
+            var project = StageInBossArea(2);
 
             stage.Resolve<IDefeatEnemyEventTrigger>().Notify(default);
             Frames(120);
-            Assert.Equal(state, stage.Resolve<IGameState>().Current.Value);
-            Assert.Equal(area, stage.Resolve<ICurrentArea>().Area);
-            Assert.Equal("W1S1A" + area, SceneManager.GetActiveScene().name);
-            Assert.Equal(area == 1, Loaded("W1S1A1"));
+            Assert.Equal(GameState.Playing, stage.Resolve<IGameState>().Current.Value);
+            Assert.Equal(2, stage.Resolve<ICurrentArea>().Area);
+            Assert.Equal("W1S1A2", SceneManager.GetActiveScene().name);
+            Assert.False(Loaded("W1S1A1"));
             Assert.False(project.Resolve<IScreenService>().Loading.IsActive);
         }
 
@@ -230,9 +228,9 @@ namespace Gardador.SBW.Tests
         }
 
         [Theory]
-        [InlineData(false, "Result")]
-        [InlineData(true, "GameOver")]
-        public void OnTheStagesPageAClearPushesTheResultPageAndAGameOverTheGameOverPage(bool hit, string page)
+        [InlineData(false, GameState.Result, "Result")]
+        [InlineData(true, GameState.GameOver, "GameOver")]
+        public void OnTheStagesPageTheLastAreasClearPushesTheResultPageAndAGameOverTheGameOverPage(bool hit, GameState state, string page)
         {
             StageInBossArea(1);
 
@@ -247,6 +245,7 @@ namespace Gardador.SBW.Tests
                 stage.Resolve<IDefeatEnemyEventTrigger>().Notify(default);
             }
             Frames(180);
+            Assert.Equal(state, stage.Resolve<IGameState>().Current.Value);
             Assert.Equal(new[] { "InGame(Clone)", page + "(Clone)" }, PageContainer.Find("Main").Pages.Select(each => each.name));
         }
 
