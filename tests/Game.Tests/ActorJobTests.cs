@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Animancer;
-using Gardador.SBW.Host;
+using Cysharp.Threading.Tasks;
 using KinematicCharacterController;
 using UniRx;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.InputSystem.Controls;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 using Zenject;
@@ -15,26 +17,68 @@ using Zenject;
 namespace Gardador.SBW.Tests
 {
     /// <summary>
-    /// J13 (the ice shot, from the Gaming map's Shot press) and J14 (an enemy frozen by ice bullet hits and defeated).
+    /// J13 (the ice shot and the jump, from the Gaming map's presses) and J14 (an enemy frozen by ice bullet hits and defeated, a
+    /// frozen obstacle's snowball kicked into an enemy), by the player a started stage makes from its prefab.
     /// </summary>
-    public class ActorJobTests : EngineTest
+    public class ActorJobTests : SceneTest
     {
         private readonly DiContainer project;
-        private PlayerSettings settings = new PlayerSettings(ScriptableObject.CreateInstance<PlayerSettingsRaw>());
-        private PlayerParameters parameters;
-        private PlayerCondition condition;
+        private Player player;
 
         public ActorJobTests()
         {
-            Boot.BuildProjectContext(Wiring.InputActions);
-            project = ProjectContext.Instance.Container;
+            project = Project(StageList(1));
         }
 
-        private static GameObject Inactive(string name)
+        // The player prefab with the parts these jobs use, as its file holds them: the Player tag, the motor's capsule, the ice
+        // bullet, one launcher ahead and three spread ones at hand height, and the kick's trigger ahead of the feet.
+        private static GameObject Nick()
         {
-            var gameObject = new GameObject(name);
-            gameObject.SetActive(false);
-            return gameObject;
+            var nick = NickPrefab();
+            nick.tag = "Player";
+            nick.AddComponent<CapsuleCollider>().center = Vector3.up;
+            var shooter = nick.GetComponent<PlayerIceShooter>();
+            Serialized.Set(shooter, "bulletPrefab", BulletPrefab());
+            foreach (var (field, count) in new[] { ("defaultLaunchersParent", 1), ("spreadLaunchersParent", 3) })
+            {
+                for (var i = 0; i < count; i++)
+                {
+                    Wiring.Part(Field<Transform>(shooter, field).gameObject, "Launcher").transform.localPosition = new Vector3(0f, 1f, 1.2f);
+                }
+            }
+            var kick = Wiring.Part(nick, "KickArea", typeof(SphereCollider), typeof(PlayerKickableFocus));
+            kick.GetComponent<SphereCollider>().isTrigger = true;
+            kick.transform.localPosition = new Vector3(0f, 0.5f, 1f);
+            Serialized.Set(nick.GetComponent<PlayerKickAction>(), "kickableFocus", kick.GetComponent<PlayerKickableFocus>());
+            return nick;
+        }
+
+        // Stage 1-1 started as the game does, on the pad claimed at the title, with the given settings and difficulty; area 1 holds
+        // a floor under its start point (top at height 0) and what the job places there. The pad's player once the stage plays.
+        private void Play(DifficultyType difficulty, Action<Scene> holds, params ScriptableObject[] assets)
+        {
+            PlayerPrefab = Nick();
+            StageCommon(assets.Append(StageList(1)).ToArray());
+            SceneHolds("W1S1A1", scene =>
+            {
+                var floor = InScene(scene, new GameObject("Floor")).AddComponent<BoxCollider>();
+                floor.size = new Vector3(100f, 1f, 100f);
+                floor.transform.position = new Vector3(0f, -0.5f, 0f);
+                holds(scene);
+            }, context: false);
+            Area("W1S1A1", false);
+            project.Resolve<ISystemOptionSettings>().SetDifficulty(difficulty);
+            project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
+            project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
+            Wiring.RunUntil(() => stage != null && stage.Resolve<IGameState>().Current.Value == GameState.Playing, 300);
+            player = (Player)Assert.Single(stage.Resolve<IPlayerList>().Players);
+        }
+
+        private static void Press(ButtonControl button, int frames)
+        {
+            button.StandInPress();
+            Frames(frames);
+            button.StandInRelease();
         }
 
         // An ice bullet prefab: its body, its trigger and its rigidbody.
@@ -50,97 +94,20 @@ namespace Gardador.SBW.Tests
             return prefab;
         }
 
-        // The stage's per-player bindings these paths reach, as IngamePlayerInstaller and IngameSettingsInstaller make them.
-        private void PlayerBindings(DiContainer container, DifficultyType difficulty)
-        {
-            parameters = new PlayerParameters(settings, difficulty);
-            condition = new PlayerCondition(settings, parameters);
-            container.BindInterfacesAndSelfTo<PlayerParameters>().FromInstance(parameters).AsSingle();
-            container.BindInterfacesAndSelfTo<PlayerCondition>().FromInstance(condition).AsSingle();
-            container.BindInterfacesAndSelfTo<DamageOwnerPlayer>().FromInstance(new DamageOwnerPlayer(condition)).AsSingle();
-            container.BindInterfacesAndSelfTo<GameStateModel>().AsSingle();
-            container.BindInterfacesAndSelfTo<PlayerList>().AsSingle();
-            container.Bind<IPlayerCamera>().FromInstance(null);
-            container.Bind<IPlayer>().FromInstance(null);
-        }
-
-        private static Transform Launchers(Transform player, string name, int count)
-        {
-            var parent = new GameObject(name).transform;
-            parent.SetParent(player);
-            for (var i = 0; i < count; i++)
-            {
-                new GameObject("Launcher").transform.SetParent(parent);
-            }
-            return parent;
-        }
-
         [Fact]
         public void ShotPressFiresOneBulletUsesItUpAndPlaysTheThrow()
         {
-            var wall = new GameObject("Wall").AddComponent<BoxCollider>();
-            wall.size = new Vector3(10f, 10f, 1f);
-            wall.transform.position = new Vector3(0f, 0f, 4.5f);
-            var player = Inactive("Player");
-            var raw = player.AddComponent<PlayerGamingInputRaw>();
-            var input = player.AddComponent<PlayerGamingInput>();
-            Serialized.Set(input, "inputRaw", raw);
-            var holder = player.AddComponent<AnimancerTransitionHolder>();
-            var controller = player.AddComponent<PlayerCharacterController>();
-            Serialized.Set(controller, "motor", player.AddComponent<KinematicCharacterMotor>());
-            controller.enabled = false;
-            player.GetComponent<KinematicCharacterMotor>().enabled = false;
-            var charger = player.AddComponent<PlayerGaugeCharger>();
-            charger.enabled = false;
-            var shooter = player.AddComponent<PlayerIceShooter>();
-            Serialized.Set(shooter, "transitionHolder", holder);
-            Serialized.Set(shooter, "controller", controller);
-            Serialized.Set(shooter, "charger", charger);
-            Serialized.Set(shooter, "bulletPrefab", BulletPrefab());
-            Serialized.Set(shooter, "defaultLaunchersParent", Launchers(player.transform, "Default", 1));
-            Serialized.Set(shooter, "spreadLaunchersParent", Launchers(player.transform, "Spread", 3));
-            // The model Player.Initialize generates, with the throw its animation list registers.
-            var model = new GameObject("Model").AddComponent<PlayerModel>();
-            Serialized.Set(model, "animancer", model.gameObject.AddComponent<AnimancerComponent>());
-            var throwAsset = ScriptableObject.CreateInstance<ClipTransitionAsset>();
-            throwAsset.Transition.Clip = new AnimationClip();
-            var pair = new TransitionAssetPair();
-            Serialized.Set(pair, "key", "Throw");
-            Serialized.Set(pair, "assetTransition", new ClipTransitionAsset.UnShared { Asset = throwAsset });
-            var animations = ScriptableObject.CreateInstance<PlayerAnimationAssetList>();
-            Serialized.Set(animations, "assetPairs", new[] { pair });
-            Serialized.Set(animations, "float1AssetPairs", new Float1ControllerTransitionAssetPair[0]);
-            holder.Register(animations);
-            var characterModel = new PlayerCharacterModel(PlayerCharacterType.Nick);
-            characterModel.SetModel(model);
-            var stage = Wiring.Context<SceneContext>(container =>
+            Play(DifficultyType.Normal, scene =>
             {
-                PlayerBindings(container, DifficultyType.Normal);
-                container.BindInterfacesAndSelfTo<PlayerCharacterModel>().FromInstance(characterModel).AsSingle();
-                container.BindInterfacesAndSelfTo<PlayerGamingInput>().FromInstance(input).AsSingle();
-                container.BindInterfacesAndSelfTo<PlayerActionBehaviour>().AsSingle();
-                container.BindInterfacesAndSelfTo<PlayerBuffCondition>().AsSingle();
-                container.BindInterfacesAndSelfTo<EnemyList>().AsSingle();
+                var wall = InScene(scene, new GameObject("Wall")).AddComponent<BoxCollider>();
+                wall.size = new Vector3(10f, 10f, 1f);
+                wall.transform.position = new Vector3(0f, 0f, 4.5f);
             });
-            // The pad joins as player 1 and Player.Initialize hands its input to the raw input.
-            var assigner = project.Resolve<PcPlayerInputAssigner>();
-            Assert.True(assigner.TryRegisterDevice(Gamepad.current));
-            raw.SetInput(assigner.GetFirstAssignedInput().Input);
-            raw.PlayerInput.SwitchCurrentActionMap(PlayerGamingInputRaw.GamingMapName);
-            player.SetActive(true);
-            Frames(1);
-            // The range-up buff makes the trail without asking the player's ability slot (the Player needs its model prefabs).
-            stage.Resolve<PlayerBuffCondition>().Add(PlayerBuff.ShotRangeUp);
-            // As Player.Reset does at the area's start, the state machine enabling the shot, and the game playing.
-            shooter.Reset();
-            stage.Resolve<PlayerActionBehaviour>().SetIsEnable(PlayerActions.IceShot, true);
-            stage.Resolve<GameStateModel>().SetState(GameState.Playing);
+            var shooter = (PlayerIceShooter)player.IceShooter;
             var shots = 0;
             shooter.OnShot.Subscribe(_ => shots++);
 
-            Gamepad.current.rightTrigger.StandInPress();
-            Frames(4);
-            Gamepad.current.rightTrigger.StandInRelease();
+            Press(Gamepad.current.rightTrigger, 4);
             Frames(1);
 
             // One bullet per default launcher, one shot only while the interval runs.
@@ -150,7 +117,7 @@ namespace Gardador.SBW.Tests
             var bullets = UnityEngine.Object.FindObjectsOfType<IceBullet>().Where(each => each.gameObject.activeInHierarchy).ToArray();
             Assert.Single(bullets);
             Assert.True(bullets[0].GetComponent<Rigidbody>().velocity.z > 0f);
-            Assert.True(model.Animator.IsPlaying(holder.GetTransition("Throw")));
+            Assert.True(player.GetComponentInChildren<PlayerModel>().Animator.IsPlaying(player.GetComponent<AnimancerTransitionHolder>().GetTransition("Throw")));
 
             // It flies on, stops on the wall ahead, breaks there and goes back to the pool.
             Frames(40);
@@ -158,66 +125,18 @@ namespace Gardador.SBW.Tests
             Assert.Equal(3.5f, bullets[0].transform.position.z, 2);
         }
 
-        // A floor whose top is at height 0.
-        private static void Floor()
-        {
-            var floor = new GameObject("Floor").AddComponent<BoxCollider>();
-            floor.size = new Vector3(20f, 1f, 20f);
-            floor.transform.position = new Vector3(0f, -0.5f, 0f);
-        }
-
-        // J13: a jump from a floor placed under the player.
+        // J13: a jump from the floor under the player.
         [Fact]
         public void AJumpPressOnTheFloorLiftsThePlayerOffItAndHeLandsBackOnIt()
         {
-            Floor();
-            var raw = ScriptableObject.CreateInstance<PlayerSettingsRaw>();
-            Serialized.Set(raw, "jumpCurve", AnimationCurve.EaseInOut(0f, 0f, 1f, 1f));
-            settings = new PlayerSettings(raw);
-            var player = Inactive("Player");
-            player.transform.position = new Vector3(0f, 0.5f, 0f);
-            var input = player.AddComponent<PlayerGamingInput>();
-            Serialized.Set(input, "inputRaw", player.AddComponent<PlayerGamingInputRaw>());
-            player.AddComponent<CapsuleCollider>().center = Vector3.up;
-            var motor = player.AddComponent<KinematicCharacterMotor>();
-            var controller = player.AddComponent<PlayerCharacterController>();
-            // Its Update steers by the stage camera, which this test does not build; the motor still calls it each step.
-            controller.enabled = false;
-            var holder = player.AddComponent<PlayerHolder>();
-            var gimmicks = player.AddComponent<PlayerGimmickReciever>();
-            var jump = player.AddComponent<PlayerJumpAction>();
-            Serialized.Set(controller, "motor", motor);
-            Serialized.Set(controller, "holder", holder);
-            Serialized.Set(holder, "playerController", controller);
-            Serialized.Set(gimmicks, "controller", controller);
-            Serialized.Set(gimmicks, "tagObjectDetector", player.AddComponent<TagObjectDetector>());
-            Serialized.Set(jump, "controller", controller);
-            Serialized.Set(jump, "holder", holder);
-            Serialized.Set(jump, "gimmickReciever", gimmicks);
-            var stage = Wiring.Context<SceneContext>(container =>
-            {
-                PlayerBindings(container, DifficultyType.Normal);
-                container.BindInterfacesAndSelfTo<PlayerGamingInput>().FromInstance(input).AsSingle();
-                container.BindInterfacesAndSelfTo<PlayerActionBehaviour>().AsSingle();
-                container.BindInterfacesAndSelfTo<PlayerBuffCondition>().AsSingle();
-                container.BindInterfacesAndSelfTo<PlayerHealEvent>().AsSingle();
-                container.Bind<IPortalUnlocker>().FromInstance(null);
-            });
-            var assigner = project.Resolve<PcPlayerInputAssigner>();
-            Assert.True(assigner.TryRegisterDevice(Gamepad.current));
-            player.GetComponent<PlayerGamingInputRaw>().SetInput(assigner.GetFirstAssignedInput().Input);
-            player.GetComponent<PlayerGamingInputRaw>().PlayerInput.SwitchCurrentActionMap(PlayerGamingInputRaw.GamingMapName);
-            player.SetActive(true);
-            stage.Resolve<PlayerActionBehaviour>().SetIsEnable(PlayerActions.Jump, true);
-            stage.Resolve<GameStateModel>().SetState(GameState.Playing);
+            Play(DifficultyType.Normal, _ => { }, Make<PlayerSettingsRaw>(("jumpCurve", AnimationCurve.EaseInOut(0f, 0f, 1f, 1f))));
+            var controller = player.GetComponent<PlayerCharacterController>();
             Frames(30);
             Assert.True(controller.IsGrounded);
             Assert.Equal(0f, player.transform.position.y, 3);
 
-            Gamepad.current.buttonSouth.StandInPress();
-            Frames(10);
-            Gamepad.current.buttonSouth.StandInRelease();
-            Assert.True(jump.IsOnJumping);
+            Press(Gamepad.current.buttonSouth, 10);
+            Assert.True(player.GetComponent<PlayerJumpAction>().IsOnJumping);
             Assert.False(controller.IsGrounded);
             Assert.True(player.transform.position.y > 1f);
             Frames(60);
@@ -226,8 +145,8 @@ namespace Gardador.SBW.Tests
         }
 
         // An enemy prefab as its file holds it: a root with its GameObjectContext, EnemyInstaller and the ZenjectBinding of the enemy's
-        // components; the enemy below it, of 2 HP, whose body takes ice and snowball hits (its behaviour off: its Start builds the
-        // model and the Arbor trees, which a test cannot plainly give).
+        // components; the enemy below it, of 2 HP, whose body (2 high) takes ice and snowball hits (its behaviour off: its Start
+        // builds the model and the Arbor trees, which a test cannot plainly give).
         private static GameObject EnemyPrefab()
         {
             var root = Prefabs.Create("EnemyRoot", typeof(GameObjectContext), typeof(EnemyInstaller), typeof(ZenjectBinding));
@@ -250,70 +169,64 @@ namespace Gardador.SBW.Tests
             Serialized.Set(presenter, "deadStatusId", ScriptableObject.CreateInstance<EnemyStatusId>());
             var body = Prefabs.Create("Body");
             body.transform.SetParent(enemy.transform);
-            body.AddComponent<SphereCollider>().isTrigger = true;
+            var bodyCollider = body.AddComponent<SphereCollider>();
+            bodyCollider.isTrigger = true;
+            bodyCollider.center = Vector3.up;
+            bodyCollider.radius = 1f;
             Serialized.Set(body.AddComponent<DamageReciever>(), "layer", DamageLayer.Enemy);
             var trigger = body.AddComponent<EnemyDamageTrigger>();
             Serialized.Set(trigger, "group", ScriptableObject.CreateInstance<EnemyDamageTriggerGroup>());
             Serialized.Set(trigger, "iceBulletDamage", 1f);
             Serialized.Set(trigger, "snowBallDamage", 2f);
             Serialized.Set(body.AddComponent<EnemyFreezeTrigger>(), "hitToDamage", true);
+            // Its locomotor stands still (kinematic, off, as its motor); the player detector looks through it.
+            enemy.AddComponent<KinematicCharacterMotor>().enabled = false;
+            var locomotor = enemy.AddComponent<EnemyLocomotor>();
+            locomotor.enabled = false;
+            enemy.GetComponent<Rigidbody>().isKinematic = true;
             var binding = root.GetComponent<ZenjectBinding>();
-            binding.Components = new Component[] { behaviour, freezer, health, enemy.AddComponent<EnemyVoicePlayer>(), enemy.AddComponent<EnemyGadgetPreSpawnList>() };
+            binding.Components = new Component[] { behaviour, freezer, health, enemy.AddComponent<EnemyVoicePlayer>(), enemy.AddComponent<EnemyGadgetPreSpawnList>(), locomotor, enemy.AddComponent<EnemyPlayerDetector>() };
             binding.BindType = ZenjectBinding.BindTypes.AllInterfaces;
             return root;
         }
 
-        // The enemy made from its prefab as EnemyObjectPool makes it, in a stage context with the given bindings, woken as
-        // EnemyBehaviour.Start would; its defeats are collected.
-        private (GameObject body, EnemyFreezer freezer, EnemyHealth health, DiContainer stage, List<DefeatEnemyContents> defeats) Enemy(DifficultyType difficulty, Action<DiContainer> more)
+        // What area 1 holds for an enemy: the enemy made from its prefab at the given point, the particle pool and the snowball
+        // spawner, awake.
+        private static void EnemyIn(Scene scene, Vector3 position)
         {
-            var snowBall = ScriptableObject.CreateInstance<SnowBallSettingsRaw>();
-            Serialized.Set(snowBall, "meltingRatePerSeconds", 0f);
-            var stage = Wiring.Context<SceneContext>(container =>
-            {
-                PlayerBindings(container, difficulty);
-                container.Bind<ISystemOptionSettings>().FromInstance(project.Resolve<ISystemOptionSettings>());
-                container.BindInterfacesAndSelfTo<SnowBallSettings>().FromInstance(new SnowBallSettings(snowBall)).AsSingle();
-                container.BindInterfacesAndSelfTo<SnowBallParameters>().AsSingle();
-                container.BindInterfacesAndSelfTo<DefeatEnemyEvent>().AsSingle();
-                container.BindInterfacesTo<InGameParticlePool>().FromInstance(null);
-                container.Bind<IEnemyPlayerDetector>().FromInstance(null);
-                more(container);
-            });
-            project.Resolve<ISystemOptionSettings>().SetDifficulty(difficulty);
-            var enemy = stage.InstantiatePrefabForComponent<EnemyBehaviour>(EnemyPrefab(), Vector3.zero, Quaternion.identity, null).gameObject;
-            // As EnemyBehaviour.Start does: the initializables learn their enemy.
+            InScene(scene, UnityEngine.Object.Instantiate(EnemyPrefab(), position, Quaternion.identity));
+            var bound = InScene(scene, Bound(typeof(InGameParticlePool), typeof(SnowBallSpawner)));
+            Serialized.Set(bound.GetComponent<SnowBallSpawner>(), "snowBallPrefab", SnowBallPrefab());
+            bound.SetActive(true);
+        }
+
+        private static SnowBallSettingsRaw NoMelting() => Make<SnowBallSettingsRaw>(("meltingRatePerSeconds", 0f));
+
+        // The enemy of the playing stage, woken as EnemyBehaviour.Start would (the initializables learn their enemy); its defeats
+        // are collected.
+        private (EnemyFreezer freezer, EnemyHealth health, List<DefeatEnemyContents> defeats) Enemy()
+        {
+            var enemy = UnityEngine.Object.FindObjectOfType<EnemyBehaviour>(true).gameObject;
             foreach (var initializable in enemy.GetComponentInParent<GameObjectContext>().Container.Resolve<List<IEnemyInitializable>>())
             {
                 initializable.InitializeEnemy(enemy);
             }
             var defeats = new List<DefeatEnemyContents>();
             stage.Resolve<IDefeatEnemyEvent>().OnTriggered.Subscribe(defeats.Add);
-            Frames(1);
-            condition.SetID(1);
-            return (enemy.transform.Find("Body").gameObject, enemy.GetComponent<EnemyFreezer>(), enemy.GetComponent<EnemyHealth>(), stage, defeats);
+            return (enemy.GetComponent<EnemyFreezer>(), enemy.GetComponent<EnemyHealth>(), defeats);
         }
 
         [Fact]
         public void IceBulletHitsFreezeTheEnemyByItsResistanceAndTheKillingHitReportsTheDefeat()
         {
-            var (body, freezer, health, stage, defeats) = Enemy(DifficultyType.Hard, container =>
-            {
-                container.Bind<ISnowBallSpawner>().FromInstance(null);
-                container.Bind<IAreaSequenceEvent>().FromInstance(null);
-            });
+            Play(DifficultyType.Hard, scene => EnemyIn(scene, new Vector3(0f, 0.5f, 6f)), NoMelting());
+            var (freezer, health, defeats) = Enemy();
             var processor = freezer.GetComponent<FreezeProcessor>();
-            var bullet = stage.InstantiatePrefabForComponent<IceBullet>(BulletPrefab());
-            bullet.SetFreezeAmount(parameters.BulletFreezeAmount.Value);
-            bullet.SetDamageOwner(stage.Resolve<IDamageOwner>());
 
             for (var hit = 0; hit < 2; hit++)
             {
-                bullet.Launch(Vector3.zero);
-                bullet.transform.position = new Vector3(0f, 0f, 20f);
-                Frames(2);
-                bullet.transform.position = body.transform.position;
-                Frames(3);
+                Press(Gamepad.current.rightTrigger, 2);
+                Frames(30);
             }
 
             // Hard makes the resistance 4 x 1.5 = 6, so each hit of 1 freezes a sixth.
@@ -323,7 +236,7 @@ namespace Gardador.SBW.Tests
             Assert.False(freezer.IsFrozen);
             Assert.Equal(0f, health.Hp.Value);
             var defeat = Assert.Single(defeats);
-            Assert.Equal(1, defeat.OwnerID.ID);
+            Assert.Equal(0, defeat.OwnerID.ID);
             Assert.Equal((EnemyID)3, defeat.EnemyID);
             Assert.IsType<IceBulletDamage>(defeat.Damage);
         }
@@ -333,7 +246,7 @@ namespace Gardador.SBW.Tests
         private static SnowBall SnowBallPrefab()
         {
             var prefab = Prefabs.Create("SnowBall", typeof(Rigidbody), typeof(SphereCollider), typeof(SnowBallConditionContainer), typeof(SnowBall), typeof(SnowBallMovement),
-                typeof(SnowBallPhysics), typeof(SnowBallWrapper), typeof(SnowBallBreak), typeof(WithinAreaObserver), typeof(DamageReciever), typeof(SnowBallHitStop), typeof(RigidbodyPauser));
+                typeof(SnowBallPhysics), typeof(SnowBallWrapper), typeof(SnowBallBreak), typeof(WithinAreaObserver), typeof(DamageReciever), typeof(SnowBallHitStop), typeof(RigidbodyPauser), typeof(SnowBallHold));
             prefab.GetComponent<Rigidbody>().useGravity = false;
             var hitTrigger = new GameObject("HitTrigger").AddComponent<SphereCollider>();
             hitTrigger.transform.SetParent(prefab.transform);
@@ -353,6 +266,7 @@ namespace Gardador.SBW.Tests
                 (hitDetection, "breaker", breaker), (hitDetection, "movement", movement), (hitDetection, "hitTrigger", hitTrigger), (hitDetection, "wrapper", wrapper),
                 (hitDetection, "hitStoper", prefab.GetComponent<SnowBallHitStop>()), (hitDetection, "conditionContainer", conditions), (prefab.GetComponent<SnowBallHitStop>(), "conditionContainer", conditions),
                 (prefab.GetComponent<SnowBallHitStop>(), "rigidbodyPauser", prefab.GetComponent<RigidbodyPauser>()), (prefab.GetComponent<RigidbodyPauser>(), "rigidBody", prefab.GetComponent<Rigidbody>()),
+                (ball, "holdable", prefab.GetComponent<SnowBallHold>()), (prefab.GetComponent<SnowBallHold>(), "movement", movement), (prefab.GetComponent<SnowBallHold>(), "conditionContainer", conditions),
             })
             {
                 Serialized.Set(target, field, value);
@@ -360,58 +274,40 @@ namespace Gardador.SBW.Tests
             return ball;
         }
 
-        // J14: an obstacle frozen by a flying ice shot becomes a snowball around it; kicked, the ball rolls along the floor into an
+        // J14: an obstacle frozen by the player's shot becomes a snowball around it; kicked, the ball rolls along the floor into an
         // enemy and defeats it.
         [Fact]
         public void AShotFreezesAnObstacleIntoASnowBallThatRollsWhenKickedAndDefeatsTheEnemyItHits()
         {
-            Floor();
-            var spawner = new GameObject("SnowBalls").AddComponent<SnowBallSpawner>();
-            Serialized.Set(spawner, "snowBallPrefab", SnowBallPrefab());
-            var obstacle = Inactive("Obstacle");
-            obstacle.transform.position = new Vector3(0f, 0.5f, 0f);
-            obstacle.AddComponent<Rigidbody>().isKinematic = true;
-            var hitTrigger = obstacle.AddComponent<SphereCollider>();
-            hitTrigger.isTrigger = true;
-            hitTrigger.radius = 1.5f;
-            var obstacleFreezer = obstacle.AddComponent<FreezableObstacleFreezer>();
-            Serialized.Set(obstacleFreezer, "freezeProcessor", obstacle.AddComponent<FreezeProcessor>());
-            Serialized.Set(obstacleFreezer, "powerOfResistance", 1);
-            var obstacleWrapper = obstacle.AddComponent<FreezableObstacleWrapper>();
-            foreach (var (field, value) in new (string, object)[] { ("wrapObj", obstacle), ("rigidBody", obstacle.GetComponent<Rigidbody>()), ("bodyCollider", obstacle.AddComponent<SphereCollider>()), ("hitTrigger", hitTrigger) })
+            // The obstacle as its prefab holds it: its context with the ZenjectBinding of its condition, its body, hit trigger and parts.
+            var obstacle = Prefabs.Create("Obstacle", typeof(GameObjectContext), typeof(ZenjectBinding), typeof(FreezableObstacleCondition), typeof(Rigidbody), typeof(SphereCollider),
+                typeof(SphereCollider), typeof(FreezeProcessor), typeof(FreezableObstacleFreezer), typeof(FreezableObstacleWrapper));
+            obstacle.GetComponent<ZenjectBinding>().Components = new Component[] { obstacle.GetComponent<FreezableObstacleCondition>() };
+            obstacle.GetComponent<ZenjectBinding>().BindType = ZenjectBinding.BindTypes.AllInterfaces;
+            obstacle.GetComponent<Rigidbody>().isKinematic = true;
+            var colliders = obstacle.GetComponents<SphereCollider>();
+            colliders[1].isTrigger = true;
+            colliders[1].radius = 1.5f;
+            Set(obstacle.GetComponent<FreezableObstacleFreezer>(), ("freezeProcessor", obstacle.GetComponent<FreezeProcessor>()), ("powerOfResistance", 1));
+            Set(obstacle.GetComponent<FreezableObstacleWrapper>(), ("wrapObj", obstacle), ("rigidBody", obstacle.GetComponent<Rigidbody>()), ("bodyCollider", colliders[0]), ("hitTrigger", colliders[1]));
+            Play(DifficultyType.Normal, scene =>
             {
-                Serialized.Set(obstacleWrapper, field, value);
-            }
-            var obstacleCondition = obstacle.AddComponent<FreezableObstacleCondition>();
-            var (body, _, health, stage, defeats) = Enemy(DifficultyType.Normal, container =>
-            {
-                container.BindInterfacesTo<SnowBallSpawner>().FromInstance(spawner);
-                container.BindInterfacesTo<FreezableObstacleCondition>().FromInstance(obstacleCondition);
-                container.BindInterfacesAndSelfTo<AreaSequenceEvent>().AsSingle();
-                container.BindInterfacesAndSelfTo<StageContinueEvent>().AsSingle();
-                container.BindInterfacesAndSelfTo<HitCombo>().AsSingle();
-                container.BindInterfacesAndSelfTo<HitComboSettings>().FromInstance(ScriptableObject.CreateInstance<HitComboSettings>()).AsSingle();
-                container.BindInterfacesAndSelfTo<HitComboUpdater>().AsSingle();
-                container.Bind<ICurrentAreaObject>().FromInstance(null);
-                container.Bind<IPrizeSpawnEventTrigger>().FromInstance(null);
-                container.Bind<IPrizeSpawnerSettings>().FromInstance(null);
-                container.Bind<IKickBackBonusView>().FromInstance(null);
-            });
-            body.transform.parent.position = new Vector3(0f, 0.5f, 6f);
-            obstacle.SetActive(true);
-            Frames(1);
+                EnemyIn(scene, new Vector3(0f, 0.5f, 6f));
+                InScene(scene, UnityEngine.Object.Instantiate(obstacle, new Vector3(0f, 0.5f, 3.5f), Quaternion.identity));
+            }, NoMelting());
+            var (_, health, defeats) = Enemy();
 
-            var bullet = stage.InstantiatePrefabForComponent<IceBullet>(BulletPrefab());
-            bullet.transform.position = new Vector3(-6f, 1f, 0f);
-            bullet.SetFreezeAmount(parameters.BulletFreezeAmount.Value);
-            bullet.SetDamageOwner(stage.Resolve<IDamageOwner>());
-            bullet.Launch(new Vector3(20f, 0f, 0f));
+            Press(Gamepad.current.rightTrigger, 2);
             Frames(30);
-            var ball = Assert.Single(spawner.BallList);
-            Assert.Same(obstacleWrapper, Assert.Single(ball.Wrapper.Wrapables));
+            var ball = Assert.Single(UnityEngine.Object.FindObjectOfType<SnowBallSpawner>().BallList);
+            Assert.Same(UnityEngine.Object.FindObjectOfType<FreezableObstacleWrapper>(), Assert.Single(ball.Wrapper.Wrapables));
             Assert.Equal(2f, health.Hp.Value);
 
-            ball.Kick(new Vector3(0f, 0f, 10f));
+            // He walks up to the ball till it is in his kick's reach, then kicks it.
+            Gamepad.current.leftStick.StandInSet(new Vector2(0f, 1f));
+            Wiring.RunUntil(() => player.transform.Find("KickArea").GetComponent<PlayerKickableFocus>().CurrentKickable != null, 60);
+            Gamepad.current.leftStick.StandInSet(Vector2.zero);
+            Press(Gamepad.current.buttonWest, 2);
             Frames(60);
             Assert.True(ball.transform.position.z > 6f);
             Assert.Equal(0f, ball.transform.position.y - ball.Collider.bounds.extents.y, 2);

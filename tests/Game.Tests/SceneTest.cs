@@ -59,11 +59,11 @@ namespace Gardador.SBW.Tests
             return project.AddComponent<ProjectContext>().Container;
         }
 
-        // The default player model that the project finds by its address, with the animations its first states play.
+        // The default player model that the project finds by its address, with the animations its first states and its throw play.
         protected static PlayerModelPrefabListData DefaultPlayerModels()
         {
             var locomotion = Make<Float1ControllerTransitionAssetPair>(("key", "Locomotion"), ("assetTransition", new Float1ControllerTransitionAsset.UnShared { Asset = ScriptableObject.CreateInstance<Float1ControllerTransitionAsset>() }));
-            var clips = new[] { "Falling01", "Landing01" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
+            var clips = new[] { "Falling01", "Landing01", "Throw" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
             var animations = Make<PlayerAnimationAssetList>(("assetPairs", clips.ToArray()), ("float1AssetPairs", new[] { locomotion }));
             var model = Wiring.Wire(Prefabs.Create("NickModel", typeof(PlayerModel), typeof(AnimancerComponent), typeof(PlayerAccessoryChanger)));
             Set(model.GetComponent<PlayerModel>(), ("animationAssetList", animations));
@@ -179,7 +179,14 @@ namespace Gardador.SBW.Tests
             SceneHolds("StageCommon", scene =>
             {
                 var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(StageCameraSwitcher), typeof(AreaWarpSequence),
-                    typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(IngamePopUpTextSpawner), typeof(StageRewardItemUnlocker), typeof(KickBackBonusView)));
+                    typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(StageRewardItemUnlocker), typeof(KickBackBonusView)));
+                // The score pop-ups' spawner, awake on its canvas, with its text prefab.
+                var text = Wiring.Wire(Prefabs.Create("PopUpText", typeof(RectTransform), typeof(TMPro.TextMeshProUGUI), typeof(AnimancerComponent), typeof(IngamePopUpText), typeof(IngamePopUpTextMovementFixed), typeof(IngamePopUpTextMovementFollow)));
+                var popUps = InScene(scene, new GameObject("PopUps", typeof(RectTransform), typeof(Canvas)));
+                popUps.SetActive(false);
+                var spawner = Set(popUps.AddComponent<IngamePopUpTextSpawner>(), ("prefab", Set(text.GetComponent<IngamePopUpText>(), ("popUpClip", new AnimationClip()))));
+                Set(popUps.AddComponent<ZenjectBinding>(), ("_components", new Component[] { spawner }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
+                popUps.SetActive(true);
                 var camera = new GameObject("Camera").AddComponent<Cinemachine.CinemachineVirtualCamera>();
                 Set(holder.GetComponent<AreaWarpSequence>(), ("sequenceCamera", camera));
                 Set(holder.GetComponent<StageStartSequence>(), ("sequenceCamera", camera));
@@ -208,6 +215,8 @@ namespace Gardador.SBW.Tests
             {
                 area = InScene(scene, new GameObject(name, typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter)));
                 area.SetActive(false);
+                // Its navigation graph's bounds, which are the area's.
+                area.GetComponent<AstarPath>().data.recastGraph.forcedBoundsSize = new Vector3(100f, 100f, 100f);
                 Set(area.AddComponent<AreaObject>(), ("astarPath", area.GetComponent<AstarPath>()), ("areaEventSceneReference", area.GetComponent<AreaEventSceneReference>()), ("bgmStarter", area.GetComponent<BGMStarter>()), ("startPoint", area.transform), ("isBossArea", boss));
             }, made: _ => area.SetActive(true), parent: "StageCommon");
         }
