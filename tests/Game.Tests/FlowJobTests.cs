@@ -32,7 +32,7 @@ namespace Gardador.SBW.Tests
         private static PageContainer Main => PageContainer.Find(MainPages);
         private static IReadOnlyList<Modal> Modals => ModalContainer.Find("MainModalContainer").Modals;
         private static DifficultyMenuItem[] Items => Main.Pages[^1].GetComponentsInChildren<DifficultyMenuItem>();
-        private static FileButton[] Files => Main.Pages[0].GetComponentsInChildren<FileButton>();
+        private static FileButton[] Files => Main.Pages[^1].GetComponentsInChildren<FileButton>();
         private static DifficultyType Difficulty => Project.Resolve<SystemOptionSettings>().Difficulty.Value;
         private static (int, int) Cleared => Project.Resolve<ISaveDataHolder>().GameSave.GetLastClearedStage();
 
@@ -151,13 +151,19 @@ namespace Gardador.SBW.Tests
                 Set(installer, field.Name, ScriptableObject.CreateInstance(field.FieldType));
             }
             Set(installer, "mainContainerKeyData", New<MainContainerKeyData>("mainPageContainerKey", MainPages, "mainModalContainerKey", "MainModalContainer"));
-            var items = Enum.GetValues<DifficultyType>().Select(type => New<DifficultyMenuItemData.Data>("difficultyType", type, "coinIcon", new AssetReferenceSprite("Coin" + type)));
-            Set(installer, "difficultyMenuItemData", New<DifficultyMenuItemData>("itemData", items.ToArray()));
+            Set(installer, "difficultyMenuItemData", DifficultyItems());
             assets?.Invoke(installer);
             return installer.gameObject.AddComponent<SceneContext>().Container;
         }
 
-        private static GameObject DifficultyPage()
+        // Each difficulty's coin icon.
+        internal static DifficultyMenuItemData DifficultyItems()
+        {
+            var items = Enum.GetValues<DifficultyType>().Select(type => New<DifficultyMenuItemData.Data>("difficultyType", type, "coinIcon", new AssetReferenceSprite("Coin" + type)));
+            return New<DifficultyMenuItemData>("itemData", items.ToArray());
+        }
+
+        internal static GameObject DifficultyPage()
         {
             var item = Prefab("Item", _ => { }, typeof(DifficultyMenuItem));
             return Prefab("DifficultyMenu", page =>
@@ -300,30 +306,20 @@ namespace Gardador.SBW.Tests
 
         // ---- J5: difficulty from the title; J6: file select ----
 
-        private static DiContainer Title(params GameObject[] prefabs)
+        // The title scene (SequenceJobTests.Title) on the host's start, with the file-select keys and the given pages.
+        private static void Title(params GameObject[] prefabs)
         {
             Start("Title");
-            // The title scene's model preview, bound by its ZenjectBinding; not shown here.
-            var preview = new GameObject("TreasurePreview");
-            preview.SetActive(false);
-            var binding = preview.AddComponent<ZenjectBinding>();
-            binding.Components = new Component[] { preview.AddComponent<TreasurePreview>() };
-            binding.BindType = ZenjectBinding.BindTypes.AllInterfaces;
-            return OpenScene<TitleInstaller>(installer =>
-            {
-                Set(installer, "titleMenuKeyData", New<TitleMenuKeyData>("difficultyMenuViewKey", "DifficultyMenu"));
-                Set(installer, "fileSelectKeyData", New<FileSelectKeyData>("fileSelectDialogViewKey", "FileSelectDialog", "difficultyMenuViewKey", "DifficultyMenu"));
-                var labels = Enumerable.Range(0, 3).Select(world => New<FileSelectWorldLabelData>("worldType", (FileSelectWorldType)world)).ToList();
-                Set(installer, "fileSelectButtonsData", New<FileSelectButtonsData>("fileSelectWorldLabelDataList", labels));
-                Set(installer, "worldMasterData", MapKeys(ScriptableObject.CreateInstance<WorldMasterData>()));
-            }, prefabs);
+            var labels = Enumerable.Range(0, 3).Select(world => New<FileSelectWorldLabelData>("worldType", (FileSelectWorldType)world)).ToList();
+            SequenceJobTests.Title(new ScriptableObject[] { New<FileSelectKeyData>("fileSelectMenuViewKey", "FileSelectMenu", "fileSelectDialogViewKey", "FileSelectDialog", "difficultyMenuViewKey", "DifficultyMenu"),
+                New<FileSelectButtonsData>("fileSelectWorldLabelDataList", labels), MapKeys(ScriptableObject.CreateInstance<WorldMasterData>()) }, prefabs);
         }
 
-        // The title menu's New game, after SaveLoadEvent.NewGame().
+        // The title menu's New game (no save: its first button).
         private static void NewGameFromTitle()
         {
-            var key = Title(DifficultyPage()).Resolve<ITitleModel>().DifficultyMenuViewKey;
-            Main.Push(key);
+            Title();
+            Submit(SequenceJobTests.TitleMenu()[0].Button);
             Frames(2);
         }
 
@@ -362,14 +358,12 @@ namespace Gardador.SBW.Tests
             }, typeof(ZenAutoInjecter), typeof(FileSelectMenuPageView), typeof(FileSelectMenuPresenter), typeof(TitleLoader));
             var dialogButton = Prefab("DialogButton", _ => { }, typeof(UIButton), typeof(YesNoDialogButton));
             var dialog = Prefab("FileSelectDialog", prefab => Set(prefab.GetComponent<FileSelectDialogModalView>(), "dialogButtonPrefab", dialogButton.GetComponent<YesNoDialogButton>()), typeof(ZenAutoInjecter), typeof(FileSelectDialogModalView), typeof(FileSelectDialogPresenter));
-            var title = Title(page, dialog, DifficultyPage());
+            Title(page, dialog);
             Save(2, (2, 3), (2, 1));
             Save(0, (1, 2), (1, 1));
-            // The title logo claims the pad; the title menu hands the first player's input to its sub-menus.
-            Project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
-            title.Resolve<ITitleModelSetter>().SetPlayerInput();
-            Main.Push("FileSelectMenu");
-            RunUntil(() => Main.Pages.Count == 1 && !Saves.Busying);
+            // The title menu's File select (with a save: Continue, File select, Exit).
+            Submit(SequenceJobTests.TitleMenu()[1].Button);
+            RunUntil(() => Main.Pages.Count == 2 && !Saves.Busying);
         }
 
         // Yes on the dialog, if one is open; then the work it starts.
@@ -396,8 +390,8 @@ namespace Gardador.SBW.Tests
         }
 
         [Theory]
-        [InlineData(0, 0, 0, 1, 1)]
-        [InlineData(1, 1, 1, 2, 0)]
+        [InlineData(0, 0, 0, 2, 1)]
+        [InlineData(1, 1, 1, 3, 0)]
         public void TheCurrentSlotTakesNoSubmitAndAnEmptyOneAsksThenStartsANewGameInIt(int slot, int asked, int current, int pages, int clearedWorld)
         {
             FileSelect();

@@ -152,27 +152,25 @@ namespace Gardador.SBW.Tests
             Frames(2);
         }
 
-        // The title's options as its menu opens them, down to the main menu: buttons Sound, then Controller.
-        private DiContainer Options(Action data = null)
+        // The title's options as its menu opens them (SequenceJobTests.Title, its menu showing Option), down to the main menu: buttons Sound, then Controller.
+        private DiContainer Options(params ScriptableObject[] data)
         {
-            var container = Scene(() =>
-            {
-                Set(Asset<OptionKeyData>(), "topOptionViewKey", "Top", "optionViewKey", "Option", "optionMainMenuViewKey", "Menu", "soundOptionMenuViewKey", "Sound",
-                    "keyRebindOptionMenuViewKey", "Rebind", "topOptionPageContainerKey", "TopPages", "optionPageContainerKey", "OptionPageContainer");
-                var types = new List<OptionButtonType> { OptionButtonType.Sound, OptionButtonType.Controller };
-                Set(Asset<OptionButtonsData>(), "optionButtonDataList", types.Select(type => Set(new OptionButtonData(), "type", type)).ToList(),
-                    "showOptionButtonTypeList", new List<ShowOptionButtonList> { Set(new ShowOptionButtonList(), "type", OptionType.Top, "showOptionButtonTypeList", types) });
-                data?.Invoke();
-            }, typeof(TitleInstaller));
+            installers[0].gameObject.AddComponent<ProjectContext>().Container.Resolve<ISaveLoadEventSetter>().Initialize();
+            var keys = Set(ScriptableObject.CreateInstance<OptionKeyData>(), "topOptionViewKey", "Top", "optionViewKey", "Option", "optionMainMenuViewKey", "Menu", "soundOptionMenuViewKey", "Sound",
+                "keyRebindOptionMenuViewKey", "Rebind", "topOptionPageContainerKey", "TopPages", "optionPageContainerKey", "OptionPageContainer");
+            var types = new List<OptionButtonType> { OptionButtonType.Sound, OptionButtonType.Controller };
+            var buttons = Set(ScriptableObject.CreateInstance<OptionButtonsData>(), "optionButtonDataList", types.Select(type => Set(new OptionButtonData(), "type", type)).ToList(),
+                "showOptionButtonTypeList", new List<ShowOptionButtonList> { Set(new ShowOptionButtonList(), "type", OptionType.Top, "showOptionButtonTypeList", types) });
+            var title = Set(ScriptableObject.CreateInstance<TitleMenuButtonsData>(), "titleMenuButtonDataList", new List<TitleMenuButtonData> { Set(new TitleMenuButtonData(), "type", TitleMenuButtonType.Option) },
+                "showTitleMenuButtonTypeList", new List<TitleMenuButtonType> { TitleMenuButtonType.Option });
+            var container = SequenceJobTests.Title(data.Append(keys).Append(buttons).Append(title), pages);
             Pages(Page("Top", typeof(BaseOptionPageView), typeof(TopOptionPresenter), typeof(MultiplayerEventSystem), typeof(InputSystemUIInputModule), typeof(KeyGuideParent)), "TopPages");
             Pages(Page("Option", typeof(OptionPageView), typeof(OptionPresenter)), "OptionPageContainer");
             var menu = Page("Menu", typeof(OptionMainMenuPageView), typeof(OptionMainMenuPresenter));
             Set(menu.GetComponent<OptionMainMenuPageView>(), "optionButtonPrefab", Row("OptionButton", typeof(OptionButton)));
             List(menu, typeof(DescriptionTextCursor));
             pages.ForEach(page => Wire(page));
-            var titleModel = container.Resolve<TitleModel>();
-            titleModel.SetPlayerInput();
-            PageContainer.Find("Main").Push(titleModel.TopOptionViewKey, true, true);
+            ((UIButton)SequenceJobTests.TitleMenu()[0].Button).OnSubmit(null);
             Frames(5);
             return container;
         }
@@ -180,7 +178,7 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void TheOptionsMenuOpensTheSoundPageWhereAStickPushStepsTheBgmVolumeByOnePercent()
         {
-            var container = Options(() => Set(Asset<SoundOptionButtonsData>(), "soundOptionButtonDataList", new List<SoundOptionButtonData> { new SoundOptionButtonData() },
+            var container = Options(Set(ScriptableObject.CreateInstance<SoundOptionButtonsData>(), "soundOptionButtonDataList", new List<SoundOptionButtonData> { new SoundOptionButtonData() },
                 "showSoundOptionButtonTypeList", new List<SoundOptionButtonType> { SoundOptionButtonType.BGM }));
             var mixer = container.Resolve<SystemOptionSettings>().AudioMixer;
             mixer.SetVolume(AudioMixerExtension.BGM_MasterVolume, 0.5f);

@@ -16,6 +16,7 @@ using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using UnityScreenNavigator.Runtime.Core.Modal;
 using UnityScreenNavigator.Runtime.Core.Page;
 using Xunit;
 using Zenject;
@@ -159,16 +160,18 @@ namespace Gardador.SBW.Tests
             return container;
         }
 
-        // The title scene: its installer, a TreasurePreview, the page containers, its start.
-        private static PageContainer Title()
+        // The title scene: its installer (the given assets, else the title's, else blank), a TreasurePreview, the main page and modal
+        // containers loading the title's pages (the start holding the title container, logo, menu, difficulty) and the given ones, its start.
+        internal static DiContainer Title(IEnumerable<ScriptableObject> assets, IEnumerable<GameObject> more)
         {
             var shown = new List<TitleMenuButtonType> { TitleMenuButtonType.NewGame, TitleMenuButtonType.Continue, TitleMenuButtonType.FileSelect, TitleMenuButtonType.ExitGame };
             var buttons = shown.Select(type => Make<TitleMenuButtonData>(("type", type), ("labelEntryKey", type.ToString()))).ToList();
-            var keys = Make<TitleMenuKeyData>(("titlePageContainerKey", "TitlePages"), ("titleLogoKey", "Logo"), ("titleMenuViewKey", "Menu"), ("difficultyMenuViewKey", "Difficulty"));
+            var keys = Make<TitleMenuKeyData>(("titlePageContainerKey", "TitlePages"), ("titleLogoKey", "Logo"), ("titleMenuViewKey", "Menu"), ("difficultyMenuViewKey", "DifficultyMenu"));
             Bound(typeof(TreasurePreview));
             var context = new GameObject("SceneContext");
-            Fill(context.AddComponent<TitleInstaller>(), keys, Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<TitleMenuButtonsData>(("titleMenuButtonDataList", buttons), ("showTitleMenuButtonTypeList", shown)));
-            context.AddComponent<SceneContext>();
+            Fill(context.AddComponent<TitleInstaller>(), assets.Concat(new ScriptableObject[] { keys, Make<MainContainerKeyData>(("mainPageContainerKey", "MainPageContainer"), ("mainModalContainerKey", "MainModalContainer")), FlowJobTests.DifficultyItems(),
+                Make<TitleMenuButtonsData>(("titleMenuButtonDataList", buttons), ("showTitleMenuButtonTypeList", shown)) }).ToArray());
+            var container = context.AddComponent<SceneContext>().Container;
             var logo = Page<TitleLogoPageView, TitleLogoPresenter>("Logo", typeof(TextMeshProUGUI), typeof(KeyGuide));
             var press = new GameObject("Press").AddComponent<UIButton>();
             press.transform.SetParent(logo.transform);
@@ -180,10 +183,26 @@ namespace Gardador.SBW.Tests
             menu.GetComponent<ScrollRect>().content = menu.GetComponent<RectTransform>();
             Set(menu.GetComponent<VerticalScrollView>(), ("scrollRect", menu.GetComponent<ScrollRect>()), ("verticalLayoutGroup", menu.GetComponent<VerticalLayoutGroup>()), ("viewCount", 4));
             Set(menu, ("verticalScrollView", menu.GetComponent<VerticalScrollView>()), ("titleMenuButtonPrefab", button.GetComponent<TitleMenuButton>()));
-            var prefabs = new[] { Page<TitlePageView, TitlePresenter>("Title").gameObject, logo.gameObject, menu.gameObject, Prefabs.Create("Difficulty", typeof(RectTransform), typeof(Page)) };
-            Pages("TitlePages", prefabs);
-            Wiring.FirstPage("Main", "Title");
-            return Pages("Main", prefabs);
+            var title = Page<TitlePageView, TitlePresenter>("Title").gameObject;
+            var prefabs = new[] { title, logo.gameObject, menu.gameObject, FlowJobTests.DifficultyPage() }.Concat(more);
+            Prefabs.Create("TitlePages", typeof(RectTransform), typeof(PageContainer)).transform.SetParent(title.transform, false);
+            title.GetComponentInChildren<PageContainer>(true).AssetLoader = new PrefabLoader(prefabs);
+            new GameObject("MainPageContainer").AddComponent<PageContainer>().AssetLoader = new PrefabLoader(prefabs);
+            new GameObject("MainModalContainer").AddComponent<ModalContainer>().AssetLoader = new PrefabLoader(prefabs);
+            Wiring.FirstPage("MainPageContainer", "Title");
+            return container;
+        }
+
+        // The pad's Submit on the title's logo claims it and opens the menu; the menu's buttons.
+        internal static TitleMenuButton[] TitleMenu()
+        {
+            Frames(5);
+            Gamepad.current.buttonSouth.StandInPress();
+            Frames(1);
+            Gamepad.current.buttonSouth.StandInRelease();
+            Wiring.RunUntil(() => Object.FindObjectOfType<TitleMenuButton>() != null);
+            Frames(5);
+            return Object.FindObjectOfType<TitleMenuPageView>().GetComponentsInChildren<TitleMenuButton>();
         }
 
         [Theory]
@@ -206,14 +225,10 @@ namespace Gardador.SBW.Tests
                 Assert.True(saveLoad.Save());
                 Wiring.RunUntil(() => !saveLoad.Busying);
             }
-            var main = Title();
-            Frames(5);
+            Title(new ScriptableObject[0], new GameObject[0]);
 
-            Gamepad.current.buttonSouth.StandInPress();
-            Wiring.RunUntil(() => Object.FindObjectOfType<TitleMenuButton>() != null);
-            Frames(5);
+            var buttons = TitleMenu();
             Assert.Contains(Gamepad.current, project.Resolve<IPlayerInputAssigner>().GetFirstAssignedInput().Input.devices);
-            var buttons = Object.FindObjectOfType<TitleMenuPageView>().GetComponentsInChildren<TitleMenuButton>();
             var labels = buttons.Select(button => Field<LocalizedSprite>(Field<LocalizeSprite>(button, "labelLocalizeSprite"), "spriteReference").TableEntryReference.Key);
             Assert.Equal(new[] { playedWorld > 0 ? "Continue" : "NewGame", "FileSelect", "ExitGame" }, labels);
             var started = false;
@@ -222,7 +237,7 @@ namespace Gardador.SBW.Tests
             ((UIButton)buttons[0].Button).OnSubmit(null);
             Frames(5);
             Assert.Equal(playedWorld == 0, started);
-            Assert.Equal(playedWorld > 0 ? "Title(Clone)" : "Difficulty(Clone)", main.Pages.Last().name);
+            Assert.Equal(playedWorld > 0 ? "Title(Clone)" : "DifficultyMenu(Clone)", PageContainer.Find("MainPageContainer").Pages.Last().name);
             var selected = project.Resolve<SelectedStageModel>();
             Assert.Equal((world, stage, playedWorld > 0), (selected.World, selected.Stage, selected.IsForciblyShowWorldName));
         }
@@ -280,19 +295,15 @@ namespace Gardador.SBW.Tests
         {
             var project = Project(StageList(1));
             project.Resolve<ISaveLoadEventSetter>().Initialize();
-            Title();
+            Title(new ScriptableObject[0], new GameObject[0]);
+            ((UIButton)TitleMenu()[0].Button).OnSubmit(null);
             Frames(5);
-            Gamepad.current.buttonSouth.StandInPress();
-            Wiring.RunUntil(() => Object.FindObjectOfType<TitleMenuButton>() != null);
-            Frames(5);
-            ((UIButton)Object.FindObjectOfType<TitleMenuPageView>().GetComponentsInChildren<TitleMenuButton>()[0].Button).OnSubmit(null);
-            Frames(5);
-            Movie("OP", 3f);
+            Movie("OPDemo", 3f);
 
-            // As the difficulty page does when a difficulty is chosen.
-            Object.FindObjectOfType<SceneContext>().Container.Resolve<IDifficultyMenuModelSetter>().NextScene(DifficultyType.Normal, new AssetReferenceScene("OP"));
+            // Normal on the difficulty page the New game opened.
+            ((UIButton)Object.FindObjectOfType<DifficultyMenuPageView>().GetComponentsInChildren<DifficultyMenuItem>()[1].Button).OnSubmit(null);
             Frames(40);
-            Assert.Equal("OP", SceneManager.GetActiveScene().name);
+            Assert.Equal("OPDemo", SceneManager.GetActiveScene().name);
             Gamepad.current.startButton.StandInPress();
             Frames(70);
             Assert.True(Loaded("StageCommon"));
