@@ -11,6 +11,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.Controls;
 using UnityEngine.InputSystem.UI;
 using UnityEngine.Localization;
+using UnityEngine.Localization.Settings;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -253,6 +254,86 @@ namespace Gardador.SBW.Tests
 
             Press(Pad.buttonWest);
             Assert.Equal(left, Bound(0, action));
+        }
+
+        [Fact]
+        public void APadPressOnSubmitAnswersTheYesNoDialogWithTheButtonItSelectedAndClosesIt()
+        {
+            var strings = LocalizationSettings.StringDatabase;
+            strings.StandInAdd("ja", "UI", "Option_Controller_Restore_Default_Dialog", "初期設定に戻しますか？");
+            strings.StandInAdd("ja", "UI", "Common_Dialogue_YesMessage", "はい");
+            strings.StandInAdd("ja", "UI", "Common_Dialogue_NoMessage", "いいえ");
+            Options();
+            KeyRebindPage();
+            pages.Add(YesNoDialogPrefab());
+            var eventSystem = Object.FindObjectOfType<MultiplayerEventSystem>();
+            Press(Pad.dpad.down);
+            Press(Pad.buttonSouth);
+            // Jump rebound to the left trigger, then the page's restore-default button asks first.
+            Press(Pad.buttonSouth);
+            Press(Pad.leftTrigger);
+            var row = eventSystem.currentSelectedGameObject;
+            Press(Pad.buttonNorth);
+
+            var modals = ModalContainer.Find("MainModalContainer");
+            var dialog = Assert.Single(modals.Modals);
+            var buttons = dialog.GetComponentsInChildren<YesNoDialogButton>();
+            Assert.Equal("初期設定に戻しますか？", dialog.transform.Find("Message").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal(new[] { "はい", "いいえ" }, buttons.Select(button => button.GetComponentInChildren<TextMeshProUGUI>().text));
+            Assert.Same(buttons[1].gameObject, eventSystem.currentSelectedGameObject);
+            Assert.Equal(new[] { false, true }, buttons.Select(SelectionFrameShown));
+
+            Press(Pad.dpad.left);
+            Assert.Same(buttons[0].gameObject, eventSystem.currentSelectedGameObject);
+            Assert.Equal(new[] { true, false }, buttons.Select(SelectionFrameShown));
+            Assert.Equal("<Gamepad>/leftTrigger", Bound(0, "Gaming/Jump"));
+            Press(Pad.buttonSouth);
+            Assert.Equal("<Gamepad>/buttonSouth", Bound(0, "Gaming/Jump"));
+            Assert.Empty(modals.Modals);
+            Assert.True(dialog == null);
+            Assert.Same(row, eventSystem.currentSelectedGameObject);
+        }
+
+        private static bool SelectionFrameShown(YesNoDialogButton button) => button.transform.Find("Frame").GetComponent<Image>().enabled;
+
+        // The dialog prefab: view and presenter on the root, a one-row scroll view, the message and timer texts; buttons from their own prefab.
+        private static GameObject YesNoDialogPrefab()
+        {
+            var prefab = Prefabs.Create("YesNoDialog", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(YesNoDialogModalView), typeof(YesNoDialogPresenter));
+            var scrollView = Part(prefab, "ScrollView", typeof(ScrollRect), typeof(HorizontalLayoutGroup), typeof(HorizontalScrollView));
+            var content = Part(scrollView, "Content");
+            scrollView.GetComponent<ScrollRect>().content = content.GetComponent<RectTransform>();
+            Serialized.Set(scrollView.GetComponent<HorizontalScrollView>(), "scrollRect", scrollView.GetComponent<ScrollRect>());
+            Serialized.Set(scrollView.GetComponent<HorizontalScrollView>(), "horizontalLayoutGroup", scrollView.GetComponent<HorizontalLayoutGroup>());
+            Serialized.Set(scrollView.GetComponent<HorizontalScrollView>(), "viewCount", 2);
+            var view = prefab.GetComponent<YesNoDialogModalView>();
+            Serialized.Set(view, "horizontalScrollView", scrollView.GetComponent<HorizontalScrollView>());
+            Serialized.Set(view, "dialogButtonPrefab", YesNoDialogButtonPrefab());
+            Serialized.Set(view, "messageLocalizeString", LocalizedText(Part(prefab, "Message", typeof(TextMeshProUGUI), typeof(LocalizeString))));
+            Serialized.Set(view, "timerString", Part(prefab, "Timer", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            Serialized.Set(prefab.GetComponent<YesNoDialogPresenter>(), "modalView", view);
+            return prefab;
+        }
+
+        private static YesNoDialogButton YesNoDialogButtonPrefab()
+        {
+            var prefab = Prefabs.Create("DialogButton", typeof(RectTransform), typeof(Image), typeof(UIButton), typeof(YesNoDialogButton));
+            var label = Part(prefab, "Label", typeof(TextMeshProUGUI), typeof(LocalizeString));
+            var button = prefab.GetComponent<YesNoDialogButton>();
+            Serialized.Set(button, "button", prefab.GetComponent<UIButton>());
+            Serialized.Set(button, "buttonImage", prefab.GetComponent<Image>());
+            Serialized.Set(button, "selectionFrameImage", Part(prefab, "Frame", typeof(Image)).GetComponent<Image>());
+            Serialized.Set(button, "labelText", label.GetComponent<TextMeshProUGUI>());
+            Serialized.Set(button, "localizeString", LocalizedText(label));
+            return button;
+        }
+
+        // A LocalizeString reading the "UI" table, as set on the prefab.
+        private static LocalizeString LocalizedText(GameObject gameObject)
+        {
+            var localizeString = gameObject.GetComponent<LocalizeString>();
+            Serialized.Set(localizeString, "stringReference", new UnityEngine.Localization.LocalizedString { TableReference = "UI" });
+            return localizeString;
         }
 
         [Fact]
