@@ -316,11 +316,14 @@ namespace Gardador.SBW.Tests
         }
 
         // The StageCommon scene: its installers, sequence objects, PostIngameSequencer, main page container and start (the
-        // in-stage page), with a result and a game-over page.
+        // in-stage page), with the result page and a game-over page.
         private void StageCommon(params ScriptableObject[] assets)
         {
             var hudKeys = new ScriptableObject[] { Make<InGameKeyData>(), Make<MissionKeyData>(), Make<ComboCounterKeyData>(), Make<ScoreKeyData>() };
-            assets = assets.Concat(hudKeys).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result")), Make<GameOverKeyData>(("gameOverViewKey", "GameOver")) }).ToArray();
+            // The coin reward's multipliers at their defaults.
+            var coinMultipliers = Make<SushiCoinMultiplierSettings>(("scoreMultipliers", new SushiCoinScoreMultiplier[0]),
+                ("difficultyMultiplier", Activator.CreateInstance(typeof(SushiCoinMultiplierSettings).GetNestedType("SushiCoinMultiplierByDifficulty", BindingFlags.NonPublic), true)));
+            assets = assets.Concat(hudKeys).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result"), ("resultPageContainerKey", "ResultPages"), ("resultScoreViewKey", "ResultScore")), Make<GameOverKeyData>(("gameOverViewKey", "GameOver")), coinMultipliers }).ToArray();
             SceneHolds("StageCommon", scene =>
             {
                 var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(StageCameraSwitcher), typeof(AreaWarpSequence),
@@ -334,7 +337,10 @@ namespace Gardador.SBW.Tests
                 var generator = Set(players.AddComponent<GamePlayerGenerator>(), ("prefabBindings", new[] { Make<GamePlayerGenerator.PrefabBindings>(("character", PlayerCharacterType.Nick), ("prefab", playerPrefab)) }));
                 Set(players.AddComponent<ZenjectBinding>(), ("_components", new Component[] { generator }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
                 Set(InScene(scene, new GameObject("PostIngame")).AddComponent<PostIngameSequencer>(), ("unlockItemSceneReference", new AssetReferenceScene("UnlockItem")));
-                var pages = new[] { "Result", "GameOver" }.Select(page => Prefabs.Create(page, typeof(RectTransform), typeof(Page))).ToList();
+                // The result page: ResultPresenter on its view, with the score page's container.
+                var result = Wiring.Wire(Prefabs.Create("Result", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(ResultPageView), typeof(ResultPresenter)));
+                Wiring.Part(result, "ResultPages", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader(StoreAssetJobTests.ResultScorePagePrefab());
+                var pages = new List<GameObject> { result, Prefabs.Create("GameOver", typeof(RectTransform), typeof(Page)) };
                 InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
                 InScene(scene, Wiring.InGameStart(pages, "Main", hudKeys));
             }, context =>
@@ -430,6 +436,33 @@ namespace Gardador.SBW.Tests
             stage.Resolve<IGameStateSetter>().SetState(state);
             Frames(5);
             Assert.Equal(new[] { "InGame(Clone)", page + "(Clone)" }, PageContainer.Find("Main").Pages.Select(each => each.name));
+        }
+
+        [Fact]
+        public void AResultScorePageShowsItsStartAnimationThenAfterItsWaitAddsTheRewardPopsItselfAndReportsThePop()
+        {
+            var project = StageInBossArea(1);
+            // The pad claimed at the title; the stage's score so far.
+            project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
+            stage.Resolve<IStageScoreSetter>().AddScore(0, 12000);
+            var coins = project.Resolve<SushiCoinHolder>();
+            var condition = project.Resolve<IStageConditionRepository>().GetCondition(1, 1);
+
+            // As GameSequencer does on the result event; the result page pushes its score page.
+            stage.Resolve<IGameStateSetter>().SetState(GameState.Result);
+            Wiring.RunUntil(() => PageContainer.Find("ResultPages")?.Pages.Count == 1);
+            var resultPages = PageContainer.Find("ResultPages");
+            var pushed = resultPages.Pages.Single();
+            Frames(3);
+            Assert.True(pushed.transform.Find("NewRecord").gameObject.activeSelf);
+            Frames(75);
+            Assert.Equal((0, 0), (coins.Count.Value, condition.HighScore));
+            Assert.Single(resultPages.Pages);
+            Frames(30);
+            // A coin a thousand points at the new game's Easy multiplier (0.75); the result goes on to save the stage's record.
+            Assert.Equal((9, 12000), (coins.Count.Value, condition.HighScore));
+            Assert.Empty(resultPages.Pages);
+            Assert.True(pushed == null);
         }
 
         // Stage 3 of the world, cleared that often, whose reward is the movie (None: no reward).

@@ -55,28 +55,6 @@ namespace Gardador.SBW.Tests
         }
 
         [Fact]
-        public void AResultScorePageShowsItsStartAnimationThenAfterItsWaitAddsTheRewardPopsItselfAndReportsThePop()
-        {
-            var model = new RecordingResultModel();
-            Wiring.Context<SceneContext>(container => container.Bind<IResultModelSetter>().FromInstance(model));
-            new GameObject("Main").AddComponent<PageContainer>();
-            var resultPages = new GameObject("Result").AddComponent<PageContainer>();
-            resultPages.AssetLoader = new PrefabLoader(ResultScorePagePrefab());
-
-            resultPages.Push("ResultScore");
-            Frames(3);
-            var pushed = Assert.Single(resultPages.Pages);
-            Assert.True(pushed.transform.Find("NewRecord").gameObject.activeSelf);
-            Frames(75);
-            Assert.Empty(model.Calls);
-            Assert.Single(resultPages.Pages);
-            Frames(30);
-            Assert.Equal(new[] { "AddCoin 12", "PopExitScoreView" }, model.Calls);
-            Assert.Empty(resultPages.Pages);
-            Assert.True(pushed == null);
-        }
-
-        [Fact]
         public void AResultScorePopUpRisesAndFadesOverItsDurationThenRemovesItself()
         {
             var canvas = new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
@@ -113,7 +91,8 @@ namespace Gardador.SBW.Tests
             Assert.Equal(250f, text.transform.localPosition.y, 3);
         }
 
-        private static GameObject ResultScorePagePrefab()
+        // The result score page: its start animation a one-second timeline, a half-second wait.
+        internal static GameObject ResultScorePagePrefab()
         {
             var prefab = Prefabs.Create("ResultScore", typeof(ZenAutoInjecter), typeof(ResultScorePageView), typeof(ResultScorePresenter), typeof(PlayableDirector));
             var label = new GameObject("NewRecord");
@@ -140,37 +119,6 @@ namespace Gardador.SBW.Tests
             public override double duration => 1d;
 
             public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Null;
-        }
-
-        private sealed class RecordingResultModel : IResultModelSetter, IResultKeyData
-        {
-            public readonly List<string> Calls = new List<string>();
-            public UniTask<Unit> OnPopExitScoreView => default;
-            public UniTask<Unit> OnPopExitMultiPlayScoreView => default;
-            public string MainPageContainerKey => "Main";
-            public IResultKeyData ResultKeyData => this;
-            public bool IsLoadingScene => false;
-            public IReadOnlyReactiveProperty<int> Score { get; } = new ReactiveProperty<int>(12000);
-            public IReadOnlyReactiveProperty<int> SushiCoin { get; } = new ReactiveProperty<int>(300);
-            public IPlayerList PlayerList => null;
-            public IScoreGaugeColorMasterData GaugeColorMasterData => null;
-            public ITreasureResultModelSetter TreasureResultModel => null;
-            public PlayerInput Input => null;
-            public string ResultPageContainerKey => "Result";
-            public string ResultViewKey => "Result";
-            public string TreasureResultViewKey => "TreasureResult";
-            public string ResultScoreViewKey => "ResultScore";
-            public int GetScore(int playerId) => Score.Value;
-            public int GetTotalScore() => Score.Value;
-            public bool IsHiScore() => true;
-            public int GetMaxScorePlayerID() => 0;
-            public int ScoreToRewardCoin(int score) => score / 1000;
-            public void AddCoin(int value) => Calls.Add("AddCoin " + value);
-            public void PopExitScoreView() => Calls.Add("PopExitScoreView");
-            public void PopExitMultiPlayScoreView() => Calls.Add("PopExitMultiPlayScoreView");
-            public void NotifyFinishResultView() => Calls.Add("NotifyFinishResultView");
-            public void SaveStageCondition() => Calls.Add("SaveStageCondition");
-            public void SetIsItemObtained(ItemID itemID) => Calls.Add("SetIsItemObtained");
         }
     }
 }
