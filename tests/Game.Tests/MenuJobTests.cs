@@ -156,6 +156,7 @@ namespace Gardador.SBW.Tests
         // The title's options as its menu opens them (SequenceJobTests.Title, its menu showing Option), down to the main menu: buttons Sound, then Controller.
         private DiContainer Options(params ScriptableObject[] data)
         {
+            // The project context, its save service started as the boot does.
             installers[0].gameObject.AddComponent<ProjectContext>().Container.Resolve<ISaveLoadEventSetter>().Initialize();
             var keys = Set(ScriptableObject.CreateInstance<OptionKeyData>(), "topOptionViewKey", "Top", "optionViewKey", "Option", "optionMainMenuViewKey", "Menu", "soundOptionMenuViewKey", "Sound",
                 "keyRebindOptionMenuViewKey", "Rebind", "topOptionPageContainerKey", "TopPages", "optionPageContainerKey", "OptionPageContainer");

@@ -162,14 +162,14 @@ namespace Gardador.SBW.Tests
 
         // The title scene: its installer (the given assets, else the title's, else blank), a TreasurePreview, the main page and modal
         // containers loading the title's pages (the start holding the title container, logo, menu, difficulty) and the given ones, its start.
-        internal static DiContainer Title(IEnumerable<ScriptableObject> assets, IEnumerable<GameObject> more)
+        internal static DiContainer Title(IEnumerable<ScriptableObject> assets = null, IEnumerable<GameObject> more = null)
         {
             var shown = new List<TitleMenuButtonType> { TitleMenuButtonType.NewGame, TitleMenuButtonType.Continue, TitleMenuButtonType.FileSelect, TitleMenuButtonType.ExitGame };
             var buttons = shown.Select(type => Make<TitleMenuButtonData>(("type", type), ("labelEntryKey", type.ToString()))).ToList();
             var keys = Make<TitleMenuKeyData>(("titlePageContainerKey", "TitlePages"), ("titleLogoKey", "Logo"), ("titleMenuViewKey", "Menu"), ("difficultyMenuViewKey", "DifficultyMenu"));
             Bound(typeof(TreasurePreview));
             var context = new GameObject("SceneContext");
-            Fill(context.AddComponent<TitleInstaller>(), assets.Concat(new ScriptableObject[] { keys, Make<MainContainerKeyData>(("mainPageContainerKey", "MainPageContainer"), ("mainModalContainerKey", "MainModalContainer")), FlowJobTests.DifficultyItems(),
+            Fill(context.AddComponent<TitleInstaller>(), (assets ?? new ScriptableObject[0]).Concat(new ScriptableObject[] { keys, Make<MainContainerKeyData>(("mainPageContainerKey", "MainPageContainer"), ("mainModalContainerKey", "MainModalContainer")), FlowJobTests.DifficultyItems(),
                 Make<TitleMenuButtonsData>(("titleMenuButtonDataList", buttons), ("showTitleMenuButtonTypeList", shown)) }).ToArray());
             var container = context.AddComponent<SceneContext>().Container;
             var logo = Page<TitleLogoPageView, TitleLogoPresenter>("Logo", typeof(TextMeshProUGUI), typeof(KeyGuide));
@@ -184,7 +184,7 @@ namespace Gardador.SBW.Tests
             Set(menu.GetComponent<VerticalScrollView>(), ("scrollRect", menu.GetComponent<ScrollRect>()), ("verticalLayoutGroup", menu.GetComponent<VerticalLayoutGroup>()), ("viewCount", 4));
             Set(menu, ("verticalScrollView", menu.GetComponent<VerticalScrollView>()), ("titleMenuButtonPrefab", button.GetComponent<TitleMenuButton>()));
             var title = Page<TitlePageView, TitlePresenter>("Title").gameObject;
-            var prefabs = new[] { title, logo.gameObject, menu.gameObject, FlowJobTests.DifficultyPage() }.Concat(more);
+            var prefabs = new[] { title, logo.gameObject, menu.gameObject, FlowJobTests.DifficultyPage() }.Concat(more ?? new GameObject[0]);
             Prefabs.Create("TitlePages", typeof(RectTransform), typeof(PageContainer)).transform.SetParent(title.transform, false);
             title.GetComponentInChildren<PageContainer>(true).AssetLoader = new PrefabLoader(prefabs);
             new GameObject("MainPageContainer").AddComponent<PageContainer>().AssetLoader = new PrefabLoader(prefabs);
@@ -225,7 +225,7 @@ namespace Gardador.SBW.Tests
                 Assert.True(saveLoad.Save());
                 Wiring.RunUntil(() => !saveLoad.Busying);
             }
-            Title(new ScriptableObject[0], new GameObject[0]);
+            Title();
 
             var buttons = TitleMenu();
             Assert.Contains(Gamepad.current, project.Resolve<IPlayerInputAssigner>().GetFirstAssignedInput().Input.devices);
@@ -295,7 +295,7 @@ namespace Gardador.SBW.Tests
         {
             var project = Project(StageList(1));
             project.Resolve<ISaveLoadEventSetter>().Initialize();
-            Title(new ScriptableObject[0], new GameObject[0]);
+            Title();
             ((UIButton)TitleMenu()[0].Button).OnSubmit(null);
             Frames(5);
             Movie("OPDemo", 3f);
@@ -450,10 +450,11 @@ namespace Gardador.SBW.Tests
 
             // As GameSequencer does on the result event; the result page pushes its score page.
             stage.Resolve<IGameStateSetter>().SetState(GameState.Result);
-            Wiring.RunUntil(() => PageContainer.Find("ResultPages")?.Pages.Count == 1);
+            Wiring.RunUntil(() => Object.FindObjectOfType<ResultScorePageView>() != null);
+            var pushed = Object.FindObjectOfType<ResultScorePageView>();
             var resultPages = PageContainer.Find("ResultPages");
-            var pushed = resultPages.Pages.Single();
             Frames(3);
+            Assert.Same(pushed, Assert.Single(resultPages.Pages));
             Assert.True(pushed.transform.Find("NewRecord").gameObject.activeSelf);
             Frames(75);
             Assert.Equal((0, 0), (coins.Count.Value, condition.HighScore));
