@@ -91,8 +91,8 @@ namespace Gardador.SBW.Tests
             return MapScene(1);
         }
 
-        // What a world's map scene holds, built in the active scene as OpenMap describes.
-        internal static (StageSelectPanel[] panels, DiContainer container) MapScene(int world)
+        // What a world's map scene holds, built in the active scene as OpenMap describes; its installers' data and main pages may be added to.
+        internal static (StageSelectPanel[] panels, DiContainer container) MapScene(int world, Action<GameObject> data = null, IEnumerable<GameObject> pages = null)
         {
             var root = new GameObject("Map");
             root.SetActive(false);
@@ -141,7 +141,8 @@ namespace Gardador.SBW.Tests
             With(Field(installer, "mainContainerKeyData"), ("mainPageContainerKey", "Main"));
             With(Field(installer, "worldMapMenuKeyData"), ("worldMapMenuKey", "WorldMapMenu"));
             With(Field(installer, "stageSelectKeyData"), ("stageSelectMapPageContainerKey", "SubStageSelect"), ("subStageViewKey", "SubStageSelect"), ("stageSelectMapViewKey", "StageSelectMap"));
-            main.AssetLoader = new PrefabLoader(MapPage());
+            main.AssetLoader = new PrefabLoader(new[] { MapPage() }.Concat(pages ?? new GameObject[0]));
+            data?.Invoke(context);
             context.AddComponent<SceneContext>();
             context.SetActive(true);
             root.SetActive(true);
