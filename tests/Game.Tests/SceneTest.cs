@@ -188,7 +188,10 @@ namespace Gardador.SBW.Tests
         protected void StageCommon(params ScriptableObject[] assets)
         {
             var hudKeys = new ScriptableObject[] { Make<InGameKeyData>(), Make<MissionKeyData>(), Make<ComboCounterKeyData>(), Make<ScoreKeyData>() };
-            assets = assets.Concat(hudKeys).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result"), ("resultPageContainerKey", "ResultPages"), ("resultScoreViewKey", "ResultScore")),
+            // The coin reward's multipliers at their defaults.
+            var coinMultipliers = Make<SushiCoinMultiplierSettings>(("scoreMultipliers", new SushiCoinScoreMultiplier[0]),
+                ("difficultyMultiplier", Activator.CreateInstance(typeof(SushiCoinMultiplierSettings).GetNestedType("SushiCoinMultiplierByDifficulty", BindingFlags.NonPublic), true)));
+            assets = assets.Concat(hudKeys).Append(coinMultipliers).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result"), ("resultPageContainerKey", "ResultPages"), ("resultScoreViewKey", "ResultScore")),
                 Make<GameOverKeyData>(("gameOverViewKey", "GameOver"), ("gameOverContainerKey", "GameOverPages"), ("gameOverMenuViewKey", "GameOverMenu")) }).ToArray();
             SceneHolds("StageCommon", scene =>
             {
@@ -215,10 +218,11 @@ namespace Gardador.SBW.Tests
                 var generator = Set(players.AddComponent<GamePlayerGenerator>(), ("prefabBindings", new[] { Make<GamePlayerGenerator.PrefabBindings>(("character", PlayerCharacterType.Nick), ("prefab", PlayerPrefab ??= NickPrefab())) }));
                 Set(players.AddComponent<ZenjectBinding>(), ("_components", new Component[] { generator }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
                 Set(InScene(scene, new GameObject("PostIngame")).AddComponent<PostIngameSequencer>(), ("unlockItemSceneReference", new AssetReferenceScene("UnlockItem")));
-                // The result page and the game-over page with its coin counter, each holding its sub container (their score page and menu are not built here).
+                // The result page with its score page and the game-over page with its coin counter, each holding its sub container (the game-over menu is not built here).
                 var pages = new List<GameObject> { Page<ResultPageView, ResultPresenter>("Result").gameObject,
                     Wiring.Wire(Page<GameOverPageView, GameOverPresenter>("GameOver", typeof(TextMeshProUGUI), typeof(TrueShadow), typeof(DOTweenAnimation), typeof(SushiCoinCounterView)).gameObject) };
-                pages.ForEach(page => Wiring.Part(page, page.name + "Pages", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader());
+                Wiring.Part(pages[0], "ResultPages", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader(StoreAssetJobTests.ResultScorePagePrefab());
+                Wiring.Part(pages[1], "GameOverPages", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader();
                 pages.AddRange(StagePages);
                 InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
                 InScene(scene, Wiring.InGameStart(pages, "Main", hudKeys));

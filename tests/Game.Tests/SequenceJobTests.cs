@@ -15,6 +15,7 @@ using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using UnityScreenNavigator.Runtime.Core.Modal;
 using UnityScreenNavigator.Runtime.Core.Page;
 using Xunit;
 using Zenject;
@@ -36,16 +37,18 @@ namespace Gardador.SBW.Tests
             public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Null;
         }
 
-        // The title scene: its installer, a TreasurePreview, the page containers, its start.
-        private static PageContainer Title()
+        // The title scene: its installer (the given assets, else the title's, else blank), a TreasurePreview, the main page and modal
+        // containers loading the title's pages (the start holding the title container, logo, menu, difficulty) and the given ones, its start.
+        internal static DiContainer Title(IEnumerable<ScriptableObject> assets = null, IEnumerable<GameObject> more = null)
         {
             var shown = new List<TitleMenuButtonType> { TitleMenuButtonType.NewGame, TitleMenuButtonType.Continue, TitleMenuButtonType.FileSelect, TitleMenuButtonType.ExitGame };
             var buttons = shown.Select(type => Make<TitleMenuButtonData>(("type", type), ("labelEntryKey", type.ToString()))).ToList();
-            var keys = Make<TitleMenuKeyData>(("titlePageContainerKey", "TitlePages"), ("titleLogoKey", "Logo"), ("titleMenuViewKey", "Menu"), ("difficultyMenuViewKey", "Difficulty"));
+            var keys = Make<TitleMenuKeyData>(("titlePageContainerKey", "TitlePages"), ("titleLogoKey", "Logo"), ("titleMenuViewKey", "Menu"), ("difficultyMenuViewKey", "DifficultyMenu"));
             Bound(typeof(TreasurePreview));
             var context = new GameObject("SceneContext");
-            Fill(context.AddComponent<TitleInstaller>(), keys, Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<TitleMenuButtonsData>(("titleMenuButtonDataList", buttons), ("showTitleMenuButtonTypeList", shown)));
-            context.AddComponent<SceneContext>();
+            Fill(context.AddComponent<TitleInstaller>(), (assets ?? new ScriptableObject[0]).Concat(new ScriptableObject[] { keys, Make<MainContainerKeyData>(("mainPageContainerKey", "MainPageContainer"), ("mainModalContainerKey", "MainModalContainer")), FlowJobTests.DifficultyItems(),
+                Make<TitleMenuButtonsData>(("titleMenuButtonDataList", buttons), ("showTitleMenuButtonTypeList", shown)) }).ToArray());
+            var container = context.AddComponent<SceneContext>().Container;
             var logo = Page<TitleLogoPageView, TitleLogoPresenter>("Logo", typeof(TextMeshProUGUI), typeof(KeyGuide));
             var press = new GameObject("Press").AddComponent<UIButton>();
             press.transform.SetParent(logo.transform);
@@ -57,10 +60,26 @@ namespace Gardador.SBW.Tests
             menu.GetComponent<ScrollRect>().content = menu.GetComponent<RectTransform>();
             Set(menu.GetComponent<VerticalScrollView>(), ("scrollRect", menu.GetComponent<ScrollRect>()), ("verticalLayoutGroup", menu.GetComponent<VerticalLayoutGroup>()), ("viewCount", 4));
             Set(menu, ("verticalScrollView", menu.GetComponent<VerticalScrollView>()), ("titleMenuButtonPrefab", button.GetComponent<TitleMenuButton>()));
-            var prefabs = new[] { Page<TitlePageView, TitlePresenter>("Title").gameObject, logo.gameObject, menu.gameObject, Prefabs.Create("Difficulty", typeof(RectTransform), typeof(Page)) };
-            Pages("TitlePages", prefabs);
-            Wiring.FirstPage("Main", "Title");
-            return Pages("Main", prefabs);
+            var title = Page<TitlePageView, TitlePresenter>("Title").gameObject;
+            var prefabs = new[] { title, logo.gameObject, menu.gameObject, FlowJobTests.DifficultyPage() }.Concat(more ?? new GameObject[0]);
+            Prefabs.Create("TitlePages", typeof(RectTransform), typeof(PageContainer)).transform.SetParent(title.transform, false);
+            title.GetComponentInChildren<PageContainer>(true).AssetLoader = new PrefabLoader(prefabs);
+            new GameObject("MainPageContainer").AddComponent<PageContainer>().AssetLoader = new PrefabLoader(prefabs);
+            new GameObject("MainModalContainer").AddComponent<ModalContainer>().AssetLoader = new PrefabLoader(prefabs);
+            Wiring.FirstPage("MainPageContainer", "Title");
+            return container;
+        }
+
+        // The pad's Submit on the title's logo claims it and opens the menu; the menu's buttons.
+        internal static TitleMenuButton[] TitleMenu()
+        {
+            Frames(5);
+            Gamepad.current.buttonSouth.StandInPress();
+            Frames(1);
+            Gamepad.current.buttonSouth.StandInRelease();
+            Wiring.RunUntil(() => Object.FindObjectOfType<TitleMenuButton>() != null);
+            Frames(5);
+            return Object.FindObjectOfType<TitleMenuPageView>().GetComponentsInChildren<TitleMenuButton>();
         }
 
         [Theory]
@@ -83,14 +102,10 @@ namespace Gardador.SBW.Tests
                 Assert.True(saveLoad.Save());
                 Wiring.RunUntil(() => !saveLoad.Busying);
             }
-            var main = Title();
-            Frames(5);
+            Title();
 
-            Gamepad.current.buttonSouth.StandInPress();
-            Wiring.RunUntil(() => Object.FindObjectOfType<TitleMenuButton>() != null);
-            Frames(5);
+            var buttons = TitleMenu();
             Assert.Contains(Gamepad.current, project.Resolve<IPlayerInputAssigner>().GetFirstAssignedInput().Input.devices);
-            var buttons = Object.FindObjectOfType<TitleMenuPageView>().GetComponentsInChildren<TitleMenuButton>();
             var labels = buttons.Select(button => Field<LocalizedSprite>(Field<LocalizeSprite>(button, "labelLocalizeSprite"), "spriteReference").TableEntryReference.Key);
             Assert.Equal(new[] { playedWorld > 0 ? "Continue" : "NewGame", "FileSelect", "ExitGame" }, labels);
             var started = false;
@@ -99,7 +114,7 @@ namespace Gardador.SBW.Tests
             ((UIButton)buttons[0].Button).OnSubmit(null);
             Frames(5);
             Assert.Equal(playedWorld == 0, started);
-            Assert.Equal(playedWorld > 0 ? "Title(Clone)" : "Difficulty(Clone)", main.Pages.Last().name);
+            Assert.Equal(playedWorld > 0 ? "Title(Clone)" : "DifficultyMenu(Clone)", PageContainer.Find("MainPageContainer").Pages.Last().name);
             var selected = project.Resolve<SelectedStageModel>();
             Assert.Equal((world, stage, playedWorld > 0), (selected.World, selected.Stage, selected.IsForciblyShowWorldName));
         }
@@ -157,18 +172,14 @@ namespace Gardador.SBW.Tests
             var project = Project(StageList(1));
             project.Resolve<ISaveLoadEventSetter>().Initialize();
             Title();
+            ((UIButton)TitleMenu()[0].Button).OnSubmit(null);
             Frames(5);
-            Gamepad.current.buttonSouth.StandInPress();
-            Wiring.RunUntil(() => Object.FindObjectOfType<TitleMenuButton>() != null);
-            Frames(5);
-            ((UIButton)Object.FindObjectOfType<TitleMenuPageView>().GetComponentsInChildren<TitleMenuButton>()[0].Button).OnSubmit(null);
-            Frames(5);
-            Movie("OP", 3f);
+            Movie("OPDemo", 3f);
 
-            // As the difficulty page does when a difficulty is chosen.
-            Object.FindObjectOfType<SceneContext>().Container.Resolve<IDifficultyMenuModelSetter>().NextScene(DifficultyType.Normal, new AssetReferenceScene("OP"));
+            // Normal on the difficulty page the New game opened.
+            ((UIButton)Object.FindObjectOfType<DifficultyMenuPageView>().GetComponentsInChildren<DifficultyMenuItem>()[1].Button).OnSubmit(null);
             Frames(40);
-            Assert.Equal("OP", SceneManager.GetActiveScene().name);
+            Assert.Equal("OPDemo", SceneManager.GetActiveScene().name);
             Gamepad.current.startButton.StandInPress();
             Frames(70);
             Assert.True(Loaded("StageCommon"));
@@ -247,6 +258,34 @@ namespace Gardador.SBW.Tests
             Frames(180);
             Assert.Equal(state, stage.Resolve<IGameState>().Current.Value);
             Assert.Equal(new[] { "InGame(Clone)", page + "(Clone)" }, PageContainer.Find("Main").Pages.Select(each => each.name));
+        }
+
+        [Fact]
+        public void AResultScorePageShowsItsStartAnimationThenAfterItsWaitAddsTheRewardPopsItselfAndReportsThePop()
+        {
+            var project = StageInBossArea(1);
+            // The pad claimed at the title; the stage's score so far.
+            project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
+            stage.Resolve<IStageScoreSetter>().AddScore(0, 12000);
+            var coins = project.Resolve<SushiCoinHolder>();
+            var condition = project.Resolve<IStageConditionRepository>().GetCondition(1, 1);
+
+            // As GameSequencer does on the result event; the result page pushes its score page.
+            stage.Resolve<IGameStateSetter>().SetState(GameState.Result);
+            Wiring.RunUntil(() => Object.FindObjectOfType<ResultScorePageView>() != null);
+            var pushed = Object.FindObjectOfType<ResultScorePageView>();
+            var resultPages = PageContainer.Find("ResultPages");
+            Frames(3);
+            Assert.Same(pushed, Assert.Single(resultPages.Pages));
+            Assert.True(pushed.transform.Find("NewRecord").gameObject.activeSelf);
+            Frames(75);
+            Assert.Equal((0, 0), (coins.Count.Value, condition.HighScore));
+            Assert.Single(resultPages.Pages);
+            Frames(30);
+            // A coin a thousand points at the new game's Easy multiplier (0.75); the result goes on to save the stage's record.
+            Assert.Equal((9, 12000), (coins.Count.Value, condition.HighScore));
+            Assert.Empty(resultPages.Pages);
+            Assert.True(pushed == null);
         }
 
         // Stage 3 of the world, cleared that often, whose reward is the movie (None: no reward).
