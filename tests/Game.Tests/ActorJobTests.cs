@@ -32,7 +32,7 @@ namespace Gardador.SBW.Tests
 
         // The player prefab with the parts these jobs use, as its file holds them: the Player tag, the motor's capsule, the ice
         // bullet, one launcher ahead and three spread ones at hand height, and the kick's trigger ahead of the feet.
-        private static GameObject Nick()
+        internal static GameObject Nick()
         {
             var nick = NickPrefab();
             nick.tag = "Player";
@@ -74,7 +74,7 @@ namespace Gardador.SBW.Tests
             player = (Player)Assert.Single(stage.Resolve<IPlayerList>().Players);
         }
 
-        private static void Press(ButtonControl button, int frames)
+        internal static void Press(ButtonControl button, int frames)
         {
             button.StandInPress();
             Frames(frames);
@@ -82,7 +82,7 @@ namespace Gardador.SBW.Tests
         }
 
         // An ice bullet prefab: its body, its trigger and its rigidbody.
-        private static IceBullet BulletPrefab()
+        internal static IceBullet BulletPrefab()
         {
             var prefab = Prefabs.Create("IceBullet", typeof(Rigidbody), typeof(SphereCollider), typeof(IceBullet)).GetComponent<IceBullet>();
             Serialized.Set(prefab, "rigidBody", prefab.GetComponent<Rigidbody>());
@@ -147,7 +147,7 @@ namespace Gardador.SBW.Tests
         // An enemy prefab as its file holds it: a root with its GameObjectContext, EnemyInstaller and the ZenjectBinding of the enemy's
         // components; the enemy below it, of 2 HP, whose body (2 high) takes ice and snowball hits (its behaviour off: its Start
         // builds the model and the Arbor trees, which a test cannot plainly give).
-        private static GameObject EnemyPrefab()
+        internal static GameObject EnemyPrefab()
         {
             var root = Prefabs.Create("EnemyRoot", typeof(GameObjectContext), typeof(EnemyInstaller), typeof(ZenjectBinding));
             var enemy = Prefabs.Create("Enemy");
@@ -191,7 +191,7 @@ namespace Gardador.SBW.Tests
         }
 
         // What area 1 holds for an enemy: the enemy made from its prefab at the given point and the snowball spawner, awake.
-        private static void EnemyIn(Scene scene, Vector3 position)
+        internal static void EnemyIn(Scene scene, Vector3 position)
         {
             InScene(scene, UnityEngine.Object.Instantiate(EnemyPrefab(), position, Quaternion.identity));
             var bound = InScene(scene, Bound(typeof(SnowBallSpawner)));
@@ -199,7 +199,7 @@ namespace Gardador.SBW.Tests
             bound.SetActive(true);
         }
 
-        private static SnowBallSettingsRaw NoMelting() => Make<SnowBallSettingsRaw>(("meltingRatePerSeconds", 0f));
+        internal static SnowBallSettingsRaw NoMelting() => Make<SnowBallSettingsRaw>(("meltingRatePerSeconds", 0f));
 
         // The enemy of the playing stage, woken as EnemyBehaviour.Start would (the initializables learn their enemy); its defeats
         // are collected.
@@ -242,7 +242,7 @@ namespace Gardador.SBW.Tests
 
         // A snowball prefab as SnowBallSpawner spawns it: its body and solid sphere, the parts a roll and a hit use, and the
         // hit trigger on a child.
-        private static SnowBall SnowBallPrefab()
+        internal static SnowBall SnowBallPrefab()
         {
             var prefab = Prefabs.Create("SnowBall", typeof(Rigidbody), typeof(SphereCollider), typeof(SnowBallConditionContainer), typeof(SnowBall), typeof(SnowBallMovement),
                 typeof(SnowBallPhysics), typeof(SnowBallWrapper), typeof(SnowBallBreak), typeof(WithinAreaObserver), typeof(DamageReciever), typeof(SnowBallHitStop), typeof(RigidbodyPauser), typeof(SnowBallHold));
