@@ -117,7 +117,8 @@ namespace Gardador.SBW.Tests
             var map = Child<StageSelectMap>(root.transform, "StageSelectMap");
             With(map, ("playerFirstPosition", map.transform), ("stageSelectPanelsRoot", sequencer.transform), ("stageSelectMapObjects", new GameObject[0]));
             // The map player, injected as it wakes; the model he wears is loaded by its address.
-            var player = Prefabs.Create("MapPlayer", typeof(ZenAutoInjecter), typeof(NavMeshAgent), typeof(Rigidbody), typeof(AnimancerTransitionHolder), typeof(StageSelectMapPlayer));
+            var player = Prefabs.Create("MapPlayer", typeof(ZenAutoInjecter), typeof(NavMeshAgent), typeof(Rigidbody), typeof(CapsuleCollider), typeof(AnimancerTransitionHolder), typeof(StageSelectMapPlayer));
+            player.tag = "Player";
             With(player.GetComponent<StageSelectMapPlayer>(), ("agent", player.GetComponent<NavMeshAgent>()), ("rigidBody", player.GetComponent<Rigidbody>()), ("transitionHolder", player.GetComponent<AnimancerTransitionHolder>()),
                 ("modelParent", Child<Transform>(player.transform, "Model")), ("showEffectRoot", player.transform), ("moveSpeed", 5f), ("crown", With(Child<PlayerCrown>(player.transform, "Crown"), ("prefab", Prefabs.Create("CrownModel")))));
             var generator = Child<StageSelectMapPlayerGenerator>(root.transform, "Players");
@@ -131,6 +132,10 @@ namespace Gardador.SBW.Tests
                 binding.Components = new[] { component };
                 binding.BindType = bindType;
             }
+            // The hidden coins: one spawn point off the panels; the coin is loaded by its address.
+            var coins = Child<HiddenSushiCoinPresenter>(root.transform, "HiddenSushiCoins");
+            Child<HiddenSushiCoinSpawnPoint>(coins.transform, "SpawnPoint").transform.position = new Vector3(5f, 0f, 0f);
+            With(coins, ("hiddenSushiCoinPrefab", new AssetReferenceGameObject(CoinPrefab().name)));
             var main = Child<PageContainer>(root.transform, "Main");
             Child<PageContainer>(root.transform, "SubStageSelect");
 
@@ -167,6 +172,19 @@ namespace Gardador.SBW.Tests
                 With(panel, (name, With(Child<ParticlePlayer>(panel.transform, name), ("particles", new ParticleSystem[0]))));
             }
             return panel;
+        }
+
+        // A hidden coin as its prefab holds it: a trigger sphere, a sparkle, a hidden model with its tween and a hidden disappear effect.
+        private static GameObject CoinPrefab()
+        {
+            var coin = Prefabs.Create("HiddenSushiCoin", typeof(SphereCollider), typeof(ParticleSystem), typeof(HiddenSushiCoin));
+            coin.GetComponent<SphereCollider>().isTrigger = true;
+            var model = Child<DOTweenAnimation>(coin.transform, "CoinModel");
+            var disappear = Child<Transform>(coin.transform, "DisappearEffect").gameObject;
+            disappear.SetActive(false);
+            With(coin.GetComponent<HiddenSushiCoin>(), ("triggerCollider", coin.GetComponent<SphereCollider>()), ("sparkleEffect", coin.GetComponent<ParticleSystem>()),
+                ("coinModel", model.gameObject), ("coinTweenAnimation", model), ("disappearEffect", disappear));
+            return coin;
         }
 
         private static string Look(StageSelectPanel panel)
@@ -416,6 +434,46 @@ namespace Gardador.SBW.Tests
             public override double duration => 1d;
 
             public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Null;
+        }
+
+        // J10: a joined player at a hidden coin presses Submit and gets one of its amounts; the coin is saved as taken in its
+        // world, and a map opened after loading that save does not show it.
+        [Fact]
+        public void APlayerAtAHiddenCoinPressingSubmitGetsItsCoinsAndTheSavedCoinIsNotShownOnTheReloadedMap()
+        {
+            var (_, _, map) = ShowMap(true);
+            Frames(300);
+            var pad = Gamepad.current;
+            pad.buttonSouth.StandInPress();
+            Frames(10);
+            pad.buttonSouth.StandInRelease();
+            var coin = Object.FindObjectOfType<HiddenSushiCoin>();
+            ((IStageSelectMapPlayerSetter)map.Resolve<IStageSelectMapPlayerList>().Players.Single()).SetPosition(coin.transform.position);
+            Frames(5);
+            var counted = new List<(int, int)>();
+            map.Resolve<IStageSelectSushiCoinCounterObserver>().OnAddCoin().Subscribe(counted.Add);
+
+            pad.buttonSouth.StandInPress();
+            Frames(5);
+            var coins = project.Resolve<ISushiCoinHolder>().Count.Value;
+            Assert.Contains(coins, new[] { 10, 20, 50, 100 });
+            Assert.Equal(new[] { (0, coins) }, counted);
+            Assert.False(coin.GetComponent<SphereCollider>().enabled);
+
+            var saveLoad = project.Resolve<ISaveLoadEventSetter>();
+            string saved = null;
+            saveLoad.OnBeforeSaveGameData.Subscribe(data => saved = JsonUtility.ToJson(data.HiddenSushiCoinAcquiredSaveData));
+            Wiring.RunUntil(() => !saveLoad.Busying);
+            Assert.True(saveLoad.Save());
+            Wiring.RunUntil(() => saved != null && !saveLoad.Busying);
+            Assert.Equal("{\"worldNo\":1,\"acquiredIds\":[0]}", saved);
+            Assert.True(saveLoad.Load());
+            Wiring.RunUntil(() => !saveLoad.Busying);
+            var unload = project.Resolve<IGameFlowService>().UnloadSceneAsync("Map1").GetAwaiter();
+            Wiring.RunUntil(() => unload.IsCompleted);
+            ShowMap(true);
+            Frames(300);
+            Assert.False(Object.FindObjectOfType<HiddenSushiCoin>().GetComponent<SphereCollider>().enabled);
         }
     }
 }
