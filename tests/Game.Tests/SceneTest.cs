@@ -75,7 +75,7 @@ namespace Gardador.SBW.Tests
             success.Events.SetName(success.Events.Add(0.5f, null), "Win");
             clips = clips.Append(Make<TransitionAssetPair>(("key", "Success"), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", success)) })));
             var animations = Make<PlayerAnimationAssetList>(("assetPairs", clips.ToArray()), ("float1AssetPairs", new[] { locomotion }));
-            var model = Wiring.Wire(Prefabs.Create("NickModel", typeof(PlayerModel), typeof(AnimancerComponent), typeof(PlayerAccessoryChanger)));
+            var model = Wiring.Wire(Prefabs.Create("NickModel", typeof(Animator), typeof(PlayerModel), typeof(AnimancerComponent), typeof(PlayerAccessoryChanger)));
             Set(model.GetComponent<PlayerModel>(), ("animationAssetList", animations));
             return Make<PlayerModelPrefabListData>(("defaultModels", new[] { new AssetReferenceGameObject(model.name) }));
         }
@@ -90,6 +90,8 @@ namespace Gardador.SBW.Tests
                 typeof(PlayerKickEffect), typeof(PlayerRotator), typeof(TriggerEventObserver), typeof(PlayerDamageReciever), typeof(PlayerInvincibleBlinker), typeof(PlayerIceTrapSpawner), typeof(ParticleSystem), typeof(BoxCollider), typeof(PlayerMenuOpenTrigger), typeof(CinemachineImpulseSource),
                 typeof(PlayerItemPicker)));
             Set(nick.GetComponent<PlayerDamageReciever>(), ("layer", DamageLayer.Player));
+            // The spin effect is its own prefab, made on the model's hips.
+            Set(nick.GetComponent<PlayerEffects>(), ("spinEffectPrefab", Wiring.Wire(Prefabs.Create("SpinEffect", typeof(ParticleSystem), typeof(ParticleEmmisionController))).GetComponent<ParticleEmmisionController>()));
             return nick;
         }
 

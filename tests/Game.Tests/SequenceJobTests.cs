@@ -185,20 +185,51 @@ namespace Gardador.SBW.Tests
             Assert.True(Loaded("StageCommon"));
         }
 
-        // Stage 1-1 started as the game does, its first area a boss area: the pad claimed at the title, the stage played.
-        private DiContainer StageInBossArea(int areas)
+        // Stage world-number started as the game does (the pad claimed at the title, the stage played), its first area a boss area
+        // holding a floor and an enemy worth 12000 points (its settings' asset values), the player made from the Nick prefab.
+        private DiContainer StageInBossArea(int areas, int world = 1, int number = 1, params ScriptableObject[] assets)
         {
-            var project = Project(StageList(areas));
-            // The BGM player that the MasterAudio scene holds.
-            var playlist = new GameObject("BGMPlayer").AddComponent<PlaylistController>();
-            Set(playlist.gameObject.AddComponent<BGMPlayer>(), ("bgmController", playlist), ("introController", playlist), ("synchronizeSEController", playlist));
-            StageCommon(StageList(areas));
-            Area("W1S1A1", true);
-            Area("W1S1A2", false);
+            var list = Make<StageListData>(("lastWorld", 2), ("stageCountPerWorld", 3),
+                ("areaSceneDatas", Enumerable.Range(1, areas).Select(area => new AreaSceneData(world, number, area, new AssetReferenceScene($"W{world}S{number}A{area}"))).ToArray()));
+            var project = Project(assets.Append(list).ToArray());
+            MasterAudioScene();
+            PlayerPrefab = ActorJobTests.Nick();
+            var score = Make<StageScoreSettings>(("specificEnemyDefeatScores", new[] { Make<EnemyDefeatScore>(("id", (EnemyID)3), ("score", 12000)) }), ("defeatEnemyBaseScore", 0));
+            StageCommon(assets.Append(list).Append(score).ToArray());
+            SceneHolds($"W{world}S{number}A1", BossArea, context: false);
+            Enumerable.Range(1, areas).ToList().ForEach(area => Area($"W{world}S{number}A{area}", area == 1));
             project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
-            project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
+            project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(world, number).Forget();
             Wiring.RunUntil(() => stage != null && stage.Resolve<IGameState>().Current.Value == GameState.Playing, 300);
             return project;
+        }
+
+        // The BGM player that the MasterAudio scene holds.
+        internal static void MasterAudioScene()
+        {
+            var playlist = new GameObject("BGMPlayer").AddComponent<PlaylistController>();
+            Set(playlist.gameObject.AddComponent<BGMPlayer>(), ("bgmController", playlist), ("introController", playlist), ("synchronizeSEController", playlist));
+        }
+
+        // What a boss area holds for the player's shots: a floor under its start point and an enemy of 2 HP ahead of it.
+        internal static void BossArea(Scene scene)
+        {
+            var floor = InScene(scene, new GameObject("Floor")).AddComponent<BoxCollider>();
+            floor.size = new Vector3(100f, 1f, 100f);
+            floor.transform.position = new Vector3(0f, -0.5f, 0f);
+            ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, 6f));
+        }
+
+        // The boss area's enemy, woken as EnemyBehaviour.Start would (its initializables learn their enemy), falls to the player's two shots.
+        internal static void ShootTheBoss()
+        {
+            var enemy = Object.FindObjectOfType<EnemyBehaviour>(true).gameObject;
+            enemy.GetComponentInParent<GameObjectContext>().Container.Resolve<List<IEnemyInitializable>>().ForEach(each => each.InitializeEnemy(enemy));
+            for (var shot = 0; shot < 2; shot++)
+            {
+                ActorJobTests.Press(Gamepad.current.rightTrigger, 2);
+                Frames(30);
+            }
         }
 
         [Fact]
@@ -217,8 +248,8 @@ namespace Gardador.SBW.Tests
         {
             var project = StageInBossArea(2);
 
-            stage.Resolve<IDefeatEnemyEventTrigger>().Notify(default);
-            Frames(120);
+            ShootTheBoss();
+            Frames(90);
             Assert.Equal(GameState.Playing, stage.Resolve<IGameState>().Current.Value);
             Assert.Equal(2, stage.Resolve<ICurrentArea>().Area);
             Assert.Equal("W1S1A2", SceneManager.GetActiveScene().name);
@@ -238,41 +269,30 @@ namespace Gardador.SBW.Tests
             Assert.True(project.Resolve<IPauseEvent>().IsPause);
         }
 
-        [Theory]
-        [InlineData(false, GameState.Result, "Result")]
-        [InlineData(true, GameState.GameOver, "GameOver")]
-        public void OnTheStagesPageTheLastAreasClearPushesTheResultPageAndAGameOverTheGameOverPage(bool hit, GameState state, string page)
+        [Fact]
+        public void OnTheStagesPageAGameOverPushesTheGameOverPage()
         {
             StageInBossArea(1);
 
-            if (hit)
-            {
-                // An enemy's hit for all of the player's health; no continue is chosen.
-                stage.Resolve<IPlayerList>().Players[0].Transform.GetComponent<PlayerDamageReciever>().ApplyDamage(new Damage(Damage.MaxDamageAmount, DamageLayer.Player));
-            }
-            else
-            {
-                // The boss area's last enemy falls.
-                stage.Resolve<IDefeatEnemyEventTrigger>().Notify(default);
-            }
+            // An enemy's hit for all of the player's health; no continue is chosen.
+            stage.Resolve<IPlayerList>().Players[0].Transform.GetComponent<PlayerDamageReciever>().ApplyDamage(new Damage(Damage.MaxDamageAmount, DamageLayer.Player));
             Frames(180);
-            Assert.Equal(state, stage.Resolve<IGameState>().Current.Value);
-            Assert.Equal(new[] { "InGame(Clone)", page + "(Clone)" }, PageContainer.Find("Main").Pages.Select(each => each.name));
+            Assert.Equal(GameState.GameOver, stage.Resolve<IGameState>().Current.Value);
+            Assert.Equal(new[] { "InGame(Clone)", "GameOver(Clone)" }, PageContainer.Find("Main").Pages.Select(each => each.name));
         }
 
         [Fact]
-        public void AResultScorePageShowsItsStartAnimationThenAfterItsWaitAddsTheRewardPopsItselfAndReportsThePop()
+        public void TheLastAreasClearPushesTheResultPageWhoseScorePageShowsItsStartAnimationThenAfterItsWaitAddsTheRewardPopsItselfAndReportsThePop()
         {
             var project = StageInBossArea(1);
-            // The pad claimed at the title; the stage's score so far.
-            project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
-            stage.Resolve<IStageScoreSetter>().AddScore(0, 12000);
             var coins = project.Resolve<SushiCoinHolder>();
             var condition = project.Resolve<IStageConditionRepository>().GetCondition(1, 1);
 
-            // As GameSequencer does on the result event; the result page pushes its score page.
-            stage.Resolve<IGameStateSetter>().SetState(GameState.Result);
+            // The boss's fall clears the stage; the result page pushes its score page.
+            ShootTheBoss();
             Wiring.RunUntil(() => Object.FindObjectOfType<ResultScorePageView>() != null);
+            Assert.Equal(GameState.Result, stage.Resolve<IGameState>().Current.Value);
+            Assert.Equal(new[] { "InGame(Clone)", "Result(Clone)" }, PageContainer.Find("Main").Pages.Select(each => each.name));
             var pushed = Object.FindObjectOfType<ResultScorePageView>();
             var resultPages = PageContainer.Find("ResultPages");
             Frames(3);
@@ -288,7 +308,7 @@ namespace Gardador.SBW.Tests
             Assert.True(pushed == null);
         }
 
-        // Stage 3 of the world, cleared that often, whose reward is the movie (None: no reward).
+        // Stage 3 of the world cleared by its boss's fall, that often in all, whose reward is the movie (None: no reward); once its result pages end.
         private DiContainer ClearedStage(int world, ItemID movie, string announce, int clears, bool movieListed)
         {
             var contents = Make<UnlockItemContents>(("items", new[] { movie }), ("descriptionEntryKey", announce));
@@ -298,13 +318,15 @@ namespace Gardador.SBW.Tests
             var movieData = Make<MovieData>(("itemId", movie), ("loadSceneReference", new AssetReferenceScene(movie.ToString())));
             var movies = Make<MovieMasterData>(("movieDataList", new[] { movieData }.Where(_ => movieListed).ToList()));
             var worlds = Make<WorldMasterData>(("worldDataList", Enumerable.Range(0, 2).Select(id => Make<WorldData>(("id", id), ("stageSelectMapKey", "Map_W" + (id + 1)), ("crestReferenceSprite", new AssetReferenceSprite("Crest")))).ToList()));
-            var project = Project(StageList(1), conditions, items, worlds);
-            StageCommon(StageList(1), movies, worlds);
             Movie(movie.ToString(), 1f);
             UnlockItem(world, conditions, items);
-            project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(world, 3).Forget();
-            Frames(10);
-            project.Resolve<IStageConditionRepository>().GetCondition(world, 3).SetClearCount(clears);
+            var project = StageInBossArea(1, world, 3, conditions, items, worlds, movies);
+            // The clears saved before this one; the boss falls, the result pages end and report the stage's end.
+            project.Resolve<IStageConditionRepository>().GetCondition(world, 3).SetClearCount(clears - 1);
+            var ended = false;
+            stage.Resolve<IPostIngameEvent>().OnTriggered.Subscribe(_ => ended = true);
+            ShootTheBoss();
+            Wiring.RunUntil(() => ended, 600);
             return project;
         }
 
@@ -345,7 +367,6 @@ namespace Gardador.SBW.Tests
                 map = WorldJobTests.MapScene(nextWorld).container;
             }, context: false);
 
-            stage.Resolve<IPostIngameEventTrigger>().Notify();
             Frames(40);
             Assert.Equal("Movie_Chapter2", SceneManager.GetActiveScene().name);
             Assert.False(Loaded("StageCommon"));
@@ -373,7 +394,6 @@ namespace Gardador.SBW.Tests
         {
             var project = ClearedStage(1, movie, "NewMovie", clears, movieListed);
 
-            stage.Resolve<IPostIngameEventTrigger>().Notify();
             Frames(90);
             Assert.True(Loaded("Map_W1"));
             Assert.False(Loaded(movie.ToString()));

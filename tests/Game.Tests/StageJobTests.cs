@@ -35,7 +35,7 @@ namespace Gardador.SBW.Tests
             var objects = common.Select(each => ("StageCommon", each)).Append(("W1S1A1", area)).Where(each => each.Item2 != null).ToList();
             objects.ForEach(each => SceneHolds(each.Item1, scene => InScene(scene, each.Item2), context: false));
             // The player prefab with its tag, by which portals and Tom know the player.
-            (PlayerPrefab = NickPrefab()).tag = "Player";
+            (PlayerPrefab ??= NickPrefab()).tag = "Player";
             StageCommon(stageList);
             Area("W1S1A1", bossArea);
             objects.ForEach(each => SceneHolds(each.Item1, _ => each.Item2.SetActive(true), context: false));
@@ -380,20 +380,19 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void AClearedStageUnlocksOnlyItsOwnTutorials()
         {
-            var settings = (TutorialConditionSettings)project.Resolve<ITutorialConditionSettings>();
-            var kick = new TutorialConditionSettings.ClearedStage();
-            Serialized.Set(kick, "world", 1);
-            Serialized.Set(kick, "stage", 2);
-            Serialized.Set(kick, "tutorialName", "Kick");
-            Serialized.Set(settings, "clearedStages", new[] { kick });
-            Set(stageList, ("lastWorld", 1), ("stageCountPerWorld", 2));
+            var stages = new[] { (1, "Shot"), (2, "Kick") }.Select(each => Make<TutorialConditionSettings.ClearedStage>(("world", 1), ("stage", each.Item1), ("tutorialName", each.Item2))).ToArray();
+            Set((TutorialConditionSettings)project.Resolve<ITutorialConditionSettings>(), ("clearedStages", stages));
             project.Resolve<SaveLoadEvent>().NewGame();
+            SequenceJobTests.MasterAudioScene();
+            PlayerPrefab = ActorJobTests.Nick();
+            SceneHolds("W1S1A1", SequenceJobTests.BossArea, context: false);
+            StartStage(bossArea: true);
 
-            // As ResultModel does at a stage clear.
-            project.Resolve<ITutorialUnlocker>().Unlock(1, 1);
-            Assert.False(project.Resolve<SaveDataHolder>().GameSave.ExistsTutorialName("Kick"));
-            project.Resolve<ITutorialUnlocker>().Unlock(1, 2);
-            Assert.True(project.Resolve<SaveDataHolder>().GameSave.ExistsTutorialName("Kick"));
+            // Stage 1-1's boss falls; its result pages save the clear.
+            SequenceJobTests.ShootTheBoss();
+            var save = project.Resolve<SaveDataHolder>().GameSave;
+            Wiring.RunUntil(() => save.ExistsTutorialName("Shot"), 600);
+            Assert.False(save.ExistsTutorialName("Kick"));
         }
     }
 }
