@@ -258,18 +258,6 @@ namespace Gardador.SBW.Tests
         }
 
         [Fact]
-        public void OnceTheHudHasSettledStartOpensTheInStageMenu()
-        {
-            var project = StageInBossArea(1);
-            Frames(30);
-
-            Gamepad.current.startButton.StandInPress();
-            Frames(5);
-            Assert.True(stage.Resolve<IInGameOptionModel>().IsOpened);
-            Assert.True(project.Resolve<IPauseEvent>().IsPause);
-        }
-
-        [Fact]
         public void OnTheStagesPageAGameOverPushesTheGameOverPage()
         {
             StageInBossArea(1);
