@@ -57,21 +57,8 @@ namespace Gardador.SBW.Tests
         // a floor under its start point (top at height 0) and what the job places there. The pad's player once the stage plays.
         private void Play(DifficultyType difficulty, Action<Scene> holds, params ScriptableObject[] assets)
         {
-            PlayerPrefab = Nick();
-            StageCommon(assets.Append(StageList(1)).ToArray());
-            SceneHolds("W1S1A1", scene =>
-            {
-                var floor = InScene(scene, new GameObject("Floor")).AddComponent<BoxCollider>();
-                floor.size = new Vector3(100f, 1f, 100f);
-                floor.transform.position = new Vector3(0f, -0.5f, 0f);
-                holds(scene);
-            }, context: false);
-            Area("W1S1A1", false);
             project.Resolve<ISystemOptionSettings>().SetDifficulty(difficulty);
-            project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
-            project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
-            Wiring.RunUntil(() => stage != null && stage.Resolve<IGameState>().Current.Value == GameState.Playing, 300);
-            player = (Player)Assert.Single(stage.Resolve<IPlayerList>().Players);
+            player = PlayStage(project, StageList(1), Nick(), false, holds, assets);
         }
 
         internal static void Press(ButtonControl button, int frames)
@@ -201,15 +188,21 @@ namespace Gardador.SBW.Tests
 
         internal static SnowBallSettingsRaw NoMelting() => Make<SnowBallSettingsRaw>(("meltingRatePerSeconds", 0f));
 
-        // The enemy of the playing stage, woken as EnemyBehaviour.Start would (the initializables learn their enemy); its defeats
-        // are collected.
-        private (EnemyFreezer freezer, EnemyHealth health, List<DefeatEnemyContents> defeats) Enemy()
+        // The enemy of the playing stage, woken as EnemyBehaviour.Start would (the initializables learn their enemy).
+        internal static GameObject WakeEnemy()
         {
             var enemy = UnityEngine.Object.FindObjectOfType<EnemyBehaviour>(true).gameObject;
             foreach (var initializable in enemy.GetComponentInParent<GameObjectContext>().Container.Resolve<List<IEnemyInitializable>>())
             {
                 initializable.InitializeEnemy(enemy);
             }
+            return enemy;
+        }
+
+        // The woken enemy's freezer and health; its defeats are collected.
+        private (EnemyFreezer freezer, EnemyHealth health, List<DefeatEnemyContents> defeats) Enemy()
+        {
+            var enemy = WakeEnemy();
             var defeats = new List<DefeatEnemyContents>();
             stage.Resolve<IDefeatEnemyEvent>().OnTriggered.Subscribe(defeats.Add);
             return (enemy.GetComponent<EnemyFreezer>(), enemy.GetComponent<EnemyHealth>(), defeats);

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Reflection;
 using UniRx;
 using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 using Zenject;
@@ -11,46 +13,21 @@ using Zenject;
 namespace Gardador.SBW.Tests
 {
     /// <summary>
-    /// Missions, progress and unlock bookkeeping, and the status menu's shop and slots, through the
-    /// program's classes bound as its installers bind them.
+    /// Missions (J17) and a clear's progress (J22) on a stage started as the game starts it, driven by the pad's player; the
+    /// progress, unlock, shop and slot rules (J22, J25) through the program's classes bound as its installers bind them.
     /// </summary>
-    public class ProgressJobTests : EngineTest
+    public class ProgressJobTests : SceneTest
     {
         private const int StartCoins = 500;
+        private readonly StageListData stageList = StageList(1);
+        private DiContainer project;
 
-        public ProgressJobTests()
-        {
-            // SavefileService keeps its folder for the whole process; each test has its own persistentDataPath.
-            SavefileService.initialized = false;
-        }
+        // The project context as the host makes it, for the in-stage jobs (the rule tests below bind their own).
+        private DiContainer Game => project ??= Project(stageList);
 
         private static void BindAsset<T>(DiContainer container, T asset = null) where T : ScriptableObject
         {
             container.BindInterfacesAndSelfTo<T>().FromInstance(asset ?? ScriptableObject.CreateInstance<T>()).AsSingle().NonLazy();
-        }
-
-        // The in-stage mission bindings of IngameSettingsInstaller, with the updaters these tests judge by; the missions that finish go to the list.
-        private static DiContainer BootStage(List<string> finished)
-        {
-            var stage = Wiring.Context<ProjectContext>(container =>
-            {
-                container.BindInterfacesAndSelfTo<PlayerList>().AsSingle().NonLazy();
-                // GameStateModel asks for it only to count players; missions never do.
-                container.Bind<IPlayerInputAssigner>().FromInstance(null);
-                container.BindInterfacesAndSelfTo<GameStateModel>().AsSingle().NonLazy();
-                container.BindInterfacesAndSelfTo<PlayerDamageEvent>().AsSingle().NonLazy();
-                container.BindInterfacesAndSelfTo<EnemyList>().AsSingle().NonLazy();
-                container.BindInterfacesAndSelfTo<DefeatEnemyEvent>().AsSingle().NonLazy();
-                container.BindInterfacesAndSelfTo<GiftbugCounter>().AsSingle().NonLazy();
-                container.BindInterfacesAndSelfTo<MissionConditionRepository>().AsSingle().NonLazy();
-                container.BindInterfacesAndSelfTo<MissionEvent>().AsSingle().NonLazy();
-                container.BindInterfacesAndSelfTo<MissionDefeatAllEnemyUpdater>().AsSingle().NonLazy();
-                container.BindInterfacesAndSelfTo<CheckPointEnterEvent>().AsSingle().NonLazy();
-                container.BindInterfacesAndSelfTo<CheckPointWaveSpawner>().AsSingle().NonLazy();
-                container.BindInterfacesAndSelfTo<MissionReachCheckPointUpdater>().AsSingle().NonLazy();
-            });
-            stage.Resolve<IMissionEvent>().OnFinished.Subscribe(mission => finished.Add(mission.ID));
-            return stage;
         }
 
         private static AbilityItemData Ability(ItemID id, string type, string parameters)
@@ -157,101 +134,109 @@ namespace Gardador.SBW.Tests
 
         private static MissionData DefeatAllMission(string id, string parameters = null, bool noDamage = false)
         {
-            return new MissionDefeatAllEnemy(new StageMissionExcelRow { id = id, area = 1, missionType = "AreaMission", parameters = parameters, isNoDamageMission = noDamage });
+            return new MissionDefeatAllEnemy(new StageMissionExcelRow { id = id, area = 1, missionType = "AreaMission", parameters = parameters, isNoDamageMission = noDamage, isActiveOnStart = true });
         }
 
-        // Registered at the stage start and started when its area runs, as MissionSequencer does.
-        private static MissionCondition StartMission<TUpdater>(DiContainer container, MissionData mission) where TUpdater : IMissionUpdater
+        // Stage 1-1 with the given area-1 missions, started as the game does (on Hard, where two ice hits kill an enemy before it
+        // freezes), area 1 holding what the job places there; the missions that finish go to the list.
+        private Player PlayWithMissions(List<string> finished, bool bossArea, Action<Scene> holds, params MissionData[] missions)
         {
-            var updater = container.Resolve<TUpdater>();
-            updater.Register(mission);
-            updater.Start(mission);
-            return container.Resolve<MissionConditionRepository>().GetCondition(mission.ID);
+            var structure = new StageStructure(1, 1);
+            structure.SetMissionDatas(missions);
+            Serialized.Set(stageList, "stageStructureDatas", new[] { structure });
+            Game.Resolve<ISystemOptionSettings>().SetDifficulty(DifficultyType.Hard);
+            var player = PlayStage(Game, stageList, ActorJobTests.Nick(), bossArea, holds, ActorJobTests.NoMelting(), Make<StageScoreSettings>(("specificEnemyDefeatScores", new EnemyDefeatScore[0])));
+            stage.Resolve<IMissionEvent>().OnFinished.Subscribe(mission => finished.Add(mission.ID));
+            return player;
         }
 
+        private static void ShootTwice()
+        {
+            for (var hit = 0; hit < 2; hit++)
+            {
+                ActorJobTests.Press(Gamepad.current.rightTrigger, 2);
+                Frames(30);
+            }
+        }
+
+        // J17: the area's mission to defeat every enemy succeeds when the player shoots the enemy ahead dead.
         [Fact]
-        public void ADefeatAllEnemiesMissionSucceedsOnceTheDefeatLeavesNoEnemyAndFinishesOnlyOnce()
+        public void AnAreaMissionToDefeatAllEnemiesSucceedsWhenThePlayerShootsTheEnemyDead()
         {
             var finished = new List<string>();
-            var container = BootStage(finished);
-            container.Resolve<IGameStateSetter>().SetState(GameState.Playing);
-            var enemies = container.Resolve<IEnemyListSetter>();
-            var first = new GameObject("Enemy1").AddComponent<EnemyBehaviour>();
-            var second = new GameObject("Enemy2").AddComponent<EnemyBehaviour>();
-            enemies.Add(first);
-            enemies.Add(second);
-            var condition = StartMission<MissionDefeatAllEnemyUpdater>(container, DefeatAllMission("DefeatAll"));
-            var defeats = container.Resolve<IDefeatEnemyEventTrigger>();
-
-            // As EnemySpawner and EnemyPresenter do when an enemy dies: off the list, then the defeat.
-            enemies.Remove(first);
-            defeats.Notify(default);
+            PlayWithMissions(finished, false, scene => ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, 6f)), DefeatAllMission("DefeatAll"));
+            ActorJobTests.WakeEnemy();
+            var condition = stage.Resolve<MissionConditionRepository>().GetCondition("DefeatAll");
             Assert.False(condition.IsDone.Value);
-            Assert.Empty(finished);
-            enemies.Remove(second);
-            defeats.Notify(default);
+
+            ShootTwice();
+
             Assert.True(condition.IsDone.Value && condition.IsSucceed.Value);
-            defeats.Notify(default);
             Assert.Equal(new[] { "DefeatAll" }, finished);
         }
 
+        // J17: the area's check point spawns with its mission's wave; the player walks onto it.
         [Fact]
-        public void AReachCheckPointMissionSpawnsItsWavesCheckPointAndSucceedsWhenAPlayerTouchesIt()
+        public void AReachCheckPointMissionSpawnsItsWavesCheckPointAndSucceedsWhenThePlayerWalksOntoIt()
         {
             var finished = new List<string>();
-            var container = BootStage(finished);
-            container.Resolve<IGameStateSetter>().SetState(GameState.Playing);
-            // The area's spawn point of wave 0, woken once the scene's context has injected it; its check point prefab carries ZenAutoInjecter.
-            var prefab = Prefabs.Create("CheckPoint", typeof(ZenAutoInjecter), typeof(SphereCollider), typeof(TriggerEventObserver), typeof(CheckPointObject));
+            // The area's spawn point of wave 0; its check point prefab carries ZenAutoInjecter and its trigger on a kinematic body.
+            var prefab = Prefabs.Create("CheckPoint", typeof(ZenAutoInjecter), typeof(Rigidbody), typeof(SphereCollider), typeof(TriggerEventObserver), typeof(CheckPointObject));
+            prefab.GetComponent<Rigidbody>().isKinematic = true;
             prefab.GetComponent<SphereCollider>().isTrigger = true;
-            Serialized.Set(prefab.GetComponent<CheckPointObject>(), "triggerEvent", prefab.GetComponent<TriggerEventObserver>());
-            Serialized.Set(prefab.GetComponent<CheckPointObject>(), "effectPrefab", Prefabs.Create("Effect"));
+            Set(prefab.GetComponent<CheckPointObject>(), ("triggerEvent", prefab.GetComponent<TriggerEventObserver>()), ("effectPrefab", Prefabs.Create("Effect")));
             var point = new GameObject("SpawnPoint");
             point.SetActive(false);
-            point.transform.position = new Vector3(0f, 0f, 10f);
-            Serialized.Set(point.AddComponent<CheckPointSpawnPoint>(), "prefab", prefab.GetComponent<CheckPointObject>());
-            new GameObject("SceneContext").AddComponent<SceneContext>();
-            point.SetActive(true);
-
-            var condition = StartMission<MissionReachCheckPointUpdater>(container, new MissionReachCheckPoint(new StageMissionExcelRow { id = "Reach", area = 1, missionType = "AreaMission", parameters = "Wave:0" }));
+            point.transform.position = new Vector3(0f, 0f, 3f);
+            Set(point.AddComponent<CheckPointSpawnPoint>(), ("prefab", prefab.GetComponent<CheckPointObject>()));
+            AreaObjects.Add(point);
+            PlayWithMissions(finished, false, scene => InScene(scene, point), new MissionReachCheckPoint(new StageMissionExcelRow { id = "Reach", area = 1, missionType = "AreaMission", parameters = "Wave:0", isActiveOnStart = true }));
+            var condition = stage.Resolve<MissionConditionRepository>().GetCondition("Reach");
             var checkPoint = point.GetComponentInChildren<CheckPointObject>();
-            Frames(1);
             Assert.False(condition.IsDone.Value);
-            var player = new GameObject("Player") { tag = "Player" };
-            player.AddComponent<CapsuleCollider>();
-            player.AddComponent<Rigidbody>().isKinematic = true;
-            player.transform.position = checkPoint.transform.position;
-            Frames(5);
 
-            Assert.True(condition.IsDone.Value && condition.IsSucceed.Value);
+            Gamepad.current.leftStick.StandInSet(new Vector2(0f, 1f));
+            Wiring.RunUntil(() => condition.IsDone.Value, 120);
+            Gamepad.current.leftStick.StandInSet(Vector2.zero);
+
+            Assert.True(condition.IsSucceed.Value);
             Assert.Equal(new[] { "Reach" }, finished);
             Assert.True(checkPoint == null);
         }
 
+        // J17: an enemy's hit on the player fails the no-damage mission at once; the timed one fails when its second runs out.
         [Fact]
-        public void AMissionFailsWhenItsTimeRunsOutAndANoDamageMissionWhenAPlayerIsHurtWhilePlaying()
+        public void ANoDamageMissionFailsOnAnEnemysHitInPlayAndATimedMissionWhenItsTimeRunsOut()
         {
             var finished = new List<string>();
-            var container = BootStage(finished);
-            var gameState = container.Resolve<IGameStateSetter>();
-            var timed = StartMission<MissionDefeatAllEnemyUpdater>(container, DefeatAllMission("Timed", "Time:1"));
-            var noDamage = StartMission<MissionDefeatAllEnemyUpdater>(container, DefeatAllMission("NoDamage", noDamage: true));
-            var damage = container.Resolve<IPlayerDamageEventTrigger>();
+            var player = PlayWithMissions(finished, false, _ => { }, DefeatAllMission("Timed", "Time:1"), DefeatAllMission("NoDamage", noDamage: true));
+            var conditions = stage.Resolve<MissionConditionRepository>();
 
-            // Outside Playing a hit counts for nothing and no time passes.
-            damage.Notify(null);
-            Frames(90);
-            Assert.Empty(finished);
-            gameState.SetState(GameState.Playing);
-            damage.Notify(null);
+            player.GetComponent<PlayerDamageReciever>().ApplyDamage(new Damage(1f, DamageLayer.Player));
             Assert.Equal(new[] { "NoDamage" }, finished);
-            Assert.True(noDamage.IsDone.Value && !noDamage.IsSucceed.Value);
-            Assert.False(timed.IsDone.Value);
+            Assert.True(conditions.GetCondition("NoDamage").IsDone.Value && !conditions.GetCondition("NoDamage").IsSucceed.Value);
             Frames(50);
-            Assert.False(timed.IsDone.Value);
+            Assert.False(conditions.GetCondition("Timed").IsDone.Value);
             Frames(15);
-            Assert.True(timed.IsDone.Value && !timed.IsSucceed.Value);
+            Assert.True(conditions.GetCondition("Timed").IsDone.Value && !conditions.GetCondition("Timed").IsSucceed.Value);
             Assert.Equal(new[] { "NoDamage", "Timed" }, finished);
+        }
+
+        // J22: the boss area's only enemy shot dead clears stage 1-1; the result opens stage 1-2.
+        [Fact]
+        public void AClearOfTheProgressStageOpensTheNextStage()
+        {
+            Wiring.NewGame(Game);
+            BgmPlayer();
+            PlayWithMissions(new List<string>(), true, scene => ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, 6f)));
+            ActorJobTests.WakeEnemy();
+            Assert.False(project.Resolve<IGameProgressHolder>().IsStageUnlocked(1, 2));
+
+            ShootTwice();
+            Wiring.RunUntil(() => Progress(project) != (1, 1), 600);
+
+            Assert.Equal((1, 2), Progress(project));
+            Assert.True(project.Resolve<IGameProgressHolder>().IsStageUnlocked(1, 2));
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Animancer;
+using Cysharp.Threading.Tasks;
 using Cinemachine;
 using DG.Tweening;
 using KinematicCharacterController;
@@ -11,10 +12,12 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.Events;
+using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using UnityScreenNavigator.Runtime.Core.Page;
+using Xunit;
 using Zenject;
 
 namespace Gardador.SBW.Tests
@@ -30,6 +33,8 @@ namespace Gardador.SBW.Tests
         protected GameObject PlayerPrefab;
         // More page prefabs that StageCommon's page containers load.
         protected readonly List<GameObject> StagePages = new();
+        // Objects of area 1 placed inactive by PlayStage's holds, woken once the area's context has injected them.
+        protected readonly List<GameObject> AreaObjects = new();
 
         protected SceneTest()
         {
@@ -232,6 +237,35 @@ namespace Gardador.SBW.Tests
                 Fill(context.AddComponent<IngameUIInstaller>(), assets);
                 Fill(context.AddComponent<IngameProductionEnvironment>(), assets);
             }, container => stage = container, contract: "StageCommon");
+        }
+
+        // Stage 1-1 of the stage list started as the game does, on the pad claimed at the title: StageCommon with the given assets and
+        // player prefab, area 1 (a boss area or not) holding a floor under its start point (top at height 0) and what the job places
+        // there. The pad's player once the stage plays.
+        protected Player PlayStage(DiContainer project, StageListData stageList, GameObject playerPrefab, bool bossArea, Action<Scene> holds, params ScriptableObject[] assets)
+        {
+            PlayerPrefab = playerPrefab;
+            StageCommon(assets.Append(stageList).ToArray());
+            SceneHolds("W1S1A1", scene =>
+            {
+                var floor = InScene(scene, new GameObject("Floor")).AddComponent<BoxCollider>();
+                floor.size = new Vector3(100f, 1f, 100f);
+                floor.transform.position = new Vector3(0f, -0.5f, 0f);
+                holds(scene);
+            }, context: false);
+            Area("W1S1A1", bossArea);
+            SceneHolds("W1S1A1", _ => AreaObjects.ForEach(each => each.SetActive(true)), context: false);
+            project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
+            project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
+            Wiring.RunUntil(() => stage != null && stage.Resolve<IGameState>().Current.Value == GameState.Playing, 300);
+            return (Player)Assert.Single(stage.Resolve<IPlayerList>().Players);
+        }
+
+        // The BGM player that the MasterAudio scene holds, which a stage clear stops.
+        protected static void BgmPlayer()
+        {
+            var playlist = new GameObject("BGMPlayer").AddComponent<DarkTonic.MasterAudio.PlaylistController>();
+            Set(playlist.gameObject.AddComponent<BGMPlayer>(), ("bgmController", playlist), ("introController", playlist), ("synchronizeSEController", playlist));
         }
 
         // A scene object with its parts and a virtual camera below it, linked as its file links them; it wakes when activated.
