@@ -350,7 +350,7 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
         public AsyncProcessHandle Pop(bool playAnimation = true)
         {
             var handle = new AsyncProcessHandle();
-            return Navigation.Start(Navigation.Pop(handle), handle);
+            return Navigation.Start(Navigation.Pop(handle, playAnimation), handle);
         }
 
         public AsyncProcessHandle Preload(string resourceKey, bool loadAsync = true)
@@ -460,7 +460,8 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
         IEnumerator RunLifecycle(LifecycleStep step);
     }
 
-    // The push and pop of a page or modal container, without transition animations (a transition takes no time here).
+    // The push and pop of a page or modal container, without transition animations (an animated transition takes a frame here, a
+    // pop without animation none).
     internal sealed class ScreenNavigation<TScreen> where TScreen : Component, INavigatedScreen
     {
         readonly MonoBehaviour owner;
@@ -574,7 +575,7 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
             onLoad?.Invoke(enter);
             yield return enter.RunLifecycle(LifecycleStep.Initialize);
             var exit = Screens.Count > 0 ? Screens[Screens.Count - 1] : null;
-            yield return Both(exit, LifecycleStep.WillPushExit, enter, LifecycleStep.WillPushEnter);
+            yield return Both(exit, LifecycleStep.WillPushExit, enter, LifecycleStep.WillPushEnter, true);
             if (exit != null && deactivateCovered)
             {
                 exit.gameObject.SetActive(false);
@@ -594,7 +595,7 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
             IsInTransition = false;
         }
 
-        internal IEnumerator Pop(AsyncProcessHandle handle)
+        internal IEnumerator Pop(AsyncProcessHandle handle, bool playAnimation)
         {
             if (IsInTransition)
             {
@@ -613,7 +614,7 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
             {
                 enter.gameObject.SetActive(true);
             }
-            yield return Both(exit, LifecycleStep.WillPopExit, enter, LifecycleStep.WillPopEnter);
+            yield return Both(exit, LifecycleStep.WillPopExit, enter, LifecycleStep.WillPopEnter, playAnimation);
             Screens.Remove(exit);
             yield return exit.RunLifecycle(LifecycleStep.DidPopExit);
             if (enter != null)
@@ -625,16 +626,17 @@ namespace UnityScreenNavigator.Runtime.Core.Shared
             IsInTransition = false;
         }
 
-        // The exit and enter steps run side by side, as two coroutines.
-        IEnumerator Both(TScreen exit, LifecycleStep exitStep, TScreen enter, LifecycleStep enterStep)
+        // The exit and enter steps run side by side, as two coroutines, waited for a frame at least while animated; without
+        // animation one that has already ended is not waited for, so a pop whose steps all end at once ends in its call.
+        IEnumerator Both(TScreen exit, LifecycleStep exitStep, TScreen enter, LifecycleStep enterStep, bool animated)
         {
             var exitRoutine = exit != null ? owner.StartCoroutine(exit.RunLifecycle(exitStep)) : null;
             var enterRoutine = enter != null ? owner.StartCoroutine(enter.RunLifecycle(enterStep)) : null;
-            if (exitRoutine != null)
+            if (exitRoutine != null && (animated || !exitRoutine.IsDone))
             {
                 yield return exitRoutine;
             }
-            if (enterRoutine != null)
+            if (enterRoutine != null && (animated || !enterRoutine.IsDone))
             {
                 yield return enterRoutine;
             }

@@ -33,6 +33,8 @@ namespace Gardador.SBW.Tests
         protected GameObject PlayerPrefab;
         // More page prefabs that StageCommon's page containers load.
         protected readonly List<GameObject> StagePages = new();
+        // The game-over page's sub pages (its menu and the continue page).
+        protected readonly List<GameObject> GameOverPages = new();
         // Objects of area 1 placed inactive by PlayStage's holds, woken once the area's context has injected them.
         protected readonly List<GameObject> AreaObjects = new();
 
@@ -70,11 +72,11 @@ namespace Gardador.SBW.Tests
             return project.AddComponent<ProjectContext>().Container;
         }
 
-        // The default player model that the project finds by its address, with the animations its first states and its throw play.
+        // The default player model that the project finds by its address, with the animations its first states, its throw and its death play.
         protected static PlayerModelPrefabListData DefaultPlayerModels()
         {
             var locomotion = Make<Float1ControllerTransitionAssetPair>(("key", "Locomotion"), ("assetTransition", new Float1ControllerTransitionAsset.UnShared { Asset = ScriptableObject.CreateInstance<Float1ControllerTransitionAsset>() }));
-            var clips = new[] { "Falling01", "Landing01", "Throw" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
+            var clips = new[] { "Falling01", "Landing01", "Throw", "Dead" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
             // The clear's animation, with the "Win" moment its asset names.
             var success = new ClipTransition { Clip = new AnimationClip() };
             success.Events.SetName(success.Events.Add(0.5f, null), "Win");
@@ -197,7 +199,8 @@ namespace Gardador.SBW.Tests
             var coinMultipliers = Make<SushiCoinMultiplierSettings>(("scoreMultipliers", new SushiCoinScoreMultiplier[0]),
                 ("difficultyMultiplier", Activator.CreateInstance(typeof(SushiCoinMultiplierSettings).GetNestedType("SushiCoinMultiplierByDifficulty", BindingFlags.NonPublic), true)));
             assets = assets.Concat(hudKeys).Append(coinMultipliers).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result"), ("resultPageContainerKey", "ResultPages"), ("resultScoreViewKey", "ResultScore")),
-                Make<GameOverKeyData>(("gameOverViewKey", "GameOver"), ("gameOverContainerKey", "GameOverPages"), ("gameOverMenuViewKey", "GameOverMenu")) }).ToArray();
+                Make<GameOverKeyData>(("gameOverViewKey", "GameOver"), ("gameOverContainerKey", "GameOverPages"), ("gameOverMenuViewKey", "GameOverMenu"),
+                ("gameContinueContainerKey", "GameOverPages"), ("gameContinueViewKey", "GameContinue")) }).ToArray();
             SceneHolds("StageCommon", scene =>
             {
                 var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(AreaWarpSequence),
@@ -212,6 +215,7 @@ namespace Gardador.SBW.Tests
                 var camera = new GameObject("Camera").AddComponent<CinemachineVirtualCamera>();
                 Set(holder.GetComponent<AreaWarpSequence>(), ("sequenceCamera", camera));
                 Set(holder.GetComponent<StageStartSequence>(), ("sequenceCamera", camera));
+                Set(holder.GetComponent<StageContinueSequence>(), ("sequenceCamera", camera));
                 var cameras = Linked(scene, "StageCamera", typeof(StageCameraSwitcher), typeof(CinemachineBrain), typeof(Camera), typeof(ZenjectBinding));
                 Set(cameras.GetComponent<StageCameraSwitcher>(), ("cameraLookAreaSettings", new StageCameraLookAreaSettings()));
                 Set(cameras.GetComponent<ZenjectBinding>(), ("_components", new Component[] { cameras.GetComponent<StageCameraSwitcher>() }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
@@ -223,11 +227,11 @@ namespace Gardador.SBW.Tests
                 var generator = Set(players.AddComponent<GamePlayerGenerator>(), ("prefabBindings", new[] { Make<GamePlayerGenerator.PrefabBindings>(("character", PlayerCharacterType.Nick), ("prefab", PlayerPrefab ??= NickPrefab())) }));
                 Set(players.AddComponent<ZenjectBinding>(), ("_components", new Component[] { generator }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
                 Set(InScene(scene, new GameObject("PostIngame")).AddComponent<PostIngameSequencer>(), ("unlockItemSceneReference", new AssetReferenceScene("UnlockItem")));
-                // The result page with its score page and the game-over page with its coin counter, each holding its sub container (the game-over menu is not built here).
+                // The result page with its score page and the game-over page with its coin counter, each holding its sub container.
                 var pages = new List<GameObject> { Page<ResultPageView, ResultPresenter>("Result").gameObject,
                     Wiring.Wire(Page<GameOverPageView, GameOverPresenter>("GameOver", typeof(TextMeshProUGUI), typeof(TrueShadow), typeof(DOTweenAnimation), typeof(SushiCoinCounterView)).gameObject) };
                 Wiring.Part(pages[0], "ResultPages", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader(StoreAssetJobTests.ResultScorePagePrefab());
-                Wiring.Part(pages[1], "GameOverPages", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader();
+                Wiring.Part(pages[1], "GameOverPages", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader(GameOverPages);
                 pages.AddRange(StagePages);
                 InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
                 InScene(scene, Wiring.InGameStart(pages, "Main", hudKeys));

@@ -1,20 +1,21 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Gardador;
-using UniRx;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.InputSystem;
+using UnityEngine.InputSystem.UI;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
+using UnityScreenNavigator.Runtime.Core.Page;
 using Xunit;
 using Zenject;
 
 namespace Gardador.SBW.Tests
 {
     /// <summary>
-    /// Score and combo (J15) and the stage record kept at clear (J21) on a stage started as the game starts it, driven by the
-    /// pad's player; the continue cost (J29) through GameOverModel's own rules.
+    /// Score and combo (J15), the stage record kept at clear (J21) and a continue (J29) on a stage started as the game starts it,
+    /// driven by the pad's player; the score formula and the continue cost as rules.
     /// </summary>
     public class ScoreJobTests : SceneTest
     {
@@ -125,5 +126,87 @@ namespace Gardador.SBW.Tests
             Wiring.RunUntil(() => !project.Resolve<ISaveLoadEventSetter>().Busying);
             Assert.True(File.Exists(Path.Combine(DataPath, "Save", "save00.dat")));
         }
+
+        // The game-over page's menu, its buttons listed by the asset (one prefab for each kind) in a scroll view with its event
+        // system, whose input module reads the project's input actions as the page file holds them; and the continue page.
+        private void GameOverMenu()
+        {
+            var button = Wiring.Wire(Prefabs.Create("GameOverButton", typeof(RectTransform), typeof(UIButton), typeof(Image), typeof(LocalizeString), typeof(TMPro.TextMeshProUGUI), typeof(GameOverButton), typeof(GameOverContinueButton)));
+            var menu = Page<GameOverMenuPageView, GameOverMenuPresenter>("GameOverMenu", typeof(MultiplayerEventSystem), typeof(InputSystemUIInputModule), typeof(VerticalScrollView), typeof(ScrollRect), typeof(VerticalLayoutGroup));
+            menu.GetComponent<ScrollRect>().content = menu.GetComponent<RectTransform>();
+            menu.GetComponent<InputSystemUIInputModule>().actionsAsset = InputActionAsset.FromJson(File.ReadAllText(Wiring.InputActions));
+            Set(menu.GetComponent<VerticalScrollView>(), ("scrollRect", menu.GetComponent<ScrollRect>()), ("verticalLayoutGroup", menu.GetComponent<VerticalLayoutGroup>()), ("viewCount", 3), ("multiplayerEventSystem", menu.GetComponent<MultiplayerEventSystem>()));
+            var prefab = button.GetComponent<GameOverButton>();
+            Set(menu, ("verticalScrollView", menu.GetComponent<VerticalScrollView>()), ("gameOverButtonPrefab", prefab), ("gameOverContinueButtonPrefab", prefab), ("gameOverRetryButtonPrefab", prefab));
+            var continued = Wiring.Wire(Prefabs.Create("GameContinue", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(GameContinueView), typeof(GameContinuePresenter), typeof(SushiCoinCounterView), typeof(TMPro.TextMeshProUGUI),
+                typeof(LeTai.TrueShadow.TrueShadow), typeof(DG.Tweening.DOTweenAnimation)));
+            Set(continued.GetComponent<GameContinuePresenter>(), ("countDownTime", 0.5f));
+            GameOverPages.AddRange(new[] { menu.gameObject, continued });
+        }
+
+        // J29 and J15: the player, who shot an enemy, dies of an enemy's hit; on the game-over menu a pad's Submit on Continue pays the
+        // world's cost for Hard from the coins held, saves what is left and restarts the area, whose start clears the score.
+        [Fact]
+        public void ContinueOnTheGameOverMenuPaysTheWorldsCostSavesTheCoinsLeftAndTheRestartedAreaStartsWithoutScore()
+        {
+            Wiring.NewGame(project);
+            project.Resolve<SushiCoinHolder>().Set(100);
+            BgmPlayer();
+            GameOverMenu();
+            var costs = Make<ContinueCoinAmountSettings>(("continueCoinAmounts", new[] { ContinueCost(1, 5, 10, 20) }));
+            var shown = new List<GameOverButtonType> { GameOverButtonType.Continue, GameOverButtonType.EscapeTheStage };
+            var buttons = Make<GameOverButtonsData>(("showGameOverButtonTypeList", shown), ("gameOverButtonDataList", shown.Select(type => Make<GameOverButtonData>(("type", type), ("labelTextKey", type.ToString()))).ToList()));
+            ShootTheEnemyAhead(false, costs, buttons);
+            var score = stage.Resolve<IStageScore>();
+            Assert.Equal(100, score.TotalScore.Value);
+
+            stage.Resolve<IPlayerList>().Players[0].Transform.GetComponent<PlayerDamageReciever>().ApplyDamage(new Damage(Damage.MaxDamageAmount, DamageLayer.Player));
+            Wiring.RunUntil(() => Object.FindObjectOfType<GameOverButton>() != null, 300);
+            Frames(10);
+            ActorJobTests.Press(Gamepad.current.buttonSouth, 1);
+            Wiring.RunUntil(() => stage.Resolve<IGameState>().Current.Value == GameState.Playing, 600);
+
+            Assert.Equal(80, project.Resolve<SushiCoinHolder>().Count.Value);
+            Assert.Equal(80, project.Resolve<ISaveDataHolder>().GameSave.SushiCoinCount);
+            Assert.Equal((0, 0), (score.TotalScore.Value, score.CountUpTotalScore.Value));
+            Assert.Equal(new[] { "InGame(Clone)" }, PageContainer.Find("Main").Pages.Select(each => each.name));
+        }
+
+        // J29's rule: a continue costs the coins of the world's row for the difficulty (none without a row, none on a seventh stage's
+        // first area, the retry stage) and is allowed when the coins held cover it; GameOverModel as IngameUIInstaller binds it.
+        [Theory]
+        [InlineData(DifficultyType.Easy, 2, 3, 1, 4, 5, false)]
+        [InlineData(DifficultyType.Normal, 2, 3, 1, 10, 10, true)]
+        [InlineData(DifficultyType.Hard, 3, 3, 1, 0, 0, true)]
+        [InlineData(DifficultyType.Hard, 2, 7, 1, 0, 0, true)]
+        [InlineData(DifficultyType.Hard, 2, 7, 2, 19, 20, false)]
+        public void AContinueIsAllowedOnlyWhenTheCoinsCoverTheCostOfTheWorldDifficultyAndStage(DifficultyType difficulty, int world, int stage, int area, int held, int cost, bool allowed)
+        {
+            project.Resolve<ISystemOptionSettings>().SetDifficulty(difficulty);
+            project.Resolve<SushiCoinHolder>().Set(held);
+            project.Resolve<ISelectedStageModelSetter>().SelectedStage(world, stage);
+            var costs = Make<ContinueCoinAmountSettings>(("continueCoinAmounts", new[] { ContinueCost(1, 1, 2, 3), ContinueCost(2, 5, 10, 20) }));
+            var scene = Wiring.Context<SceneContext>(container =>
+            {
+                container.BindInterfacesAndSelfTo<CurrentArea>().AsSingle();
+                container.BindInterfacesAndSelfTo<StageContinueEvent>().AsSingle();
+                container.BindInterfacesAndSelfTo<ContinueCoinAmountSettings>().FromInstance(costs).AsSingle();
+                container.Bind<IGameOverButtonsData>().WithId("Continue").FromInstance(null);
+                container.Bind<IGameOverButtonsData>().WithId("Retry").FromInstance(null);
+                // Pages and the way back to the map are not used by the rule.
+                container.Bind<IMainContainerKeyData>().FromInstance(null);
+                container.Bind<IGameOverKeyData>().FromInstance(null);
+                container.Bind<IStageSelectMapModelSetter>().FromInstance(null);
+                container.BindInterfacesAndSelfTo<GameOverModel>().AsSingle();
+            });
+            // The area as the area sequence sets it.
+            scene.Resolve<ICurrentAreaSetter>().SetArea(area);
+            var gameOver = scene.Resolve<IGameOverModelSetter>();
+
+            Assert.Equal((cost, allowed), (gameOver.GetRequiredContinueCoinAmount(), gameOver.CanContinue()));
+        }
+
+        private static ContinueCoinAmount ContinueCost(int world, int easy, int normal, int hard) =>
+            Make<ContinueCoinAmount>(("world", world), ("requiredAmountEasy", easy), ("requiredAmountNormal", normal), ("requiredAmountHard", hard));
     }
 }
