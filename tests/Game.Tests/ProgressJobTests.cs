@@ -14,7 +14,8 @@ namespace Gardador.SBW.Tests
 {
     /// <summary>
     /// Missions (J17) and a clear's progress (J22) on a stage started as the game starts it, driven by the pad's player; the
-    /// progress, unlock, shop and slot rules (J22, J25) through the program's classes bound as its installers bind them.
+    /// progress rules (J22) on the project context the host makes; the shop and slot rules (J25) through the program's classes
+    /// bound as its installers bind them.
     /// </summary>
     public class ProgressJobTests : SceneTest
     {
@@ -22,7 +23,8 @@ namespace Gardador.SBW.Tests
         private readonly StageListData stageList = StageList(1);
         private DiContainer project;
 
-        // The project context as the host makes it, for the in-stage jobs (the rule tests below bind their own).
+        // The project context as the host makes it, for the in-stage jobs and the progress rules (the shop's rules bind their own,
+        // with the map scene's status model).
         private DiContainer Game => project ??= Project(stageList);
 
         private static void BindAsset<T>(DiContainer container, T asset = null) where T : ScriptableObject
@@ -242,7 +244,7 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void EachClearOpensTheNextStageAndTheLastStageOfAWorldOpensTheNextWorld()
         {
-            var container = BootProject();
+            var container = Game;
             Wiring.NewGame(container);
             var progress = container.Resolve<IGameProgressHolder>();
 
@@ -260,7 +262,7 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void ProgressStaysWhileItsStageIsNotClearedAndAtTheLastStageOfTheLastWorld()
         {
-            var container = BootProject();
+            var container = Game;
             Wiring.NewGame(container);
             var progress = container.Resolve<IGameProgressSetter>();
 
@@ -276,7 +278,7 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void ALoadedGameWhoseProgressStageIsClearedMovesOnWithItsMapUnlocksAndANewGameLocksTheMapAgain()
         {
-            var container = BootProject();
+            var container = Game;
             var saveLoadEvent = Wiring.NewGame(container);
             var map = container.Resolve<IStageSelectMapUnlockConditionRepository>();
             container.Resolve<IGameProgressSetter>().SetProgress(1, 3);
