@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Animancer;
-using Cysharp.Threading.Tasks;
 using KinematicCharacterController;
 using UniRx;
 using UnityEngine;
@@ -53,8 +52,7 @@ namespace Gardador.SBW.Tests
             return nick;
         }
 
-        // Stage 1-1 started as the game does, on the pad claimed at the title, with the given settings and difficulty; area 1 holds
-        // a floor under its start point (top at height 0) and what the job places there. The pad's player once the stage plays.
+        // Stage 1-1 started as the game does (PlayStage) with the given settings and difficulty; the pad's player once it plays.
         private void Play(DifficultyType difficulty, Action<Scene> holds, params ScriptableObject[] assets)
         {
             project.Resolve<ISystemOptionSettings>().SetDifficulty(difficulty);
