@@ -254,9 +254,7 @@ namespace Gardador.SBW.Tests
             StageCommon(assets.Append(stageList).ToArray());
             SceneHolds("W1S1A1", scene =>
             {
-                var floor = InScene(scene, new GameObject("Floor")).AddComponent<BoxCollider>();
-                floor.size = new Vector3(100f, 1f, 100f);
-                floor.transform.position = new Vector3(0f, -0.5f, 0f);
+                Floor(scene);
                 holds(scene);
             }, context: false);
             Area("W1S1A1", bossArea);
@@ -265,6 +263,14 @@ namespace Gardador.SBW.Tests
             project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
             Wiring.RunUntil(() => stage != null && stage.Resolve<IGameState>().Current.Value == GameState.Playing, 300);
             return (Player)Assert.Single(stage.Resolve<IPlayerList>().Players);
+        }
+
+        // A floor under an area's start point, its top at height 0.
+        protected static void Floor(Scene scene)
+        {
+            var floor = InScene(scene, new GameObject("Floor")).AddComponent<BoxCollider>();
+            floor.size = new Vector3(100f, 1f, 100f);
+            floor.transform.position = new Vector3(0f, -0.5f, 0f);
         }
 
         // The BGM player that the MasterAudio scene holds, which a stage clear stops.

@@ -192,7 +192,7 @@ namespace Gardador.SBW.Tests
             var list = Make<StageListData>(("lastWorld", 2), ("stageCountPerWorld", 3),
                 ("areaSceneDatas", Enumerable.Range(1, areas).Select(area => new AreaSceneData(world, number, area, new AssetReferenceScene($"W{world}S{number}A{area}"))).ToArray()));
             var project = Project(assets.Append(list).ToArray());
-            MasterAudioScene();
+            BgmPlayer();
             PlayerPrefab = ActorJobTests.Nick();
             var score = Make<StageScoreSettings>(("specificEnemyDefeatScores", new[] { Make<EnemyDefeatScore>(("id", (EnemyID)3), ("score", 12000)) }), ("defeatEnemyBaseScore", 0));
             StageCommon(assets.Append(list).Append(score).ToArray());
@@ -204,19 +204,10 @@ namespace Gardador.SBW.Tests
             return project;
         }
 
-        // The BGM player that the MasterAudio scene holds.
-        internal static void MasterAudioScene()
-        {
-            var playlist = new GameObject("BGMPlayer").AddComponent<PlaylistController>();
-            Set(playlist.gameObject.AddComponent<BGMPlayer>(), ("bgmController", playlist), ("introController", playlist), ("synchronizeSEController", playlist));
-        }
-
         // What a boss area holds for the player's shots: a floor under its start point and an enemy of 2 HP ahead of it.
         internal static void BossArea(Scene scene)
         {
-            var floor = InScene(scene, new GameObject("Floor")).AddComponent<BoxCollider>();
-            floor.size = new Vector3(100f, 1f, 100f);
-            floor.transform.position = new Vector3(0f, -0.5f, 0f);
+            Floor(scene);
             ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, 6f));
         }
 

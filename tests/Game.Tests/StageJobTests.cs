@@ -383,7 +383,7 @@ namespace Gardador.SBW.Tests
             var stages = new[] { (1, "Shot"), (2, "Kick") }.Select(each => Make<TutorialConditionSettings.ClearedStage>(("world", 1), ("stage", each.Item1), ("tutorialName", each.Item2))).ToArray();
             Set((TutorialConditionSettings)project.Resolve<ITutorialConditionSettings>(), ("clearedStages", stages));
             project.Resolve<SaveLoadEvent>().NewGame();
-            SequenceJobTests.MasterAudioScene();
+            BgmPlayer();
             PlayerPrefab = ActorJobTests.Nick();
             SceneHolds("W1S1A1", SequenceJobTests.BossArea, context: false);
             StartStage(bossArea: true);
