@@ -7,6 +7,7 @@ using Gardador.SBW.Host;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.InputSystem;
+using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -174,12 +175,28 @@ namespace Gardador.SBW.Tests
             }, typeof(ZenAutoInjecter), typeof(DifficultyMenuPageView), typeof(DifficultyMenuPresenter));
         }
 
-        // The opening plays for a while, then ends; stage 1-1 loads.
+        // The opening's scene holds (as SequenceJobTests.Movie) its movie, whose timeline holds at its end, its skip gauge and
+        // EventInstaller; the movie plays to its end and stage 1-1 loads.
         private static void WatchTheOpening()
         {
             RunUntil(() => Active == "OPDemo");
-            Frames(60);
-            Project.Resolve<IDemoMovieModelSetter>().PostStopMovie();
+            var movie = new GameObject("Movie");
+            movie.SetActive(false);
+            var director = movie.AddComponent<PlayableDirector>();
+            director.playableAsset = new SequenceJobTests.Clip { Seconds = 2f };
+            director.extrapolationMode = DirectorWrapMode.Hold;
+            var gauge = Prefab("SkipGauge", _ => { }, typeof(ZenAutoInjecter), typeof(CanvasGroup), typeof(UnityEngine.UI.Image), typeof(SkipGaugeView), typeof(SkipGaugePresenter));
+            var pages = Child(movie, "SkipPages").AddComponent<PageContainer>();
+            pages.AssetLoader = new PrefabLoader(gauge);
+            Fill(movie.AddComponent<DemoMovie>(), movie);
+            Set(movie.GetComponent<DemoMovie>(), "isNotStopedBGM", true);
+            Set(movie.GetComponent<DemoMovie>(), "skipGaugePageContainer", pages);
+            var context = new GameObject("SceneContext");
+            Set(context.AddComponent<EventInstaller>(), "skipMasterData", New<SkipMasterData>("skipGaugeViewKey", "SkipGauge"));
+            Set(context.GetComponent<EventInstaller>(), "stageListData", Wiring.ProjectAsset<StageListData>("stageListData"));
+            Set(context.GetComponent<EventInstaller>(), "demoSceneSpeakerMasterData", New<DemoSceneSpeakerMasterData>());
+            context.AddComponent<SceneContext>();
+            movie.SetActive(true);
             RunUntil(() => Loaded("StageCommon"));
             var selected = Project.Resolve<SelectedStageModel>();
             Assert.Equal((1, 1), (selected.World, selected.Stage));

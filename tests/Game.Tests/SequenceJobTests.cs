@@ -28,7 +28,7 @@ namespace Gardador.SBW.Tests
     /// </summary>
     public class SequenceJobTests : SceneTest
     {
-        private sealed class Clip : PlayableAsset
+        internal sealed class Clip : PlayableAsset
         {
             public float Seconds;
 

@@ -14,6 +14,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.AddressableAssets;
 using UnityEngine.InputSystem;
+using UnityEngine.InputSystem.UI;
 using UnityEngine.Localization;
 using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
@@ -44,14 +45,21 @@ namespace Gardador.SBW.Tests
             project = ProjectContext.Instance.Container;
             // The blank assets the host binds get the data these jobs read: three worlds of three stages, two with a map.
             With(Wiring.ProjectAsset<StageListData>("stageListData"), ("lastWorld", 3), ("stageCountPerWorld", 3));
-            var worlds = new[] { "Map1", "Map2", "" }.Select((map, id) => With(new WorldData(), ("id", id), ("stageSelectMapKey", map), ("crestReferenceSprite", new AssetReferenceSprite("Crest"))));
+            var worlds = new[] { "Map1", "Map2", "" }.Select((map, id) => With(new WorldData(), ("id", id), ("stageSelectMapKey", map), ("crestReferenceSprite", new AssetReferenceSprite("Crest")), ("isDefaultUnlock", true),
+                ("worldMapButtonReferenceSprite", new AssetReferenceSprite("WorldButton")), ("worldPreviewImageSprite", new AssetReferenceSprite("WorldPreview")), ("hideWorldIconIDList", new List<int>()),
+                ("effectPrefabReference", new AssetReferenceGameObject(Prefabs.Create("WorldEffect" + id).name))));
             With(project.Resolve<WorldMasterData>(), ("worldDataList", worlds.ToList()));
             var icons = new[] { 1, 2 }.Select(world => With(new LoadingScreenSprites(), ("world", world), ("icon", new AssetReferenceSprite("LoadingIcon" + world))));
             With(Field(project.Resolve<ScreenService>().GetComponentInChildren<LoadingView>(), "screenData"), ("screenDatas", icons.ToArray()));
             // The players' default models, each found at its address, with the locomotion blend the map plays.
             var locomotion = With(new Float1ControllerTransitionAssetPair(), ("key", "Locomotion"),
                 ("assetTransition", new Float1ControllerTransitionAsset.UnShared { Asset = ScriptableObject.CreateInstance<Float1ControllerTransitionAsset>() }));
-            var animations = With(ScriptableObject.CreateInstance<PlayerAnimationAssetList>(), ("assetPairs", new TransitionAssetPair[0]), ("float1AssetPairs", new[] { locomotion }));
+            // And the clip a player plays when a stage starts.
+            var start = With(new TransitionAssetPair(), ("key", "StageStart"), ("assetTransition", new ClipTransitionAsset.UnShared
+            {
+                Asset = With(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })),
+            }));
+            var animations = With(ScriptableObject.CreateInstance<PlayerAnimationAssetList>(), ("assetPairs", new[] { start }), ("float1AssetPairs", new[] { locomotion }));
             var models = Enumerable.Range(1, PlayerInputAssigner.MaxPlayerCount).Select(player => Prefabs.Create("PlayerModel" + player, typeof(Animator), typeof(PlayerModel), typeof(PlayerAccessoryChanger)));
             With(Wiring.ProjectAsset<PlayerModelPrefabListData>("playerModelPrefabListData"),
                 ("defaultModels", models.Select(model => With(model.GetComponent<PlayerModel>(), ("animationAssetList", animations)).name).Select(name => new AssetReferenceGameObject(name)).ToArray()));
@@ -95,7 +103,24 @@ namespace Gardador.SBW.Tests
         {
             Run(project.Resolve<IGameFlowService>().LoadSceneAsync<IGameFlowScene>("Map1", LoadSceneMode.Additive));
             SceneManager.SetActiveScene(SceneManager.GetSceneByName("Map1"));
-            return MapScene(1);
+            return MapScene(1, pages: new[] { WorldMapPage() });
+        }
+
+        // The world map menu's page as its prefab holds it: the scroll of world buttons, an icon per world, the cursor, the name panel.
+        private static GameObject WorldMapPage()
+        {
+            var page = Prefabs.Create("WorldMapMenu", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(LocalizeSprite), typeof(LocalizeString), typeof(TextMeshProUGUI), typeof(MultiplayerEventSystem),
+                typeof(InputSystemUIInputModule), typeof(WorldMapMenuPageView), typeof(WorldMapMenuPresenter));
+            var scroll = Wiring.Part(page, "Scroll", typeof(ScrollRect), typeof(HorizontalLayoutGroup), typeof(HorizontalScrollView));
+            scroll.GetComponent<ScrollRect>().content = Wiring.Part(scroll, "Content").GetComponent<RectTransform>();
+            With(scroll.GetComponent<HorizontalScrollView>(), ("viewCount", 3));
+            Wiring.Part(page, "Cursor", typeof(Image), typeof(WorldMapLocationCursor));
+            Wiring.Part(page, "NamePanel", typeof(StageSelectPlayerNamePanel), typeof(Image), typeof(TextMeshProUGUI), typeof(KeyGuide));
+            With(page.GetComponent<LocalizeSprite>(), ("spriteReference", new LocalizedSprite()));
+            var button = Wiring.Wire(Prefabs.Create("WorldMapButton", typeof(RectTransform), typeof(UIButton), typeof(Image), typeof(WorldMapButton)));
+            With(page.GetComponent<WorldMapMenuPageView>(), ("worldIcons", Enumerable.Range(0, 3).Select(id => With(Wiring.Part(page, "WorldIcon" + id, typeof(WorldIcon)).GetComponent<WorldIcon>(), ("id", id))).ToList()),
+                ("hiddenTomIcon", Wiring.Part(page, "HiddenTom", typeof(Image)).GetComponent<Image>()), ("worldMapButtonPrefab", button.GetComponent<WorldMapButton>()));
+            return Wiring.Wire(page);
         }
 
         // What a world's map scene holds, built in the active scene as OpenMap describes; its installers' data and main pages may be added to.
@@ -120,7 +145,7 @@ namespace Gardador.SBW.Tests
             var player = Prefabs.Create("MapPlayer", typeof(ZenAutoInjecter), typeof(NavMeshAgent), typeof(Rigidbody), typeof(CapsuleCollider), typeof(AnimancerTransitionHolder), typeof(StageSelectMapPlayer));
             player.tag = "Player";
             With(player.GetComponent<StageSelectMapPlayer>(), ("agent", player.GetComponent<NavMeshAgent>()), ("rigidBody", player.GetComponent<Rigidbody>()), ("transitionHolder", player.GetComponent<AnimancerTransitionHolder>()),
-                ("modelParent", Child<Transform>(player.transform, "Model")), ("showEffectRoot", player.transform), ("moveSpeed", 5f), ("crown", With(Child<PlayerCrown>(player.transform, "Crown"), ("prefab", Prefabs.Create("CrownModel")))));
+                ("modelParent", Child<Transform>(player.transform, "Model")), ("showEffectRoot", player.transform), ("moveSpeed", 5f), ("startAnimationKey", "StageStart"), ("crown", With(Child<PlayerCrown>(player.transform, "Crown"), ("prefab", Prefabs.Create("CrownModel")))));
             var generator = Child<StageSelectMapPlayerGenerator>(root.transform, "Players");
             With(generator, ("prefab", player.GetComponent<StageSelectMapPlayer>()), ("targetGroup", generator.gameObject.AddComponent<CinemachineTargetGroup>()));
             var bgm = Child<BGMStarter>(root.transform, "BGM");
@@ -165,6 +190,9 @@ namespace Gardador.SBW.Tests
         private static StageSelectPanel Panel(Transform parent, int world, int stage)
         {
             var panel = Child<StageSelectPanel>(parent, "Panel" + stage);
+            // Its trigger that the leader walks onto; the panels lie three units apart.
+            panel.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            panel.transform.position = new Vector3(0f, 0f, 3f * (stage - 1));
             var looks = Enum.GetValues(typeof(StageSelectPanelType)).Cast<StageSelectPanelType>()
                 .Select(type => With(new StageSelectPanel.PanelModelData(), ("panelType", type), ("model", Child<Transform>(panel.transform, type.ToString()).gameObject)));
             With(panel, ("world", world), ("stage", stage), ("panelModelDataList", looks.ToList()), ("virtualCamera", Child<CinemachineVirtualCamera>(panel.transform, "PanelCamera")), ("panelOpenAnimation", panel.gameObject.AddComponent<DOTweenAnimation>()));
@@ -244,8 +272,15 @@ namespace Gardador.SBW.Tests
             Assert.Equal(new[] { ("1-1 1-2", (1, 1)) }, saves);
             Assert.Equal(new[] { false, true, false }, panels.Select(panel => panel.IsSelected));
 
+            // The pad joins at stage 1's panel; its player walks onto the selected stage 2 and presses Submit there.
             Wiring.RunUntil(() => !project.Resolve<SaveLoadEvent>().Busying);
-            map.Resolve<IStageSelectMapMenuModelSetter>().Submit();
+            ActorJobTests.Press(Gamepad.current.buttonSouth, 10);
+            Gamepad.current.leftStick.StandInSet(new Vector2(0f, 1f));
+            Frames(36);
+            Gamepad.current.leftStick.StandInSet(Vector2.zero);
+            Frames(5);
+            Assert.Equal(new[] { false, true, false }, panels.Select(panel => panel.IsSelected));
+            ActorJobTests.Press(Gamepad.current.buttonSouth, 2);
             Assert.Equal(StageSelectMapState.StageStart, state.Current.Value);
             Wiring.RunUntil(() => saves.Count == 2 && !project.Resolve<SaveLoadEvent>().Busying);
             Assert.Equal(("1-1 1-2", (1, 2)), saves[1]);
@@ -278,15 +313,24 @@ namespace Gardador.SBW.Tests
             Assert.Empty(saves);
         }
 
+        // With the given world reached, the pad joins the shown map and its Select opens the world map menu: its world buttons.
+        private IWorldMapButton[] OpenWorldMap(int reached)
+        {
+            project.Resolve<IGameProgressSetter>().SetProgress(reached, 1);
+            Frames(300);
+            ActorJobTests.Press(Gamepad.current.buttonSouth, 10);
+            ActorJobTests.Press(Gamepad.current.selectButton, 2);
+            Frames(5);
+            return Object.FindObjectOfType<WorldMapMenuPageView>().GetComponentsInChildren<WorldMapButton>();
+        }
+
         [Fact]
         public void PickingWorldTwoOnTheWorldMapSwapsTheMapSceneBehindTheFadeAndLoadingScreenAndShowsTheNewMap()
         {
             var (_, state, map) = ShowMap(true);
-            Frames(300);
-            var worldMap = map.Resolve<IWorldMapMenuModelSetter>();
-            worldMap.OpenWorldMapMenu(0);
-            worldMap.PushEnterWorldMapMenu();
+            var buttons = OpenWorldMap(2);
             Assert.Equal(StageSelectMapState.WorldMapMenu, state.Current.Value);
+            var worldMap = map.Resolve<IWorldMapMenuModel>();
             var selected = project.Resolve<ISelectedStageModelSetter>();
             var shown = new List<bool>();
             selected.OnShowStageSelectMapUI.Subscribe(_ => shown.Add(selected.IsForciblyShowWorldName));
@@ -303,10 +347,10 @@ namespace Gardador.SBW.Tests
             };
             SceneManager.sceneLoaded += mapTwo;
 
-            var task = worldMap.LoadStageSelectSceneAsync(1);
+            ((UIButton)buttons[1].Button).OnSubmit(null);
             Frames(2);
             Assert.True(worldMap.IsLoading);
-            Assert.True(Run(task));
+            Wiring.RunUntil(() => !worldMap.IsLoading);
             SceneManager.sceneLoaded -= mapTwo;
             Assert.False(worldMap.IsLoading);
             Assert.False(SceneManager.GetSceneByName("Map1").IsValid());
@@ -324,11 +368,12 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void AWorldWithoutAMapIsRefusedAndNothingLoads()
         {
-            var (_, _, map) = ShowMap(true);
-            Frames(300);
+            ShowMap(true);
+            var buttons = OpenWorldMap(3);
             var selected = project.Resolve<ISelectedStageModelSetter>();
 
-            Assert.False(Run(map.Resolve<IWorldMapMenuModelSetter>().LoadStageSelectSceneAsync(2)));
+            ((UIButton)buttons[2].Button).OnSubmit(null);
+            Frames(30);
             Assert.True(SceneManager.GetSceneByName("Map1").isLoaded);
             Assert.Equal((1, 1), (selected.World, selected.Stage));
             Assert.False(project.Resolve<IScreenService>().Fade.IsActive);
