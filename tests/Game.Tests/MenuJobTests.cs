@@ -304,9 +304,9 @@ namespace Gardador.SBW.Tests
         private static bool SelectionFrameShown(YesNoDialogButton button) => button.transform.Find("Frame").GetComponent<Image>().enabled;
 
         // The dialog prefab: view and presenter on the root, a one-row scroll view, the message and timer texts; buttons from their own prefab.
-        private static GameObject YesNoDialogPrefab()
+        private static GameObject YesNoDialogPrefab(string name = "YesNoDialog", Type viewType = null, Type presenterType = null)
         {
-            var prefab = Prefabs.Create("YesNoDialog", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(YesNoDialogModalView), typeof(YesNoDialogPresenter));
+            var prefab = Prefabs.Create(name, typeof(RectTransform), typeof(ZenAutoInjecter), viewType ?? typeof(YesNoDialogModalView), presenterType ?? typeof(YesNoDialogPresenter));
             var scrollView = Part(prefab, "ScrollView", typeof(ScrollRect), typeof(HorizontalLayoutGroup), typeof(HorizontalScrollView));
             var content = Part(scrollView, "Content");
             scrollView.GetComponent<ScrollRect>().content = content.GetComponent<RectTransform>();
@@ -377,11 +377,19 @@ namespace Gardador.SBW.Tests
             List(page, typeof(Cursor));
             pages.ForEach(each => Wire(each));
             SceneManager.SetActiveScene(Scenes.Create("Map1", LoadSceneMode.Additive));
-            new GameObject("MainModal", typeof(RectTransform)).AddComponent<ModalContainer>();
+            // The unlock dialog and the reveal page that a purchase opens.
+            var unlock = YesNoDialogPrefab("UnlockDialog", typeof(UnlockDialogModalView), typeof(UnlockDialogPresenter));
+            Set(unlock.GetComponent<UnlockDialogModalView>(), "priceText", Part(unlock, "Price", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            pages.Add(Wire(unlock));
+            TreasureResultPage();
+            new GameObject("MainModal", typeof(RectTransform)).AddComponent<ModalContainer>().AssetLoader = new PrefabLoader(pages);
             var map = WorldJobTests.MapScene(1, context =>
             {
                 installers.AddRange(context.GetComponents<MonoInstaller>());
                 Set(Asset<MainContainerKeyData>(), "mainModalContainerKey", "MainModal");
+                Set(Asset<YesNoDialogUIKeyData>(), "unlockDialogViewKey", "UnlockDialog");
+                Set(Asset<ResultKeyData>(), "treasureResultViewKey", "TreasureResult");
+                Set(Asset<ItemIconSpriteMasterData>(), "spriteMasterData", new List<ItemIconSpriteMasterData.SpriteMasterData>(), "itemListData", Asset<ItemListData>());
                 Set(Asset<OptionKeyData>(), "stageSelectMapOptionViewKey", "MapOption", "stageSelectMapOptionPageContainerKey", "MapOptionPages", "optionViewKey", "Option", "optionMainMenuViewKey", "Menu",
                     "optionPageContainerKey", "OptionPageContainer", "collectionSelectMenuKey", "CollectionMenu");
                 var types = new List<OptionButtonType> { OptionButtonType.Collection };
@@ -397,6 +405,20 @@ namespace Gardador.SBW.Tests
             selected.ShowStageSelectMapUI(false);
             Wiring.RunUntil(() => map.Resolve<IStageSelectMapState>().Current.Value == StageSelectMapState.Playing);
             return (project, map);
+        }
+
+        // The reveal page: its texts, its big icon, the present box preview it opens, shown for a second.
+        private void TreasureResultPage()
+        {
+            var page = Page("TreasureResult", typeof(TreasureResultPageView), typeof(TreasureResultPresenter), typeof(CanvasGroup), typeof(RawImage), typeof(DG.Tweening.DOTweenAnimation));
+            Part(page, "Texts", typeof(TextMeshProUGUI), typeof(LocalizeString));
+            var iconType = typeof(TreasureResultPageView).GetNestedType("ResultTreasureItemIconData", BindingFlags.NonPublic);
+            var icons = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(iconType));
+            icons.Add(Set(Activator.CreateInstance(iconType), "type", TreasureIconType.Big, "resultTreasureItemIcon", Wire(Part(page, "Icon", typeof(Image), typeof(TreasureItemIcon))).GetComponent<TreasureItemIcon>()));
+            var box = Prefabs.Create("PresentBox", typeof(Camera), typeof(Animancer.AnimancerComponent), typeof(DG.Tweening.DOTweenAnimation), typeof(TreasureResultPresentBoxPreview));
+            Set(box.GetComponent<TreasureResultPresentBoxPreview>(), "openClipTransition", new Animancer.ClipTransition { Clip = new AnimationClip() });
+            Set(page.GetComponent<TreasureResultPageView>(), "ResultTreasureItemIconDataList", icons, "presentBoxPreviewPrefab", Wire(box).GetComponent<TreasureResultPresentBoxPreview>(), "showTimeSeconds", 1f);
+            Wire(page);
         }
 
         [Fact]
@@ -434,9 +456,13 @@ namespace Gardador.SBW.Tests
             Frames(2);
             Assert.Equal(owned.ID.ToString(), bgm.BGMName);
 
-            // What the unlock dialog's Yes runs once the reveal page is left (the map's own save done).
+            // Submit on the locked row asks to buy it; Yes shows the reveal page, which leaves on its own (the map's own save done first).
             Wiring.RunUntil(() => !project.Resolve<ISaveLoadEventSetter>().Busying);
-            list.GetComponent<CollectionListPresenter>().OnPurchase(list.GetItem(1).Content);
+            list.GetComponentsInChildren<UIButton>()[1].OnSubmit(null);
+            Frames(5);
+            ((UIButton)Object.FindObjectOfType<UnlockDialogModalView>().GetComponentsInChildren<YesNoDialogButton>()[0].Button).OnSubmit(null);
+            Wiring.RunUntil(() => Object.FindObjectOfType<TreasureResultPageView>() != null);
+            Wiring.RunUntil(() => Object.FindObjectOfType<TreasureResultPageView>() == null);
             Assert.Equal(70, map.Resolve<SushiCoinHolder>().Count.Value);
             Assert.Equal("2 / 2", list.GetComponent<TextMeshProUGUI>().text);
             // Saved: the save took the items' state.
