@@ -39,24 +39,6 @@ namespace Gardador.SBW.Tests
                 "systemOptionPrefab", Wiring.SystemOptionPrefab());
         }
 
-        // The scene objects (title and stage) that these menus do not use.
-        private sealed class SceneObjects : MonoInstaller
-        {
-            public override void InstallBindings()
-            {
-                None<ITreasurePreview>();
-                None<IStageStartSequence>();
-                None<IAreaWarpSequence>();
-                None<IStageContinueSequence>();
-                None<IAreaOutroSequence>();
-                None<IPlayerCamera>();
-                None<IFieldScorePopUpper>();
-                None<IStageRewardItemUnlocker>();
-            }
-
-            private void None<T>() => Container.Bind<T>().FromInstance(default);
-        }
-
         private T Blank<T>(T installer) where T : MonoInstaller
         {
             foreach (var field in installer.GetType().GetFields(Fields).Where(field => typeof(ScriptableObject).IsAssignableFrom(field.FieldType)))
@@ -80,39 +62,11 @@ namespace Gardador.SBW.Tests
 
         private static GameObject Wire(GameObject root) => Wiring.Wire(root);
 
-        // The scene: its installers and main page and modal containers; the player's pad in slot 0.
-        private DiContainer Scene(Action data, params Type[] types)
-        {
-            var scene = new GameObject("SceneContext");
-            foreach (var type in types)
-            {
-                Blank((MonoInstaller)scene.AddComponent(type));
-            }
-            Set(Asset<MainContainerKeyData>(), "mainPageContainerKey", "Main", "mainModalContainerKey", "MainModal");
-            Set(Asset<StageListData>(), "lastWorld", 2, "stageCountPerWorld", 3);
-            data();
-            installers[0].gameObject.AddComponent<ProjectContext>();
-            scene.AddComponent<SceneObjects>();
-            var container = scene.AddComponent<SceneContext>().Container;
-            Containers("Main");
-            new GameObject("MainModal", typeof(RectTransform)).AddComponent<ModalContainer>();
-            Assert.True(container.Resolve<PcPlayerInputAssigner>().TryRegisterDevice(Pad));
-            return container;
-        }
-
         // As the boot and a new game do: the play timer and save service set up, the starting data in place.
         private static void NewGame(DiContainer container)
         {
             new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
             Wiring.NewGame(container);
-        }
-
-        private void Containers(params string[] names)
-        {
-            foreach (var name in names)
-            {
-                new GameObject(name, typeof(RectTransform)).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
-            }
         }
 
         private GameObject Page(string key, params Type[] components)
@@ -467,72 +421,6 @@ namespace Gardador.SBW.Tests
             Assert.Equal("2 / 2", list.GetComponent<TextMeshProUGUI>().text);
             // Saved: the save took the items' state.
             Assert.True(map.Resolve<ISaveDataHolder>().GameSave.ItemAcquisitionDictionary.Dictionary[locked.ID].IsObtained);
-        }
-
-        [Fact]
-        public void AStageTutorialPausesForItsMessageThenWaitsForTheActionAndIsRecorded()
-        {
-            var container = Scene(() =>
-            {
-                var steps = Set(new TutorialDataSet("Kick"), "tutorialData", new List<TutorialData> { new MessageTutorialData("Tutorial_Kick", "Winda"), new KeyGuideTutorialData("Tutorial_Kick_Key", default, TutorialActionType.Kick) });
-                Set(Asset<TutorialSettings>(), "tutorialDataSet", new List<TutorialDataSet> { steps });
-                Set(Asset<TutorialKeyData>(), "tutorialViewKey", "Tutorial", "tutorialMessageViewKey", "TutorialMessage", "tutorialKeyGuideViewKey", "TutorialKeyGuide", "tutorialSubContainerKey", "TutorialSub");
-                Set(Asset<InGameKeyData>(), "tutorialContainerKey", "TutorialContainer");
-                Set(Asset<MessageWindowData>(), "speakerDataList", new List<SpeakerData> { Set(new SpeakerData(), "speakerID", "Winda", "iconReferenceSprite", new AssetReferenceSprite("Winda")) });
-            }, typeof(IngameSettingsInstaller), typeof(IngameUIInstaller), typeof(IngameProductionEnvironment));
-            NewGame(container);
-            Containers("TutorialContainer");
-            Pages(Page("Tutorial", typeof(TutorialView), typeof(TutorialPresenter), typeof(KeyGuideParent)), "TutorialSub");
-            Set(Page("TutorialMessage", typeof(TutorialMessageView), typeof(TutorialMessagePresenter), typeof(MessageWindow), typeof(KeyGuideParent), typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString)).GetComponent<TutorialMessageView>(), "stringTable", new LocalizedStringTable());
-            Part(Page("TutorialKeyGuide", typeof(TutorialKeyGuideView), typeof(TutorialKeyGuidePresenter)), "KeyGuide", typeof(KeyGuide));
-            pages.ForEach(page => Wire(page));
-            Wiring.InGameStart(pages, "Main", Asset<InGameKeyData>(), Asset<MissionKeyData>(), Asset<ComboCounterKeyData>(), Asset<ScoreKeyData>());
-            var pause = container.Resolve<IPauseEventSetter>();
-
-            // Once the stage's page has settled (menus open), the leader's trigger opens the tutorial the area announced.
-            Frames(5);
-            Assert.True(container.Resolve<IInGameModel>().IsEnableMenuOpen);
-            container.Resolve<TutorialModel>().StartTutorial("Kick", Slot(0));
-            Frames(5);
-            var steps = PageContainer.Find("TutorialSub");
-            Assert.IsType<TutorialMessageView>(Assert.Single(steps.Pages));
-            Assert.True(pause.IsPause);
-            Assert.True(container.Resolve<ISaveDataHolder>().GameSave.ExistsTutorialName("Kick"));
-
-            Press(Pad.buttonSouth);
-            Frames(3);
-            Assert.IsType<TutorialKeyGuideView>(Assert.Single(steps.Pages));
-            Assert.False(pause.IsPause);
-            container.Resolve<IIngameTutorialActionEventTrigger>().Notify(TutorialActionType.Kick);
-            Frames(5);
-            Assert.Empty(PageContainer.Find("TutorialContainer").Pages);
-        }
-
-        // J16: an item the stage spawns is made by FieldItemFactory from the prefab found at its address, in the current area.
-        [Fact]
-        public void AnItemTheStageSpawnsIsThePrefabAtItsAddressMadeInTheCurrentAreaWithItsData()
-        {
-            var key = new FieldItemData(ItemID.Key_PortalKey_Circle, FieldItemType.Key, 0);
-            var prefab = Prefabs.Create("PortalKeyItem", typeof(SphereCollider), typeof(FieldItemObject));
-            Set(prefab.GetComponent<FieldItemObject>(), "getTrigger", prefab.GetComponent<SphereCollider>());
-            var area = new GameObject("Area");
-            area.SetActive(false);
-            Set(area.AddComponent<AreaObject>(), "astarPath", area.AddComponent<AstarPath>(), "itemSpawner", area.AddComponent<AreaItemSpawner>());
-            var container = Scene(() =>
-            {
-                Set(Asset<ItemListData>(), "items", new ItemData[] { key }, "fieldItems", new[] { key });
-                Set(Asset<FieldItemPrefabListData>(), "prefabDatas", new[] { Set(new FieldItemPrefabData(), "id", key.ID, "prefab", new AssetReferenceGameObject("PortalKeyItem")) });
-            }, typeof(IngameSettingsInstaller), typeof(IngameUIInstaller), typeof(IngameProductionEnvironment));
-            area.SetActive(true);
-
-            var item = container.Resolve<IFieldItemSpawner>().SpawnItem(key.ID);
-            Frames(1);
-
-            Assert.NotSame(prefab, item.gameObject);
-            Assert.Same(area.transform, item.gameObject.transform.parent);
-            Assert.Same(key, item.Container.Item);
-            Assert.Same(item, Assert.Single(area.GetComponent<AreaItemSpawner>().ItemObjList));
-            Assert.False(item.IsGot.Value);
         }
     }
 }

@@ -69,7 +69,7 @@ namespace Gardador.SBW.Tests
         protected static PlayerModelPrefabListData DefaultPlayerModels()
         {
             var locomotion = Make<Float1ControllerTransitionAssetPair>(("key", "Locomotion"), ("assetTransition", new Float1ControllerTransitionAsset.UnShared { Asset = ScriptableObject.CreateInstance<Float1ControllerTransitionAsset>() }));
-            var clips = new[] { "Falling01", "Landing01", "Throw" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
+            var clips = new[] { "Falling01", "Landing01", "Throw", "Kick" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
             // The clear's animation, with the "Win" moment its asset names.
             var success = new ClipTransition { Clip = new AnimationClip() };
             success.Events.SetName(success.Events.Add(0.5f, null), "Win");
@@ -250,11 +250,12 @@ namespace Gardador.SBW.Tests
             GameObject area = null;
             SceneHolds(name, scene =>
             {
-                area = InScene(scene, new GameObject(name, typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter), typeof(EnemyWaveSpawner)));
+                area = InScene(scene, new GameObject(name, typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter), typeof(EnemyWaveSpawner), typeof(AreaItemSpawner)));
                 area.SetActive(false);
                 // Its navigation graph's bounds, which are the area's.
                 area.GetComponent<AstarPath>().data.recastGraph.forcedBoundsSize = new Vector3(100f, 100f, 100f);
                 Set(area.AddComponent<AreaObject>(), ("astarPath", area.GetComponent<AstarPath>()), ("areaEventSceneReference", area.GetComponent<AreaEventSceneReference>()), ("bgmStarter", area.GetComponent<BGMStarter>()), ("enemyWaveSpawner", area.GetComponent<EnemyWaveSpawner>()), ("startPoint", area.transform), ("isBossArea", boss));
+                Set(area.GetComponent<AreaObject>(), ("itemSpawner", area.GetComponent<AreaItemSpawner>()));
             }, made: _ => area.SetActive(true), parent: "StageCommon");
         }
 
