@@ -361,14 +361,31 @@ namespace Gardador.SBW.Tests
             return (project, map);
         }
 
-        // The reveal page: its texts, its big icon, the present box preview it opens, shown for a second.
+        // MapCollection with 100 coins, one item owned and one sold in world 1's shop for 30; the items' list is given under its field.
+        private (DiContainer project, DiContainer map) MapShop(ItemData owned, ItemData sold, string listField, object list, ItemType type)
+        {
+            return MapCollection(() =>
+            {
+                Set(Asset<ItemListData>(), "items", new[] { owned, sold }, listField, list);
+                Set(Asset<ShopItemListData>(), "shopItems", new[] { new ShopItemUnlockData(sold.ID, 1) });
+                var prices = (System.Collections.IList)typeof(CoinMasterData).GetField("priceData", Fields).GetValue(Asset<CoinMasterData>());
+                prices.Add(Activator.CreateInstance(prices.GetType().GetGenericArguments()[0], 1, type, 30));
+                Set(Asset<ItemConditionSettings>(), "defaultObtainedItems", new[] { owned.ID });
+                Set(Asset<GameSaveDataStartSetting>(), "sushiCoinCount", 100);
+            });
+        }
+
+        // The reveal page: its texts, its big and default icons, the present box preview it opens, shown for a second.
         private void TreasureResultPage()
         {
             var page = Page("TreasureResult", typeof(TreasureResultPageView), typeof(TreasureResultPresenter), typeof(CanvasGroup), typeof(RawImage), typeof(DG.Tweening.DOTweenAnimation));
             Part(page, "Texts", typeof(TextMeshProUGUI), typeof(LocalizeString));
             var iconType = typeof(TreasureResultPageView).GetNestedType("ResultTreasureItemIconData", BindingFlags.NonPublic);
             var icons = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(iconType));
-            icons.Add(Set(Activator.CreateInstance(iconType), "type", TreasureIconType.Big, "resultTreasureItemIcon", Wire(Part(page, "Icon", typeof(Image), typeof(TreasureItemIcon))).GetComponent<TreasureItemIcon>()));
+            foreach (var type in new[] { TreasureIconType.Big, TreasureIconType.Default })
+            {
+                icons.Add(Set(Activator.CreateInstance(iconType), "type", type, "resultTreasureItemIcon", Wire(Part(page, type + "Icon", typeof(Image), typeof(TreasureItemIcon))).GetComponent<TreasureItemIcon>()));
+            }
             var box = Prefabs.Create("PresentBox", typeof(Camera), typeof(Animancer.AnimancerComponent), typeof(DG.Tweening.DOTweenAnimation), typeof(TreasureResultPresentBoxPreview));
             Set(box.GetComponent<TreasureResultPresentBoxPreview>(), "openClipTransition", new Animancer.ClipTransition { Clip = new AnimationClip() });
             Set(page.GetComponent<TreasureResultPageView>(), "ResultTreasureItemIconDataList", icons, "presentBoxPreviewPrefab", Wire(box).GetComponent<TreasureResultPresentBoxPreview>(), "showTimeSeconds", 1f);
@@ -380,15 +397,7 @@ namespace Gardador.SBW.Tests
         {
             var owned = new SoundItemData(ItemID.BGM_Tittle_A_01, new SoundItemExcelRow());
             var locked = new SoundItemData(ItemID.BGM_Menu_A_01, new SoundItemExcelRow());
-            var (project, map) = MapCollection(() =>
-            {
-                Set(Asset<ItemListData>(), "items", new ItemData[] { owned, locked }, "soundItems", new[] { owned, locked });
-                Set(Asset<ShopItemListData>(), "shopItems", new[] { new ShopItemUnlockData(locked.ID, 1) });
-                var prices = (System.Collections.IList)typeof(CoinMasterData).GetField("priceData", Fields).GetValue(Asset<CoinMasterData>());
-                prices.Add(Activator.CreateInstance(prices.GetType().GetGenericArguments()[0], 1, ItemType.Sound, 30));
-                Set(Asset<ItemConditionSettings>(), "defaultObtainedItems", new[] { owned.ID });
-                Set(Asset<GameSaveDataStartSetting>(), "sushiCoinCount", 100);
-            });
+            var (project, map) = MapShop(owned, locked, "soundItems", new[] { owned, locked }, ItemType.Sound);
             // Master Audio with the track's playlist, its loader, the BGM player.
             var audio = new GameObject("MasterAudio").AddComponent<MasterAudio>();
             audio.musicPlaylists = new List<MasterAudio.Playlist> { new MasterAudio.Playlist { playlistName = owned.ID.ToString() } };
@@ -421,6 +430,94 @@ namespace Gardador.SBW.Tests
             Assert.Equal("2 / 2", list.GetComponent<TextMeshProUGUI>().text);
             // Saved: the save took the items' state.
             Assert.True(map.Resolve<ISaveDataHolder>().GameSave.ItemAcquisitionDictionary.Dictionary[locked.ID].IsObtained);
+        }
+
+        // The status menu's pages as their prefabs hold them: the menu with its one-player panel (its own page container and
+        // event system), its coin counter and the status modal container; the top page (one button, Ability), the ability slots
+        // and the ability list; the map's keys to them and its equipment preview.
+        private void StatusPages()
+        {
+            var status = Page("Status", typeof(StatusMenuPageView), typeof(StatusMenuPresenter));
+            Part(status, "Coins", typeof(SushiCoinCounterView), typeof(TextMeshProUGUI), typeof(LeTai.TrueShadow.TrueShadow), typeof(DG.Tweening.DOTweenAnimation));
+            Part(status, "StatusModal", typeof(ModalContainer)).GetComponent<ModalContainer>().AssetLoader = new PrefabLoader(pages);
+            var panel = Prefabs.Create("StatusPanel", typeof(RectTransform), typeof(StatusPanel), typeof(RawImage), typeof(MultiplayerEventSystem), typeof(InputSystemUIInputModule), typeof(KeyGuideParent));
+            Pages(panel, "StatusPages");
+            Set(status.GetComponent<StatusMenuPageView>(), "singleStatusPanelPrefab", Wire(panel).GetComponent<StatusPanel>());
+            var top = Page("StatusTop", typeof(StatusTopMenuPageView), typeof(StatusTopMenuPresenter));
+            List(top, typeof(Cursor));
+            Set(top.GetComponent<StatusTopMenuPageView>(), "statusTopButtonPrefab", Wire(Prefabs.Create("StatusTopButton", typeof(RectTransform), typeof(UIButton), typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString), typeof(StatusTopButton))).GetComponent<StatusTopButton>());
+            var set = Page("AbilitySet", typeof(AbilitySetMenuPageView), typeof(AbilitySetMenuPresenter));
+            List(set, typeof(Cursor));
+            var slot = Prefabs.Create("AbilitySlot", typeof(RectTransform), typeof(UIButton), typeof(AbilityPanel), typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString), typeof(AbilitySlotButton));
+            Set(slot.GetComponent<AbilitySlotButton>(), "frameColor", new AbilitySlotButton.ColorState(), "abilityNameTextColor", new AbilitySlotButton.ColorState(), "emptyAbilityNameTextColor", new AbilitySlotButton.ColorState());
+            Set(set.GetComponent<AbilitySetMenuPageView>(), "slotNum", AbilitySlot.SlotLength, "abilitySlotButtonPrefab", Wire(slot).GetComponent<AbilitySlotButton>());
+            var list = Page("AbilityList", typeof(AbilityListMenuPageView), typeof(AbilityListMenuPresenter), typeof(TextMeshProUGUI), typeof(LocalizeString));
+            var grid = Part(list, "Grid", typeof(ScrollRect), typeof(GridLayoutGroup), typeof(GridScrollView));
+            grid.GetComponent<ScrollRect>().content = Part(grid, "Content").GetComponent<RectTransform>();
+            Set(grid.GetComponent<GridScrollView>(), "viewCount", new Vector2Int(4, 2));
+            var detail = Prefabs.Create("AbilityDetail", typeof(RectTransform), typeof(AbilityListButtonDetail), typeof(Image), typeof(TextMeshProUGUI));
+            foreach (var name in new[] { "Selectable", "Deselectable", "Lock", "Close" })
+            {
+                Part(detail, name, typeof(AbilityPanel), typeof(Image));
+            }
+            Set(detail.GetComponent<AbilityListButtonDetail>(), "selectableAbilityPanel", detail.transform.Find("Selectable").GetComponent<AbilityPanel>(), "deselectableAbilityPanel", detail.transform.Find("Deselectable").GetComponent<AbilityPanel>(),
+                "lockPanel", detail.transform.Find("Lock").gameObject, "closePanel", detail.transform.Find("Close").gameObject);
+            Set(list.GetComponent<AbilityListMenuPageView>(), "buttonPrefab", Wire(Prefabs.Create("AbilityButton", typeof(RectTransform), typeof(UIButton), typeof(Image))).GetComponent<UIButton>(),
+                "abilityListButtonDetailPrefab", Wire(detail).GetComponent<AbilityListButtonDetail>());
+            foreach (var each in new[] { status, top, set, list })
+            {
+                Wire(each);
+            }
+            Set(Asset<StatusMenuKeyData>(), "statusPageContainerKey", "StatusPages", "statusModalContainerKey", "StatusModal", "statusViewKey", "Status", "statusTopViewKey", "StatusTop",
+                "abilitySetViewKey", "AbilitySet", "abilityListViewKey", "AbilityList");
+            Set(Asset<StatusTopButtonsData>(), "statusTopButtonDataList", new List<StatusTopButtonData> { Set(new StatusTopButtonData(), "type", StatusTopButtonType.Ability) },
+                "showStatusTopButtonTypeList", new List<StatusTopButtonType> { StatusTopButtonType.Ability });
+            var preview = Prefabs.Create("EquipmentPreview", typeof(EquipmentPreview), typeof(AnimancerTransitionHolder));
+            Part(preview, "Camera", typeof(Camera), typeof(LookAtCamera));
+            Set(Asset<EquipmentPreviewMasterData>(), "equipmentPreviewPrefab", Wire(preview).GetComponent<EquipmentPreview>(), "equipmentPreviewLightsPrefab", Prefabs.Create("PreviewLights"), "textureSize", new Vector2Int(64, 64));
+        }
+
+        // J25: the pad's map player opens the status menu with its Status press, goes to his first ability slot's list and buys
+        // the shop's ability there with coins: Yes on the unlock dialog shows the reveal page, then the coins are paid, the item
+        // is owned and saved; its Submit then sets it in the slot.
+        [Fact]
+        public void TheStatusMenuBuysAShopAbilityWithCoinsAndSetsItInTheChosenSlot()
+        {
+            AbilityItemData Ability(ItemID id, string parameters) => new AbilityItemData(id, new AbilityItemExcelRow { id = id.ToString(), abilityType = "PrinceOfSteel", parameters = parameters });
+            var owned = Ability(ItemID.Ability_LifeUp_01, "HP:1");
+            var sold = Ability(ItemID.Ability_LifeUp_02, "HP:2");
+            var (project, map) = MapShop(owned, sold, "abilityItems", new[] { owned, sold }, ItemType.Ability);
+            StatusPages();
+
+            // The pad joins the map; its player's Status opens the menu, whose Ability button opens the slots; the first slot's list.
+            Press(Pad.buttonSouth);
+            Frames(10);
+            Wiring.RunUntil(() => !project.Resolve<ISaveLoadEventSetter>().Busying);
+            Press(Pad.buttonNorth);
+            Frames(5);
+            Press(Pad.buttonSouth);
+            Frames(5);
+            Press(Pad.buttonSouth);
+            Frames(5);
+            // The sold ability, right of the owned one, asks to be bought; Yes, left of No, buys it.
+            Press(Pad.dpad.right);
+            Press(Pad.buttonSouth);
+            Frames(5);
+            Press(Pad.dpad.left);
+            Press(Pad.buttonSouth);
+            Wiring.RunUntil(() => Object.FindObjectOfType<TreasureResultPageView>() != null);
+            Wiring.RunUntil(() => Object.FindObjectOfType<TreasureResultPageView>() == null);
+
+            Assert.Equal(70, map.Resolve<SushiCoinHolder>().Count.Value);
+            Assert.True(map.Resolve<IItemConditionRepository>().HasItem(sold.ID));
+            Assert.Equal(30, map.Resolve<ISaveDataHolder>().GameSave.TotalNumberOfCoinsUsed);
+            Assert.True(map.Resolve<ISaveDataHolder>().GameSave.ItemAcquisitionDictionary.Dictionary[sold.ID].IsObtained);
+
+            // Owned now, its Submit sets it in the first slot, which gives its power.
+            Press(Pad.buttonSouth);
+            var slot = map.Resolve<IPlayerAbilitySlotList>().GetAbilitySlot(0);
+            Assert.Equal(sold.ID, slot.Slots[0].ID);
+            Assert.Equal(2, slot.GetPlayerAbilityParameters().Hp);
         }
     }
 }

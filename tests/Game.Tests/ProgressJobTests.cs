@@ -59,13 +59,11 @@ namespace Gardador.SBW.Tests
             Serialized.Set(shopItemListData, "shopItems", new[]
             {
                 new ShopItemUnlockData(ItemID.Ability_LifeUp_01, 2),
-                new ShopItemUnlockData(ItemID.Ability_LifeUp_02, 2),
                 new ShopItemUnlockData(ItemID.Ability_LifeUp_03, 3),
             });
             var coinMasterData = ScriptableObject.CreateInstance<CoinMasterData>();
             var prices = (IList)typeof(CoinMasterData).GetField("priceData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(coinMasterData);
             var priceType = typeof(CoinMasterData).GetNestedType("PriceData", BindingFlags.NonPublic);
-            prices.Add(Activator.CreateInstance(priceType, 2, ItemType.Ability, 500));
             prices.Add(Activator.CreateInstance(priceType, 3, ItemType.Ability, 800));
             var startSetting = ScriptableObject.CreateInstance<GameSaveDataStartSetting>();
             Serialized.Set(startSetting, "sushiCoinCount", StartCoins);
@@ -310,32 +308,6 @@ namespace Gardador.SBW.Tests
             saveLoadEvent.NewGame();
             Assert.Equal((1, 1), Progress(container));
             Assert.False(map.GetUnlockCondition(1, 1).IsUnlocked);
-        }
-
-        [Fact]
-        public void AShopAbilityBoughtWithAllTheCoinsIsOwnedAndEquippedInASlotGivesItsPower()
-        {
-            var container = BootProject();
-            Wiring.NewGame(container);
-            container.Resolve<IGameProgressSetter>().SetProgress(2, 1);
-            var status = container.Resolve<IStatusModelSetter>();
-            var item = ItemID.Ability_LifeUp_02;
-            Assert.True(status.IsLockedItem(item) == false && !status.ItemConditionRepository.HasItem(item));
-
-            // What StatusModel.Unlock does once the player says yes.
-            var price = status.ShopItemRepository.GetPrice(item);
-            Assert.Equal(StartCoins, price);
-            Assert.True(container.Resolve<IItemPurchaser>().TryPurchase(item, price));
-            Assert.Equal(0, status.SushiCoinHolder.Count.Value);
-            Assert.True(status.ItemConditionRepository.HasItem(item));
-            Assert.Equal(price, container.Resolve<ISaveDataHolder>().GameSave.TotalNumberOfCoinsUsed);
-
-            // What AbilityListMenuPresenter does on submit of an owned ability into a chosen slot.
-            var slot = status.PlayerAbilitySlotList.GetAbilitySlot(0);
-            Assert.True(status.IsSelectableAbility(0, 1, item));
-            slot.SetAbility(1, (AbilityItemData)status.ItemDataRepository.GetItemData(item));
-            Assert.True(status.HasAbility(0, item));
-            Assert.Equal(2, slot.GetPlayerAbilityParameters().Hp);
         }
 
         [Fact]
