@@ -79,6 +79,8 @@ namespace Gardador.SBW
 
             var scene       = sceneLoader.Result;
             await scene.ActivateAsync();
+            // The scene's VoiceLoader has handed over the voice root and table; the saved voice locale loads before the title.
+            await voiceLocalizeSettings.LoadVoices();
 
             // Set even after a failed load, which only logs an error.
             loadCompleted = true;

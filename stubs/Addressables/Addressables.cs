@@ -1,4 +1,4 @@
-// Stand-in for Unity's Addressables: a scene key loads an empty scene of that name, art types load as blank placeholders, a prefab made by Prefabs.Create is found under its name; other assets are not found.
+// Stand-in for Unity's Addressables: a scene key loads an empty scene of that name, art types load as blank placeholders, a prefab made by Prefabs.Create or an asset made by Prefabs.Asset is found under its name; other assets are not found.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,10 +40,11 @@ namespace UnityEngine.AddressableAssets
         internal static Object LoadNow(object key, Type type)
         {
             string name = KeyName(key);
-            GameObject prefab = Prefabs.Find(name);
-            if (prefab != null && (type == typeof(GameObject) || type == typeof(Object)))
+            Object found = Prefabs.Find(name);
+            GameObject prefab = found as GameObject;
+            if (found != null && type.IsInstanceOfType(found))
             {
-                return prefab;
+                return found;
             }
             if (prefab != null && typeof(Component).IsAssignableFrom(type) && prefab.GetComponent(type) != null)
             {
@@ -51,7 +52,7 @@ namespace UnityEngine.AddressableAssets
             }
             if (!IsArt(type))
             {
-                string message = "[Addressables] no asset for key '" + name + "' (no prefab made under that address, and no asset files exist here)";
+                string message = "[Addressables] no asset for key '" + name + "' (no prefab or asset made under that address, and no asset files exist here)";
                 Debug.LogError(message);
                 throw new Exception(message);
             }

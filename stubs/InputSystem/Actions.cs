@@ -148,7 +148,8 @@ namespace UnityEngine.InputSystem
                 return;
             }
             currentPhase = InputActionPhase.Waiting;
-            currentValue = null;
+            // A pass-through starts from the value held now, so only a later change performs it.
+            currentValue = type == InputActionType.PassThrough ? Compute().value : null;
             currentControl = null;
             // A button already held when the action is enabled does not trigger it; values are checked on the next update.
             actuated = type != InputActionType.Value && Compute().magnitude >= ButtonControl.DefaultPressPoint;

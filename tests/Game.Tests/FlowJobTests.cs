@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Gardador.SBW.Host;
+using UniRx;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.InputSystem;
@@ -279,6 +280,28 @@ namespace Gardador.SBW.Tests
 
             Assert.Equal((1, (3, 1)), (Saves.SaveFileNumber, Cleared));
             Assert.Equal("StageSelectMap_w3", Active);
+        }
+
+        // J33: the boot goes on past the save load (the saved voice locale en) to the GameBase scene, whose MasterAudioLoader loads the MasterAudio scene.
+        [Fact]
+        public void TheSavedVoiceLocaleIsLoadedOnceTheMasterAudioSceneIsLoadedBeforeTheTitle()
+        {
+            Start("GameBase");
+            Project.Resolve<ISaveLoadEvent>().OnBeforeSaveSystemData.Subscribe(system => system.SetVoiceLocaleCode("en"));
+            Save(0, (1, 1), (1, 1));
+            Assert.True(Saves.Load());
+            RunUntil(() => !Saves.Busying);
+            Wiring.MasterAudioScene();
+            Set(new GameObject("MasterAudioLoader").AddComponent<MasterAudioLoader>(), "masterAudioScene", new AssetReferenceScene("MasterAudio"));
+            new GameObject("SceneContext").AddComponent<SceneContext>();
+
+            RunUntil(MasterAudioLoader.IsLoadCompleted);
+            Frames(1);
+
+            // What a tutorial message plays, and the settings menu's voice languages.
+            var voices = Project.Resolve<IVoiceLocalizeSettings>();
+            Assert.Equal("en_kick", voices.FindTakeVoice("Kick"));
+            Assert.Equal(new[] { "ja", "en" }, voices.VoiceLocales.Select(locale => locale.LocaleCode));
         }
 
         // ---- J3: first-launch difficulty choice ----

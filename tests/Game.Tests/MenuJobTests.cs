@@ -398,10 +398,12 @@ namespace Gardador.SBW.Tests
             var owned = new SoundItemData(ItemID.BGM_Tittle_A_01, new SoundItemExcelRow());
             var locked = new SoundItemData(ItemID.BGM_Menu_A_01, new SoundItemExcelRow());
             var (project, map) = MapShop(owned, locked, "soundItems", new[] { owned, locked }, ItemType.Sound);
-            // Master Audio with the track's playlist, its loader, the BGM player.
+            // Master Audio with the track's playlist, its loader (injected; the MasterAudio scene it loads as its file holds it), the BGM player.
+            Wiring.MasterAudioScene();
             var audio = new GameObject("MasterAudio").AddComponent<MasterAudio>();
             audio.musicPlaylists = new List<MasterAudio.Playlist> { new MasterAudio.Playlist { playlistName = owned.ID.ToString() } };
             Set(audio.gameObject.AddComponent<MasterAudioLoader>(), "masterAudioScene", new AssetReferenceScene("MasterAudio"));
+            audio.gameObject.AddComponent<ZenAutoInjecter>();
             Func<PlaylistController> playlist = () => new GameObject().AddComponent<PlaylistController>();
             var bgm = Set(audio.gameObject.AddComponent<BGMPlayer>(), "bgmController", playlist(), "introController", playlist(), "synchronizeSEController", playlist());
 

@@ -6,7 +6,9 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.AddressableAssets;
 using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityScreenNavigator.Runtime.Core.Page;
 using UnityScreenNavigator.Runtime.Foundation.AssetLoader;
@@ -149,6 +151,40 @@ namespace Gardador.SBW.Tests
             }
             pages.Add(page);
             return FirstPage(mainContainer, "InGame");
+        }
+
+        // The MasterAudio scene as its file holds it, made when it loads: its VoiceLoader (the voices' root) with the address of the
+        // voice table asset, whose locales ja (the fallback) and en each have a voice set prefab with a take for "Kick"; its SceneContext.
+        public static void MasterAudioScene()
+        {
+            var locales = new[] { "ja", "en" }.Select(code =>
+            {
+                var voices = Prefabs.Create("Voices_" + code, typeof(TalkVoiceRepository)).GetComponent<TalkVoiceRepository>();
+                voices.talkVoiceTable = ScriptableObject.CreateInstance<TalkVoiceTable>();
+                Serialized.Set(voices.talkVoiceTable, "voices", new List<TalkVoiceTable.TalkVoice> { new TalkVoiceTable.TalkVoice("Kick", code + "_kick") });
+                var locale = new VoiceLocale();
+                Serialized.Set(locale, "localeCode", code);
+                Serialized.Set(locale, "voiceReference", new AssetReferenceGameObject(voices.name));
+                return locale;
+            }).ToList();
+            var table = Prefabs.Asset<VoiceLocaleTable>("VoiceLocaleTable");
+            Serialized.Set(table, "voiceLocales", locales);
+            Serialized.Set(table, "fallbackLocale", locales[0]);
+            UnityEngine.Events.UnityAction<Scene, LoadSceneMode> hook = null;
+            hook = (scene, _) =>
+            {
+                if (scene.name == "MasterAudio")
+                {
+                    SceneManager.sceneLoaded -= hook;
+                    var loader = new GameObject("VoiceLoader");
+                    Serialized.Set(loader.AddComponent<VoiceLoader>(), "voiceLocaleTableReference", new AssetReferenceT<VoiceLocaleTable>(table.name));
+                    var context = new GameObject("SceneContext");
+                    SceneManager.MoveGameObjectToScene(loader, scene);
+                    SceneManager.MoveGameObjectToScene(context, scene);
+                    context.AddComponent<SceneContext>();
+                }
+            };
+            SceneManager.sceneLoaded += hook;
         }
 
         public static SystemOptionSettings SystemOptionPrefab() => Prefabs.Create("SystemOptionSettings", typeof(SystemOptionSettings)).GetComponent<SystemOptionSettings>();

@@ -442,15 +442,21 @@ namespace Gardador.SBW.Tests
             Assert.Equal(new[] { 0, 1 }, map.Resolve<IStageSelectMapPlayerList>().Players.Select(player => player.Index).OrderBy(index => index));
         }
 
+        // The map shown and the one map player that the press joined.
+        private StageSelectMapPlayer JoinedPlayer(UnityEngine.InputSystem.Controls.ButtonControl join)
+        {
+            var (_, _, map) = ShowMap(true);
+            Frames(300);
+            join.StandInPress();
+            Frames(10);
+            return (StageSelectMapPlayer)map.Resolve<IStageSelectMapPlayerList>().Players.Single();
+        }
+
         // J8: a joined player wears his default model, found at its address, and walks on the map where the stick points.
         [Fact]
         public void AJoinedPlayerWearsTheModelAtItsAddressAndWalksOnTheMapWhereTheStickPoints()
         {
-            var (_, _, map) = ShowMap(true);
-            Frames(300);
-            Gamepad.current.buttonSouth.StandInPress();
-            Frames(10);
-            var player = (StageSelectMapPlayer)map.Resolve<IStageSelectMapPlayerList>().Players.Single();
+            var player = JoinedPlayer(Gamepad.current.buttonSouth);
             Assert.NotNull(player.GetComponentInChildren<PlayerModel>());
             var start = player.transform.position;
 
@@ -460,6 +466,24 @@ namespace Gardador.SBW.Tests
             Assert.True(moved.z > 1f);
             Assert.Equal(0f, moved.x, 3);
             Assert.Equal(0f, moved.y, 3);
+        }
+
+        // J8: a keyboard player walks while D is held and stops when it is let go.
+        [Fact]
+        public void AKeyboardPlayerWalksWithDAndStopsWhenItIsLetGo()
+        {
+            var player = JoinedPlayer(Keyboard.current.zKey).transform;
+            var start = player.position;
+
+            Keyboard.current[Key.D].StandInPress();
+            Frames(30);
+            Keyboard.current[Key.D].StandInRelease();
+            Frames(2);
+            var stopped = player.position;
+            Frames(60);
+
+            Assert.True(stopped.x - start.x > 1f);
+            Assert.Equal(stopped, player.position);
         }
 
         [Fact]

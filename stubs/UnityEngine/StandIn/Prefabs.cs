@@ -1,4 +1,4 @@
-// Stand-in for prefab assets: GameObjects outside every scene whose behaviours never run; Instantiate makes live copies; each is found by its name as its Addressables address.
+// Stand-in for prefab and ScriptableObject assets: prefabs are GameObjects outside every scene whose behaviours never run; Instantiate makes live copies; each asset is found by its name as its Addressables address.
 using System;
 using System.Collections.Generic;
 
@@ -6,7 +6,7 @@ namespace UnityEngine.StandIn
 {
     public static class Prefabs
     {
-        static readonly Dictionary<string, GameObject> byAddress = new Dictionary<string, GameObject>();
+        static readonly Dictionary<string, Object> byAddress = new Dictionary<string, Object>();
 
         static Prefabs()
         {
@@ -25,10 +25,18 @@ namespace UnityEngine.StandIn
             return prefab;
         }
 
-        // The last prefab made under that address, while it is not destroyed.
-        internal static GameObject Find(string address)
+        public static T Asset<T>(string name) where T : ScriptableObject
         {
-            return address != null && byAddress.TryGetValue(address, out GameObject prefab) && prefab ? prefab : null;
+            T asset = ScriptableObject.CreateInstance<T>();
+            asset.name = name;
+            byAddress[name] = asset;
+            return asset;
+        }
+
+        // The last prefab or asset made under that address, while it is not destroyed.
+        internal static Object Find(string address)
+        {
+            return address != null && byAddress.TryGetValue(address, out Object asset) && asset ? asset : null;
         }
 
         public static bool IsPrefab(GameObject gameObject)
