@@ -1,4 +1,4 @@
-// Stand-in for Unity's navigation: no NavMesh exists here, so sampling and paths fail honestly; an enabled agent counts as on the mesh and moves straight on its plane.
+// Stand-in for Unity's navigation: no NavMesh exists here, so every plane counts as mesh: a sampled point is on it, paths fail honestly; an enabled agent counts as on the mesh and moves straight on its plane.
 using System;
 using UnityEngine.StandIn;
 
@@ -36,8 +36,8 @@ namespace UnityEngine.AI
 
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = default;
-            return false;
+            hit = new NavMeshHit { position = sourcePosition, hit = true };
+            return true;
         }
 
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)

@@ -16,7 +16,7 @@ using Zenject;
 namespace Gardador.SBW.Tests
 {
     /// <summary>
-    /// J13 (the ice shot and the jump, from the Gaming map's presses) and J14 (an enemy frozen by ice bullet hits and defeated, a
+    /// J13 (the ice shot, the jump and the aimed upper kick, from the Gaming map's presses) and J14 (an enemy frozen by ice bullet hits and defeated, a
     /// frozen obstacle's snowball kicked into an enemy), by the player a started stage makes from its prefab.
     /// </summary>
     public class ActorJobTests : SceneTest
@@ -49,6 +49,12 @@ namespace Gardador.SBW.Tests
             kick.GetComponent<SphereCollider>().isTrigger = true;
             kick.transform.localPosition = new Vector3(0f, 0.5f, 1f);
             Serialized.Set(nick.GetComponent<PlayerKickAction>(), "kickableFocus", kick.GetComponent<PlayerKickableFocus>());
+            // The aim's hold area over the kick's reach, and the point ahead where an aimed ball is held.
+            var aim = Wiring.Part(nick, "HoldAimArea", typeof(BoxCollider));
+            aim.GetComponent<BoxCollider>().isTrigger = true;
+            aim.transform.localPosition = kick.transform.localPosition;
+            nick.transform.Find("holdAimPoint").localPosition = new Vector3(0f, 1f, 1f);
+            Serialized.Set(nick.GetComponent<PlayerAim>(), "holdAimArea", aim.GetComponent<BoxCollider>());
             return nick;
         }
 
@@ -238,6 +244,8 @@ namespace Gardador.SBW.Tests
             var prefab = Prefabs.Create("SnowBall", typeof(Rigidbody), typeof(SphereCollider), typeof(SnowBallConditionContainer), typeof(SnowBall), typeof(SnowBallMovement),
                 typeof(SnowBallPhysics), typeof(SnowBallWrapper), typeof(SnowBallBreak), typeof(WithinAreaObserver), typeof(DamageReciever), typeof(SnowBallHitStop), typeof(RigidbodyPauser), typeof(SnowBallHold));
             prefab.GetComponent<Rigidbody>().useGravity = false;
+            // The hold's handle on the ball's back.
+            Wiring.Part(prefab, "Handle").transform.localPosition = new Vector3(0f, 0f, -0.5f);
             var hitTrigger = new GameObject("HitTrigger").AddComponent<SphereCollider>();
             hitTrigger.transform.SetParent(prefab.transform);
             hitTrigger.isTrigger = true;
@@ -256,7 +264,7 @@ namespace Gardador.SBW.Tests
                 (hitDetection, "breaker", breaker), (hitDetection, "movement", movement), (hitDetection, "hitTrigger", hitTrigger), (hitDetection, "wrapper", wrapper),
                 (hitDetection, "hitStoper", prefab.GetComponent<SnowBallHitStop>()), (hitDetection, "conditionContainer", conditions), (prefab.GetComponent<SnowBallHitStop>(), "conditionContainer", conditions),
                 (prefab.GetComponent<SnowBallHitStop>(), "rigidbodyPauser", prefab.GetComponent<RigidbodyPauser>()), (prefab.GetComponent<RigidbodyPauser>(), "rigidBody", prefab.GetComponent<Rigidbody>()),
-                (ball, "holdable", prefab.GetComponent<SnowBallHold>()), (prefab.GetComponent<SnowBallHold>(), "movement", movement), (prefab.GetComponent<SnowBallHold>(), "conditionContainer", conditions),
+                (ball, "holdable", prefab.GetComponent<SnowBallHold>()), (prefab.GetComponent<SnowBallHold>(), "movement", movement), (prefab.GetComponent<SnowBallHold>(), "handle", prefab.transform.Find("Handle")), (prefab.GetComponent<SnowBallHold>(), "conditionContainer", conditions),
             })
             {
                 Serialized.Set(target, field, value);
@@ -264,12 +272,9 @@ namespace Gardador.SBW.Tests
             return ball;
         }
 
-        // J14: an obstacle frozen by the player's shot becomes a snowball around it; kicked, the ball rolls along the floor into an
-        // enemy and defeats it.
-        [Fact]
-        public void AShotFreezesAnObstacleIntoASnowBallThatRollsWhenKickedAndDefeatsTheEnemyItHits()
+        // The obstacle as its prefab holds it: its context with the ZenjectBinding of its condition, its body, hit trigger and parts.
+        private static GameObject ObstaclePrefab()
         {
-            // The obstacle as its prefab holds it: its context with the ZenjectBinding of its condition, its body, hit trigger and parts.
             var obstacle = Prefabs.Create("Obstacle", typeof(GameObjectContext), typeof(ZenjectBinding), typeof(FreezableObstacleCondition), typeof(Rigidbody), typeof(SphereCollider),
                 typeof(SphereCollider), typeof(FreezeProcessor), typeof(FreezableObstacleFreezer), typeof(FreezableObstacleWrapper));
             obstacle.GetComponent<ZenjectBinding>().Components = new Component[] { obstacle.GetComponent<FreezableObstacleCondition>() };
@@ -280,10 +285,18 @@ namespace Gardador.SBW.Tests
             colliders[1].radius = 1.5f;
             Set(obstacle.GetComponent<FreezableObstacleFreezer>(), ("freezeProcessor", obstacle.GetComponent<FreezeProcessor>()), ("powerOfResistance", 1));
             Set(obstacle.GetComponent<FreezableObstacleWrapper>(), ("wrapObj", obstacle), ("rigidBody", obstacle.GetComponent<Rigidbody>()), ("bodyCollider", colliders[0]), ("hitTrigger", colliders[1]));
+            return obstacle;
+        }
+
+        // J14: an obstacle frozen by the player's shot becomes a snowball around it; kicked, the ball rolls along the floor into an
+        // enemy and defeats it.
+        [Fact]
+        public void AShotFreezesAnObstacleIntoASnowBallThatRollsWhenKickedAndDefeatsTheEnemyItHits()
+        {
             Play(DifficultyType.Normal, scene =>
             {
                 EnemyIn(scene, new Vector3(0f, 0.5f, 6f));
-                InScene(scene, UnityEngine.Object.Instantiate(obstacle, new Vector3(0f, 0.5f, 3.5f), Quaternion.identity));
+                InScene(scene, UnityEngine.Object.Instantiate(ObstaclePrefab(), new Vector3(0f, 0.5f, 3.5f), Quaternion.identity));
             }, NoMelting());
             var (_, health, defeats) = Enemy();
 
@@ -303,6 +316,37 @@ namespace Gardador.SBW.Tests
             Assert.Equal(0f, ball.transform.position.y - ball.Collider.bounds.extents.y, 2);
             Assert.Equal(0f, health.Hp.Value);
             Assert.IsType<BallDetectDamage>(Assert.Single(defeats).Damage);
+        }
+
+        // J13: with the left trigger held he aims at the frozen obstacle's ball in his reach; his kick then launches it up and
+        // away toward the aimed point, through whatever it passes.
+        [Fact]
+        public void AnUpperKickAtTheAimedBallLaunchesItUpTowardTheAimedPoint()
+        {
+            Play(DifficultyType.Normal, scene =>
+            {
+                var spawner = InScene(scene, Bound(typeof(SnowBallSpawner)));
+                Serialized.Set(spawner.GetComponent<SnowBallSpawner>(), "snowBallPrefab", SnowBallPrefab());
+                spawner.SetActive(true);
+                InScene(scene, UnityEngine.Object.Instantiate(ObstaclePrefab(), new Vector3(0f, 0.5f, 3.5f), Quaternion.identity));
+            }, NoMelting());
+            Press(Gamepad.current.rightTrigger, 2);
+            Frames(30);
+            var ball = Assert.Single(UnityEngine.Object.FindObjectOfType<SnowBallSpawner>().BallList);
+            Gamepad.current.leftStick.StandInSet(new Vector2(0f, 1f));
+            Wiring.RunUntil(() => player.transform.Find("KickArea").GetComponent<PlayerKickableFocus>().CurrentKickable != null, 60);
+            Gamepad.current.leftStick.StandInSet(Vector2.zero);
+
+            // Aimed at, the ball is held; the aimed point starts 10 ahead of him (the settings' marker distance).
+            Gamepad.current.leftTrigger.StandInPress();
+            Frames(5);
+            Assert.True(player.GetComponent<PlayerAim>().IsOnAim.Value);
+            var aimed = player.transform.position + player.transform.forward * 10f;
+            Press(Gamepad.current.buttonWest, 2);
+            Gamepad.current.leftTrigger.StandInRelease();
+            Wiring.RunUntil(() => ball.transform.position.y > 4f, 30);
+            Wiring.RunUntil(() => ball.transform.position.y <= aimed.y, 60);
+            Assert.InRange(ball.transform.position.z, aimed.z - 0.5f, aimed.z + 0.5f);
         }
     }
 }

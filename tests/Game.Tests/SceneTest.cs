@@ -76,7 +76,7 @@ namespace Gardador.SBW.Tests
         protected static PlayerModelPrefabListData DefaultPlayerModels()
         {
             var locomotion = Make<Float1ControllerTransitionAssetPair>(("key", "Locomotion"), ("assetTransition", new Float1ControllerTransitionAsset.UnShared { Asset = ScriptableObject.CreateInstance<Float1ControllerTransitionAsset>() }));
-            var clips = new[] { "Falling01", "Landing01", "Throw", "Dead", "Kick" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
+            var clips = new[] { "Falling01", "Landing01", "Throw", "Dead", "Kick", "Aim" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
             // The clear's animation, with the "Win" moment its asset names.
             var success = new ClipTransition { Clip = new AnimationClip() };
             success.Events.SetName(success.Events.Add(0.5f, null), "Win");

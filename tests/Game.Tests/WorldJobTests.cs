@@ -190,9 +190,9 @@ namespace Gardador.SBW.Tests
         private static StageSelectPanel Panel(Transform parent, int world, int stage)
         {
             var panel = Child<StageSelectPanel>(parent, "Panel" + stage);
-            // Its trigger that the leader walks onto; the panels lie three units apart.
+            // Its trigger that the leader walks onto; the panels lie three units apart, off the map's origin.
             panel.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-            panel.transform.position = new Vector3(0f, 0f, 3f * (stage - 1));
+            panel.transform.position = new Vector3(0f, 0f, 3f * stage);
             var looks = Enum.GetValues(typeof(StageSelectPanelType)).Cast<StageSelectPanelType>()
                 .Select(type => With(new StageSelectPanel.PanelModelData(), ("panelType", type), ("model", Child<Transform>(panel.transform, type.ToString()).gameObject)));
             With(panel, ("world", world), ("stage", stage), ("panelModelDataList", looks.ToList()), ("virtualCamera", Child<CinemachineVirtualCamera>(panel.transform, "PanelCamera")), ("panelOpenAnimation", panel.gameObject.AddComponent<DOTweenAnimation>()));
@@ -337,12 +337,14 @@ namespace Gardador.SBW.Tests
 
             // Map 2's scene file holds its map as map 1's does; its objects wake as the scene activates.
             IStageSelectMapStateSetter newState = null;
+            StageSelectPanel[] newPanels = null;
             UnityEngine.Events.UnityAction<Scene, LoadSceneMode> mapTwo = (scene, _) =>
             {
                 if (scene.name == "Map2")
                 {
                     SceneManager.SetActiveScene(scene);
-                    newState = MapScene(2).container.Resolve<IStageSelectMapStateSetter>();
+                    var (panels, container) = MapScene(2);
+                    (newPanels, newState) = (panels, container.Resolve<IStageSelectMapStateSetter>());
                 }
             };
             SceneManager.sceneLoaded += mapTwo;
@@ -363,6 +365,8 @@ namespace Gardador.SBW.Tests
             Assert.Equal(new[] { false }, shown);
             Frames(300);
             Assert.Equal(StageSelectMapState.Playing, newState.Current.Value);
+            // The pad's player stands on the new map's selected stage 1 panel.
+            Assert.Equal(newPanels[0].transform.position, Object.FindObjectOfType<StageSelectMapPlayer>().transform.position);
         }
 
         [Fact]

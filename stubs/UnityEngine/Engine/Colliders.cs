@@ -221,7 +221,7 @@ namespace UnityEngine
         public void MoveRotation(Quaternion rot) => transform.rotation = rot;
 
         // One physics step: gravity is added, then the body moves axis by axis; a move into a non-trigger collider stops
-        // at its surface and the velocity into it is dropped.
+        // at its surface and the velocity into it is dropped; a body of triggers alone passes through every collider.
         internal void Simulate(float deltaTime)
         {
             if (isKinematic || !gameObject.activeInHierarchy)
@@ -259,11 +259,11 @@ namespace UnityEngine
             foreach (int axis in new[] { 1, 0, 2 })
             {
                 float move = velocityValue[axis] * deltaTime;
-                if (move == 0f || own.Length == 0)
+                if (move == 0f)
                 {
                     continue;
                 }
-                Bounds shape = Shape(own);
+                Bounds shape = own.Length == 0 ? default : Shape(own);
                 bool blocked = false;
                 foreach (Collider obstacle in obstacles)
                 {
