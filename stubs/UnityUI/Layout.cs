@@ -1,10 +1,11 @@
-// Stand-in for uGUI's layout components, CanvasScaler and ScrollRect: they hold their settings and scroll positions; no layout is computed.
+// Stand-in for uGUI's layout components, CanvasScaler and ScrollRect: they hold their settings and scroll positions; vertical and horizontal groups place their children.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract class LayoutGroup : UIBehaviour
     {
     }
@@ -12,6 +13,32 @@ namespace UnityEngine.UI
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         [SerializeField] protected float m_Spacing;
+
+        // Each frame, places the active children one after another from the group's top (or left) edge: each child's size plus the spacing.
+        protected virtual void LateUpdate()
+        {
+            bool vertical = this is VerticalLayoutGroup;
+            Rect area = ((RectTransform)transform).rect;
+            float offset = 0f;
+            foreach (Transform child in transform)
+            {
+                if (child is RectTransform rect && child.gameObject.activeSelf)
+                {
+                    Vector2 size = rect.rect.size;
+                    Vector2 position = rect.anchoredPosition;
+                    if (vertical)
+                    {
+                        position.y = area.yMax - offset - size.y * (1f - rect.pivot.y);
+                    }
+                    else
+                    {
+                        position.x = area.xMin + offset + size.x * rect.pivot.x;
+                    }
+                    rect.anchoredPosition = position;
+                    offset += (vertical ? size.y : size.x) + m_Spacing;
+                }
+            }
+        }
 
         public float spacing
         {

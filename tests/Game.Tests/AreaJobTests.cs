@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using TMPro;
@@ -56,17 +57,18 @@ namespace Gardador.SBW.Tests
         private static GameObject Page(string key, params Type[] components) => Prefabs.Create(key, new[] { typeof(RectTransform), typeof(ZenAutoInjecter) }.Concat(components).ToArray());
 
         // J19: area 1's tutorial trigger announces the kick tutorial once the area is playable; the leader's trigger opens it (its
-        // message pauses the stage till Submit) and records it; its key guide waits for the player's kick, made at a block in reach.
+        // message pauses the stage till Submit) and records it; its key guide waits for the player's kick, made at a block in reach;
+        // its end logs no exception.
         [Fact]
         public void AnAreasTutorialOpensForTheLeaderPausesForItsMessageThenWaitsForHisKickAndIsRecorded()
         {
-            // The tutorial pages: the tutorial page holding its steps' container, the message step and the key guide step.
+            // The tutorial pages: the tutorial page holding its steps' container, the message, key guide and tips dialog steps.
             var tutorial = Page("Tutorial", typeof(TutorialView), typeof(TutorialPresenter), typeof(KeyGuideParent));
             var message = Page("TutorialMessage", typeof(TutorialMessageView), typeof(TutorialMessagePresenter), typeof(MessageWindow), typeof(KeyGuideParent), typeof(UnityEngine.UI.Image), typeof(TextMeshProUGUI), typeof(LocalizeString));
             Set(message.GetComponent<TutorialMessageView>(), ("stringTable", new LocalizedStringTable()));
             var keyGuide = Page("TutorialKeyGuide", typeof(TutorialKeyGuideView), typeof(TutorialKeyGuidePresenter));
             Wiring.Part(keyGuide, "KeyGuide", typeof(KeyGuide));
-            var pages = new[] { tutorial, message, keyGuide };
+            var pages = new[] { tutorial, message, keyGuide, Page("TutorialTipsDialog", typeof(TutorialTipsDialogPageView), typeof(TutorialTipsDialogPresenter)) };
             Wiring.Part(tutorial, "TutorialSub", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
             Array.ForEach(pages, page => Wiring.Wire(page));
             // StageCommon's tutorial container, under its in-game key's name, and the snowball spawner whose list the player's trigger reads.
@@ -94,7 +96,8 @@ namespace Gardador.SBW.Tests
                 block.GetComponent<Rigidbody>().isKinematic = true;
                 Set(block.GetComponent<SlideBlock>(), ("body", block.GetComponent<Rigidbody>()));
                 Set(InScene(scene, new GameObject("KickTutorial")).AddComponent<InGameTutorialRegister>(), ("triggerType", InGameTutorialRegister.TriggerType.OnAreaPlayable), ("tutorialName", "Kick"));
-            }, Make<TutorialKeyData>(("tutorialViewKey", "Tutorial"), ("tutorialMessageViewKey", "TutorialMessage"), ("tutorialKeyGuideViewKey", "TutorialKeyGuide"), ("tutorialSubContainerKey", "TutorialSub")),
+            }, Make<TutorialKeyData>(("tutorialViewKey", "Tutorial"), ("tutorialMessageViewKey", "TutorialMessage"), ("tutorialKeyGuideViewKey", "TutorialKeyGuide"), ("tutorialTipsDialogViewKey", "TutorialTipsDialog"),
+                ("tutorialSubContainerKey", "TutorialSub")),
                 Make<MessageWindowData>(("speakerDataList", new List<SpeakerData> { Make<SpeakerData>(("speakerID", "Winda"), ("iconReferenceSprite", new AssetReferenceSprite("Winda"))) })));
             var pause = stage.Resolve<IPauseEvent>();
 
@@ -108,9 +111,14 @@ namespace Gardador.SBW.Tests
             Frames(3);
             Assert.IsType<TutorialKeyGuideView>(Assert.Single(shown.Pages));
             Assert.False(pause.IsPause);
+            var log = new StringWriter();
+            var error = Console.Error;
+            Console.SetError(log);
             ActorJobTests.Press(Gamepad.current.buttonWest, 2);
             Frames(5);
+            Console.SetError(error);
             Assert.Empty(PageContainer.Find("tutorialContainerKey").Pages);
+            Assert.DoesNotContain("Exception", log.ToString());
         }
     }
 }

@@ -84,8 +84,8 @@ namespace Gardador.SBW.Tests
         // A one-column scroll list with its content, and a cursor.
         private static void List(GameObject page, Type cursor)
         {
-            var list = Part(page, "List", typeof(ScrollRect), typeof(VerticalLayoutGroup), typeof(VerticalScrollView));
-            list.GetComponent<ScrollRect>().content = Part(list, "Content").GetComponent<RectTransform>();
+            var list = Part(page, "List", typeof(ScrollRect), typeof(VerticalScrollView));
+            list.GetComponent<ScrollRect>().content = Part(list, "Content", typeof(VerticalLayoutGroup)).GetComponent<RectTransform>();
             Set(list.GetComponent<VerticalScrollView>(), "viewCount", 5);
             var image = Part(page, "Cursor", typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString), typeof(ScrollText), cursor).GetComponent<Image>();
             Set(image.GetComponent(cursor), "graphics", new Graphic[] { image });
@@ -165,7 +165,7 @@ namespace Gardador.SBW.Tests
             Assert.IsType<OptionMainMenuPageView>(Assert.Single(options.Pages));
         }
 
-        // The key rebind page: rows for Gaming/Jump, UI/Navigate, Submit and Cancel; the first is selected (rows are not laid out).
+        // The key rebind page: rows for Gaming/Jump, UI/Navigate, Submit and Cancel, the given one first; the first is selected.
         private void KeyRebindPage(string first = "Jump")
         {
             var data = ScriptableObject.CreateInstance<KeyRebindData>();
@@ -185,13 +185,14 @@ namespace Gardador.SBW.Tests
         public void AButtonReboundOnTheControllerPageIsSavedOnLeavingAndAPadJoiningLaterGetsIt()
         {
             var container = Options();
-            KeyRebindPage();
+            KeyRebindPage("Submit");
             var options = PageContainer.Find("OptionPageContainer");
             Press(Pad.dpad.down);
             Press(Pad.buttonSouth);
             Assert.IsType<KeyRebindView>(options.Pages[1]);
 
-            // Submit on the Jump row waits for a button; the left trigger is taken. Cancel leaves and saves.
+            // Down reaches the second row, Jump; Submit there waits for a button; the left trigger is taken. Cancel leaves and saves.
+            Press(Pad.dpad.down);
             Press(Pad.buttonSouth);
             Press(Pad.leftTrigger);
             Assert.Equal("<Gamepad>/leftTrigger", Bound(0, "Gaming/Jump"));

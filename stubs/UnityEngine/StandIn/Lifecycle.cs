@@ -235,16 +235,17 @@ namespace UnityEngine.StandIn
             {
                 Visit(gameObject, false, true);
             }
-            foreach (Transform child in gameObject.transform.children.ToArray())
-            {
-                DestroyGameObject(child.gameObject);
-            }
+            // Its own OnDestroy runs first, with its children still there; then the children go.
             foreach (Component component in gameObject.ComponentList.ToArray())
             {
                 if (!(component is Transform))
                 {
                     DestroyComponent(component);
                 }
+            }
+            foreach (Transform child in gameObject.transform.children.ToArray())
+            {
+                DestroyGameObject(child.gameObject);
             }
             Transform transform = gameObject.transform;
             transform.parentTransform?.children.Remove(transform);
