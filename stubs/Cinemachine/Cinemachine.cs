@@ -1,6 +1,7 @@
-// Stand-in for Cinemachine 2: virtual cameras, brain, target group, confiner and impulses hold what is set on them; no camera is moved, blended or shaken.
+// Stand-in for Cinemachine 2: a target group moves to its members' weighted centre, a virtual camera with the framing transposer keeps its place to its Follow target, the brain puts its camera on the live virtual camera; the rest holds what is set on it; nothing is blended or shaken.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -37,6 +38,27 @@ namespace Cinemachine
         public abstract Transform Follow { get; set; }
         public abstract Transform LookAt { get; set; }
         public bool PreviousStateIsValid { get; set; }
+
+        // The enabled cameras, the last enabled last: of equal priority it is live, as the sequences that enable one to take over expect.
+        static readonly List<CinemachineVirtualCameraBase> enabledCameras = new List<CinemachineVirtualCameraBase>();
+
+        static CinemachineVirtualCameraBase()
+        {
+            EngineLoop.Resetting += enabledCameras.Clear;
+        }
+
+        internal static CinemachineVirtualCameraBase Live => enabledCameras.OrderBy(each => each.Priority).LastOrDefault();
+
+        void OnEnable()
+        {
+            enabledCameras.Remove(this);
+            enabledCameras.Add(this);
+        }
+
+        void OnDisable()
+        {
+            enabledCameras.Remove(this);
+        }
     }
 
     public class CinemachineVirtualCamera : CinemachineVirtualCameraBase
@@ -73,6 +95,16 @@ namespace Cinemachine
             }
             return pipeline.gameObject.AddComponent<T>();
         }
+
+        // The framing transposer keeps the camera at its tracked offset from the Follow target.
+        internal void FollowTarget()
+        {
+            CinemachineCustomFramingTransposer transposer = GetCinemachineComponent<CinemachineCustomFramingTransposer>();
+            if (transposer != null && Follow != null)
+            {
+                transform.position = Follow.position + transposer.m_TrackedObjectOffset;
+            }
+        }
     }
 
     public abstract class CinemachineComponentBase : MonoBehaviour
@@ -91,6 +123,8 @@ namespace Cinemachine
         public Vector3 m_TrackedObjectOffset;
     }
 
+    // After the scripts' LateUpdates, which move the cameras' targets.
+    [DefaultExecutionOrder(100)]
     public class CinemachineBrain : MonoBehaviour
     {
         public enum UpdateMethod
@@ -113,6 +147,16 @@ namespace Cinemachine
         public CinemachineBlendDefinition m_DefaultBlend;
 
         public bool IsBlending => false;
+
+        void LateUpdate()
+        {
+            CinemachineVirtualCameraBase live = CinemachineVirtualCameraBase.Live;
+            if (live != null)
+            {
+                (live as CinemachineVirtualCamera)?.FollowTarget();
+                transform.SetPositionAndRotation(live.transform.position, live.transform.rotation);
+            }
+        }
     }
 
     public class CinemachineConfiner : MonoBehaviour
@@ -124,6 +168,8 @@ namespace Cinemachine
         }
     }
 
+    // Before the scripts' LateUpdates, which follow the group.
+    [DefaultExecutionOrder(-100)]
     public class CinemachineTargetGroup : MonoBehaviour
     {
         [Serializable]
@@ -159,6 +205,15 @@ namespace Cinemachine
         public int FindMember(Transform t)
         {
             return Array.FindIndex(m_Targets, member => member.target == t);
+        }
+
+        void LateUpdate()
+        {
+            Target[] members = Array.FindAll(m_Targets, member => member.target != null && member.weight > 0f);
+            if (members.Length > 0)
+            {
+                transform.position = members.Aggregate(Vector3.zero, (sum, member) => sum + member.target.position * member.weight) / members.Sum(member => member.weight);
+            }
         }
     }
 

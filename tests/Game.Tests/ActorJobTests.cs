@@ -129,6 +129,34 @@ namespace Gardador.SBW.Tests
             Assert.Equal(0f, player.transform.position.y, 3);
         }
 
+        // Two pads' players: the other one, beside the leader, charges; the leader walks far off, the camera following him, and the
+        // other one, out of view now, warps to him on the same press.
+        [Fact]
+        public void TheOtherPadsPlayerChargesInViewAndWarpsToTheLeaderOnceTheLeaderWalksOutOfView()
+        {
+            var leaderPad = Gamepad.current;
+            project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(leaderPad);
+            var pad = InputSystem.AddDevice<Gamepad>();
+            Play(DifficultyType.Normal, _ => { });
+            var other = (Player)stage.Resolve<IPlayerList>().Players.Single(each => (Player)each != player);
+            var charger = other.GetComponent<PlayerGaugeCharger>();
+            Frames(30);
+            pad.buttonNorth.StandInPress();
+            Frames(2);
+            Assert.True(charger.IsOnCharging);
+            pad.buttonNorth.StandInRelease();
+            Frames(2);
+
+            leaderPad.leftStick.StandInSet(new Vector2(1f, 0f));
+            Frames(240);
+            leaderPad.leftStick.StandInSet(Vector2.zero);
+            Assert.True(player.Position.x - other.Position.x > 20f);
+            Press(pad.buttonNorth, 2);
+            Assert.False(charger.IsOnCharging);
+            Frames(120);
+            Assert.InRange(other.Position.x - player.Position.x, -1f, 1f);
+        }
+
         // An enemy prefab as its file holds it: a root with its GameObjectContext, EnemyInstaller and the ZenjectBinding of the enemy's
         // components; the enemy below it, of 2 HP, whose body (2 high) takes ice and snowball hits (its behaviour off: its Start
         // builds the model and the Arbor trees, which a test cannot plainly give).

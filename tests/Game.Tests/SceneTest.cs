@@ -76,7 +76,7 @@ namespace Gardador.SBW.Tests
         protected static PlayerModelPrefabListData DefaultPlayerModels()
         {
             var locomotion = Make<Float1ControllerTransitionAssetPair>(("key", "Locomotion"), ("assetTransition", new Float1ControllerTransitionAsset.UnShared { Asset = ScriptableObject.CreateInstance<Float1ControllerTransitionAsset>() }));
-            var clips = new[] { "Falling01", "Landing01", "Throw", "Dead", "Kick" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
+            var clips = new[] { "Falling01", "Landing01", "Throw", "Dead", "Kick", "GaugeCharge" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
             // The clear's animation, with the "Win" moment its asset names.
             var success = new ClipTransition { Clip = new AnimationClip() };
             success.Events.SetName(success.Events.Add(0.5f, null), "Win");
@@ -84,7 +84,7 @@ namespace Gardador.SBW.Tests
             var animations = Make<PlayerAnimationAssetList>(("assetPairs", clips.ToArray()), ("float1AssetPairs", new[] { locomotion }));
             var model = Wiring.Wire(Prefabs.Create("NickModel", typeof(Animator), typeof(PlayerModel), typeof(AnimancerComponent), typeof(PlayerAccessoryChanger)));
             Set(model.GetComponent<PlayerModel>(), ("animationAssetList", animations));
-            return Make<PlayerModelPrefabListData>(("defaultModels", new[] { new AssetReferenceGameObject(model.name) }));
+            return Make<PlayerModelPrefabListData>(("defaultModels", new[] { new AssetReferenceGameObject(model.name), new AssetReferenceGameObject(model.name) }));
         }
 
         // The player prefab as its file holds it: ZenAutoInjecter, its GameObjectContext with IngamePlayerInstaller, the Player and its parts.
@@ -97,6 +97,7 @@ namespace Gardador.SBW.Tests
                 typeof(PlayerKickEffect), typeof(PlayerRotator), typeof(TriggerEventObserver), typeof(PlayerDamageReciever), typeof(PlayerInvincibleBlinker), typeof(PlayerIceTrapSpawner), typeof(ParticleSystem), typeof(BoxCollider), typeof(PlayerMenuOpenTrigger), typeof(CinemachineImpulseSource),
                 typeof(PlayerItemPicker)));
             Set(nick.GetComponent<PlayerDamageReciever>(), ("layer", DamageLayer.Player));
+            Set(nick.GetComponent<PlayerInvincibleBlinker>(), ("gradient", new Gradient()));
             // The spin effect is its own prefab, made on the model's hips.
             Set(nick.GetComponent<PlayerEffects>(), ("spinEffectPrefab", Wiring.Wire(Prefabs.Create("SpinEffect", typeof(ParticleSystem), typeof(ParticleEmmisionController))).GetComponent<ParticleEmmisionController>()));
             return nick;
@@ -218,7 +219,14 @@ namespace Gardador.SBW.Tests
                 Set(holder.GetComponent<AreaWarpSequence>(), ("sequenceCamera", camera));
                 Set(holder.GetComponent<StageStartSequence>(), ("sequenceCamera", camera));
                 Set(holder.GetComponent<StageContinueSequence>(), ("sequenceCamera", camera));
-                var cameras = Linked(scene, "StageCamera", typeof(StageCameraSwitcher), typeof(CinemachineBrain), typeof(Camera), typeof(ZenjectBinding));
+                // The stage camera: the Camera with its brain, the virtual camera above and behind its target, looking down at it.
+                var cameras = Linked(scene, "StageCamera", typeof(StageCameraSwitcher), typeof(ZenjectBinding));
+                new GameObject("Main Camera", typeof(Camera), typeof(CinemachineBrain)).transform.SetParent(cameras.transform);
+                Wiring.Wire(cameras);
+                cameras.GetComponentInChildren<CinemachineCustomFramingTransposer>(true).m_TrackedObjectOffset = new Vector3(0f, 10f, -10f);
+                cameras.GetComponentInChildren<CinemachineVirtualCamera>(true).transform.rotation = Quaternion.Euler(45f, 0f, 0f);
+                Set(Wiring.Wire(InScene(scene, new GameObject("TargetGroup", typeof(CinemachineTargetGroup), typeof(AutoTargetGroupBinder)))).GetComponent<AutoTargetGroupBinder>(),
+                    ("playerTargetGroupSettings", new AutoTargetGroupBinder.TargetGroupSettings()), ("enemyTargetGroupSettings", new AutoTargetGroupBinder.TargetGroupSettings()));
                 Set(cameras.GetComponent<StageCameraSwitcher>(), ("cameraLookAreaSettings", new StageCameraLookAreaSettings()));
                 Set(cameras.GetComponent<ZenjectBinding>(), ("_components", new Component[] { cameras.GetComponent<StageCameraSwitcher>() }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
                 var clear = Linked(scene, "StageSuccess", typeof(StageSuccessSequence), typeof(PlayerStageClearLocations), typeof(BGMStarter));
@@ -226,7 +234,7 @@ namespace Gardador.SBW.Tests
                 new[] { cameras, clear, Linked(scene, "StageFailed", typeof(StageFailedSequencer)) }.ToList().ForEach(each => each.SetActive(true));
                 // The players' parent, awake so that the players it makes wake.
                 var players = InScene(scene, new GameObject("Players"));
-                var generator = Set(players.AddComponent<GamePlayerGenerator>(), ("prefabBindings", new[] { Make<GamePlayerGenerator.PrefabBindings>(("character", PlayerCharacterType.Nick), ("prefab", PlayerPrefab ??= NickPrefab())) }));
+                var generator = Set(players.AddComponent<GamePlayerGenerator>(), ("prefabBindings", new[] { PlayerCharacterType.Nick, PlayerCharacterType.Tom }.Select(character => Make<GamePlayerGenerator.PrefabBindings>(("character", character), ("prefab", PlayerPrefab ??= NickPrefab()))).ToArray()));
                 Set(players.AddComponent<ZenjectBinding>(), ("_components", new Component[] { generator }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
                 Set(InScene(scene, new GameObject("PostIngame")).AddComponent<PostIngameSequencer>(), ("unlockItemSceneReference", new AssetReferenceScene("UnlockItem")));
                 // The result page with its score page and the game-over page with its coin counter, each holding its sub container.
@@ -262,7 +270,7 @@ namespace Gardador.SBW.Tests
             project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
             project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(1, 1).Forget();
             Wiring.RunUntil(() => stage != null && stage.Resolve<IGameState>().Current.Value == GameState.Playing, 300);
-            return (Player)Assert.Single(stage.Resolve<IPlayerList>().Players);
+            return (Player)stage.Resolve<IPlayerList>().Players.First();
         }
 
         // A floor under an area's start point, its top at height 0.

@@ -147,7 +147,7 @@ namespace Gardador.SBW.Tests
             With(player.GetComponent<StageSelectMapPlayer>(), ("agent", player.GetComponent<NavMeshAgent>()), ("rigidBody", player.GetComponent<Rigidbody>()), ("transitionHolder", player.GetComponent<AnimancerTransitionHolder>()),
                 ("modelParent", Child<Transform>(player.transform, "Model")), ("showEffectRoot", player.transform), ("moveSpeed", 5f), ("startAnimationKey", "StageStart"), ("crown", With(Child<PlayerCrown>(player.transform, "Crown"), ("prefab", Prefabs.Create("CrownModel")))));
             var generator = Child<StageSelectMapPlayerGenerator>(root.transform, "Players");
-            With(generator, ("prefab", player.GetComponent<StageSelectMapPlayer>()), ("targetGroup", generator.gameObject.AddComponent<CinemachineTargetGroup>()));
+            With(generator, ("prefab", player.GetComponent<StageSelectMapPlayer>()), ("targetGroup", Child<CinemachineTargetGroup>(root.transform, "TargetGroup")));
             var bgm = Child<BGMStarter>(root.transform, "BGM");
             // The collection menu's treasure preview.
             var preview = Child<TreasurePreview>(root.transform, "TreasurePreview");
