@@ -32,7 +32,19 @@ namespace Gardador.SBW.Tests
         public virtual void Dispose()
         {
             EngineLoop.Reset();
-            Directory.Delete(DataPath, true);
+            // A save may still be writing on a worker thread; its folder goes once it is done.
+            for (var tries = 1; ; tries++)
+            {
+                try
+                {
+                    Directory.Delete(DataPath, true);
+                    return;
+                }
+                catch (IOException) when (tries < 20)
+                {
+                    System.Threading.Thread.Sleep(50);
+                }
+            }
         }
     }
 }
