@@ -1,7 +1,8 @@
-// Stand-in for Arbor's node behaviours: the virtual callbacks src overrides, FinishExecute and the calculator's dirty check; Arbor.StandIn.NodeRunner calls them as a graph would.
+// Working replacement for Arbor's node behaviours: the virtual callbacks src overrides (called by their BehaviourTree), OnAwake once per behaviour, FinishExecute and the calculator's dirty check.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Arbor
@@ -67,11 +68,13 @@ namespace Arbor
             bool inputsChanged = false;
             foreach (INodeSlot slot in BindSlots())
             {
-                if (slot is FlexibleFieldBase input && input.source != null)
+                OutputSlotBase source = (slot as FlexibleFieldBase)?.source;
+                if (source != null)
                 {
-                    input.source.calculator?.Calculate();
-                    inputsChanged |= input.seenVersion != input.source.version;
-                    input.seenVersion = input.source.version;
+                    FlexibleFieldBase input = (FlexibleFieldBase)slot;
+                    source.calculator?.Calculate();
+                    inputsChanged |= input.seenVersion != source.version;
+                    input.seenVersion = source.version;
                 }
             }
             if (calculated && !inputsChanged && !OnCheckDirty())
@@ -88,7 +91,21 @@ namespace Arbor.BehaviourTree
 {
     public class TreeNodeBehaviour : NodeBehaviour
     {
+        // Kept outside the component, so a copy made by Instantiate is a new behaviour that wakes again.
+        private static readonly ConditionalWeakTable<TreeNodeBehaviour, object> awakened = new ConditionalWeakTable<TreeNodeBehaviour, object>();
+
         public BehaviourTree behaviourTree => GetComponent<BehaviourTree>();
+
+        // Binds the slots and, the first time, calls OnAwake.
+        internal void Wake()
+        {
+            BindSlots();
+            if (!awakened.TryGetValue(this, out _))
+            {
+                awakened.Add(this, null);
+                OnAwake();
+            }
+        }
 
         protected virtual void OnAwake()
         {
@@ -101,8 +118,6 @@ namespace Arbor.BehaviourTree
         protected virtual void OnEnd()
         {
         }
-
-        internal void CallAwake() => OnAwake();
 
         internal void CallStart() => OnStart();
 
@@ -129,7 +144,10 @@ namespace Arbor.BehaviourTree
 
     public class Decorator : TreeNodeBehaviour
     {
-        // True while the node under the decorator runs and its condition is checked again each frame.
+        // Set in the tree: the condition is checked again each frame while the node under the decorator runs.
+        [SerializeField] internal bool revaluation;
+
+        // True while the node runs and the condition is so checked again.
         public bool isRevaluation { get; internal set; }
 
         protected virtual bool OnConditionCheck()

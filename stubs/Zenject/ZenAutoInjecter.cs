@@ -1,4 +1,4 @@
-// Working replacement for Zenject's ZenAutoInjecter: on Awake of a copy made by plain Object.Instantiate, installs its GameObjectContext or injects its hierarchy from its scene's context, once.
+// Working replacement for Zenject's ZenAutoInjecter: on Awake of a copy made by plain Object.Instantiate, installs its GameObjectContext or injects its hierarchy, once, from the nearest context above it (a parent's GameObjectContext), else its scene's, else the project's.
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -22,9 +22,13 @@ namespace Zenject
                 return;
             }
             MarkInjected();
+            DiContainer container = null;
+            for (Transform parent = transform.parent; parent != null && container == null; parent = parent.parent)
+            {
+                container = parent.GetComponent<GameObjectContext>()?.State.Container;
+            }
             ProjectContext project = ProjectContext.Instance;
-            SceneContext sceneContext = project.Registry.GetSceneContextForScene(gameObject.scene);
-            DiContainer container = sceneContext != null ? sceneContext.Container : project.Container;
+            container ??= project.Registry.GetSceneContextForScene(gameObject.scene)?.Container ?? project.Container;
             GameObjectContext context = GetComponent<GameObjectContext>();
             if (context != null)
             {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Arbor;
-using Arbor.StandIn;
+using Arbor.BehaviourTree;
 using Cysharp.Threading.Tasks;
 using KinematicCharacterController;
 using Pathfinding;
@@ -35,22 +35,21 @@ namespace Gardador.SBW.Tests
             Serialized.Set(move, "target", new FlexibleVector3(new Vector3(5f, 0f, 1f)));
             Serialized.Set(move, "curve", new FlexibleAnimationCurve(AnimationCurve.Linear(0f, 0f, 0.8f, 1f)));
             Serialized.Set(move, "duration", new FlexibleFloat(1f));
+            // Its tree: the move, then the wait for its end.
+            var tree = enemy.AddComponent<BehaviourTree>();
+            tree.rootNode = new CompositeNode { children = { new ActionNode { behaviour = move }, new ActionNode { behaviour = wait } } };
             var container = new DiContainer();
             container.Bind<IEnemyAgentNavigationExecuter>().FromInstance(locomotor);
             container.InjectGameObject(enemy);
-            Frames(1);
 
-            var moveRun = NodeRunner.Run(move);
-            Frames(1);
-            Assert.True(moveRun.IsFinished && moveRun.Result);
-            var waitRun = NodeRunner.Run(wait);
-            Frames(23);
+            // The tree plays on its start and begins the move.
+            Frames(25);
             Assert.InRange(enemy.transform.position.x, 2.8f, 3.05f);
             Frames(30);
-            Assert.True(waitRun.IsRunning);
+            Assert.Equal(Arbor.PlayState.Playing, tree.playState);
             Assert.True(enemy.transform.position == new Vector3(5f, 0f, 1f));
             Frames(12);
-            Assert.True(waitRun.IsFinished && waitRun.Result);
+            Assert.Equal(Arbor.PlayState.Stopping, tree.playState);
             Assert.True(enemy.transform.position == new Vector3(5f, 0f, 1f));
         }
 
