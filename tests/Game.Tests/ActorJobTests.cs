@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Animancer;
+using Arbor;
+using Arbor.BehaviourTree;
 using KinematicCharacterController;
+using Pathfinding;
 using UniRx;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -22,6 +25,7 @@ namespace Gardador.SBW.Tests
     public class ActorJobTests : SceneTest
     {
         private readonly DiContainer project;
+        private readonly StageListData stageList = StageList(1);
         private Player player;
 
         public ActorJobTests()
@@ -56,7 +60,7 @@ namespace Gardador.SBW.Tests
         private void Play(DifficultyType difficulty, Action<Scene> holds, params ScriptableObject[] assets)
         {
             project.Resolve<ISystemOptionSettings>().SetDifficulty(difficulty);
-            player = PlayStage(project, StageList(1), Nick(), false, holds, assets);
+            player = PlayStage(project, stageList, Nick(), false, holds, assets);
         }
 
         internal static void Press(ButtonControl button, int frames)
@@ -129,19 +133,18 @@ namespace Gardador.SBW.Tests
             Assert.Equal(0f, player.transform.position.y, 3);
         }
 
-        // An enemy prefab as its file holds it: a root with its GameObjectContext, EnemyInstaller and the ZenjectBinding of the enemy's
-        // components; the enemy below it, of 2 HP, whose body (2 high) takes ice and snowball hits (its behaviour off: its Start
-        // builds the model and the Arbor trees, which a test cannot plainly give).
+        // An enemy prefab as its file holds it: its GameObjectContext, EnemyInstaller and the ZenjectBinding of its components; the
+        // enemy of 2 HP, whose body (2 high) takes ice and snowball hits; its locomotor on its motor's capsule, its model and its 8
+        // behaviour trees; its player detector looks 5 ahead.
         internal static GameObject EnemyPrefab()
         {
-            var root = Prefabs.Create("EnemyRoot", typeof(GameObjectContext), typeof(EnemyInstaller), typeof(ZenjectBinding));
-            var enemy = Prefabs.Create("Enemy");
-            enemy.transform.SetParent(root.transform);
-            var behaviour = enemy.AddComponent<EnemyBehaviour>();
-            behaviour.enabled = false;
+            var enemy = Prefabs.Create("Enemy", typeof(GameObjectContext), typeof(EnemyInstaller), typeof(ZenjectBinding), typeof(CapsuleCollider), typeof(KinematicCharacterMotor),
+                typeof(Seeker), typeof(RichPathTracer), typeof(EnemyLocomotor), typeof(EnemyAnimator), typeof(EnemyBehaviour));
+            var capsule = enemy.GetComponent<CapsuleCollider>();
+            (capsule.center, capsule.height, capsule.radius) = (Vector3.up, 2f, 0.5f);
+            var behaviour = enemy.GetComponent<EnemyBehaviour>();
             var health = enemy.AddComponent<EnemyHealth>();
             Serialized.Set(health, "enemyHp", 2f);
-            Serialized.Set(behaviour, "hp", health);
             var processor = enemy.AddComponent<FreezeProcessor>();
             var freezer = enemy.AddComponent<EnemyFreezer>();
             Serialized.Set(freezer, "freezeProcessor", processor);
@@ -164,21 +167,56 @@ namespace Gardador.SBW.Tests
             Serialized.Set(trigger, "iceBulletDamage", 1f);
             Serialized.Set(trigger, "snowBallDamage", 2f);
             Serialized.Set(body.AddComponent<EnemyFreezeTrigger>(), "hitToDamage", true);
-            // Its locomotor stands still (kinematic, off, as its motor); the player detector looks through it.
-            enemy.AddComponent<KinematicCharacterMotor>().enabled = false;
-            var locomotor = enemy.AddComponent<EnemyLocomotor>();
-            locomotor.enabled = false;
-            enemy.GetComponent<Rigidbody>().isKinematic = true;
-            var binding = root.GetComponent<ZenjectBinding>();
-            binding.Components = new Component[] { behaviour, freezer, health, enemy.AddComponent<EnemyVoicePlayer>(), enemy.AddComponent<EnemyGadgetPreSpawnList>(), locomotor, enemy.AddComponent<EnemyPlayerDetector>() };
+            var locomotor = enemy.GetComponent<EnemyLocomotor>();
+            Serialized.Set(locomotor, "bodyCollider", capsule);
+            var detector = enemy.AddComponent<EnemyPlayerDetector>();
+            Set(detector, ("idleDistance", 5f), ("playerLayerMask", (LayerMask)1));
+            var model = Prefabs.Create("EnemyModel", typeof(Animator), typeof(EnemyModel));
+            Serialized.Set(model.GetComponent<EnemyModel>(), "modelAnimator", model.GetComponent<Animator>());
+            // Its trees: the spawn waits till it lands, the idle stands, discovery turns to the player, and while he stays within its
+            // reach the detected tree follows him (its follow node's target the player's transform that its calculator gives);
+            // a defeat stands it still for half a second.
+            var detected = Tree("DetectedTree", typeof(EnemyMoveFollowTransform), typeof(EnemyMoveWait));
+            Serialized.Set(detected.GetComponent<EnemyMoveFollowTransform>(), "followTarget", Set(new FlexibleTransform(), ("calculator", detected.gameObject.AddComponent<EnemyDetectPlayerGetTransform>()), ("slot", "playerTransform")));
+            detected.rootNode.decorators.Add(Set(detected.gameObject.AddComponent<EnemyDetectPlayerWithin>(), ("revaluation", true)));
+            Set(behaviour, ("locomotion", locomotor), ("hp", health), ("enemyAnimator", enemy.GetComponent<EnemyAnimator>()), ("enemyWrapper", body.AddComponent<EnemyWrapper>()),
+                ("enemyModelPrefab", model.GetComponent<EnemyModel>()), ("spawnBehavior", Instantiator(Tree("SpawnTree", typeof(EnemyMoveWaitGrounded)))), ("idleBehavior", Instantiator(Pause("IdleTree"))),
+                ("discoverBehaviorPrefab", Tree("DiscoverTree", typeof(EnemyRotateStartPlayer))), ("detectedBehavior", Instantiator(detected)), ("lostBehaviorPrefab", Pause("LostTree")),
+                ("freezeBehavior", Instantiator(Tree("FreezeTree", typeof(KeepWait)))), ("freezeRecoveryBehaviorPrefab", Pause("FreezeRecoveryTree")), ("deadBehaviour", Instantiator(Pause("DeadTree"))));
+            var binding = enemy.GetComponent<ZenjectBinding>();
+            binding.Components = new Component[] { behaviour, freezer, health, enemy.AddComponent<EnemyVoicePlayer>(), enemy.AddComponent<EnemyGadgetPreSpawnList>(), locomotor, detector };
             binding.BindType = ZenjectBinding.BindTypes.AllInterfaces;
-            return root;
+            return enemy;
         }
 
-        // What area 1 holds for an enemy: the enemy made from its prefab at the given point and the snowball spawner, awake.
+        // An enemy's tree prefab as its file holds it: ZenAutoInjecter, the tree and its nodes' behaviours, its root a sequencer of the
+        // given actions.
+        private static BehaviourTree Tree(string name, params Type[] actions)
+        {
+            var prefab = Prefabs.Create(name, typeof(ZenAutoInjecter), typeof(BehaviourTree));
+            var root = new CompositeNode();
+            root.children.AddRange(actions.Select(action => new ActionNode { behaviour = (ActionBehaviour)prefab.AddComponent(action) }));
+            prefab.GetComponent<BehaviourTree>().rootNode = root;
+            return prefab.GetComponent<BehaviourTree>();
+        }
+
+        // A tree that stops the enemy's moves and waits half a second.
+        private static BehaviourTree Pause(string name)
+        {
+            var tree = Tree(name, typeof(EnemyMoveStop), typeof(WaitFrame));
+            Serialized.Set(tree.GetComponent<WaitFrame>(), "waitFrame", new FlexibleInt(30));
+            return tree;
+        }
+
+        private static BehaviourTreeInstantiator Instantiator(BehaviourTree tree) => Set(new BehaviourTreeInstantiator(), ("tree", tree));
+
+        // What area 1 holds for an enemy: the enemy made from its prefab at the given point, under a holder whose ZenjectBinding's
+        // context (the area's) makes what the enemy instantiates, and the snowball spawner, awake.
         internal static void EnemyIn(Scene scene, Vector3 position)
         {
-            InScene(scene, UnityEngine.Object.Instantiate(EnemyPrefab(), position, Quaternion.identity));
+            var enemies = InScene(scene, new GameObject("Enemies"));
+            enemies.AddComponent<ZenjectBinding>().Components = new Component[0];
+            UnityEngine.Object.Instantiate(EnemyPrefab(), position, Quaternion.identity, enemies.transform);
             var bound = InScene(scene, Bound(typeof(SnowBallSpawner)));
             Serialized.Set(bound.GetComponent<SnowBallSpawner>(), "snowBallPrefab", SnowBallPrefab());
             bound.SetActive(true);
@@ -186,21 +224,10 @@ namespace Gardador.SBW.Tests
 
         internal static SnowBallSettingsRaw NoMelting() => Make<SnowBallSettingsRaw>(("meltingRatePerSeconds", 0f));
 
-        // The enemy of the playing stage, woken as EnemyBehaviour.Start would (the initializables learn their enemy).
-        internal static GameObject WakeEnemy()
-        {
-            var enemy = UnityEngine.Object.FindObjectOfType<EnemyBehaviour>(true).gameObject;
-            foreach (var initializable in enemy.GetComponentInParent<GameObjectContext>().Container.Resolve<List<IEnemyInitializable>>())
-            {
-                initializable.InitializeEnemy(enemy);
-            }
-            return enemy;
-        }
-
-        // The woken enemy's freezer and health; its defeats are collected.
+        // The enemy of the playing stage: its freezer and health; its defeats are collected.
         private (EnemyFreezer freezer, EnemyHealth health, List<DefeatEnemyContents> defeats) Enemy()
         {
-            var enemy = WakeEnemy();
+            var enemy = UnityEngine.Object.FindObjectOfType<EnemyBehaviour>(true).gameObject;
             var defeats = new List<DefeatEnemyContents>();
             stage.Resolve<IDefeatEnemyEvent>().OnTriggered.Subscribe(defeats.Add);
             return (enemy.GetComponent<EnemyFreezer>(), enemy.GetComponent<EnemyHealth>(), defeats);
@@ -229,6 +256,52 @@ namespace Gardador.SBW.Tests
             Assert.Equal(0, defeat.OwnerID.ID);
             Assert.Equal((EnemyID)3, defeat.EnemyID);
             Assert.IsType<IceBulletDamage>(defeat.Damage);
+        }
+
+        // J14: an enemy spawned by its wave lands and leaves its spawn tree for its idle tree; when the pad's player walks within its
+        // reach it discovers him and its detected tree follows him; his two shots defeat it, its dead tree ends and it is back in its pool.
+        [Fact]
+        public void AWaveSpawnedEnemyIdlesNoticesThePlayerFollowsHimAndAfterItsDefeatGoesBackToItsPool()
+        {
+            // Area 1's spawn point of wave 1, ahead of the start and facing it; the area's mission spawns the wave; StageCommon holds
+            // the snowball spawner that its enemies freeze into.
+            SceneHolds("StageCommon", scene => InScene(scene, Bound(typeof(SnowBallSpawner))), context: false);
+            var point = new GameObject("SpawnPoint").AddComponent<EnemySpawnPoint>();
+            point.transform.SetPositionAndRotation(new Vector3(0f, 0f, 9f), Quaternion.Euler(0f, 180f, 0f));
+            Set(point, ("spawnObject", Make<EnemySpawnObject>(("enemyBehaviourPrefab", EnemyPrefab().GetComponent<EnemyBehaviour>()))));
+            SpawnPoints.Add(point);
+            var structure = new StageStructure(1, 1);
+            structure.SetMissionDatas(new MissionData[] { new MissionDefeatAllEnemy(new StageMissionExcelRow { id = "DefeatAll", area = 1, missionType = "AreaMission", spawnWave = 1, isActiveOnStart = true }) });
+            Serialized.Set(stageList, "stageStructureDatas", new[] { structure });
+            Play(DifficultyType.Hard, _ => { });
+            Wiring.RunUntil(() => UnityEngine.Object.FindObjectOfType<EnemyBehaviour>() != null, 120);
+            var enemy = UnityEngine.Object.FindObjectOfType<EnemyBehaviour>();
+            BehaviourTree Tree(string name) => enemy.GetComponentsInChildren<BehaviourTree>(true).Single(tree => tree.name == name + "(Clone)");
+            Assert.Equal(Arbor.PlayState.Playing, Tree("SpawnTree").playState);
+
+            Wiring.RunUntil(() => Tree("IdleTree").playState == Arbor.PlayState.Playing, 60);
+            Assert.Equal(Arbor.PlayState.Stopping, Tree("SpawnTree").playState);
+            Frames(60);
+            Assert.Equal(Arbor.PlayState.Playing, Tree("IdleTree").playState);
+
+            Gamepad.current.leftStick.StandInSet(new Vector2(0f, 1f));
+            Wiring.RunUntil(() => Tree("DetectedTree").playState == Arbor.PlayState.Playing, 180);
+            Gamepad.current.leftStick.StandInSet(Vector2.zero);
+            Assert.InRange((enemy.transform.position - player.transform.position).magnitude, 4f, 5f);
+            var noticed = enemy.transform.position.z;
+            Frames(20);
+            Assert.True(enemy.transform.position.z < noticed - 0.3f);
+
+            for (var shot = 0; shot < 2; shot++)
+            {
+                Press(Gamepad.current.rightTrigger, 2);
+                Frames(20);
+            }
+            Assert.True(enemy.Dead.IsDead);
+            Assert.Equal(Arbor.PlayState.Playing, Tree("DeadTree").playState);
+            Wiring.RunUntil(() => enemy.StandbyOnAssignedPool, 60);
+            Assert.Equal(Arbor.PlayState.Stopping, Tree("DeadTree").playState);
+            Assert.False(enemy.gameObject.activeSelf);
         }
 
         // A snowball prefab as SnowBallSpawner spawns it: its body and solid sphere, the parts a roll and a hit use, and the
@@ -299,7 +372,7 @@ namespace Gardador.SBW.Tests
             Gamepad.current.leftStick.StandInSet(Vector2.zero);
             Press(Gamepad.current.buttonWest, 2);
             Frames(60);
-            Assert.True(ball.transform.position.z > 6f);
+            Assert.InRange(ball.transform.position.z, 4.5f, 6f);
             Assert.Equal(0f, ball.transform.position.y - ball.Collider.bounds.extents.y, 2);
             Assert.Equal(0f, health.Hp.Value);
             Assert.IsType<BallDetectDamage>(Assert.Single(defeats).Damage);

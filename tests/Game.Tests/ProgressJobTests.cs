@@ -165,7 +165,6 @@ namespace Gardador.SBW.Tests
         {
             var finished = new List<string>();
             PlayWithMissions(finished, false, scene => ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, 6f)), DefeatAllMission("DefeatAll"));
-            ActorJobTests.WakeEnemy();
             var condition = stage.Resolve<MissionConditionRepository>().GetCondition("DefeatAll");
             Assert.False(condition.IsDone.Value);
 
@@ -229,7 +228,6 @@ namespace Gardador.SBW.Tests
             Wiring.NewGame(Game);
             BgmPlayer();
             PlayWithMissions(new List<string>(), true, scene => ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, 6f)));
-            ActorJobTests.WakeEnemy();
             Assert.False(project.Resolve<IGameProgressHolder>().IsStageUnlocked(1, 2));
 
             ShootTwice();

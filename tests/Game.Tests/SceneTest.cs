@@ -37,6 +37,8 @@ namespace Gardador.SBW.Tests
         protected readonly List<GameObject> GameOverPages = new();
         // Objects of area 1 placed inactive by PlayStage's holds, woken once the area's context has injected them.
         protected readonly List<GameObject> AreaObjects = new();
+        // The enemy spawn points that area 1's wave spawner holds.
+        protected readonly List<EnemySpawnPoint> SpawnPoints = new();
 
         protected SceneTest()
         {
@@ -206,7 +208,11 @@ namespace Gardador.SBW.Tests
             SceneHolds("StageCommon", scene =>
             {
                 var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(AreaWarpSequence),
-                    typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(StageRewardItemUnlocker), typeof(KickBackBonusView), typeof(EnemySpawner), typeof(InGameParticlePool)));
+                    typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(StageRewardItemUnlocker), typeof(KickBackBonusView)));
+                // The enemy spawner, with its notice and spawn effects, and the particle pool, awake.
+                var spawners = InScene(scene, Bound(typeof(EnemySpawner), typeof(InGameParticlePool)));
+                Set(spawners.GetComponent<EnemySpawner>(), ("noticeEffectPrefab", Prefabs.Create("SpawnNotice")), ("spawnEffect", Make<ParticlePlayerSpawnObject>(("particlePlayerPrefab", Prefabs.Create("SpawnEffect", typeof(ParticlePlayer)).GetComponent<ParticlePlayer>()))));
+                spawners.SetActive(true);
                 // The score pop-ups' spawner, awake on its canvas, with its text prefab.
                 var text = Wiring.Wire(Prefabs.Create("PopUpText", typeof(RectTransform), typeof(TMPro.TextMeshProUGUI), typeof(AnimancerComponent), typeof(IngamePopUpText), typeof(IngamePopUpTextMovementFixed), typeof(IngamePopUpTextMovementFollow)));
                 var popUps = InScene(scene, new GameObject("PopUps", typeof(RectTransform), typeof(Canvas)));
@@ -296,8 +302,10 @@ namespace Gardador.SBW.Tests
             GameObject area = null;
             SceneHolds(name, scene =>
             {
-                area = InScene(scene, new GameObject(name, typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter), typeof(EnemyWaveSpawner), typeof(AreaItemSpawner)));
+                area = InScene(scene, new GameObject(name));
                 area.SetActive(false);
+                SpawnPoints.ForEach(point => point.transform.SetParent(area.transform));
+                Array.ForEach(new[] { typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter), typeof(EnemyWaveSpawner), typeof(AreaItemSpawner) }, type => area.AddComponent(type));
                 // Its navigation graph's bounds, which are the area's.
                 area.GetComponent<AstarPath>().data.recastGraph.forcedBoundsSize = new Vector3(100f, 100f, 100f);
                 Set(area.AddComponent<AreaObject>(), ("astarPath", area.GetComponent<AstarPath>()), ("areaEventSceneReference", area.GetComponent<AreaEventSceneReference>()), ("bgmStarter", area.GetComponent<BGMStarter>()), ("enemyWaveSpawner", area.GetComponent<EnemyWaveSpawner>()), ("startPoint", area.transform), ("isBossArea", boss));

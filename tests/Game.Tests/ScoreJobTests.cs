@@ -38,7 +38,6 @@ namespace Gardador.SBW.Tests
         {
             project.Resolve<ISystemOptionSettings>().SetDifficulty(DifficultyType.Hard);
             PlayStage(project, stageList, ActorJobTests.Nick(), bossArea, scene => ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, 6f)), assets.Append(ActorJobTests.NoMelting()).Append(ScoreSettings()).ToArray());
-            ActorJobTests.WakeEnemy();
             for (var hit = 0; hit < 2; hit++)
             {
                 ActorJobTests.Press(Gamepad.current.rightTrigger, 2);

@@ -211,11 +211,9 @@ namespace Gardador.SBW.Tests
             ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, 6f));
         }
 
-        // The boss area's enemy, woken as EnemyBehaviour.Start would (its initializables learn their enemy), falls to the player's two shots.
+        // The boss area's enemy falls to the player's two shots.
         internal static void ShootTheBoss()
         {
-            var enemy = Object.FindObjectOfType<EnemyBehaviour>(true).gameObject;
-            enemy.GetComponentInParent<GameObjectContext>().Container.Resolve<List<IEnemyInitializable>>().ForEach(each => each.InitializeEnemy(enemy));
             for (var shot = 0; shot < 2; shot++)
             {
                 ActorJobTests.Press(Gamepad.current.rightTrigger, 2);
