@@ -19,8 +19,9 @@ using Zenject;
 namespace Gardador.SBW.Tests
 {
     /// <summary>
-    /// J13 (the ice shot and the jump, from the Gaming map's presses) and J14 (an enemy frozen by ice bullet hits and defeated, a
-    /// frozen obstacle's snowball kicked into an enemy), by the player a started stage makes from its prefab.
+    /// J13 (the ice shot and the jump, from the Gaming map's presses) and J14 (a wave-spawned enemy's behaviour trees, an enemy
+    /// frozen by ice bullet hits and defeated, a frozen obstacle's snowball kicked into an enemy), by the player a started stage
+    /// makes from its prefab.
     /// </summary>
     public class ActorJobTests : SceneTest
     {
