@@ -190,6 +190,8 @@ namespace Gardador.SBW.Tests
             var pages = Child(movie, "SkipPages").AddComponent<PageContainer>();
             pages.AssetLoader = new PrefabLoader(gauge);
             Fill(movie.AddComponent<DemoMovie>(), movie);
+            Set(movie.AddComponent<ZenjectBinding>(), "_components", new Component[] { movie.GetComponent<DemoMovie>() });
+            Set(movie.GetComponent<ZenjectBinding>(), "_bindType", ZenjectBinding.BindTypes.AllInterfaces);
             Set(movie.GetComponent<DemoMovie>(), "isNotStopedBGM", true);
             Set(movie.GetComponent<DemoMovie>(), "skipGaugePageContainer", pages);
             var context = new GameObject("SceneContext");
