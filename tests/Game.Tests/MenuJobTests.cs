@@ -435,17 +435,18 @@ namespace Gardador.SBW.Tests
             Assert.True(map.Resolve<ISaveDataHolder>().GameSave.ItemAcquisitionDictionary.Dictionary[locked.ID].IsObtained);
         }
 
-        // The status menu's pages as their prefabs hold them: the menu with its one-player panel (its own page container and
-        // event system), its coin counter and the status modal container; the top page (one button, Ability), the ability slots
-        // and the ability list; the map's keys to them and its equipment preview.
-        private void StatusPages()
+        // The status menu's pages as their prefabs hold them: the menu with its panel for one and for two players (its own page
+        // container and event system), its coin counter and the status modal container; the top page (the given buttons), the
+        // ability slots, the ability list, the costume page and the ready page; the map's keys to them and its equipment preview.
+        private void StatusPages(params StatusTopButtonType[] buttons)
         {
             var status = Page("Status", typeof(StatusMenuPageView), typeof(StatusMenuPresenter));
             Part(status, "Coins", typeof(SushiCoinCounterView), typeof(TextMeshProUGUI), typeof(LeTai.TrueShadow.TrueShadow), typeof(DG.Tweening.DOTweenAnimation));
             Part(status, "StatusModal", typeof(ModalContainer)).GetComponent<ModalContainer>().AssetLoader = new PrefabLoader(pages);
             var panel = Prefabs.Create("StatusPanel", typeof(RectTransform), typeof(StatusPanel), typeof(RawImage), typeof(MultiplayerEventSystem), typeof(InputSystemUIInputModule), typeof(KeyGuideParent));
             Pages(panel, "StatusPages");
-            Set(status.GetComponent<StatusMenuPageView>(), "singleStatusPanelPrefab", Wire(panel).GetComponent<StatusPanel>());
+            Set(status.GetComponent<StatusMenuPageView>(), "singleStatusPanelPrefab", Wire(panel).GetComponent<StatusPanel>(), "twoPlayerStatusPanel1PPrefab", panel.GetComponent<StatusPanel>(),
+                "twoPlayerStatusPanel2PPrefab", panel.GetComponent<StatusPanel>());
             var top = Page("StatusTop", typeof(StatusTopMenuPageView), typeof(StatusTopMenuPresenter));
             List(top, typeof(Cursor));
             Set(top.GetComponent<StatusTopMenuPageView>(), "statusTopButtonPrefab", Wire(Prefabs.Create("StatusTopButton", typeof(RectTransform), typeof(UIButton), typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString), typeof(StatusTopButton))).GetComponent<StatusTopButton>());
@@ -467,17 +468,37 @@ namespace Gardador.SBW.Tests
                 "lockPanel", detail.transform.Find("Lock").gameObject, "closePanel", detail.transform.Find("Close").gameObject);
             Set(list.GetComponent<AbilityListMenuPageView>(), "buttonPrefab", Wire(Prefabs.Create("AbilityButton", typeof(RectTransform), typeof(UIButton), typeof(Image))).GetComponent<UIButton>(),
                 "abilityListButtonDetailPrefab", Wire(detail).GetComponent<AbilityListButtonDetail>());
-            foreach (var each in new[] { status, top, set, list })
+            foreach (var each in new[] { status, top, set, list, CostumePage(), Page("StatusReady", typeof(StatusReadyPageView), typeof(StatusReadyPresenter)) })
             {
                 Wire(each);
             }
             Set(Asset<StatusMenuKeyData>(), "statusPageContainerKey", "StatusPages", "statusModalContainerKey", "StatusModal", "statusViewKey", "Status", "statusTopViewKey", "StatusTop",
-                "abilitySetViewKey", "AbilitySet", "abilityListViewKey", "AbilityList");
-            Set(Asset<StatusTopButtonsData>(), "statusTopButtonDataList", new List<StatusTopButtonData> { Set(new StatusTopButtonData(), "type", StatusTopButtonType.Ability) },
-                "showStatusTopButtonTypeList", new List<StatusTopButtonType> { StatusTopButtonType.Ability });
+                "abilitySetViewKey", "AbilitySet", "abilityListViewKey", "AbilityList", "costumeViewKey", "Costume", "statusReadyViewKey", "StatusReady");
+            Set(Asset<StatusTopButtonsData>(), "statusTopButtonDataList", buttons.Select(type => Set(new StatusTopButtonData(), "type", type)).ToList(), "showStatusTopButtonTypeList", buttons.ToList());
             var preview = Prefabs.Create("EquipmentPreview", typeof(EquipmentPreview), typeof(AnimancerTransitionHolder));
             Part(preview, "Camera", typeof(Camera), typeof(LookAtCamera));
             Set(Asset<EquipmentPreviewMasterData>(), "equipmentPreviewPrefab", Wire(preview).GetComponent<EquipmentPreview>(), "equipmentPreviewLightsPrefab", Prefabs.Create("PreviewLights"), "textureSize", new Vector2Int(64, 64));
+        }
+
+        // The costume page: its category panels (costume, then each accessory part, their names and icons in the map's data), a
+        // tab of grid buttons per category and the name panel.
+        private GameObject CostumePage()
+        {
+            var page = Page("Costume", typeof(EquipmentListPageView), typeof(EquipmentListPresenter));
+            var button = Prefabs.Create("EquipmentButton", typeof(RectTransform), typeof(UIButton), typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString), typeof(EquipmentPanel), typeof(EquipmentListButton));
+            var tab = Prefabs.Create("EquipmentTab", typeof(RectTransform), typeof(EquipmentListTabView), typeof(TextMeshProUGUI));
+            var grid = Part(tab, "Grid", typeof(ScrollRect), typeof(GridLayoutGroup), typeof(GridScrollView));
+            grid.GetComponent<ScrollRect>().content = Part(grid, "Content").GetComponent<RectTransform>();
+            Set(grid.GetComponent<GridScrollView>(), "viewCount", new Vector2Int(4, 2));
+            Set(tab.GetComponent<EquipmentListTabView>(), "buttonPrefab", Wire(button).GetComponent<EquipmentListButton>());
+            var category = Prefabs.Create("CategoryPanel", typeof(RectTransform), typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString), typeof(EquipmentCategoryPanel));
+            Part(page, "NamePanel", typeof(CanvasGroup), typeof(TextMeshProUGUI), typeof(LocalizeString), typeof(ScrollText), typeof(EquipmentNamePanel));
+            Set(page.GetComponent<EquipmentListPageView>(), "tabViewPrefab", Wire(tab).GetComponent<EquipmentListTabView>(), "categoryPanelPrefab", Wire(category).GetComponent<EquipmentCategoryPanel>());
+            var icon = new AssetReferenceSprite("Category");
+            var parts = new[] { AccessoryParts.Head, AccessoryParts.Face, AccessoryParts.Neck, AccessoryParts.Hand, AccessoryParts.Foot };
+            Set(Asset<EquipmentCategoryPanelsData>(), "equipmentCostumePanelData", Set(new EquipmentCostumePanelData(), "nameEntryKey", "Costume", "iconReferenceSprite", icon),
+                "equipmentAccessoryPanelDataList", parts.Select(part => Set(new EquipmentAccessoryPanelData(), "accessoryParts", part, "nameEntryKey", part.ToString(), "iconReferenceSprite", icon)).ToList());
+            return page;
         }
 
         // J25: the pad's map player opens the status menu with its Status press, goes to his first ability slot's list and buys
@@ -490,7 +511,7 @@ namespace Gardador.SBW.Tests
             var owned = Ability(ItemID.Ability_LifeUp_01, "HP:1");
             var sold = Ability(ItemID.Ability_LifeUp_02, "HP:2");
             var (project, map) = MapShop(owned, sold, "abilityItems", new[] { owned, sold }, ItemType.Ability);
-            StatusPages();
+            StatusPages(StatusTopButtonType.Ability);
 
             // The pad joins the map; its player's Status opens the menu, whose Ability button opens the slots; the first slot's list.
             Press(Pad.buttonSouth);
@@ -521,6 +542,61 @@ namespace Gardador.SBW.Tests
             var slot = map.Resolve<IPlayerAbilitySlotList>().GetAbilitySlot(0);
             Assert.Equal(sold.ID, slot.Slots[0].ID);
             Assert.Equal(2, slot.GetPlayerAbilityParameters().Hp);
+        }
+
+        // J25 with two map players: the first opens the status menu and, on its costume page, puts on his costume, then on the head
+        // tab his hat, which takes the costume off; both players then leave for the ready page, which closes the menu and saves.
+        [Fact]
+        public void TwoMapPlayersStatusMenuPutsOnACostumeThenAHatInsteadAndClosesAndSavesWhenBothAreReady()
+        {
+            var costume = new EquipmentCostumeItemData(ItemID.Costume_Ninja, 1);
+            var hat = new EquipmentAccessoryItemData(ItemID.Accessory_KnitHat_Green, new EquipmentItemExcelRow { parts = "Head" });
+            var (project, map) = MapCollection(() =>
+            {
+                Set(Asset<ItemListData>(), "items", new ItemData[] { costume, hat }, "equipmentItems", new EquipmentItemData[] { costume, hat });
+                Set(Asset<ItemConditionSettings>(), "defaultObtainedItems", new[] { costume.ID, hat.ID });
+                // The second player's default model and the costume's models (the same prefab here); the hat's prefab by its address.
+                var model = Asset<PlayerModelPrefabListData>().DefaultModels[0];
+                Set(Asset<PlayerModelPrefabListData>(), "defaultModels", new[] { model, model }, "costumeNinjaModels", new[] { model, model });
+                Set(Asset<EquipmentAccessoryPrefabListData>(), "prefabDatas", new[] { new EquipmentAccessoryPrefabData(hat.ID, new[] { new AssetReferenceGameObject(Prefabs.Create("Hat").name) }) });
+            });
+            StatusPages(StatusTopButtonType.Costume);
+            var pad = Pad;
+            var other = InputSystem.AddDevice<Gamepad>();
+
+            // Both pads join the map; the first one's Status opens the menu, whose Costume button opens the costume page.
+            Press(pad.buttonSouth);
+            Frames(10);
+            Press(other.buttonSouth);
+            Frames(10);
+            Wiring.RunUntil(() => !project.Resolve<ISaveLoadEventSetter>().Busying);
+            Press(pad.buttonNorth);
+            Frames(5);
+            Press(pad.buttonSouth);
+            Frames(5);
+            var slot = map.Resolve<IPlayerEquipmentSlotList>().GetEquipmentSlot(0);
+            Press(pad.buttonSouth);
+            Assert.Same(costume, slot.Costume);
+            // The right shoulder goes to the head tab; the hat goes on and the costume off.
+            Press(pad.rightShoulder);
+            Press(pad.buttonSouth);
+            Assert.Same(hat, slot.GetAccessory(AccessoryParts.Head));
+            Assert.Null(slot.Costume);
+
+            // Half a second on, Cancel goes back to the top page, Cancel again to the ready page; once the other one is ready too,
+            // the menu closes and saves.
+            Frames(30);
+            Press(pad.buttonEast);
+            Frames(5);
+            Press(pad.buttonEast);
+            Frames(5);
+            Assert.NotNull(Object.FindObjectOfType<StatusMenuPageView>());
+            Press(other.buttonEast);
+            Wiring.RunUntil(() => Object.FindObjectOfType<StatusMenuPageView>() == null);
+            Wiring.RunUntil(() => !project.Resolve<ISaveLoadEventSetter>().Busying);
+            var saved = map.Resolve<ISaveDataHolder>().GameSave.EquipmentSlot;
+            Assert.Equal(hat.ID, saved.Accessories[AccessoryParts.Head]);
+            Assert.Equal(ItemID.None, saved.CostumeItem);
         }
     }
 }
