@@ -1,4 +1,4 @@
-// Working replacement for Zenject's contexts. Host: add ProjectInstaller (fields set) to a GameObject, then ProjectContext (its Awake installs); per scene add the installers, then SceneContext last (its Awake injects the scene's existing objects; with parent contract names its container is a child of the loaded scene context that has one as its contract name).
+// Working replacement for Zenject's contexts. Host: add ProjectInstaller (fields set) to a GameObject, then ProjectContext (its Awake installs); per scene add the installers, then SceneContext (on an object switched on after, it wakes first by its execution order; its Awake injects the installers and the scene's existing objects; with parent contract names its container is a child of the loaded scene context that has one as its contract name).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -213,6 +213,8 @@ namespace Zenject
         }
     }
 
+    // Early in the execution order, so a scene object's components wake after its SceneContext has installed and injected them.
+    [DefaultExecutionOrder(-9999)]
     public class SceneContext : Context
     {
         [SerializeField] private List<string> _contractNames = new List<string>();

@@ -4,6 +4,7 @@ using SRDebugger.Internal;
 using SRF.Service;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 using Zenject;
@@ -23,7 +24,9 @@ namespace Gardador.SBW.Tests
             // The engine's start hooks, as the host runs them: SROptions' instance is made before any scene loads.
             RuntimeInitialize.Run(typeof(SROptions).Assembly, RuntimeInitializeLoadType.BeforeSceneLoad);
             RuntimeInitialize.Run(typeof(SROptions).Assembly, RuntimeInitializeLoadType.AfterSceneLoad);
-            project = Project(StageList(1));
+            // The project's item list holds an ability, which the standalone stage scene sets.
+            var ability = new AbilityItemData(ItemID.Ability_LifeUp_01, new AbilityItemExcelRow { id = "Ability_LifeUp_01", abilityType = "PrinceOfSteel", parameters = "HP:1" });
+            project = Project(StageList(1), Make<ItemListData>(("items", new ItemData[] { ability }), ("abilityItems", new[] { ability })));
             Wiring.NewGame(project);
         }
 
@@ -92,6 +95,32 @@ namespace Gardador.SBW.Tests
             Assert.Equal(new[] { 1, 1, 0, 0, 0, 0 }, new[] { (1, 1), (1, 2), (1, 3), (2, 1), (2, 2), (2, 3) }.Select(each => saved.StageConditions.Single(condition => (condition.World, condition.Stage) == each).ClearCount));
             Assert.Equal(new[] { true, true, false }, new[] { 1, 2, 3 }.Select(stage => saved.StageSelectMapUnlockConditions.Single(condition => (condition.World, condition.Stage) == (1, stage)).IsUnlocked));
             Assert.True(File.Exists(Path.Combine(DataPath, "Save", "save00.dat")));
+        }
+
+        // J32: the standalone stage scene, opened directly after the project context, holds StageCommon's objects and installers with
+        // StandaloneStageTestEnvironment in place of the production one: its settings bind stage 1-1's table and area 1's prefab, and
+        // it sets an ability. The stage starts there: player one is made (no pad was claimed) with the ability in slot 0, the progress is the stage
+        // list's last stage, and area 1 is made from its prefab under the environment and becomes playable.
+        [Fact]
+        public void TheStandaloneStageSceneStartsItsStageWithTheSetAbilityAndTheAreaPrefab()
+        {
+            var table = Make<StageStructureExcelTable>();
+            table.Header.Add(new StageHeaderExcelRow { world = 1, stage = 1, timeLimit = 300f });
+            var area = AreaParts(Prefabs.Create("Area1"), false);
+            var settings = Make<StandaloneStageTestEnvironmentSettings>(("world", 1), ("stage", 1), ("excelTableData", table), ("areaBindings", new[] { Make<AreaPrefabBinding>(("areaNumber", 1), ("prefab", area.GetComponent<AreaObject>())) }));
+            PlayerPrefab = ActorJobTests.Nick();
+            StageCommon("StandaloneStageTest", context => Set(Fill(context.AddComponent<StandaloneStageTestEnvironment>(), settings), ("abilities", new[] { ItemID.Ability_LifeUp_01 })));
+            SceneHolds("StandaloneStageTest", Floor, context: false);
+
+            SceneManager.LoadScene("StandaloneStageTest");
+            Wiring.RunUntil(() => stage != null && stage.Resolve<IGameState>().Current.Value == GameState.Playing, 300);
+
+            var player = (Player)stage.Resolve<IPlayerList>().Players.Single();
+            Assert.Equal(ItemID.Ability_LifeUp_01, player.AbilitySlot.Slots[0].ID);
+            var progress = project.Resolve<IGameProgressHolder>().Progress;
+            Assert.Equal((2, 3), (progress.World, progress.Stage));
+            var current = stage.Resolve<ICurrentAreaObject>().Current;
+            Assert.Equal(stage.Resolve<SceneContext>().transform, ((AreaObject)current).transform.parent);
         }
     }
 }

@@ -142,8 +142,8 @@ namespace Gardador.SBW.Tests
                         return;
                     }
                     var sceneContext = InScene(scene, new GameObject("SceneContext"));
-                    install?.Invoke(sceneContext);
                     sceneContext.SetActive(false);
+                    install?.Invoke(sceneContext);
                     var component = sceneContext.AddComponent<SceneContext>();
                     component.ContractNames = new[] { contract }.Where(each => each != null);
                     component.ParentContractNames = new[] { parent }.Where(each => each != null);
@@ -197,7 +197,10 @@ namespace Gardador.SBW.Tests
 
         // The StageCommon scene: its installers, sequence objects, PostIngameSequencer, main page container and start (the
         // in-stage page), with a result and a game-over page.
-        protected void StageCommon(params ScriptableObject[] assets)
+        protected void StageCommon(params ScriptableObject[] assets) => StageCommon("StageCommon", null, assets);
+
+        // A scene of that name holding StageCommon's objects and installers, with the given environment installer in place of IngameProductionEnvironment.
+        protected void StageCommon(string name, Action<GameObject> environment, params ScriptableObject[] assets)
         {
             var hudKeys = new ScriptableObject[] { Make<InGameKeyData>(), Make<MissionKeyData>(), Make<ComboCounterKeyData>(), Make<ScoreKeyData>() };
             // The coin reward's multipliers at their defaults.
@@ -206,7 +209,7 @@ namespace Gardador.SBW.Tests
             assets = assets.Concat(hudKeys).Append(coinMultipliers).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result"), ("resultPageContainerKey", "ResultPages"), ("resultScoreViewKey", "ResultScore")),
                 Make<GameOverKeyData>(("gameOverViewKey", "GameOver"), ("gameOverContainerKey", "GameOverPages"), ("gameOverMenuViewKey", "GameOverMenu"),
                 ("gameContinueContainerKey", "GameOverPages"), ("gameContinueViewKey", "GameContinue")) }).ToArray();
-            SceneHolds("StageCommon", scene =>
+            SceneHolds(name, scene =>
             {
                 var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(AreaWarpSequence),
                     typeof(StageContinueSequence), typeof(AreaOutroSequence), typeof(FieldScorePopUpper), typeof(StageRewardItemUnlocker), typeof(KickBackBonusView)));
@@ -255,7 +258,7 @@ namespace Gardador.SBW.Tests
             {
                 Fill(context.AddComponent<IngameSettingsInstaller>(), assets);
                 Fill(context.AddComponent<IngameUIInstaller>(), assets);
-                Fill(context.AddComponent<IngameProductionEnvironment>(), assets);
+                (environment ?? (_ => Fill(context.AddComponent<IngameProductionEnvironment>(), assets)))(context);
             }, container => stage = container, contract: "StageCommon");
         }
 
@@ -313,12 +316,19 @@ namespace Gardador.SBW.Tests
                 area = InScene(scene, new GameObject(name));
                 area.SetActive(false);
                 SpawnPoints.ForEach(point => point.transform.SetParent(area.transform));
-                Array.ForEach(new[] { typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter), typeof(EnemyWaveSpawner), typeof(AreaItemSpawner) }, type => area.AddComponent(type));
-                // Its navigation graph's bounds, which are the area's.
-                area.GetComponent<AstarPath>().data.recastGraph.forcedBoundsSize = new Vector3(100f, 100f, 100f);
-                Set(area.AddComponent<AreaObject>(), ("astarPath", area.GetComponent<AstarPath>()), ("areaEventSceneReference", area.GetComponent<AreaEventSceneReference>()), ("bgmStarter", area.GetComponent<BGMStarter>()), ("enemyWaveSpawner", area.GetComponent<EnemyWaveSpawner>()), ("startPoint", area.transform), ("isBossArea", boss));
-                Set(area.GetComponent<AreaObject>(), ("itemSpawner", area.GetComponent<AreaItemSpawner>()));
+                AreaParts(area, boss);
             }, made: _ => area.SetActive(true), parent: "StageCommon");
+        }
+
+        // An area's root as its scene or prefab holds it: AreaObject with its navigation graph, event scenes, BGM, wave and item spawners.
+        protected static GameObject AreaParts(GameObject area, bool boss)
+        {
+            Array.ForEach(new[] { typeof(StageAreaScene), typeof(AstarPath), typeof(AreaEventSceneReference), typeof(BGMStarter), typeof(EnemyWaveSpawner), typeof(AreaItemSpawner) }, type => area.AddComponent(type));
+            // Its navigation graph's bounds, which are the area's.
+            area.GetComponent<AstarPath>().data.recastGraph.forcedBoundsSize = new Vector3(100f, 100f, 100f);
+            Set(area.AddComponent<AreaObject>(), ("astarPath", area.GetComponent<AstarPath>()), ("areaEventSceneReference", area.GetComponent<AreaEventSceneReference>()), ("bgmStarter", area.GetComponent<BGMStarter>()), ("enemyWaveSpawner", area.GetComponent<EnemyWaveSpawner>()), ("startPoint", area.transform), ("isBossArea", boss));
+            Set(area.GetComponent<AreaObject>(), ("itemSpawner", area.GetComponent<AreaItemSpawner>()));
+            return area;
         }
 
     }

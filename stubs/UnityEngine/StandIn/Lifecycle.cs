@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine.StandIn
@@ -42,9 +43,13 @@ namespace UnityEngine.StandIn
                     OnApplicationPause = BindFlag(target, methods[9]),
                     OnApplicationFocus = BindFlag(target, methods[10])
                 };
-                DefaultExecutionOrder order = (DefaultExecutionOrder)Attribute.GetCustomAttribute(target.GetType(), typeof(DefaultExecutionOrder), true);
-                messages.Order = order?.order ?? 0;
+                messages.Order = OrderOf(target);
                 return messages;
+            }
+
+            internal static int OrderOf(Object target)
+            {
+                return ((DefaultExecutionOrder)Attribute.GetCustomAttribute(target.GetType(), typeof(DefaultExecutionOrder), true))?.order ?? 0;
             }
 
             static MethodInfo[] Find(Type type)
@@ -180,7 +185,8 @@ namespace UnityEngine.StandIn
             }
         }
 
-        // Runs Awake/OnEnable or OnDisable through a hierarchy that just became live (active in a scene) or stopped being live.
+        // Runs Awake/OnEnable or OnDisable through a hierarchy that just became live (active in a scene) or stopped being live; an
+        // object's components wake in DefaultExecutionOrder order (stable).
         internal static void ActivationChanged(GameObject root, bool nowActive)
         {
             Visit(root, nowActive, true);
@@ -192,7 +198,7 @@ namespace UnityEngine.StandIn
             {
                 return;
             }
-            foreach (Component component in gameObject.ComponentList.ToArray())
+            foreach (Component component in gameObject.ComponentList.OrderBy(Messages.OrderOf).ToArray())
             {
                 if (!(component is Behaviour behaviour) || behaviour.isDestroyed)
                 {
