@@ -34,15 +34,14 @@ namespace Gardador.SBW.Tests
             project = Project(StageList(1));
         }
 
-        // The player prefab with the parts these jobs use, as its file holds them: the Player tag, the motor's capsule, the ice
-        // bullet, one launcher ahead and three spread ones at hand height, and the kick's trigger ahead of the feet.
+        // The player prefab with the parts these jobs use, as its file holds them: the Player tag, the motor's capsule, one
+        // launcher ahead and three spread ones at hand height, and the kick's trigger ahead of the feet.
         internal static GameObject Nick()
         {
             var nick = NickPrefab();
             nick.tag = "Player";
             nick.AddComponent<CapsuleCollider>().center = Vector3.up;
             var shooter = nick.GetComponent<PlayerIceShooter>();
-            Serialized.Set(shooter, "bulletPrefab", BulletPrefab());
             foreach (var (field, count) in new[] { ("defaultLaunchersParent", 1), ("spreadLaunchersParent", 3) })
             {
                 for (var i = 0; i < count; i++)

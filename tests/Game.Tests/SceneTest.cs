@@ -100,6 +100,7 @@ namespace Gardador.SBW.Tests
                 typeof(PlayerItemPicker)));
             Set(nick.GetComponent<PlayerDamageReciever>(), ("layer", DamageLayer.Player));
             Set(nick.GetComponent<PlayerInvincibleBlinker>(), ("gradient", new Gradient()));
+            Set(nick.GetComponent<PlayerIceShooter>(), ("bulletPrefab", ActorJobTests.BulletPrefab()));
             // The spin effect is its own prefab, made on the model's hips.
             Set(nick.GetComponent<PlayerEffects>(), ("spinEffectPrefab", Wiring.Wire(Prefabs.Create("SpinEffect", typeof(ParticleSystem), typeof(ParticleEmmisionController))).GetComponent<ParticleEmmisionController>()));
             return nick;
@@ -195,6 +196,9 @@ namespace Gardador.SBW.Tests
             return Make<StageListData>(("lastWorld", 2), ("stageCountPerWorld", 3), ("areaSceneDatas", scenes));
         }
 
+        // The world master data of both worlds (ids from 0) with their stage select maps' keys, by which a stage's end goes back to the map.
+        protected static WorldMasterData Worlds() => Make<WorldMasterData>(("worldDataList", Enumerable.Range(0, 2).Select(id => Make<WorldData>(("id", id), ("stageSelectMapKey", "Map_W" + (id + 1)), ("crestReferenceSprite", new AssetReferenceSprite("Crest")))).ToList()));
+
         // The StageCommon scene: its installers, sequence objects, PostIngameSequencer, main page container and start (the
         // in-stage page), with a result and a game-over page.
         protected void StageCommon(params ScriptableObject[] assets) => StageCommon("StageCommon", null, assets);
@@ -208,7 +212,7 @@ namespace Gardador.SBW.Tests
                 ("difficultyMultiplier", Activator.CreateInstance(typeof(SushiCoinMultiplierSettings).GetNestedType("SushiCoinMultiplierByDifficulty", BindingFlags.NonPublic), true)));
             assets = assets.Concat(hudKeys).Append(coinMultipliers).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result"), ("resultPageContainerKey", "ResultPages"), ("resultScoreViewKey", "ResultScore")),
                 Make<GameOverKeyData>(("gameOverViewKey", "GameOver"), ("gameOverContainerKey", "GameOverPages"), ("gameOverMenuViewKey", "GameOverMenu"),
-                ("gameContinueContainerKey", "GameOverPages"), ("gameContinueViewKey", "GameContinue")) }).ToArray();
+                ("gameContinueContainerKey", "GameOverPages"), ("gameContinueViewKey", "GameContinue")), Worlds() }).ToArray();
             SceneHolds(name, scene =>
             {
                 var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(AreaWarpSequence),

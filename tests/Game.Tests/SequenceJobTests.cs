@@ -294,7 +294,7 @@ namespace Gardador.SBW.Tests
             var items = Make<ItemListData>(("items", new[] { ItemID.Movie_Opening, ItemID.Movie_Chapter2 }.Select(id => (ItemData)new MovieItemData(id, new MovieItemExcelRow())).ToArray()));
             var movieData = Make<MovieData>(("itemId", movie), ("loadSceneReference", new AssetReferenceScene(movie.ToString())));
             var movies = Make<MovieMasterData>(("movieDataList", new[] { movieData }.Where(_ => movieListed).ToList()));
-            var worlds = Make<WorldMasterData>(("worldDataList", Enumerable.Range(0, 2).Select(id => Make<WorldData>(("id", id), ("stageSelectMapKey", "Map_W" + (id + 1)), ("crestReferenceSprite", new AssetReferenceSprite("Crest")))).ToList()));
+            var worlds = Worlds();
             Movie(movie.ToString(), 1f);
             UnlockItem(world, conditions, items);
             var project = StageInBossArea(1, world, 3, conditions, items, worlds, movies);
