@@ -176,8 +176,8 @@ namespace Gardador.SBW.Tests
             }, typeof(ZenAutoInjecter), typeof(DifficultyMenuPageView), typeof(DifficultyMenuPresenter));
         }
 
-        // The opening's scene holds (as SequenceJobTests.Movie) its movie, whose timeline holds at its end, its skip gauge and
-        // EventInstaller; the movie plays to its end and stage 1-1 loads.
+        // The opening's scene holds (as SequenceJobTests.Movie) its movie, whose timeline holds at its end, its skip gauge,
+        // TimelineSkipper and EventInstaller; the movie plays to its end and stage 1-1 loads.
         private static void WatchTheOpening()
         {
             RunUntil(() => Active == "OPDemo");
@@ -194,6 +194,7 @@ namespace Gardador.SBW.Tests
             Set(movie.GetComponent<ZenjectBinding>(), "_bindType", ZenjectBinding.BindTypes.AllInterfaces);
             Set(movie.GetComponent<DemoMovie>(), "isNotStopedBGM", true);
             Set(movie.GetComponent<DemoMovie>(), "skipGaugePageContainer", pages);
+            movie.AddComponent<TimelineSkipper>();
             var context = new GameObject("SceneContext");
             Set(context.AddComponent<EventInstaller>(), "skipMasterData", New<SkipMasterData>("skipGaugeViewKey", "SkipGauge"));
             Set(context.GetComponent<EventInstaller>(), "stageListData", Wiring.ProjectAsset<StageListData>("stageListData"));

@@ -74,11 +74,11 @@ namespace Gardador.SBW.Tests
             return project.AddComponent<ProjectContext>().Container;
         }
 
-        // The default player model that the project finds by its address, with the animations its first states, its throw and its death play.
+        // The default player model that the project finds by its address, with the animations its first states, its jumps, falls, landings, its throw and its death play.
         protected static PlayerModelPrefabListData DefaultPlayerModels()
         {
             var locomotion = Make<Float1ControllerTransitionAssetPair>(("key", "Locomotion"), ("assetTransition", new Float1ControllerTransitionAsset.UnShared { Asset = ScriptableObject.CreateInstance<Float1ControllerTransitionAsset>() }));
-            var clips = new[] { "Falling01", "Landing01", "Throw", "Dead", "Kick", "Aim", "GaugeCharge" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
+            var clips = new[] { "Jump01", "Jump02", "Jump03", "Falling01", "Falling02", "Falling03", "Landing01", "Landing02", "Landing03", "Throw", "Dead", "Kick", "Aim", "GaugeCharge" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
             // The clear's animation, with the "Win" moment its asset names.
             var success = new ClipTransition { Clip = new AnimationClip() };
             success.Events.SetName(success.Events.Add(0.5f, null), "Win");
@@ -206,13 +206,15 @@ namespace Gardador.SBW.Tests
         // A scene of that name holding StageCommon's objects and installers, with the given environment installer in place of IngameProductionEnvironment.
         protected void StageCommon(string name, Action<GameObject> environment, params ScriptableObject[] assets)
         {
-            var hudKeys = new ScriptableObject[] { Make<InGameKeyData>(), Make<MissionKeyData>(), Make<ComboCounterKeyData>(), Make<ScoreKeyData>() };
+            var hudKeys = new ScriptableObject[] { Make<InGameKeyData>(), Make<MissionKeyData>(), Make<ComboCounterKeyData>(), Make<ScoreKeyData>(), Make<OptionKeyData>() };
             // The coin reward's multipliers at their defaults.
             var coinMultipliers = Make<SushiCoinMultiplierSettings>(("scoreMultipliers", new SushiCoinScoreMultiplier[0]),
                 ("difficultyMultiplier", Activator.CreateInstance(typeof(SushiCoinMultiplierSettings).GetNestedType("SushiCoinMultiplierByDifficulty", BindingFlags.NonPublic), true)));
+            // The pages' keys, the worlds and the item icons (their asset linked to the project's item list) unless given.
             assets = assets.Concat(hudKeys).Append(coinMultipliers).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result"), ("resultPageContainerKey", "ResultPages"), ("resultScoreViewKey", "ResultScore")),
                 Make<GameOverKeyData>(("gameOverViewKey", "GameOver"), ("gameOverContainerKey", "GameOverPages"), ("gameOverMenuViewKey", "GameOverMenu"),
-                ("gameContinueContainerKey", "GameOverPages"), ("gameContinueViewKey", "GameContinue")), Worlds() }).ToArray();
+                ("gameContinueContainerKey", "GameOverPages"), ("gameContinueViewKey", "GameContinue")), Worlds(),
+                Make<ItemIconSpriteMasterData>(("itemListData", Wiring.ProjectAsset<ItemListData>("itemListData"))) }).ToArray();
             SceneHolds(name, scene =>
             {
                 var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(AreaWarpSequence),

@@ -155,6 +155,7 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void ADeadPlayerLeavesTheItemOnTheField()
         {
+            BgmPlayer();
             StartStage();
             Nick.Condition.Health.Sub(Nick.Condition.MaxHp);
             var item = Item(Key());
@@ -171,7 +172,7 @@ namespace Gardador.SBW.Tests
         private static PortalData Portal(int number, string unlockKey) =>
             new PortalData(new StagePortalExcelRow { area = 1, number = number, isBootedFromTheBeginning = true, unlockKey = unlockKey });
 
-        // A warp portal as its prefab holds it: its trigger, unlock director, charger, lock icons and parts.
+        // A warp portal as its prefab holds it: its trigger, unlock director, charger, lock icons, key icon with its clips and parts.
         private static GameObject WarpPortal(int number)
         {
             var portal = Inactive(typeof(BoxCollider), typeof(Rigidbody), typeof(TriggerEventObserver), typeof(WarpPortal), typeof(PortalUnlockDirector), typeof(PortalCharger), typeof(PortalLockIconView),
@@ -180,6 +181,7 @@ namespace Gardador.SBW.Tests
             portal.GetComponent<Rigidbody>().isKinematic = true;
             portal.transform.position = new Vector3(0f, 0f, 20f);
             Set(portal.GetComponent<WarpPortal>(), ("portalNumber", number));
+            Set(portal.GetComponent<ConsumeItemIcon>(), ("fadeInClip", new AnimationClip()), ("consumeClip", new AnimationClip()), ("fadeOutClip", new AnimationClip()));
             return Wiring.Wire(portal);
         }
 
@@ -319,6 +321,7 @@ namespace Gardador.SBW.Tests
         public void ThePenaltyTimerStartsAtTheDifficultysTimeRunsOnlyInPlayIsRaisedToTheWaitAtAreaStartAndThenRunsOut()
         {
             project.Resolve<SystemOptionSettings>().SetDifficulty(DifficultyType.Normal);
+            BgmPlayer();
             StartStage(until: () => stage != null, common: DeathPenaltySpawner());
             var timer = Stage<DeathPenaltySpawnTimer>();
             var times = new List<float>();
@@ -362,6 +365,7 @@ namespace Gardador.SBW.Tests
             var model = new GameObject("Model");
             model.transform.SetParent(tom.transform);
             Set(tom.GetComponent<HiddenTom>(), ("model", model), ("enterTriggerEvent", tom.GetComponent<TriggerEventObserver>()));
+            Wiring.Wire(tom);
 
             StartStage(area: tom);
             // The player, put by Tom, presses interact.

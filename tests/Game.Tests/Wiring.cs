@@ -121,7 +121,7 @@ namespace Gardador.SBW.Tests
         }
 
         // The in-stage page that StageCommon's start pushes into the main container: InGamePresenter on a canvas holding its HUD
-        // containers, added to the pages; each blank key of the given key data (in-game, mission, combo, score) takes its field's name.
+        // containers, added to the pages; each blank key of the given key data (in-game, mission, combo, score, option) takes its field's name.
         public static GameObject InGameStart(ICollection<GameObject> pages, string mainContainer, params ScriptableObject[] keyData)
         {
             foreach (var keys in keyData)
