@@ -54,29 +54,14 @@ namespace Gardador.SBW.Tests
             Assert.False(item.IsGot.Value);
         }
 
-        private static GameObject Page(string key, params Type[] components) => Prefabs.Create(key, new[] { typeof(RectTransform), typeof(ZenAutoInjecter) }.Concat(components).ToArray());
-
         // J19: area 1's tutorial trigger announces the kick tutorial once the area is playable; the leader's trigger opens it (its
         // message pauses the stage till Submit) and records it; its key guide waits for the player's kick, made at a block in reach;
         // its end logs no exception.
         [Fact]
         public void AnAreasTutorialOpensForTheLeaderPausesForItsMessageThenWaitsForHisKickAndIsRecorded()
         {
-            // The tutorial pages: the tutorial page holding its steps' container, the message, key guide and tips dialog steps.
-            var tutorial = Page("Tutorial", typeof(TutorialView), typeof(TutorialPresenter), typeof(KeyGuideParent));
-            var message = Page("TutorialMessage", typeof(TutorialMessageView), typeof(TutorialMessagePresenter), typeof(MessageWindow), typeof(KeyGuideParent), typeof(UnityEngine.UI.Image), typeof(TextMeshProUGUI), typeof(LocalizeString));
-            Set(message.GetComponent<TutorialMessageView>(), ("stringTable", new LocalizedStringTable()));
-            var keyGuide = Page("TutorialKeyGuide", typeof(TutorialKeyGuideView), typeof(TutorialKeyGuidePresenter));
-            Wiring.Part(keyGuide, "KeyGuide", typeof(KeyGuide));
-            var pages = new[] { tutorial, message, keyGuide, Page("TutorialTipsDialog", typeof(TutorialTipsDialogPageView), typeof(TutorialTipsDialogPresenter)) };
-            Wiring.Part(tutorial, "TutorialSub", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
-            Array.ForEach(pages, page => Wiring.Wire(page));
-            // StageCommon's tutorial container, under its in-game key's name, and the snowball spawner whose list the player's trigger reads.
-            SceneHolds("StageCommon", scene =>
-            {
-                InScene(scene, new GameObject("tutorialContainerKey")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
-                InScene(scene, Bound(typeof(SnowBallSpawner)));
-            }, context: false);
+            // StageCommon's snowball spawner, whose list the player's trigger reads.
+            SceneHolds("StageCommon", scene => InScene(scene, Bound(typeof(SnowBallSpawner))), context: false);
             // The player prefab with its tutorial triggers.
             PlayerPrefab = ActorJobTests.Nick();
             PlayerPrefab.AddComponent<PlayerTutorialOpenTrigger>();
@@ -96,13 +81,11 @@ namespace Gardador.SBW.Tests
                 block.GetComponent<Rigidbody>().isKinematic = true;
                 Set(block.GetComponent<SlideBlock>(), ("body", block.GetComponent<Rigidbody>()));
                 Set(InScene(scene, new GameObject("KickTutorial")).AddComponent<InGameTutorialRegister>(), ("triggerType", InGameTutorialRegister.TriggerType.OnAreaPlayable), ("tutorialName", "Kick"));
-            }, Make<TutorialKeyData>(("tutorialViewKey", "Tutorial"), ("tutorialMessageViewKey", "TutorialMessage"), ("tutorialKeyGuideViewKey", "TutorialKeyGuide"), ("tutorialTipsDialogViewKey", "TutorialTipsDialog"),
-                ("tutorialSubContainerKey", "TutorialSub")),
-                Make<MessageWindowData>(("speakerDataList", new List<SpeakerData> { Make<SpeakerData>(("speakerID", "Winda"), ("iconReferenceSprite", new AssetReferenceSprite("Winda"))) })));
+            }, Make<MessageWindowData>(("speakerDataList", new List<SpeakerData> { Make<SpeakerData>(("speakerID", "Winda"), ("iconReferenceSprite", new AssetReferenceSprite("Winda"))) })));
             var pause = stage.Resolve<IPauseEvent>();
 
             Frames(30);
-            var shown = PageContainer.Find("TutorialSub");
+            var shown = PageContainer.Find("tutorialSubContainerKey");
             Assert.IsType<TutorialMessageView>(Assert.Single(shown.Pages));
             Assert.True(pause.IsPause);
             Assert.True(stage.Resolve<ISaveDataHolder>().GameSave.ExistsTutorialName("Kick"));

@@ -13,6 +13,7 @@ using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.Events;
 using UnityEngine.InputSystem;
+using UnityEngine.Localization;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -200,13 +201,13 @@ namespace Gardador.SBW.Tests
         protected static WorldMasterData Worlds() => Make<WorldMasterData>(("worldDataList", Enumerable.Range(0, 2).Select(id => Make<WorldData>(("id", id), ("stageSelectMapKey", "Map_W" + (id + 1)), ("crestReferenceSprite", new AssetReferenceSprite("Crest")))).ToList()));
 
         // The StageCommon scene: its installers, sequence objects, PostIngameSequencer, main page container and start (the
-        // in-stage page), with a result and a game-over page.
+        // in-stage page), with a result and a game-over page, and its tutorial container.
         protected void StageCommon(params ScriptableObject[] assets) => StageCommon("StageCommon", null, assets);
 
         // A scene of that name holding StageCommon's objects and installers, with the given environment installer in place of IngameProductionEnvironment.
         protected void StageCommon(string name, Action<GameObject> environment, params ScriptableObject[] assets)
         {
-            var hudKeys = new ScriptableObject[] { Make<InGameKeyData>(), Make<MissionKeyData>(), Make<ComboCounterKeyData>(), Make<ScoreKeyData>(), Make<OptionKeyData>() };
+            var hudKeys = new ScriptableObject[] { Make<InGameKeyData>(), Make<MissionKeyData>(), Make<ComboCounterKeyData>(), Make<ScoreKeyData>(), Make<OptionKeyData>(), Make<TutorialKeyData>() };
             // The coin reward's multipliers at their defaults.
             var coinMultipliers = Make<SushiCoinMultiplierSettings>(("scoreMultipliers", new SushiCoinScoreMultiplier[0]),
                 ("difficultyMultiplier", Activator.CreateInstance(typeof(SushiCoinMultiplierSettings).GetNestedType("SushiCoinMultiplierByDifficulty", BindingFlags.NonPublic), true)));
@@ -260,6 +261,7 @@ namespace Gardador.SBW.Tests
                 pages.AddRange(StagePages);
                 InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
                 InScene(scene, Wiring.InGameStart(pages, "Main", hudKeys));
+                InScene(scene, Pages("tutorialContainerKey", TutorialPages()).gameObject);
             }, context =>
             {
                 Fill(context.AddComponent<IngameSettingsInstaller>(), assets);
@@ -301,6 +303,21 @@ namespace Gardador.SBW.Tests
         {
             var playlist = new GameObject("BGMPlayer").AddComponent<DarkTonic.MasterAudio.PlaylistController>();
             Set(playlist.gameObject.AddComponent<BGMPlayer>(), ("bgmController", playlist), ("introController", playlist), ("synchronizeSEController", playlist));
+        }
+
+        // The tutorial pages under their keys' field names: the tutorial page holding its steps' container, the message, key guide and tips dialog steps.
+        private static GameObject[] TutorialPages()
+        {
+            GameObject Step(string key, params Type[] components) => Prefabs.Create(key, new[] { typeof(RectTransform), typeof(ZenAutoInjecter) }.Concat(components).ToArray());
+            var tutorial = Step("tutorialViewKey", typeof(TutorialView), typeof(TutorialPresenter), typeof(KeyGuideParent));
+            var message = Step("tutorialMessageViewKey", typeof(TutorialMessageView), typeof(TutorialMessagePresenter), typeof(MessageWindow), typeof(KeyGuideParent), typeof(Image), typeof(TextMeshProUGUI), typeof(LocalizeString));
+            Set(message.GetComponent<TutorialMessageView>(), ("stringTable", new LocalizedStringTable()));
+            var keyGuide = Step("tutorialKeyGuideViewKey", typeof(TutorialKeyGuideView), typeof(TutorialKeyGuidePresenter));
+            Wiring.Part(keyGuide, "KeyGuide", typeof(KeyGuide));
+            var pages = new[] { tutorial, message, keyGuide, Step("tutorialTipsDialogViewKey", typeof(TutorialTipsDialogPageView), typeof(TutorialTipsDialogPresenter)) };
+            Wiring.Part(tutorial, "tutorialSubContainerKey", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
+            Array.ForEach(pages, page => Wiring.Wire(page));
+            return pages;
         }
 
         // A scene object with its parts and a virtual camera below it, linked as its file links them; it wakes when activated.

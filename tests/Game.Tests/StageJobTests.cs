@@ -355,7 +355,7 @@ namespace Gardador.SBW.Tests
         [InlineData(2, true)]
         public void AHiddenTomWhoseWorldWasFoundAtAnEarlierClearStaysHiddenAndCannotBeTalkedTo(int foundWorld, bool shown)
         {
-            project.Resolve<SaveLoadEvent>().NewGame();
+            Wiring.NewGame(project);
             // As ResultModel.SaveStageCondition records a Tom found in the cleared stage's world.
             project.Resolve<HiddenTomConditionRepository>().SetIsFind(foundWorld, true);
             var tom = Inactive(typeof(BoxCollider), typeof(Rigidbody), typeof(TriggerEventObserver), typeof(HiddenTom));
@@ -367,10 +367,16 @@ namespace Gardador.SBW.Tests
             Set(tom.GetComponent<HiddenTom>(), ("model", model), ("enterTriggerEvent", tom.GetComponent<TriggerEventObserver>()));
             Wiring.Wire(tom);
 
+            // His talk, the tutorial of his finds so far, said by him.
+            Set((TutorialSettings)project.Resolve<ITutorialSettings>(), ("tutorialDataSet", new List<TutorialDataSet> { Set(new TutorialDataSet("HideTom02"), ("tutorialData", new List<TutorialData> { new MessageTutorialData("HideTom02", "Tom") })) }));
+
             StartStage(area: tom);
-            // The player, put by Tom, presses interact.
+            Set(Stage<MessageWindowData>(), ("speakerDataList", new List<SpeakerData> { Make<SpeakerData>(("speakerID", "Tom"), ("iconReferenceSprite", new AssetReferenceSprite("Tom"))) }));
+            // The player, put by Tom, presses interact, then submits his talk's message.
             Nick.SetPosition(tom.transform.position);
             Frames(2);
+            Press(pad => pad.buttonSouth);
+            Frames(30);
             Press(pad => pad.buttonSouth);
 
             Assert.Contains(project.Resolve<SaveDataHolder>().GameSave.HiddenTomConditions, each => each.World == foundWorld && each.IsFind);
