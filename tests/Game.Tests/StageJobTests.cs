@@ -28,12 +28,13 @@ namespace Gardador.SBW.Tests
             project = Project(stageList);
         }
 
-        // The stage loaded with the pad's player until it plays (or until the given point); the given objects, made inactive, are in
-        // the area's scene and StageCommon's and wake once their scene's context has injected them.
+        // The stage loaded with the pad's player until it plays (or until the given point), with the MasterAudio scene's BGM player; the
+        // given objects, made inactive, are in the area's scene and StageCommon's and wake once their scene's context has injected them.
         private void StartStage(bool bossArea = false, Func<bool> until = null, GameObject area = null, params GameObject[] common)
         {
             var objects = common.Select(each => ("StageCommon", each)).Append(("W1S1A1", area)).Where(each => each.Item2 != null).ToList();
             objects.ForEach(each => SceneHolds(each.Item1, scene => InScene(scene, each.Item2), context: false));
+            BgmPlayer();
             // The player prefab with its tag, by which portals and Tom know the player.
             (PlayerPrefab ??= NickPrefab()).tag = "Player";
             StageCommon(stageList);
@@ -155,7 +156,6 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void ADeadPlayerLeavesTheItemOnTheField()
         {
-            BgmPlayer();
             StartStage();
             Nick.Condition.Health.Sub(Nick.Condition.MaxHp);
             var item = Item(Key());
@@ -321,7 +321,6 @@ namespace Gardador.SBW.Tests
         public void ThePenaltyTimerStartsAtTheDifficultysTimeRunsOnlyInPlayIsRaisedToTheWaitAtAreaStartAndThenRunsOut()
         {
             project.Resolve<SystemOptionSettings>().SetDifficulty(DifficultyType.Normal);
-            BgmPlayer();
             StartStage(until: () => stage != null, common: DeathPenaltySpawner());
             var timer = Stage<DeathPenaltySpawnTimer>();
             var times = new List<float>();
@@ -393,7 +392,6 @@ namespace Gardador.SBW.Tests
             var stages = new[] { (1, "Shot"), (2, "Kick") }.Select(each => Make<TutorialConditionSettings.ClearedStage>(("world", 1), ("stage", each.Item1), ("tutorialName", each.Item2))).ToArray();
             Set((TutorialConditionSettings)project.Resolve<ITutorialConditionSettings>(), ("clearedStages", stages));
             project.Resolve<SaveLoadEvent>().NewGame();
-            BgmPlayer();
             PlayerPrefab = ActorJobTests.Nick();
             SceneHolds("W1S1A1", SequenceJobTests.BossArea, context: false);
             StartStage(bossArea: true);
