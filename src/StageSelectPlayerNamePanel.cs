@@ -160,7 +160,7 @@ namespace Gardador.SBW {
 			}
 			else {
 				joinKeyGuide.gameObject.SetActive(true);
-				var text = joinKeyGuide.GetComponentInChildren<TextMeshProUGUI>();
+				var text = joinKeyGuide.GetComponentInChildren<TextMeshProUGUI>(true);
 				var deviceName = InputGuideFormatter.GetDeviceName(controllerType.Value);
 				if (controllerType == InputGuideFormatter.ControllerType.Keyboard) {
 					// The keyboard shows a plain [z] label; other devices use a TMP sprite named

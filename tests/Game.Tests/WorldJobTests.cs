@@ -162,7 +162,7 @@ namespace Gardador.SBW.Tests
             Child<HiddenSushiCoinSpawnPoint>(coins.transform, "SpawnPoint").transform.position = new Vector3(5f, 0f, 0f);
             With(coins, ("hiddenSushiCoinPrefab", new AssetReferenceGameObject(CoinPrefab().name)));
             var main = Child<PageContainer>(root.transform, "Main");
-            Child<PageContainer>(root.transform, "SubStageSelect");
+            Child<PageContainer>(root.transform, "SubStageSelect").AssetLoader = new PrefabLoader(SubStageSelectPage());
 
             var context = new GameObject("SceneContext");
             context.SetActive(false);
@@ -177,6 +177,7 @@ namespace Gardador.SBW.Tests
             }
             With(Field(installer, "stageSelectMapSettingData"), ("worldSymbolAnimationSetting", new WorldSymbolAnimationSetting()), ("firstWorldSymbolAnimationSetting", new WorldSymbolAnimationSetting()));
             With(Field(installer, "mainContainerKeyData"), ("mainPageContainerKey", "Main"));
+            With(Field(installer, "playerUIColorData"), ("playerUIColorSettings", new[] { Color.red, Color.blue, Color.green, Color.yellow }.Select((color, id) => With(new PlayerUIColorSetting(), ("playerID", id), ("namePanelColor", color))).ToList()));
             With(Field(installer, "worldMapMenuKeyData"), ("worldMapMenuKey", "WorldMapMenu"));
             With(Field(installer, "stageSelectKeyData"), ("stageSelectMapPageContainerKey", "SubStageSelect"), ("subStageViewKey", "SubStageSelect"), ("stageSelectMapViewKey", "StageSelectMap"));
             main.AssetLoader = new PrefabLoader(new[] { MapPage() }.Concat(pages ?? new GameObject[0]));
@@ -238,6 +239,29 @@ namespace Gardador.SBW.Tests
             return page;
         }
 
+        // The map's sub page as its prefab holds it: four players' name panels and the controller tips panel, each a frame with name and join texts and a join key guide.
+        private static GameObject SubStageSelectPage()
+        {
+            var page = Prefabs.Create("SubStageSelect", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(TextMeshProUGUI), typeof(LocalizeString), typeof(SubStageSelectPageView), typeof(SubStageSelectPresenter));
+            var panels = Enumerable.Range(0, 5).Select(index =>
+            {
+                var panel = Wiring.Part(page, "NamePanel" + index, typeof(Image), typeof(StageSelectPlayerNamePanel));
+                Wiring.Part(Wiring.Part(panel, "JoinKeyGuide", typeof(KeyGuide)), "Key", typeof(TextMeshProUGUI));
+                return With(panel.GetComponent<StageSelectPlayerNamePanel>(), ("userNameTexts", Wiring.Part(panel, "Name", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>()),
+                    ("joinTexts", Wiring.Part(panel, "Join", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>()), ("joinFrameColor", Color.white), ("duration", 0.2f));
+            }).ToList();
+            With(page.GetComponent<SubStageSelectPageView>(), ("playerNamePanels", panels.Take(4).ToList()), ("controllerConnectionTipsPanel", panels[4]));
+            With(page.GetComponent<SubStageSelectPresenter>(), ("pageView", page.GetComponent<SubStageSelectPageView>()));
+            return Wiring.Wire(page);
+        }
+
+        // A name panel as shown: its frame colour, its name (if shown) and its join key guide (if shown).
+        private static (Color, string, string) Shown(StageSelectPlayerNamePanel panel)
+        {
+            var (name, guide) = (panel.transform.Find("Name").GetComponent<TextMeshProUGUI>(), panel.GetComponentInChildren<KeyGuide>(true));
+            return (panel.GetComponent<Image>().color, name.enabled ? name.text : null, guide.gameObject.activeSelf ? guide.GetComponentInChildren<TextMeshProUGUI>().text : null);
+        }
+
         // The stage to resume is selected and the map shown as the title's continue does. The map's players come from the
         // map's join; with no device joined yet there are none.
         private (StageSelectPanel[] panels, IStageSelectMapStateSetter state, DiContainer map) ShowMap(bool fromTitle)
@@ -259,6 +283,7 @@ namespace Gardador.SBW.Tests
             project.Resolve<ISaveDataHolder>().GameSave.SetLastClearedStage(1, 1);
             project.Resolve<ISaveDataHolder>().GameSave.SetLastPlayedStage(1, 1);
             var unlocks = project.Resolve<IStageSelectMapUnlockConditionRepository>();
+            UnityEngine.Localization.Settings.LocalizationSettings.StringDatabase.StandInAdd("ja", "MenuText", "Option_User_Name", "{0}P");
 
             var (panels, state, map) = ShowMap(true);
             Frames(30);
@@ -275,6 +300,9 @@ namespace Gardador.SBW.Tests
             // The pad joins at stage 1's panel; its player walks onto the selected stage 2 and presses Submit there.
             Wiring.RunUntil(() => !project.Resolve<SaveLoadEvent>().Busying);
             ActorJobTests.Press(Gamepad.current.buttonSouth, 10);
+            // The sub page shows the pad's player's name in his colour, and on the free panels the keyboard's join key.
+            var namePanels = (List<StageSelectPlayerNamePanel>)Field(Object.FindObjectOfType<SubStageSelectPageView>(), "playerNamePanels");
+            Assert.Equal(new[] { (Color.red, "1P", (string)null) }.Concat(Enumerable.Repeat((Color.white, (string)null, "[z]"), 3)), namePanels.Select(Shown));
             Gamepad.current.leftStick.StandInSet(new Vector2(0f, 1f));
             Frames(36);
             Gamepad.current.leftStick.StandInSet(Vector2.zero);
@@ -282,6 +310,9 @@ namespace Gardador.SBW.Tests
             Assert.Equal(new[] { false, true, false }, panels.Select(panel => panel.IsSelected));
             ActorJobTests.Press(Gamepad.current.buttonSouth, 2);
             Assert.Equal(StageSelectMapState.StageStart, state.Current.Value);
+            // The sub page is popped before the stage loads.
+            Frames(3);
+            Assert.Empty(PageContainer.Find("SubStageSelect").Pages);
             Wiring.RunUntil(() => saves.Count == 2 && !project.Resolve<SaveLoadEvent>().Busying);
             Assert.Equal(("1-1 1-2", (1, 2)), saves[1]);
             Assert.False(SceneManager.GetSceneByName("Map1").IsValid());
