@@ -196,6 +196,7 @@ namespace Gardador.SBW.Tests
             bodyCollider.center = Vector3.up;
             bodyCollider.radius = 1f;
             Serialized.Set(body.AddComponent<DamageReciever>(), "layer", DamageLayer.Enemy);
+            Serialized.Set(body.AddComponent<SnowBallDetectTarget>(), "isAddComboOnHit", true);
             var trigger = body.AddComponent<EnemyDamageTrigger>();
             Serialized.Set(trigger, "group", ScriptableObject.CreateInstance<EnemyDamageTriggerGroup>());
             Serialized.Set(trigger, "iceBulletDamage", 1f);
@@ -256,7 +257,8 @@ namespace Gardador.SBW.Tests
             bound.SetActive(true);
         }
 
-        internal static SnowBallSettingsRaw NoMelting() => Make<SnowBallSettingsRaw>(("meltingRatePerSeconds", 0f));
+        // Snowballs that do not melt; a hit adds no freeze (its curve blank).
+        internal static SnowBallSettingsRaw NoMelting() => Make<SnowBallSettingsRaw>(("meltingRatePerSeconds", 0f), ("addFreezeAmountCurvePerHit", new AnimationCurve()));
 
         // The enemy of the playing stage: its freezer and health; its defeats are collected.
         private (EnemyFreezer freezer, EnemyHealth health, List<DefeatEnemyContents> defeats) Enemy()
@@ -390,7 +392,7 @@ namespace Gardador.SBW.Tests
         }
 
         // J14: an obstacle frozen by the player's shot becomes a snowball around it; kicked, the ball rolls along the floor into an
-        // enemy and defeats it.
+        // enemy and defeats it, a combo hit that the combo counter shows.
         [Fact]
         public void AShotFreezesAnObstacleIntoASnowBallThatRollsWhenKickedAndDefeatsTheEnemyItHits()
         {
@@ -417,6 +419,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal(0f, ball.transform.position.y - ball.Collider.bounds.extents.y, 2);
             Assert.Equal(0f, health.Hp.Value);
             Assert.IsType<BallDetectDamage>(Assert.Single(defeats).Damage);
+            Assert.Equal("1", UnityEngine.Object.FindObjectOfType<HitComboPageView>().GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text);
         }
 
         // J13: with the left trigger held he aims at the frozen obstacle's ball in his reach; his kick then launches it up and

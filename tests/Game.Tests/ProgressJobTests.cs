@@ -159,7 +159,7 @@ namespace Gardador.SBW.Tests
             }
         }
 
-        // J17: the area's mission to defeat every enemy succeeds when the player shoots the enemy ahead dead.
+        // J17: the area's mission to defeat every enemy, shown in the mission view, succeeds when the player shoots the enemy ahead dead.
         [Fact]
         public void AnAreaMissionToDefeatAllEnemiesSucceedsWhenThePlayerShootsTheEnemyDead()
         {
@@ -167,9 +167,16 @@ namespace Gardador.SBW.Tests
             PlayWithMissions(finished, false, scene => ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, 6f)), DefeatAllMission("DefeatAll"));
             var condition = stage.Resolve<MissionConditionRepository>().GetCondition("DefeatAll");
             Assert.False(condition.IsDone.Value);
+            // The mission view shows the mission while it runs, its line struck through once it has succeeded.
+            var view = UnityEngine.Object.FindObjectOfType<MissionPageView>();
+            Wiring.RunUntil(() => view.ActiveMissionNodesCount() > 0, 30);
+            var node = (MissionNode)Assert.Single(view.MissonNodes);
+            var line = node.transform.Find("closeLine").GetComponent<UnityEngine.UI.Image>();
+            Assert.True(node.gameObject.activeInHierarchy && node.MissionData.ID == "DefeatAll" && !line.enabled);
 
             ShootTwice();
 
+            Assert.True(line.enabled);
             Assert.True(condition.IsDone.Value && condition.IsSucceed.Value);
             Assert.Equal(new[] { "DefeatAll" }, finished);
         }

@@ -215,7 +215,7 @@ namespace Gardador.SBW.Tests
             assets = assets.Concat(hudKeys).Append(coinMultipliers).Concat(new ScriptableObject[] { Make<MainContainerKeyData>(("mainPageContainerKey", "Main")), Make<ResultKeyData>(("resultViewKey", "Result"), ("resultPageContainerKey", "ResultPages"), ("resultScoreViewKey", "ResultScore")),
                 Make<GameOverKeyData>(("gameOverViewKey", "GameOver"), ("gameOverContainerKey", "GameOverPages"), ("gameOverMenuViewKey", "GameOverMenu"),
                 ("gameContinueContainerKey", "GameOverPages"), ("gameContinueViewKey", "GameContinue")), Worlds(),
-                Make<ItemIconSpriteMasterData>(("itemListData", Wiring.ProjectAsset<ItemListData>("itemListData"))) }).ToArray();
+                Make<ItemIconSpriteMasterData>(("itemListData", Wiring.ProjectAsset<ItemListData>("itemListData"))) }).Concat(HudAssets()).ToArray();
             SceneHolds(name, scene =>
             {
                 var holder = InScene(scene, Bound(typeof(StageStartSequence), typeof(AreaIntroSequencer), typeof(MultiplayerLocationResolver), typeof(AreaWarpSequence),
@@ -261,6 +261,7 @@ namespace Gardador.SBW.Tests
                 pages.AddRange(StagePages);
                 InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
                 InScene(scene, Wiring.InGameStart(pages, "Main", hudKeys));
+                pages.AddRange(HudPages(hudKeys));
                 InScene(scene, Pages("tutorialContainerKey", TutorialPages()).gameObject);
             }, context =>
             {
@@ -318,6 +319,87 @@ namespace Gardador.SBW.Tests
             Wiring.Part(tutorial, "tutorialSubContainerKey", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
             Array.ForEach(pages, page => Wiring.Wire(page));
             return pages;
+        }
+
+        // The HUD pages that the in-stage page's containers push, under their keys' values: each page prefab with its view, presenter
+        // and the parts its fields hold (a gauge element, mission and message nodes, icons made from their prefabs).
+        private static GameObject[] HudPages(ScriptableObject[] keys)
+        {
+            var inGame = keys.OfType<InGameKeyData>().Single();
+            var missions = keys.OfType<MissionKeyData>().Single();
+            var text = typeof(TextMeshProUGUI);
+            var combo = Page<HitComboPageView, HitComboPresenter>(keys.OfType<ComboCounterKeyData>().Single().ComboCounterViewKey);
+            Holds(combo, "canvasGroup", typeof(CanvasGroup), text);
+            Set(combo, ("reachComboEffectPrefab", Wiring.Wire(Prefabs.Create("ReachCombo", typeof(RectTransform), text, typeof(DOTweenAnimation), typeof(EffectReachCombo))).GetComponent<EffectReachCombo>()));
+            var element = Prefabs.Create("LifeGaugeElement", typeof(RectTransform), typeof(Image), text, typeof(DOTweenAnimation), typeof(LifeGauge), typeof(PlayerAbilitySlotView), typeof(PlayerLifeGaugeElement));
+            Holds(element.GetComponent<PlayerLifeGaugeElement>(), "playerRawImage", typeof(RawImage));
+            var life = Page<PlayerLifeGaugePageView, PlayerLifeGaugePresenter>(inGame.LifeGaugeViewKey);
+            Set(life, ("prefab", Wiring.Wire(element).GetComponent<PlayerLifeGaugeElement>()));
+            // A mission node: its texts and icons each on its own object, which the node shows or hides.
+            var node = Prefabs.Create("MissionNode", typeof(RectTransform), typeof(CanvasGroup), typeof(Image), typeof(MissionNode)).GetComponent<MissionNode>();
+            Set(node, ("root", node.transform));
+            Holds(node, "localizeString", text, typeof(LocalizeString));
+            Array.ForEach(new[] { "noDamageMissionText", "secretMissionText", "timeCountText", "countText" }, field => Holds(node, field, text));
+            Array.ForEach(new[] { "itemIcon", "landmarkIcon", "closeLine" }, field => Holds(node, field, typeof(Image)));
+            var mission = Page<MissionPageView, MissionPresenter>(missions.MissionViewKey, typeof(CanvasGroup));
+            Set(mission, ("mainMissionNodePrefab", Wiring.Wire(node.gameObject).GetComponent<MissionNode>()), ("freeMissionNodePrefab", node));
+            // Its notices' container with the started and succeeded notice pages.
+            var notices = new[] { missions.MissionStatedNotificationViewKey, missions.MissionSuccessedNotificationViewKey }.Select(key =>
+            {
+                var notice = Prefabs.Create(key, typeof(RectTransform), typeof(MissionNotificationPageView)).GetComponent<MissionNotificationPageView>();
+                Holds(notice, "notificationTypeTextLocalizeString", text, typeof(LocalizeString));
+                Holds(notice, "localizeString", text, typeof(LocalizeString));
+                Array.ForEach(new[] { "itemIcon", "landmarkIcon" }, field => Holds(notice, field, typeof(Image)));
+                return notice.gameObject;
+            }).ToArray();
+            Wiring.Part(mission.gameObject, missions.MissionNotificationContainerKey, typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader(notices);
+            var guide = Page<InGameMissionGuidMessageView, InGameMissionGuidMessagePresenter>(inGame.MissionGuidMessageViewKey);
+            Set(guide, ("nodePrefab", Wiring.Wire(Prefabs.Create("GuidMessageNode", typeof(RectTransform), typeof(CanvasGroup), text, typeof(LocalizeString), typeof(MissionGuidMessageNode))).GetComponent<MissionGuidMessageNode>()));
+            var boxes = Page<PresentBoxCounterView, PresentBoxCounterPresenter>(inGame.PresentBoxCounterViewKey);
+            Set(boxes, ("prefab", Wiring.Wire(Prefabs.Create("TreasureIcon", typeof(RectTransform), typeof(Image), typeof(TreasureIcon))).GetComponent<TreasureIcon>()));
+            var portalKeys = Page<PortalKeyCounterPageView, PortalKeyCounterPresenter>(inGame.PortalKeyCounterViewKey);
+            // The portal keys' counter, the circle key's count always shown.
+            Set(portalKeys, ("portalKeyCountViewPrefab", Wiring.Wire(Prefabs.Create("PortalKeyCount", typeof(RectTransform), typeof(Image), text, typeof(PortalKeyCountView))).GetComponent<PortalKeyCountView>()),
+                ("portalKeyViewDataList", new List<PortalKeyViewData> { Make<PortalKeyViewData>(("fieldItemID", ItemID.Key_PortalKey_Circle), ("isShowDefault", true)) }));
+            var boss = Page<BossLifeGaugePageView, BossLifeGaugePresenter>(inGame.BossLifeGaugeViewKey, typeof(CanvasGroup), text, typeof(LocalizeString));
+            Holds(boss, "lifeGauge", typeof(Image), typeof(LifeGauge));
+            var map = Page<StageMapPageView, StageMapPresenter>(inGame.StageMapViewKey, typeof(CanvasGroup));
+            Holds(map, "playerPositionMarker", typeof(Image));
+            // Its background, shown while the map is open.
+            var background = Wiring.Part(map.gameObject, "BackGround");
+            background.SetActive(false);
+            Set(map, ("backGroundObject", background));
+            Set(map, ("faceIconSpriteData", Make<PlayerFaceIconSpriteData>(("faceIcons", Enumerable.Range(1, 4).Select(player => new AssetReferenceSprite("Face" + player)).ToList()))));
+            var score = Page<ScorePageView, ScorePresenter>(keys.OfType<ScoreKeyData>().Single().ScoreViewKey, text);
+            return new Page[] { score, combo, life, mission, guide, boxes, portalKeys, boss, map }.Select(page => Wiring.Wire(page.gameObject)).ToArray();
+        }
+
+        // The HUD's data: a combo's jingle every ten hits, the players' UI colours, the life gauge's sprite for each max life up to ten
+        // and its portrait's preview prefab (its camera and model parent).
+        private static ScriptableObject[] HudAssets()
+        {
+            var colours = Enumerable.Range(0, 4).Select(player => Make<PlayerUIColorSetting>(("playerID", player), ("namePanelColor", Color.white), ("scoreColor", Color.white))).ToList();
+            var spriteType = typeof(PlayerLifeGaugeSpriteData).GetNestedType("SpriteData", BindingFlags.NonPublic);
+            var sprites = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(spriteType));
+            Enumerable.Range(1, 10).ToList().ForEach(life => sprites.Add(Set(Activator.CreateInstance(spriteType, true), ("lifeValue", life), ("referenceSprite", new AssetReferenceSprite("LifeGauge" + life)))));
+            var preview = Prefabs.Create("LifeGaugePreview", typeof(AnimancerTransitionHolder), typeof(LifeGaugePreview)).GetComponent<LifeGaugePreview>();
+            Holds(preview, "lookAtCamera", typeof(Camera), typeof(LookAtCamera));
+            Set(Wiring.Wire(preview.gameObject).GetComponent<LifeGaugePreview>(), ("previewLayerName", "Preview"));
+            return new ScriptableObject[] { Make<HitComboSettings>(("specificComboCountForJignle", 10)), Make<PlayerUIColorData>(("playerUIColorSettings", colours)), Make<PlayerLifeGaugeSpriteData>(("spriteDataList", sprites)),
+                Make<LifeGaugePreviewMasterData>(("lifeGaugePreviewPrefab", preview), ("textureSize", new Vector2Int(64, 64))) };
+        }
+
+        // A part of its own below the owner holding the given components, which the owner's field of that name links.
+        private static GameObject Holds(Component owner, string field, params Type[] components)
+        {
+            var part = Wiring.Part(owner.gameObject, field, components);
+            FieldInfo info = null;
+            for (var type = owner.GetType(); info == null; type = type.BaseType)
+            {
+                info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            }
+            Set(owner, (field, part.GetComponent(info.FieldType)));
+            return part;
         }
 
         // A scene object with its parts and a virtual camera below it, linked as its file links them; it wakes when activated.

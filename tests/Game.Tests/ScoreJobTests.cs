@@ -46,7 +46,7 @@ namespace Gardador.SBW.Tests
         }
 
         // J15: an enemy shot dead scores for the player who shot it, a prize he walks onto adds its score, each shows its pop-up,
-        // and the shown total counts up to the stage's total.
+        // and the shown total counts up to the stage's total, which the score HUD shows.
         [Fact]
         public void AShotDefeatAndAPrizeWalkedOntoScoreForThePlayerWithTheirPopUpsAndTheShownTotalCountsUp()
         {
@@ -75,6 +75,7 @@ namespace Gardador.SBW.Tests
             Assert.InRange(score.CountUpTotalScore.Value, 1, 149);
             Frames(130);
             Assert.Equal(150, score.CountUpTotalScore.Value);
+            Assert.Equal("150", Object.FindObjectOfType<ScorePageView>().GetComponent<TMPro.TextMeshProUGUI>().text);
         }
 
         // J15's rule: a defeat scores its enemy's own score, the base per combo hit and, for a ball, the enemy's score times its

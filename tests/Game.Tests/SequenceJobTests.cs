@@ -251,9 +251,12 @@ namespace Gardador.SBW.Tests
         {
             StageInBossArea(1);
 
-            // An enemy's hit for all of the player's health; no continue is chosen.
+            // An enemy's hit for all of the player's health; no continue is chosen. His life gauge drops from his full life to none.
+            var gauge = Object.FindObjectOfType<PlayerLifeGaugeElement>().GetComponent<TextMeshProUGUI>();
+            Assert.Equal("6", gauge.text);
             stage.Resolve<IPlayerList>().Players[0].Transform.GetComponent<PlayerDamageReciever>().ApplyDamage(new Damage(Damage.MaxDamageAmount, DamageLayer.Player));
             Frames(180);
+            Assert.Equal("0", gauge.text);
             Assert.Equal(GameState.GameOver, stage.Resolve<IGameState>().Current.Value);
             Assert.Equal(new[] { "InGame(Clone)", "GameOver(Clone)" }, PageContainer.Find("Main").Pages.Select(each => each.name));
         }

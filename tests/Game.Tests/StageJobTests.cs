@@ -214,27 +214,13 @@ namespace Gardador.SBW.Tests
             Press(pad => pad.buttonSouth);
             Assert.Single(failed);
             Assert.Equal(1, Stage<SharedPlayerFieldItemInventory>().GetItemCount(ItemID.Key_PortalKey_Circle));
+            Assert.Equal("1", UnityEngine.Object.FindObjectOfType<PortalKeyCountView>().GetComponent<TMPro.TextMeshProUGUI>().text);
         }
 
-        // J19: the stage map page under the in-stage page's key for it.
-        private static GameObject StageMapPagePrefab()
-        {
-            var prefab = Prefabs.Create("stageMapViewKey", typeof(RectTransform), typeof(ZenAutoInjecter), typeof(CanvasGroup), typeof(UnityEngine.UI.Image), typeof(StageMapPageView), typeof(StageMapPresenter));
-            var mapRoot = new GameObject("MapRoot");
-            var background = new GameObject("BackGround");
-            mapRoot.transform.SetParent(prefab.transform);
-            background.transform.SetParent(prefab.transform);
-            background.SetActive(false);
-            var view = prefab.GetComponent<StageMapPageView>();
-            Set(view, ("mapRoot", mapRoot.transform), ("canvasGroup", prefab.GetComponent<CanvasGroup>()), ("backGroundObject", background), ("faceIconSpriteData", Make<PlayerFaceIconSpriteData>(("faceIcons", new List<AssetReferenceSprite> { new AssetReferenceSprite("Face") }))));
-            Set(prefab.GetComponent<StageMapPresenter>(), ("pageView", view));
-            return Wiring.Wire(prefab);
-        }
-
+        // J19: the stage map page that the in-stage page pushes opens on Select in play and closes on Select again.
         [Fact]
         public void SelectInPlayPausesTheStageAndOpensTheMapAndSelectAgainClosesItAndResumes()
         {
-            StagePages.Add(StageMapPagePrefab());
             StartStage();
             var maps = PageContainer.Find(Stage<InGameKeyData>().StageMapContainerKey);
             var background = Assert.Single(maps.Pages).transform.Find("BackGround").gameObject;

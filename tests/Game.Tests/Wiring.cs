@@ -63,7 +63,8 @@ namespace Gardador.SBW.Tests
         // A serialised asset field of the project context's ProjectInstaller.
         public static T ProjectAsset<T>(string field) => (T)typeof(ProjectInstaller).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ProjectContext.Instance.GetComponent<ProjectInstaller>());
 
-        // Links the game's components' unset serialised references as a prefab does: to components at or below, a new child or asset.
+        // Links the game's components' unset serialised references as a prefab does: to components at or below, a new child or asset;
+        // an unset serialisable class of the game's is made blank.
         public static GameObject Wire(GameObject root)
         {
             foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true).Where(component => component.GetType().Assembly == typeof(ProjectInstaller).Assembly))
@@ -77,6 +78,7 @@ namespace Gardador.SBW.Tests
                             : field.FieldType == typeof(Transform) ? Part(component.gameObject, field.Name).transform
                             : typeof(ScriptableObject).IsAssignableFrom(field.FieldType) ? ScriptableObject.CreateInstance(field.FieldType)
                             : field.FieldType.IsArray ? Array.CreateInstance(element, 0)
+                            : field.FieldType.IsClass && field.FieldType.IsSerializable && field.FieldType.Assembly == component.GetType().Assembly ? Activator.CreateInstance(field.FieldType, true)
                             : typeof(Component).IsAssignableFrom(element) ? component.GetComponentInChildren(element, true) : null;
                         if (value != null)
                         {
