@@ -32,8 +32,6 @@ namespace Gardador.SBW.Tests
         protected readonly List<UnityAction<Scene, LoadSceneMode>> sceneHooks = new();
         protected DiContainer stage;
         protected GameObject PlayerPrefab;
-        // More page prefabs that StageCommon's page containers load.
-        protected readonly List<GameObject> StagePages = new();
         // The game-over page's sub pages (its menu and the continue page).
         protected readonly List<GameObject> GameOverPages = new();
         // Objects of area 1 placed inactive by PlayStage's holds, woken once the area's context has injected them.
@@ -258,7 +256,6 @@ namespace Gardador.SBW.Tests
                     Wiring.Wire(Page<GameOverPageView, GameOverPresenter>("GameOver", typeof(TextMeshProUGUI), typeof(TrueShadow), typeof(DOTweenAnimation), typeof(SushiCoinCounterView)).gameObject) };
                 Wiring.Part(pages[0], "ResultPages", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader(StoreAssetJobTests.ResultScorePagePrefab());
                 Wiring.Part(pages[1], "GameOverPages", typeof(PageContainer)).GetComponent<PageContainer>().AssetLoader = new PrefabLoader(GameOverPages);
-                pages.AddRange(StagePages);
                 InScene(scene, new GameObject("Main")).AddComponent<PageContainer>().AssetLoader = new PrefabLoader(pages);
                 InScene(scene, Wiring.InGameStart(pages, "Main", hudKeys));
                 pages.AddRange(HudPages(hudKeys));
