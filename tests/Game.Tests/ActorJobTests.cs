@@ -169,8 +169,8 @@ namespace Gardador.SBW.Tests
 
         // An enemy prefab as its file holds it: its GameObjectContext, EnemyInstaller and the ZenjectBinding of its components; the
         // enemy of 2 HP, whose body (2 high) takes ice and snowball hits; its locomotor on its motor's capsule, its model and its 8
-        // behaviour trees; its player detector looks 5 ahead.
-        internal static GameObject EnemyPrefab()
+        // behaviour trees; its player detector looks 5 ahead; its attack hits for the given damage.
+        internal static GameObject EnemyPrefab(float damage = 1f)
         {
             var enemy = Prefabs.Create("Enemy", typeof(GameObjectContext), typeof(EnemyInstaller), typeof(ZenjectBinding), typeof(CapsuleCollider), typeof(KinematicCharacterMotor),
                 typeof(Seeker), typeof(RichPathTracer), typeof(EnemyLocomotor), typeof(EnemyAnimator), typeof(EnemyBehaviour));
@@ -209,9 +209,10 @@ namespace Gardador.SBW.Tests
             var model = Prefabs.Create("EnemyModel", typeof(Animator), typeof(EnemyModel));
             Serialized.Set(model.GetComponent<EnemyModel>(), "modelAnimator", model.GetComponent<Animator>());
             // Its trees: the spawn waits till it lands, the idle stands, discovery turns to the player, and while he stays within its
-            // reach the detected tree follows him (its follow node's target the player's transform that its calculator gives);
-            // a defeat stands it still for half a second.
-            var detected = Tree("DetectedTree", typeof(EnemyMoveFollowTransform), typeof(EnemyMoveWait));
+            // reach the detected tree tries its attack, then follows him (its follow node's target the player's transform that its calculator gives)
+            // for half a second, and starts again; a defeat stands it still for half a second.
+            var detected = Tree("DetectedTree", typeof(EnemyAttackTry), typeof(EnemyMoveFollowTransform), typeof(WaitFrame));
+            Serialized.Set(detected.GetComponent<WaitFrame>(), "waitFrame", new FlexibleInt(30));
             Serialized.Set(detected.GetComponent<EnemyMoveFollowTransform>(), "followTarget", Set(new FlexibleTransform(), ("calculator", detected.gameObject.AddComponent<EnemyDetectPlayerGetTransform>()), ("slot", "playerTransform")));
             detected.rootNode.decorators.Add(Set(detected.gameObject.AddComponent<EnemyDetectPlayerWithin>(), ("revaluation", true)));
             Set(behaviour, ("locomotion", locomotor), ("hp", health), ("enemyAnimator", enemy.GetComponent<EnemyAnimator>()), ("enemyWrapper", body.AddComponent<EnemyWrapper>()),
@@ -219,9 +220,29 @@ namespace Gardador.SBW.Tests
                 ("discoverBehaviorPrefab", Tree("DiscoverTree", typeof(EnemyRotateStartPlayer))), ("detectedBehavior", Instantiator(detected)), ("lostBehaviorPrefab", Pause("LostTree")),
                 ("freezeBehavior", Instantiator(Tree("FreezeTree", typeof(KeepWait)))), ("freezeRecoveryBehaviorPrefab", Pause("FreezeRecoveryTree")), ("deadBehaviour", Instantiator(Pause("DeadTree"))));
             var binding = enemy.GetComponent<ZenjectBinding>();
-            binding.Components = new Component[] { behaviour, freezer, health, enemy.AddComponent<EnemyVoicePlayer>(), enemy.AddComponent<EnemyGadgetPreSpawnList>(), locomotor, detector };
+            binding.Components = new Component[] { behaviour, freezer, health, enemy.AddComponent<EnemyVoicePlayer>(), enemy.AddComponent<EnemyGadgetPreSpawnList>(), locomotor, detector,
+                enemy.GetComponent<EnemyAnimator>(), Attack(enemy, damage) };
             binding.BindType = ZenjectBinding.BindTypes.AllInterfaces;
             return enemy;
+        }
+
+        // The enemy's attack: its trigger of the given damage ahead of it at chest height (on its own kinematic body, switched off
+        // till an attack), and its executer's one entry, chosen when the detected player stands within 3 ahead; the attack's tree
+        // starts its animation and keeps the trigger's group on for half a second.
+        private static EnemyAttackExecuter Attack(GameObject enemy, float damage)
+        {
+            var group = ScriptableObject.CreateInstance<EnemyAttackTriggerGroup>();
+            var part = Wiring.Part(enemy, "AttackTrigger", typeof(Rigidbody), typeof(SphereCollider), typeof(EnemyAttackTrigger));
+            part.transform.localPosition = new Vector3(0f, 1f, 1f);
+            part.GetComponent<Rigidbody>().isKinematic = true;
+            (part.GetComponent<SphereCollider>().isTrigger, part.GetComponent<SphereCollider>().radius) = (true, 0.75f);
+            Set(part.GetComponent<EnemyAttackTrigger>(), ("damageAmount", damage), ("triggerGroup", group));
+            var tree = Tree("AttackTree", typeof(EnemyAttackAnimationStart), typeof(WaitFrame));
+            Serialized.Set(tree.GetComponent<WaitFrame>(), "waitFrame", new FlexibleInt(30));
+            tree.rootNode.services.Add(Set(tree.gameObject.AddComponent<EnemyAttackTriggerEnableNode>(), ("attackTriggerGroup", group)));
+            var condition = Prefabs.Create("AttackCondition", typeof(ZenAutoInjecter), typeof(EnemyConditionLookPlayer)).GetComponent<EnemyConditionLookPlayer>();
+            var entry = Set(new EnemyAttackEntry(), ("attackId", ScriptableObject.CreateInstance<EnemyAttackId>()), ("attackBehaviour", Instantiator(tree)), ("conditionPrefab", condition));
+            return Set(enemy.AddComponent<EnemyAttackExecuter>(), ("attackList", new List<EnemyAttackEntry> { entry }));
         }
 
         // An enemy's tree prefab as its file holds it: ZenAutoInjecter, the tree and its nodes' behaviours, its root a sequencer of the
@@ -246,15 +267,16 @@ namespace Gardador.SBW.Tests
         private static BehaviourTreeInstantiator Instantiator(BehaviourTree tree) => Set(new BehaviourTreeInstantiator(), ("tree", tree));
 
         // What area 1 holds for an enemy: the enemy made from its prefab at the given point, under a holder whose ZenjectBinding's
-        // context (the area's) makes what the enemy instantiates, and the snowball spawner, awake.
-        internal static void EnemyIn(Scene scene, Vector3 position)
+        // context (the area's) makes what the enemy instantiates, and the snowball spawner, awake; the holder.
+        internal static Transform EnemyIn(Scene scene, Vector3 position, float damage = 1f)
         {
             var enemies = InScene(scene, new GameObject("Enemies"));
             enemies.AddComponent<ZenjectBinding>().Components = new Component[0];
-            UnityEngine.Object.Instantiate(EnemyPrefab(), position, Quaternion.identity, enemies.transform);
+            UnityEngine.Object.Instantiate(EnemyPrefab(damage), position, Quaternion.identity, enemies.transform);
             var bound = InScene(scene, Bound(typeof(SnowBallSpawner)));
             Serialized.Set(bound.GetComponent<SnowBallSpawner>(), "snowBallPrefab", SnowBallPrefab());
             bound.SetActive(true);
+            return enemies.transform;
         }
 
         // Snowballs that do not melt; a hit adds no freeze (its curve blank).

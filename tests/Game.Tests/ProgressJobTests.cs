@@ -215,10 +215,11 @@ namespace Gardador.SBW.Tests
         public void ANoDamageMissionFailsOnAnEnemysHitInPlayAndATimedMissionWhenItsTimeRunsOut()
         {
             var finished = new List<string>();
-            var player = PlayWithMissions(finished, false, _ => { }, DefeatAllMission("Timed", "Time:1"), DefeatAllMission("NoDamage", noDamage: true));
+            // The enemy stands 2 behind the player, facing his back.
+            PlayWithMissions(finished, false, scene => ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, -2f)), DefeatAllMission("Timed", "Time:1"), DefeatAllMission("NoDamage", noDamage: true));
             var conditions = stage.Resolve<MissionConditionRepository>();
 
-            player.GetComponent<PlayerDamageReciever>().ApplyDamage(new Damage(1f, DamageLayer.Player));
+            Wiring.RunUntil(() => finished.Count > 0, 30);
             Assert.Equal(new[] { "NoDamage" }, finished);
             Assert.True(conditions.GetCondition("NoDamage").IsDone.Value && !conditions.GetCondition("NoDamage").IsSucceed.Value);
             Frames(50);

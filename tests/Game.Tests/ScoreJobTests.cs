@@ -33,11 +33,18 @@ namespace Gardador.SBW.Tests
         private static StageScoreSettings ScoreSettings() => Make<StageScoreSettings>(("specificEnemyDefeatScores", new EnemyDefeatScore[0]));
 
         // The stage played with an enemy ahead of the player (on Hard, where two ice hits kill it before it freezes), who shoots it
-        // dead.
-        private void ShootTheEnemyAhead(bool bossArea, params ScriptableObject[] assets)
+        // dead; with a damage given, another enemy, of that damage, stands 8 behind him, facing him.
+        private void ShootTheEnemyAhead(bool bossArea, float? behind, params ScriptableObject[] assets)
         {
             project.Resolve<ISystemOptionSettings>().SetDifficulty(DifficultyType.Hard);
-            PlayStage(project, stageList, ActorJobTests.Nick(), bossArea, scene => ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, 6f)), assets.Append(ActorJobTests.NoMelting()).Append(ScoreSettings()).ToArray());
+            PlayStage(project, stageList, ActorJobTests.Nick(), bossArea, scene =>
+            {
+                var enemies = ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, 6f));
+                if (behind != null)
+                {
+                    Object.Instantiate(ActorJobTests.EnemyPrefab(behind.Value), new Vector3(0f, 0.5f, -8f), Quaternion.identity, enemies);
+                }
+            }, assets.Append(ActorJobTests.NoMelting()).Append(ScoreSettings()).ToArray());
             for (var hit = 0; hit < 2; hit++)
             {
                 ActorJobTests.Press(Gamepad.current.rightTrigger, 2);
@@ -57,7 +64,7 @@ namespace Gardador.SBW.Tests
             Set(prefab.GetComponent<Prize>(), ("getTrigger", prefab.GetComponent<SphereCollider>()));
             var prizes = Make<PrizeSettings>(("greenTeaData", Make<PrizeGreenTeaData>(("itemID", ItemID.Score_GreenTea), ("score", 50))));
             var prefabs = Make<FieldItemPrefabListData>(("prefabDatas", new[] { Set(new FieldItemPrefabData(), ("id", ItemID.Score_GreenTea), ("prefab", new AssetReferenceGameObject("GreenTea"))) }));
-            ShootTheEnemyAhead(false, prizes, prefabs);
+            ShootTheEnemyAhead(false, null, prizes, prefabs);
             var score = stage.Resolve<IStageScore>();
             Assert.Equal(100, score.GetScore(0));
 
@@ -117,7 +124,7 @@ namespace Gardador.SBW.Tests
             record.SetHighScore(highScore);
             record.SetClearCount(clears);
             BgmPlayer();
-            ShootTheEnemyAhead(true);
+            ShootTheEnemyAhead(true, null);
             Wiring.RunUntil(() => record.ClearCount > clears, 600);
 
             Assert.Equal((kept, clears + 1, firstClear), (record.HighScore, record.ClearCount, record.IsFirstClear));
@@ -156,11 +163,14 @@ namespace Gardador.SBW.Tests
             var costs = Make<ContinueCoinAmountSettings>(("continueCoinAmounts", new[] { ContinueCost(1, 5, 10, 20) }));
             var shown = new List<GameOverButtonType> { GameOverButtonType.Continue, GameOverButtonType.EscapeTheStage };
             var buttons = Make<GameOverButtonsData>(("showGameOverButtonTypeList", shown), ("gameOverButtonDataList", shown.Select(type => Make<GameOverButtonData>(("type", type), ("labelTextKey", type.ToString()))).ToList()));
-            ShootTheEnemyAhead(false, costs, buttons);
+            ShootTheEnemyAhead(false, Damage.MaxDamageAmount, costs, buttons);
             var score = stage.Resolve<IStageScore>();
             Assert.Equal(100, score.TotalScore.Value);
 
-            stage.Resolve<IPlayerList>().Players[0].Transform.GetComponent<PlayerDamageReciever>().ApplyDamage(new Damage(Damage.MaxDamageAmount, DamageLayer.Player));
+            // He walks back toward the enemy behind him till it notices him; it comes on and its hit takes all his life.
+            Gamepad.current.leftStick.StandInSet(new Vector2(0f, -1f));
+            Frames(30);
+            Gamepad.current.leftStick.StandInSet(Vector2.zero);
             Wiring.RunUntil(() => Object.FindObjectOfType<GameOverButton>() != null, 300);
             Frames(10);
             ActorJobTests.Press(Gamepad.current.buttonSouth, 1);
