@@ -50,6 +50,8 @@ namespace Gardador.SBW {
             }
 
             EnemyBehaviour enemy = pool.Get();
+            // A preloaded instance taken out is loaded; the load wait no longer waits for it to stand by.
+            loadWaitEnemyList.Remove(enemy);
             // Pool and clear signal are assigned before the spawn hook, which may rely on them.
             enemy.AssignObjectPool(pool, onClearLoop);
             enemy.OnSpawnFromObjectPool(position, rotation);

@@ -299,16 +299,7 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void AWaveSpawnedEnemyIdlesNoticesThePlayerFollowsHimAndAfterItsDefeatGoesBackToItsPool()
         {
-            // Area 1's spawn point of wave 1, ahead of the start and facing it; the area's mission spawns the wave; StageCommon holds
-            // the snowball spawner that its enemies freeze into.
-            SceneHolds("StageCommon", scene => InScene(scene, Bound(typeof(SnowBallSpawner))), context: false);
-            var point = new GameObject("SpawnPoint").AddComponent<EnemySpawnPoint>();
-            point.transform.SetPositionAndRotation(new Vector3(0f, 0f, 9f), Quaternion.Euler(0f, 180f, 0f));
-            Set(point, ("spawnObject", Make<EnemySpawnObject>(("enemyBehaviourPrefab", EnemyPrefab().GetComponent<EnemyBehaviour>()))));
-            SpawnPoints.Add(point);
-            var structure = new StageStructure(1, 1);
-            structure.SetMissionDatas(new MissionData[] { new MissionDefeatAllEnemy(new StageMissionExcelRow { id = "DefeatAll", area = 1, missionType = "AreaMission", spawnWave = 1, isActiveOnStart = true }) });
-            Serialized.Set(stageList, "stageStructureDatas", new[] { structure });
+            WaveEnemy(stageList, EnemyPrefab(), 9f);
             Play(DifficultyType.Hard, _ => { });
             Wiring.RunUntil(() => UnityEngine.Object.FindObjectOfType<EnemyBehaviour>() != null, 120);
             var enemy = UnityEngine.Object.FindObjectOfType<EnemyBehaviour>();

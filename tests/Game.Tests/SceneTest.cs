@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Animancer;
+using Arbor;
+using Arbor.BehaviourTree;
 using Cysharp.Threading.Tasks;
 using Cinemachine;
 using DG.Tweening;
@@ -407,6 +409,33 @@ namespace Gardador.SBW.Tests
             Array.ForEach(components, type => holder.AddComponent(type));
             new GameObject(name + "Camera", typeof(CinemachineVirtualCamera), typeof(CinemachineConfiner), typeof(CinemachineCustomFramingTransposer)).transform.SetParent(holder.transform);
             return Wiring.Wire(holder);
+        }
+
+        // Area 1's spawn point of wave 1, that far ahead of its start and facing it, holding the given enemy prefab; the area's mission (the
+        // stage's one) spawns the wave; StageCommon holds the snowball spawner that its enemies freeze into.
+        protected void WaveEnemy(StageListData list, GameObject enemy, float ahead, int world = 1, int number = 1)
+        {
+            SceneHolds("StageCommon", scene => InScene(scene, Bound(typeof(SnowBallSpawner))), context: false);
+            var point = new GameObject("SpawnPoint").AddComponent<EnemySpawnPoint>();
+            point.transform.SetPositionAndRotation(new Vector3(0f, 0f, ahead), Quaternion.Euler(0f, 180f, 0f));
+            Set(point, ("spawnObject", Make<EnemySpawnObject>(("enemyBehaviourPrefab", enemy.GetComponent<EnemyBehaviour>()))));
+            SpawnPoints.Add(point);
+            var structure = new StageStructure(world, number);
+            structure.SetMissionDatas(new MissionData[] { new MissionDefeatAllEnemy(new StageMissionExcelRow { id = "DefeatAll", area = 1, missionType = "AreaMission", spawnWave = 1, isActiveOnStart = true }) });
+            Serialized.Set(list, "stageStructureDatas", new[] { structure });
+        }
+
+        // What a boss area (the stage's area 1) holds: a floor under its start point and its wave's boss 6 ahead, made from the enemy
+        // prefab (2 HP) with its UI model, whose life gauge shows once the status that the boss's spawn tree sets after landing is on.
+        protected void Boss(StageListData list, int world = 1, int number = 1)
+        {
+            SceneHolds($"W{world}S{number}A1", Floor, context: false);
+            var boss = ActorJobTests.EnemyPrefab();
+            var shown = ScriptableObject.CreateInstance<EnemyStatusId>();
+            Set(boss.AddComponent<BossEnemyUIModel>(), ("showLifeGaugeState", shown));
+            var spawn = Field<BehaviourTree>(Field<BehaviourTreeInstantiator>(boss.GetComponent<EnemyBehaviour>(), "spawnBehavior"), "tree");
+            ((CompositeNode)spawn.rootNode).children.Add(new ActionNode { behaviour = Set(spawn.gameObject.AddComponent<EnemyStatusSet>(), ("statusId", shown), ("statusEnabled", new FlexibleBool(true))) });
+            WaveEnemy(list, boss, 6f, world, number);
         }
 
         // An area scene, its SceneContext a child of StageCommon's by its parent contract name; the area wakes once injected.

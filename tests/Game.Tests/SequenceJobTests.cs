@@ -186,7 +186,7 @@ namespace Gardador.SBW.Tests
         }
 
         // Stage world-number started as the game does (the pad claimed at the title, the stage played), its first area a boss area
-        // holding a floor and an enemy worth 12000 points (its settings' asset values), the player made from the Nick prefab.
+        // holding a floor and a boss worth 12000 points (its settings' asset values), the player made from the Nick prefab.
         private DiContainer StageInBossArea(int areas, int world = 1, int number = 1, params ScriptableObject[] assets)
         {
             var list = Make<StageListData>(("lastWorld", 2), ("stageCountPerWorld", 3),
@@ -194,9 +194,9 @@ namespace Gardador.SBW.Tests
             var project = Project(assets.Append(list).ToArray());
             BgmPlayer();
             PlayerPrefab = ActorJobTests.Nick();
+            Boss(list, world, number);
             var score = Make<StageScoreSettings>(("specificEnemyDefeatScores", new[] { Make<EnemyDefeatScore>(("id", (EnemyID)3), ("score", 12000)) }), ("defeatEnemyBaseScore", 0));
             StageCommon(assets.Append(list).Append(score).ToArray());
-            SceneHolds($"W{world}S{number}A1", BossArea, context: false);
             Enumerable.Range(1, areas).ToList().ForEach(area => Area($"W{world}S{number}A{area}", area == 1));
             project.Resolve<IPlayerInputAssigner>().TryRegisterDevice(Gamepad.current);
             project.Resolve<ISelectedStageModelSetter>().LoadStageSceneAsync(world, number).Forget();
@@ -204,17 +204,10 @@ namespace Gardador.SBW.Tests
             return project;
         }
 
-        // What a boss area holds for the player's shots: a floor under its start point and an enemy of 2 HP ahead of it.
-        internal static void BossArea(Scene scene)
+        // The boss falls to the player's two shots.
+        internal static void ShootTheBoss(int shots = 2)
         {
-            Floor(scene);
-            ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, 6f));
-        }
-
-        // The boss area's enemy falls to the player's two shots.
-        internal static void ShootTheBoss()
-        {
-            for (var shot = 0; shot < 2; shot++)
+            for (var shot = 0; shot < shots; shot++)
             {
                 ActorJobTests.Press(Gamepad.current.rightTrigger, 2);
                 Frames(30);
@@ -235,10 +228,18 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void WhenABossAreasLastEnemyFallsTheStageWarpsToItsNextArea()
         {
-            var project = StageInBossArea(2);
+            var project = StageInBossArea(2, 1, 1, Make<EnemyMasterData>(("dataList", new List<EnemyData> { Make<EnemyData>(("enemyID", (EnemyID)3), ("nameEntryKey", "Boss")) })));
 
-            ShootTheBoss();
+            // The boss's life gauge shows its name's entry and its full life, which the first shot halves; the stage leaving its area
+            // after its fall hides it.
+            var gauge = Object.FindObjectOfType<BossLifeGaugePageView>();
+            var fill = gauge.GetComponentInChildren<LifeGauge>().GetComponent<Image>();
+            Assert.Equal(("Boss", 1f, 1f), (Field<LocalizedString>(gauge.GetComponent<LocalizeString>(), "stringReference").TableEntryReference.Key, gauge.GetComponent<CanvasGroup>().alpha, fill.fillAmount));
+            ShootTheBoss(1);
+            Assert.Equal(0.5f, fill.fillAmount, 1);
+            ShootTheBoss(1);
             Frames(90);
+            Assert.Equal(0f, gauge.GetComponent<CanvasGroup>().alpha);
             Assert.Equal(GameState.Playing, stage.Resolve<IGameState>().Current.Value);
             Assert.Equal(2, stage.Resolve<ICurrentArea>().Area);
             Assert.Equal("W1S1A2", SceneManager.GetActiveScene().name);

@@ -379,7 +379,7 @@ namespace Gardador.SBW.Tests
             Set((TutorialConditionSettings)project.Resolve<ITutorialConditionSettings>(), ("clearedStages", stages));
             project.Resolve<SaveLoadEvent>().NewGame();
             PlayerPrefab = ActorJobTests.Nick();
-            SceneHolds("W1S1A1", SequenceJobTests.BossArea, context: false);
+            Boss(stageList);
             StartStage(bossArea: true);
 
             // Stage 1-1's boss falls; its result pages save the clear.
