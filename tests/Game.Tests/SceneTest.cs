@@ -34,6 +34,8 @@ namespace Gardador.SBW.Tests
         protected readonly List<UnityAction<Scene, LoadSceneMode>> sceneHooks = new();
         protected DiContainer stage;
         protected GameObject PlayerPrefab;
+        // The damage of the boss's attack.
+        protected float BossDamage = 1f;
         // The game-over page's sub pages (its menu and the continue page).
         protected readonly List<GameObject> GameOverPages = new();
         // Objects of area 1 placed inactive by PlayStage's holds, woken once the area's context has injected them.
@@ -430,7 +432,7 @@ namespace Gardador.SBW.Tests
         protected void Boss(StageListData list, int world = 1, int number = 1)
         {
             SceneHolds($"W{world}S{number}A1", Floor, context: false);
-            var boss = ActorJobTests.EnemyPrefab();
+            var boss = ActorJobTests.EnemyPrefab(BossDamage);
             var shown = ScriptableObject.CreateInstance<EnemyStatusId>();
             Set(boss.AddComponent<BossEnemyUIModel>(), ("showLifeGaugeState", shown));
             var spawn = Field<BehaviourTree>(Field<BehaviourTreeInstantiator>(boss.GetComponent<EnemyBehaviour>(), "spawnBehavior"), "tree");

@@ -250,12 +250,18 @@ namespace Gardador.SBW.Tests
         [Fact]
         public void OnTheStagesPageAGameOverPushesTheGameOverPage()
         {
+            BossDamage = Damage.MaxDamageAmount;
             StageInBossArea(1);
 
-            // An enemy's hit for all of the player's health; no continue is chosen. His life gauge drops from his full life to none.
+            // The player walks up to the boss, whose hit takes all of his health; no continue is chosen. His life gauge drops from his
+            // full life to none.
             var gauge = Object.FindObjectOfType<PlayerLifeGaugeElement>().GetComponent<TextMeshProUGUI>();
             Assert.Equal("6", gauge.text);
-            stage.Resolve<IPlayerList>().Players[0].Transform.GetComponent<PlayerDamageReciever>().ApplyDamage(new Damage(Damage.MaxDamageAmount, DamageLayer.Player));
+            var boss = Object.FindObjectOfType<EnemyBehaviour>().transform;
+            Gamepad.current.leftStick.StandInSet(new Vector2(0f, 1f));
+            Wiring.RunUntil(() => boss.position.z - stage.Resolve<IPlayerList>().Players[0].Position.z < 2f, 60);
+            Gamepad.current.leftStick.StandInSet(Vector2.zero);
+            Wiring.RunUntil(() => gauge.text == "0", 120);
             Frames(180);
             Assert.Equal("0", gauge.text);
             Assert.Equal(GameState.GameOver, stage.Resolve<IGameState>().Current.Value);
