@@ -27,6 +27,7 @@ namespace Gardador.SBW.Tests
         {
             var project = Project(projectAssets.Append(StageList(1)).ToArray());
             Wiring.NewGame(project);
+            Wiring.GameBase();
             return PlayStage(project, StageList(1), PlayerPrefab ?? ActorJobTests.Nick(), false, holds, assets);
         }
 
@@ -87,6 +88,7 @@ namespace Gardador.SBW.Tests
             Frames(30);
             var shown = PageContainer.Find("tutorialSubContainerKey");
             Assert.IsType<TutorialMessageView>(Assert.Single(shown.Pages));
+            Assert.Contains("ja_kick", DarkTonic.MasterAudio.MasterAudio.PlayedSounds.Select(sound => sound.SoundGroupName));
             Assert.True(pause.IsPause);
             Assert.True(stage.Resolve<ISaveDataHolder>().GameSave.ExistsTutorialName("Kick"));
 

@@ -294,16 +294,12 @@ namespace Gardador.SBW.Tests
             Save(0, (1, 1), (1, 1));
             Assert.True(Saves.Load());
             RunUntil(() => !Saves.Busying);
-            Wiring.MasterAudioScene();
-            Set(new GameObject("MasterAudioLoader").AddComponent<MasterAudioLoader>(), "masterAudioScene", new AssetReferenceScene("MasterAudio"));
-            new GameObject("SceneContext").AddComponent<SceneContext>();
 
-            RunUntil(MasterAudioLoader.IsLoadCompleted);
-            Frames(1);
+            Wiring.GameBase();
 
             // What a tutorial message plays, and the settings menu's voice languages.
             var voices = Project.Resolve<IVoiceLocalizeSettings>();
-            Assert.Equal("en_kick", voices.FindTakeVoice("Kick"));
+            Assert.Equal("en_kick", voices.FindTakeVoice("Tutorial_Kick"));
             Assert.Equal(new[] { "ja", "en" }, voices.VoiceLocales.Select(locale => locale.LocaleCode));
         }
 

@@ -156,14 +156,14 @@ namespace Gardador.SBW.Tests
         }
 
         // The MasterAudio scene as its file holds it, made when it loads: its VoiceLoader (the voices' root) with the address of the
-        // voice table asset, whose locales ja (the fallback) and en each have a voice set prefab with a take for "Kick"; its SceneContext.
+        // voice table asset, whose locales ja (the fallback) and en each have a voice set prefab with a take for "Tutorial_Kick"; its SceneContext.
         public static void MasterAudioScene()
         {
             var locales = new[] { "ja", "en" }.Select(code =>
             {
                 var voices = Prefabs.Create("Voices_" + code, typeof(TalkVoiceRepository)).GetComponent<TalkVoiceRepository>();
                 voices.talkVoiceTable = ScriptableObject.CreateInstance<TalkVoiceTable>();
-                Serialized.Set(voices.talkVoiceTable, "voices", new List<TalkVoiceTable.TalkVoice> { new TalkVoiceTable.TalkVoice("Kick", code + "_kick") });
+                Serialized.Set(voices.talkVoiceTable, "voices", new List<TalkVoiceTable.TalkVoice> { new TalkVoiceTable.TalkVoice("Tutorial_Kick", code + "_kick") });
                 var locale = new VoiceLocale();
                 Serialized.Set(locale, "localeCode", code);
                 Serialized.Set(locale, "voiceReference", new AssetReferenceGameObject(voices.name));
@@ -187,6 +187,17 @@ namespace Gardador.SBW.Tests
                 }
             };
             SceneManager.sceneLoaded += hook;
+        }
+
+        // The GameBase scene's MasterAudioLoader and SceneContext in the active scene, run until it has loaded the MasterAudio scene and its
+        // voices, and a frame more for the voice set's Start.
+        public static void GameBase()
+        {
+            MasterAudioScene();
+            Serialized.Set(new GameObject("MasterAudioLoader").AddComponent<MasterAudioLoader>(), "masterAudioScene", new AssetReferenceScene("MasterAudio"));
+            new GameObject("SceneContext").AddComponent<SceneContext>();
+            RunUntil(MasterAudioLoader.IsLoadCompleted, 300);
+            EngineLoop.Frame();
         }
 
         public static SystemOptionSettings SystemOptionPrefab() => Prefabs.Create("SystemOptionSettings", typeof(SystemOptionSettings)).GetComponent<SystemOptionSettings>();
