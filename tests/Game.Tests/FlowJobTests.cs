@@ -297,10 +297,8 @@ namespace Gardador.SBW.Tests
 
             Wiring.GameBase();
 
-            // What a tutorial message plays, and the settings menu's voice languages.
-            var voices = Project.Resolve<IVoiceLocalizeSettings>();
-            Assert.Equal("en_kick", voices.FindTakeVoice("Tutorial_Kick"));
-            Assert.Equal(new[] { "ja", "en" }, voices.VoiceLocales.Select(locale => locale.LocaleCode));
+            // The saved locale's take for the kick tutorial's message (its users: AreaJobTests' tutorial, MenuJobTests' settings page).
+            Assert.Equal("en_kick", Project.Resolve<IVoiceLocalizeSettings>().FindTakeVoice("Tutorial_Kick"));
         }
 
         // ---- J3: first-launch difficulty choice ----

@@ -107,14 +107,17 @@ namespace Gardador.SBW.Tests
             Frames(2);
         }
 
-        // The title's options as its menu opens them (SequenceJobTests.Title, its menu showing Option), down to the main menu: buttons Sound, then Controller.
+        // The title's options as its menu opens them (SequenceJobTests.Title, its menu showing Option), down to the main menu: buttons Sound, Controller, Setting.
         private DiContainer Options(params ScriptableObject[] data)
         {
-            // The project context, its save service started as the boot does.
+            // The project context, its save service started as the boot does; the GameBase scene under the title, its voices loaded.
             installers[0].gameObject.AddComponent<ProjectContext>().Container.Resolve<ISaveLoadEventSetter>().Initialize();
+            SceneManager.SetActiveScene(Scenes.Create("GameBase"));
+            Wiring.GameBase();
+            SceneManager.SetActiveScene(SceneManager.GetSceneByName("Title"));
             var keys = Set(ScriptableObject.CreateInstance<OptionKeyData>(), "topOptionViewKey", "Top", "optionViewKey", "Option", "optionMainMenuViewKey", "Menu", "soundOptionMenuViewKey", "Sound",
-                "keyRebindOptionMenuViewKey", "Rebind", "topOptionPageContainerKey", "TopPages", "optionPageContainerKey", "OptionPageContainer");
-            var types = new List<OptionButtonType> { OptionButtonType.Sound, OptionButtonType.Controller };
+                "settingOptionMenuViewKey", "Setting", "keyRebindOptionMenuViewKey", "Rebind", "topOptionPageContainerKey", "TopPages", "optionPageContainerKey", "OptionPageContainer");
+            var types = new List<OptionButtonType> { OptionButtonType.Sound, OptionButtonType.Controller, OptionButtonType.Setting };
             var buttons = Set(ScriptableObject.CreateInstance<OptionButtonsData>(), "optionButtonDataList", types.Select(type => Set(new OptionButtonData(), "type", type)).ToList(),
                 "showOptionButtonTypeList", new List<ShowOptionButtonList> { Set(new ShowOptionButtonList(), "type", OptionType.Top, "showOptionButtonTypeList", types) });
             var title = Set(ScriptableObject.CreateInstance<TitleMenuButtonsData>(), "titleMenuButtonDataList", new List<TitleMenuButtonData> { Set(new TitleMenuButtonData(), "type", TitleMenuButtonType.Option) },
@@ -163,6 +166,30 @@ namespace Gardador.SBW.Tests
 
             Press(Pad.buttonEast);
             Assert.IsType<OptionMainMenuPageView>(Assert.Single(options.Pages));
+        }
+
+        // The settings page lists the voice languages that the GameBase scene loaded: its voice language row shows the loaded one (ja,
+        // the title's text locale), first of two.
+        [Fact]
+        public void TheSettingsPageListsTheVoiceLanguagesLoadedUnderTheTitle()
+        {
+            var sounds = new[] { SoundOptionButtonType.BGM, SoundOptionButtonType.SE, SoundOptionButtonType.Voice }.Select(type => Set(new SoundOptionButtonData(), "type", type)).ToList();
+            Options(Set(ScriptableObject.CreateInstance<SoundOptionButtonsData>(), "soundOptionButtonDataList", sounds),
+                Set(ScriptableObject.CreateInstance<LanguageOptionButtonsData>(), "textLanguageDataList", new List<LanguageOptionButtonData> { Set(new LanguageOptionButtonData(), "locale", LocalizationSettings.SelectedLocale) }));
+            var page = Page("Setting", typeof(SettingOptionMenuPageView), typeof(SettingOptionMenuPagePresenter));
+            var item = Prefabs.Create("SettingItem", typeof(RectTransform), typeof(UIButton), typeof(SettingOptionItem));
+            Part(item, "Text", typeof(TextMeshProUGUI), typeof(LocalizeString));
+            Part(item, "Slider", typeof(Slider));
+            Set(page.GetComponent<SettingOptionMenuPageView>(), "itemPrefab", Wire(item).GetComponent<SettingOptionItem>());
+            List(page, typeof(Cursor));
+            Wire(page);
+            Press(Pad.dpad.down);
+            Press(Pad.dpad.down);
+            Press(Pad.buttonSouth);
+
+            var voices = (SettingOptionItem)Assert.IsType<SettingOptionMenuPageView>(PageContainer.Find("OptionPageContainer").Pages[1]).Buttons[5];
+            var text = (LocalizedString)typeof(LocalizeString).GetField("stringReference", Fields).GetValue(voices.GetComponentInChildren<LocalizeString>());
+            Assert.Equal(("Voice_ja", false, true), (text.TableEntryReference.Key, voices.transform.Find("leftArrow").gameObject.activeSelf, voices.transform.Find("rightArrow").gameObject.activeSelf));
         }
 
         // The key rebind page: rows for Gaming/Jump, UI/Navigate, Submit and Cancel, the given one first; the first is selected.

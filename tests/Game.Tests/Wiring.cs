@@ -156,7 +156,8 @@ namespace Gardador.SBW.Tests
         }
 
         // The MasterAudio scene as its file holds it, made when it loads: its VoiceLoader (the voices' root) with the address of the
-        // voice table asset, whose locales ja (the fallback) and en each have a voice set prefab with a take for "Tutorial_Kick"; its SceneContext.
+        // voice table asset, whose locales ja (the fallback) and en (labels Voice_ja, Voice_en) each have a voice set prefab with a take for
+        // "Tutorial_Kick"; its SceneContext.
         public static void MasterAudioScene()
         {
             var locales = new[] { "ja", "en" }.Select(code =>
@@ -167,6 +168,7 @@ namespace Gardador.SBW.Tests
                 var locale = new VoiceLocale();
                 Serialized.Set(locale, "localeCode", code);
                 Serialized.Set(locale, "voiceReference", new AssetReferenceGameObject(voices.name));
+                Serialized.Set(locale, "labelTextEntryName", "Voice_" + code);
                 return locale;
             }).ToList();
             var table = Prefabs.Asset<VoiceLocaleTable>("VoiceLocaleTable");
