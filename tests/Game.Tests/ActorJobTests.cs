@@ -316,6 +316,29 @@ namespace Gardador.SBW.Tests
             Assert.IsType<IceBulletDamage>(defeat.Damage);
         }
 
+        // A debug scene's locomotor tester beside an enemy: its drawn Start Freeze button freezes the enemy's locomotor, which its first
+        // label shows; Stop Freeze frees it.
+        [Fact]
+        public void TheLocomotorTestersFreezeButtonsFreezeAndFreeTheEnemy()
+        {
+            Play(DifficultyType.Normal, scene =>
+            {
+                var enemy = EnemyIn(scene, new Vector3(0f, 0.5f, 6f)).GetComponentInChildren<EnemyLocomotor>();
+                Set(InScene(scene, new GameObject("Tester")).AddComponent<EnemyKinematicLocomotorTester>(), ("locomotor", enemy), ("bodyCollider", enemy.GetComponent<Collider>()), ("target", enemy.transform));
+            });
+            var locomotor = UnityEngine.Object.FindObjectOfType<EnemyLocomotor>();
+
+            Imgui.Click("Start Freeze");
+            Frames(2);
+            Assert.True(locomotor.Freezing);
+            Assert.StartsWith("Freezing True ", Imgui.Labels[0]);
+
+            Imgui.Click("Stop Freeze");
+            Frames(2);
+            Assert.False(locomotor.Freezing);
+            Assert.StartsWith("Freezing False ", Imgui.Labels[0]);
+        }
+
         // J14: an enemy spawned by its wave lands and leaves its spawn tree for its idle tree; when the pad's player walks within its
         // reach it discovers him and its detected tree follows him; his two shots defeat it, its dead tree ends and it is back in its pool.
         [Fact]

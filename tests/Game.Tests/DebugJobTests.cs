@@ -1,9 +1,16 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using DarkTonic.MasterAudio;
 using SRDebugger.Internal;
 using SRF.Service;
+using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.Localization;
+using UnityEngine.Localization.Settings;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
@@ -121,6 +128,54 @@ namespace Gardador.SBW.Tests
             Assert.Equal((2, 3), (progress.World, progress.Stage));
             var current = stage.Resolve<ICurrentAreaObject>().Current;
             Assert.Equal(stage.Resolve<SceneContext>().transform, ((AreaObject)current).transform.parent);
+        }
+
+        // J32: the scenario-cut viewer scene as its file holds it: its SceneContext with ScenarioCutSignalInstaller, the cut table (cut 1 of
+        // two lines, listed out of order, and cut 3 of one), the selector and the player with its hidden text, the two bound by ZenjectBinding.
+        // Once the table has loaded the selector draws its cut numbers and no other; cut 1 shows its first line's speaker, voice and text,
+        // plays that voice and hides the selector's buttons; Next shows line 2, the first voice stopped; Next again ends the cut.
+        [Fact]
+        public void TheScenarioCutViewerPlaysTheClickedCutLineByLine()
+        {
+            LocalizationSettings.StringDatabase.StandInAdd("ja", "Scenario", "Line1", "おはよう");
+            LocalizationSettings.StringDatabase.StandInAdd("ja", "Scenario", "Line2", "またね");
+            var entryType = typeof(ScenarioCutTable).GetNestedType("Entry", System.Reflection.BindingFlags.NonPublic);
+            var entries = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(entryType));
+            foreach (var (key, speaker, cut, sort) in new[] { ("Line2", "Tom", 1, 2), ("Line1", "Nick", 1, 1), ("Line3", "Nick", 3, 1) })
+            {
+                entries.Add(Set(Activator.CreateInstance(entryType, true), ("key", key), ("speaker", speaker), ("voice", key + "_voice"), ("cutNumber", cut), ("sortNumber", sort)));
+            }
+            GameObject text = null;
+            SceneHolds("ScenarioCut", scene =>
+            {
+                var table = Set(InScene(scene, new GameObject("Table")).AddComponent<ScenarioCutTable>(), ("stringTable", new LocalizedStringTable("Scenario")), ("entries", entries));
+                var selector = InScene(scene, new GameObject("Selector"));
+                Set(selector.AddComponent<ZenjectBinding>(), ("_components", new Component[] { Set(selector.AddComponent<ScenarioCutNumberSelector>(), ("scenarioCutTable", table)) }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
+                var player = InScene(scene, new GameObject("Player"));
+                text = Wiring.Part(player, "Text", typeof(TextMeshProUGUI), typeof(LocalizeString));
+                text.SetActive(false);
+                Set(player.AddComponent<ZenjectBinding>(), ("_components", new Component[] { Set(player.AddComponent<ScenarioCutPlayer>(), ("localizeString", text.GetComponent<LocalizeString>())) }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
+            }, context => context.AddComponent<ScenarioCutSignalInstaller>());
+            SceneManager.LoadScene("ScenarioCut");
+            Frames(3);
+            Assert.Equal(new[] { "1", "3" }, Imgui.Buttons);
+
+            Imgui.Click("1");
+            Frames(2);
+            var first = Assert.Single(MasterAudio.PlayedSounds);
+            Assert.Equal(("Line1_voice", true), (first.SoundGroupName, first.IsPlaying));
+            Assert.Equal(new[] { "Nick", "Line1_voice", "Next" }, Imgui.Labels.Concat(Imgui.Buttons));
+            Assert.Equal("おはよう", text.GetComponent<TextMeshProUGUI>().text);
+
+            Imgui.Click("Next");
+            Frames(1);
+            Assert.Equal(("Line2_voice", false), (MasterAudio.PlayedSounds[1].SoundGroupName, first.IsPlaying));
+            Assert.Equal("またね", text.GetComponent<TextMeshProUGUI>().text);
+
+            Imgui.Click("Next");
+            Frames(2);
+            Assert.Equal((false, false), (text.activeSelf, MasterAudio.PlayedSounds[1].IsPlaying));
+            Assert.Equal(new[] { "1", "3" }, Imgui.Buttons);
         }
     }
 }

@@ -1,5 +1,8 @@
-// Stand-in for Unity's Gizmos, immediate-mode GUI (GUI, GUILayout, GUIUtility, GUISkin, GUIStyle) and UnityEngine.Assertions.Assert: drawing calls draw nothing, buttons are never pressed, assertions log their failures.
+// Stand-in for Unity's Gizmos, immediate-mode GUI (GUI, GUILayout, GUIUtility, GUISkin, GUIStyle) and UnityEngine.Assertions.Assert: drawing calls
+// draw nothing; labels and buttons are recorded and a button or toggle answers a click through StandIn.Imgui; a window calls its function;
+// assertions log their failures.
 using System;
+using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -79,17 +82,22 @@ namespace UnityEngine
         public static bool enabled { get; set; } = true;
         public static int depth { get; set; }
 
-        public static bool Button(Rect position, string text) => false;
+        public static bool Button(Rect position, string text) => Imgui.Button(text);
 
         public static void Label(Rect position, string text)
         {
+            Imgui.Label(text);
         }
 
         public static void Box(Rect position, string text)
         {
         }
 
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) => clientRect;
+        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
+        {
+            func(id);
+            return clientRect;
+        }
     }
 
     public static class GUILayout
@@ -101,10 +109,11 @@ namespace UnityEngine
 
         public static void Label(string text, params GUILayoutOption[] options)
         {
+            Imgui.Label(text);
         }
 
-        public static bool Button(string text, params GUILayoutOption[] options) => false;
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => value;
+        public static bool Button(string text, params GUILayoutOption[] options) => Imgui.Button(text);
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => Imgui.Button(text) ? !value : value;
         public static string TextField(string text, params GUILayoutOption[] options) => text;
 
         public static void BeginArea(Rect screenRect)
@@ -145,7 +154,7 @@ namespace UnityEngine
         {
         }
 
-        public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) => screenRect;
+        public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) => GUI.Window(id, screenRect, func, text);
     }
 
     public static class GUIUtility

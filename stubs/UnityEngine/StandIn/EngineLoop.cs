@@ -86,6 +86,7 @@ namespace UnityEngine.StandIn
             Lifecycle.Broadcast(messages => messages.LateUpdate);
             RunSteps(LoopStage.PreLateUpdate);
             RunSteps(LoopStage.PostLateUpdate);
+            Imgui.Pass();
             Lifecycle.ResumeCoroutines(Coroutine.Wait.EndOfFrame);
             RunSteps(LoopStage.EndOfFrame);
             RunDestroys();
@@ -208,6 +209,7 @@ namespace UnityEngine.StandIn
             Time.Reset();
             Application.Reset();
             PlayerPrefs.Reset();
+            Imgui.Reset();
             InstallContext();
             Resetting?.Invoke();
         }

@@ -12,7 +12,7 @@ namespace UnityEngine.StandIn
         internal sealed class Messages
         {
             static readonly ConcurrentDictionary<Type, MethodInfo[]> methodsByType = new ConcurrentDictionary<Type, MethodInfo[]>();
-            static readonly string[] names = { "Awake", "OnEnable", "Start", "Update", "LateUpdate", "FixedUpdate", "OnDisable", "OnDestroy", "OnApplicationQuit", "OnApplicationPause", "OnApplicationFocus" };
+            static readonly string[] names = { "Awake", "OnEnable", "Start", "Update", "LateUpdate", "FixedUpdate", "OnDisable", "OnDestroy", "OnApplicationQuit", "OnApplicationPause", "OnApplicationFocus", "OnGUI" };
             internal Action Awake;
             internal Action OnEnable;
             internal Action Start;
@@ -24,6 +24,7 @@ namespace UnityEngine.StandIn
             internal Action OnApplicationQuit;
             internal Action<bool> OnApplicationPause;
             internal Action<bool> OnApplicationFocus;
+            internal Action OnGUI;
             internal int Order;
 
             internal static Messages For(Object target)
@@ -41,7 +42,8 @@ namespace UnityEngine.StandIn
                     OnDestroy = Bind(target, methods[7]),
                     OnApplicationQuit = Bind(target, methods[8]),
                     OnApplicationPause = BindFlag(target, methods[9]),
-                    OnApplicationFocus = BindFlag(target, methods[10])
+                    OnApplicationFocus = BindFlag(target, methods[10]),
+                    OnGUI = Bind(target, methods[11])
                 };
                 messages.Order = OrderOf(target);
                 return messages;
@@ -57,7 +59,7 @@ namespace UnityEngine.StandIn
                 MethodInfo[] methods = new MethodInfo[names.Length];
                 for (int index = 0; index < names.Length; index++)
                 {
-                    Type[] parameters = index >= 9 ? new[] { typeof(bool) } : Type.EmptyTypes;
+                    Type[] parameters = index == 9 || index == 10 ? new[] { typeof(bool) } : Type.EmptyTypes;
                     for (Type current = type; current != typeof(MonoBehaviour) && current != typeof(ScriptableObject) && current != typeof(Behaviour) && current != typeof(Object) && methods[index] == null; current = current.BaseType)
                     {
                         methods[index] = current.GetMethod(names[index], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameters, null);
