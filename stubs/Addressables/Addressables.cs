@@ -18,10 +18,12 @@ namespace UnityEngine.AddressableAssets
             "UnityEngine.Audio.AudioMixer", "UnityEngine.Video.VideoClip", "TMPro.TMP_FontAsset", "TMPro.TMP_SpriteAsset"
         };
         static readonly Dictionary<(string, Type), Object> placeholders = new Dictionary<(string, Type), Object>();
+        static readonly HashSet<GameObject> instances = new HashSet<GameObject>();
 
         static Addressables()
         {
             EngineLoop.Resetting += placeholders.Clear;
+            EngineLoop.Resetting += instances.Clear;
         }
 
         internal static bool IsArt(Type type)
@@ -92,7 +94,12 @@ namespace UnityEngine.AddressableAssets
 
         public static AsyncOperationHandle<GameObject> InstantiateAsync(object key, Transform parent = null, bool instantiateInWorldSpace = false)
         {
-            return new AsyncOperationHandle<GameObject>(StandInOperation.NextFrame(() => Object.Instantiate((GameObject)LoadNow(key, typeof(GameObject)), parent, instantiateInWorldSpace)));
+            return new AsyncOperationHandle<GameObject>(StandInOperation.NextFrame(() =>
+            {
+                GameObject instance = Object.Instantiate((GameObject)LoadNow(key, typeof(GameObject)), parent, instantiateInWorldSpace);
+                instances.Add(instance);
+                return instance;
+            }));
         }
 
         public static void Release(AsyncOperationHandle handle)
@@ -110,9 +117,15 @@ namespace UnityEngine.AddressableAssets
             Release((AsyncOperationHandle)handle);
         }
 
+        // Destroys an instance that InstantiateAsync made; any other object is left alone.
         public static bool ReleaseInstance(GameObject instance)
         {
-            return false;
+            if (instance == null || !instances.Remove(instance))
+            {
+                return false;
+            }
+            Object.Destroy(instance);
+            return true;
         }
     }
 

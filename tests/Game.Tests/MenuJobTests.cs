@@ -35,8 +35,8 @@ namespace Gardador.SBW.Tests
             SavefileService.initialized = false;
             Scenes.Create("Title", LoadSceneMode.Single);
             var project = Blank(new GameObject("ProjectContext").AddComponent<ProjectInstaller>());
-            Set(project, "playerInputPrefab", Wiring.PlayerInputPrefab(), "screenServicePrefab", Wire(Prefabs.Create("ScreenService", typeof(ScreenService), typeof(AutoSaveNoticeController), typeof(CanvasGroup))).GetComponent<ScreenService>(),
-                "systemOptionPrefab", Wiring.SystemOptionPrefab());
+            Set(project, "playerInputPrefab", Wiring.PlayerInputPrefab(), "screenServicePrefab", Wire(Prefabs.Create("ScreenService", typeof(ScreenService), typeof(AutoSaveNoticeController), typeof(FadeController), typeof(LoadingController), typeof(LoadingView),
+                typeof(IrisShotController), typeof(Image), typeof(CanvasGroup))).GetComponent<ScreenService>(), "systemOptionPrefab", Wiring.SystemOptionPrefab());
         }
 
         private T Blank<T>(T installer) where T : MonoInstaller
@@ -110,8 +110,9 @@ namespace Gardador.SBW.Tests
         // The title's options as its menu opens them (SequenceJobTests.Title, its menu showing Option), down to the main menu: buttons Sound, Controller, Setting.
         private DiContainer Options(params ScriptableObject[] data)
         {
-            // The project context, its save service started as the boot does; the GameBase scene under the title, its voices loaded.
+            // The project context, its save service and play timer started as the boot does; the GameBase scene under the title, its voices loaded.
             installers[0].gameObject.AddComponent<ProjectContext>().Container.Resolve<ISaveLoadEventSetter>().Initialize();
+            new GameObject("ElapsedTimeManager").AddComponent<ElapsedTimeManager>();
             SceneManager.SetActiveScene(Scenes.Create("GameBase"));
             Wiring.GameBase();
             SceneManager.SetActiveScene(SceneManager.GetSceneByName("Title"));
@@ -169,12 +170,13 @@ namespace Gardador.SBW.Tests
         }
 
         // The settings page lists the voice languages that the GameBase scene loaded: its voice language row shows the loaded one (ja,
-        // the title's text locale), first of two.
+        // the title's text locale), first of two. Stepping it to en and leaving, Yes in the language dialog changes the voices behind the
+        // loading screen: only en's voice set stays.
         [Fact]
         public void TheSettingsPageListsTheVoiceLanguagesLoadedUnderTheTitle()
         {
             var sounds = new[] { SoundOptionButtonType.BGM, SoundOptionButtonType.SE, SoundOptionButtonType.Voice }.Select(type => Set(new SoundOptionButtonData(), "type", type)).ToList();
-            Options(Set(ScriptableObject.CreateInstance<SoundOptionButtonsData>(), "soundOptionButtonDataList", sounds),
+            Options(Set(ScriptableObject.CreateInstance<SoundOptionButtonsData>(), "soundOptionButtonDataList", sounds), Set(ScriptableObject.CreateInstance<YesNoDialogUIKeyData>(), "yesNoDialogViewKey", "YesNoDialog"),
                 Set(ScriptableObject.CreateInstance<LanguageOptionButtonsData>(), "textLanguageDataList", new List<LanguageOptionButtonData> { Set(new LanguageOptionButtonData(), "locale", LocalizationSettings.SelectedLocale) }));
             var page = Page("Setting", typeof(SettingOptionMenuPageView), typeof(SettingOptionMenuPagePresenter));
             var item = Prefabs.Create("SettingItem", typeof(RectTransform), typeof(UIButton), typeof(SettingOptionItem));
@@ -190,6 +192,15 @@ namespace Gardador.SBW.Tests
             var voices = (SettingOptionItem)Assert.IsType<SettingOptionMenuPageView>(PageContainer.Find("OptionPageContainer").Pages[1]).Buttons[5];
             var text = (LocalizedString)typeof(LocalizeString).GetField("stringReference", Fields).GetValue(voices.GetComponentInChildren<LocalizeString>());
             Assert.Equal(("Voice_ja", false, true), (text.TableEntryReference.Key, voices.transform.Find("leftArrow").gameObject.activeSelf, voices.transform.Find("rightArrow").gameObject.activeSelf));
+
+            pages.Add(YesNoDialogPrefab());
+            Enumerable.Range(0, 5).ToList().ForEach(_ => Press(Pad.dpad.down));
+            Pad.leftStick.StandInSet(Vector2.right);
+            Frames(2);
+            Pad.leftStick.StandInSet(Vector2.zero);
+            new[] { Pad.buttonEast, Pad.dpad.left, Pad.buttonSouth }.ToList().ForEach(Press);
+            Wiring.RunUntil(() => PageContainer.Find("OptionPageContainer").Pages.Count == 1);
+            Assert.Equal("Voices_en(Clone)", Assert.Single(Object.FindObjectsOfType<TalkVoiceRepository>()).name);
         }
 
         // The key rebind page: rows for Gaming/Jump, UI/Navigate, Submit and Cancel, the given one first; the first is selected.
@@ -330,8 +341,6 @@ namespace Gardador.SBW.Tests
         // sound) and the sound collection.
         private (DiContainer project, DiContainer map) MapCollection(Action data)
         {
-            Set(installers[0], "screenServicePrefab", Wire(Prefabs.Create("ScreenService", typeof(ScreenService), typeof(AutoSaveNoticeController), typeof(FadeController), typeof(LoadingController), typeof(LoadingView),
-                typeof(IrisShotController), typeof(Image), typeof(CanvasGroup))).GetComponent<ScreenService>());
             Set(Asset<StageListData>(), "lastWorld", 2, "stageCountPerWorld", 3);
             Set(Asset<WorldMasterData>(), "worldDataList", new List<WorldData> { Set(new WorldData(), "id", 0, "stageSelectMapKey", "Map1", "crestReferenceSprite", new AssetReferenceSprite("Crest")) });
             var model = Wire(Prefabs.Create("NickModel", typeof(PlayerModel), typeof(Animator), typeof(PlayerAccessoryChanger)));
