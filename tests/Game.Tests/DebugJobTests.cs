@@ -149,12 +149,14 @@ namespace Gardador.SBW.Tests
             SceneHolds("ScenarioCut", scene =>
             {
                 var table = Set(InScene(scene, new GameObject("Table")).AddComponent<ScenarioCutTable>(), ("stringTable", new LocalizedStringTable("Scenario")), ("entries", entries));
-                var selector = InScene(scene, new GameObject("Selector"));
-                Set(selector.AddComponent<ZenjectBinding>(), ("_components", new Component[] { Set(selector.AddComponent<ScenarioCutNumberSelector>(), ("scenarioCutTable", table)) }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
-                var player = InScene(scene, new GameObject("Player"));
+                var selector = InScene(scene, Bound(typeof(ScenarioCutNumberSelector)));
+                Set(selector.GetComponent<ScenarioCutNumberSelector>(), ("scenarioCutTable", table));
+                var player = InScene(scene, Bound(typeof(ScenarioCutPlayer)));
                 text = Wiring.Part(player, "Text", typeof(TextMeshProUGUI), typeof(LocalizeString));
                 text.SetActive(false);
-                Set(player.AddComponent<ZenjectBinding>(), ("_components", new Component[] { Set(player.AddComponent<ScenarioCutPlayer>(), ("localizeString", text.GetComponent<LocalizeString>())) }), ("_bindType", ZenjectBinding.BindTypes.AllInterfaces));
+                Set(player.GetComponent<ScenarioCutPlayer>(), ("localizeString", text.GetComponent<LocalizeString>()));
+                selector.SetActive(true);
+                player.SetActive(true);
             }, context => context.AddComponent<ScenarioCutSignalInstaller>());
             SceneManager.LoadScene("ScenarioCut");
             Frames(3);
