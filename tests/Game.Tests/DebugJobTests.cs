@@ -130,6 +130,48 @@ namespace Gardador.SBW.Tests
             Assert.Equal(stage.Resolve<SceneContext>().transform, ((AreaObject)current).transform.parent);
         }
 
+        // J32: the standalone area scene, opened directly after the project context, holds StageCommon's objects and installers with
+        // StandaloneAreaTestEnvironment in place of the production one (its loader loads no scene), the snowball spawner that enemies
+        // use, and the area itself: its root with its AreaObject parts and a standalone enemy spawn point holding the enemy prefab, woken
+        // after its SceneContext has injected them, and a floor. The stage plays that area: player one is made, the progress is the stage
+        // list's last stage, the scene's area is the current one, and the spawn point, with too few enemies about, spawns its enemy.
+        [Fact]
+        public void TheStandaloneAreaScenePlaysTheAreaInItAndItsSpawnPointSpawnsItsEnemy()
+        {
+            GameObject area = null;
+            SceneHolds("StandaloneAreaTest", scene =>
+            {
+                InScene(scene, Bound(typeof(SnowBallSpawner)));
+                area = InScene(scene, new GameObject("Area"));
+                area.SetActive(false);
+                AreaParts(area, false);
+                var point = new GameObject("SpawnPoint").AddComponent<StandaloneEnemySpawnPoint>();
+                point.transform.SetParent(area.transform);
+                point.transform.position = new Vector3(0f, 0f, 6f);
+                Set(point, ("spawnObject", Make<EnemySpawnObject>(("enemyBehaviourPrefab", ActorJobTests.EnemyPrefab().GetComponent<EnemyBehaviour>()))), ("triggers", new TriggerEventObserver[0]));
+            }, context: false);
+            PlayerPrefab = ActorJobTests.Nick();
+            StageCommon("StandaloneAreaTest", context => context.AddComponent<StandaloneAreaTestEnvironment>());
+            SceneHolds("StandaloneAreaTest", scene =>
+            {
+                Floor(scene);
+                area.SetActive(true);
+            }, context: false);
+
+            SceneManager.LoadScene("StandaloneAreaTest");
+            Wiring.RunUntil(() => stage != null && stage.Resolve<IGameState>().Current.Value == GameState.Playing, 300);
+
+            Assert.IsType<Player>(stage.Resolve<IPlayerList>().Players.Single());
+            var progress = project.Resolve<IGameProgressHolder>().Progress;
+            Assert.Equal((2, 3), (progress.World, progress.Stage));
+            Assert.Same(area.GetComponent<AreaObject>(), stage.Resolve<ICurrentAreaObject>().Current);
+            var enemies = stage.Resolve<IEnemyList>();
+            Wiring.RunUntil(() => enemies.EnemyCount.Value == 1, 300);
+            var enemy = enemies.List.Single();
+            Assert.True(enemy.gameObject.activeInHierarchy);
+            Assert.InRange(new Vector2(enemy.transform.position.x, enemy.transform.position.z - 6f).magnitude, 0f, 0.75f);
+        }
+
         // J32: the scenario-cut viewer scene as its file holds it: its SceneContext with ScenarioCutSignalInstaller, the cut table (cut 1 of
         // two lines, listed out of order, and cut 3 of one), the selector and the player with its hidden text, the two bound by ZenjectBinding.
         // Once the table has loaded the selector draws its cut numbers and no other; cut 1 shows its first line's speaker, voice and text,
