@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace Gardador.SBW
@@ -48,31 +49,32 @@ namespace Gardador.SBW
                         parameters.PlayerParameters.Hp = hp;
                         continue;
                     case "InvincibleTimeMultiplier":
-                        // float.TryParse follows the current culture, so the decimal separator in
-                        // the sheet must match it.
-                        if (!float.TryParse(parameterValue, out var invincibleTimeMultiplier)) continue;
+                        // float values are parsed with the invariant culture, so the sheet uses a
+                        // period as the decimal separator.
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var invincibleTimeMultiplier)) continue;
                         parameters.PlayerParameters.InvincibleTimeMultiplier = invincibleTimeMultiplier;
                         continue;
                     case "KickForceMultiplier":
-                        if (!float.TryParse(parameterValue, out var kickForceMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var kickForceMultiplier)) continue;
                         parameters.PlayerParameters.KickForceMultiplier = kickForceMultiplier;
                         continue;
                     case "IceShotIntervalMultiplier":
-                        if (!float.TryParse(parameterValue, out var iceShotIntervalMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var iceShotIntervalMultiplier)) continue;
                         parameters.PlayerParameters.IceShotIntervalMultiplier = iceShotIntervalMultiplier;
                         continue;
                     case "IceShotRangeMultiplier":
-                        if (!float.TryParse(parameterValue, out var iceShotRangeMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var iceShotRangeMultiplier)) continue;
                         parameters.PlayerParameters.IceShotRangeMultiplier = iceShotRangeMultiplier;
                         continue;
                     case "MoveSpeedMultiplier":
-                        if (!float.TryParse(parameterValue, out var moveSpeedMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var moveSpeedMultiplier)) continue;
                         parameters.PlayerParameters.MoveSpeedMultiplier = moveSpeedMultiplier;
                         continue;
                     // The sheet key matches the property name, which sits under snowball
                     // parameters, not player parameters.
                     case "RotationSmoothOnBallRollingMultiplier": //ハンドリングスピード倍率
                         if (!float.TryParse(parameterValue,
+                                            NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture,
                                             out var rotationSmoothOnBallRollingMultiplier)) continue;
                         parameters.SnowBallParameters.RotationSmoothOnBallRollingMultiplier =
                             rotationSmoothOnBallRollingMultiplier;
@@ -80,32 +82,33 @@ namespace Gardador.SBW
                     // The key is spelled to match the property; a sheet using
                     // "MeltingRateMultiplier" would fall to default and be ignored.
                     case "MeltngRateMultiplier":
-                        if (!float.TryParse(parameterValue, out var meltngRateMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var meltngRateMultiplier)) continue;
                         parameters.SnowBallParameters.MeltngRateMultiplier = meltngRateMultiplier;
                         continue;
                     case "MeltingRateOnBrowOffMultiplier":
                         if (!float.TryParse(parameterValue,
+                                            NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture,
                                             out var meltingRateOnBrowOffMultiplier)) continue;
                         parameters.SnowBallParameters.MeltingRateOnBrowOffMultiplier =
                             meltingRateOnBrowOffMultiplier;
                         continue;
                     case "MeltingRateOnPlayableMultiplier":
-                        if (!float.TryParse(parameterValue, out var meltingRateOnPlayableMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var meltingRateOnPlayableMultiplier)) continue;
                         parameters.SnowBallParameters.MeltingRateOnPlayableMultiplier =
                             meltingRateOnPlayableMultiplier;
                         continue;
                     case "DefaultSizeMultiplier":
-                        if (!float.TryParse(parameterValue, out var defaultSizeMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var defaultSizeMultiplier)) continue;
                         parameters.SnowBallParameters.DefaultSizeMultiplier = defaultSizeMultiplier;
                         continue;
                     // A range stat that belongs to the player, although its neighbours here are
                     // snowball stats.
                     case "BallBurstRangeMultiplier":
-                        if (!float.TryParse(parameterValue, out var ballBurstRangeMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var ballBurstRangeMultiplier)) continue;
                         parameters.PlayerParameters.BallBurstRangeMultiplier = ballBurstRangeMultiplier;
                         continue;
                     case "ItemEffectDurationMultiplier":
-                        if (!float.TryParse(parameterValue, out var effectDurationMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var effectDurationMultiplier)) continue;
                         parameters.PlayerParameters.ItemEffectDurationMultiplier = effectDurationMultiplier;
                         continue;
                     // An additive int, like HP.
@@ -115,15 +118,15 @@ namespace Gardador.SBW
                             itemEffectAdditionalDamageCount;
                         continue;
                     case "SushiLifeTimeMultiplier":
-                        if (!float.TryParse(parameterValue, out var sushiLifeTimeMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var sushiLifeTimeMultiplier)) continue;
                         parameters.CommonParameters.SushiLifeTimeMultiplier = sushiLifeTimeMultiplier;
                         continue;
                     case "GiftbugLifeTimeMultiplier":
-                        if (!float.TryParse(parameterValue, out var giftbugLifeTimeMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var giftbugLifeTimeMultiplier)) continue;
                         parameters.CommonParameters.GiftbugLifeTimeMultiplier = giftbugLifeTimeMultiplier;
                         continue;
                     case "ItemScoreMultiplier":
-                        if (!float.TryParse(parameterValue, out var itemScoreMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var itemScoreMultiplier)) continue;
                         parameters.CommonParameters.ItemScoreMultiplier = itemScoreMultiplier;
                         continue;
                     // Flag keys need only be present; the value cell is never read, so even
@@ -136,15 +139,15 @@ namespace Gardador.SBW
                         continue;
                     // The sheet key lacks "Wave", but it sets DrillKickWaveRangeMultiplier.
                     case "DrillKickRangeMultiplier":
-                        if (!float.TryParse(parameterValue, out var drillKickRangeMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var drillKickRangeMultiplier)) continue;
                         parameters.PlayerParameters.DrillKickWaveRangeMultiplier = drillKickRangeMultiplier;
                         continue;
                     case "GaugeChargeMultiplier":
-                        if (!float.TryParse(parameterValue, out var gaugeChargeMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var gaugeChargeMultiplier)) continue;
                         parameters.PlayerParameters.GaugeChargeMultiplier = gaugeChargeMultiplier;
                         continue;
                     case "ItemEffectMultiplier":
-                        if (!float.TryParse(parameterValue, out var itemEffectMultiplier)) continue;
+                        if (!float.TryParse(parameterValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var itemEffectMultiplier)) continue;
                         parameters.PlayerParameters.ItemEffectMultiplier = itemEffectMultiplier;
                         continue;
                     case "IsExplodeAtKickedBallFinished":

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace Gardador.SBW
@@ -31,7 +32,7 @@ namespace Gardador.SBW
                     case "Time":
                         // A value that fails to parse leaves the field at 0, because TryParse
                         // writes 0 on failure. It is not left unset.
-                        if (!float.TryParse(value, out this.time))
+                        if (!float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.time))
                         {
                             continue;
                         }
@@ -39,7 +40,7 @@ namespace Gardador.SBW
                     // Keys must match exactly and are case-sensitive; a missing key leaves the
                     // value at 0.
                     case "MoveSpeedMultiplier":
-                        if (!float.TryParse(value, out this.moveSpeedMultiplier))
+                        if (!float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.moveSpeedMultiplier))
                         {
                             continue;
                         }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace Gardador.SBW
@@ -34,13 +35,13 @@ namespace Gardador.SBW
                     case "Time":
                         // A value that fails to parse leaves the field at 0, because TryParse
                         // writes 0 on failure. It is not left unset.
-                        if (!float.TryParse(value, out this.time))
+                        if (!float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.time))
                         {
                             continue;
                         }
                         break;
                     case "ShotGaugeMultiplier":
-                        if (!float.TryParse(value, out this.shotGaugeMultiplier))
+                        if (!float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.shotGaugeMultiplier))
                         {
                             continue;
                         }
@@ -48,7 +49,7 @@ namespace Gardador.SBW
                     // Keys must match exactly and are case-sensitive. A missing multiplier stays
                     // at 0, so multiplying by it gives 0.
                     case "GaugeConsumeMultiplier":
-                        if (!float.TryParse(value, out this.gaugeConsumeMultiplier))
+                        if (!float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.gaugeConsumeMultiplier))
                         {
                             continue;
                         }

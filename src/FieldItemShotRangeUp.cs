@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace Gardador.SBW
@@ -31,13 +32,13 @@ namespace Gardador.SBW
                     case "Time":
                         // A value that fails to parse leaves the field at 0, because TryParse
                         // writes 0 on failure. It is not left unset.
-                        if(!float.TryParse(value,out this.time))
+                        if(!float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.time))
                         {
                             continue;
                         }
                         break;
                     case "ShotRangeMultiplier":
-                        if (!float.TryParse(value, out this.shotRangeMultiplier))
+                        if (!float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.shotRangeMultiplier))
                         {
                             continue;
                         }

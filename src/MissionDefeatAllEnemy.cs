@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Gardador.SBW
 {
@@ -24,7 +25,7 @@ namespace Gardador.SBW
                     case "Time":
                         // On a parse failure limitTime becomes 0; a missing Time key leaves it as
                         // the base set it.
-                        float.TryParse(value, out this.limitTime);
+                        float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.limitTime);
                         break;
                 }
             }

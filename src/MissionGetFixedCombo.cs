@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Localization.SmartFormat.PersistentVariables;
@@ -38,7 +39,7 @@ namespace Gardador.SBW
                     case "Time":
                         // On a parse failure limitTime becomes 0; a missing Time key leaves it as
                         // the base set it.
-                        float.TryParse(value, out this.limitTime);
+                        float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.limitTime);
                         break;
                 }
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Localization.SmartFormat.PersistentVariables;
@@ -39,7 +40,7 @@ namespace Gardador.SBW
                     // A failed or missing "Time" leaves or sets limitTime to 0, and 0 means no
                     // time limit.
                     case "Time":
-                        float.TryParse(param, out limitTime);
+                        float.TryParse(param, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out limitTime);
                         break;
                 }
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,7 +34,7 @@ namespace Gardador.SBW
                         int.TryParse(param, out checkPointWave);
                         break;
                     case "Time":
-                        float.TryParse(param, out limitTime);
+                        float.TryParse(param, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out limitTime);
                         break;
                 }
             }

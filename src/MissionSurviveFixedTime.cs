@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Localization.SmartFormat.PersistentVariables;
@@ -28,7 +29,7 @@ namespace Gardador.SBW
                     case "Time":
                         // If the value fails to parse or is missing, it is 0, and HasTimeLimit is
                         // then false.
-                        float.TryParse(param, out limitTime);
+                        float.TryParse(param, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out limitTime);
                         break;
                 }
             }
