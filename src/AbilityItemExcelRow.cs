@@ -25,11 +25,11 @@ namespace Gardador.SBW
 
             for (int i = 0; i < pairs.Length; i++)
             {
-                // A line without a colon leaves one element, so s[1] throws; any text after a
-                // second colon is dropped.
+                // A line without a colon or value leaves one element and gets an empty value;
+                // any text after a second colon is dropped.
                 string[] s = t[i].Split(':', StringSplitOptions.RemoveEmptyEntries);
                 var key = s[0];
-                var value = s[1];
+                var value = s.Length > 1 ? s[1] : string.Empty;
                 pairs[i] = new AbilityItemParameterKeyValuePair(key,value);
             }
 
