@@ -383,9 +383,8 @@ namespace Gardador.SBW
                 nameEntryKey = AbilityLockNameEntryKey;
                 if (statusModel.ShopItemRepository.TryGetUnlockCondition(itemID, out var unlockCondition))
                 {
-                    // A placement item overrides the world-clear description, and the key "0" is
-                    // added only once because the first branch's dictionary entry would otherwise
-                    // clash on Add.
+                    // A placement item overrides the world-clear description, and its world
+                    // replaces the key "0" set here.
                     descriptionEntryKey = AbilityWorldClearUnlockEntryKey;
                     localVariables.Add("0", unlockCondition.UnlockClearWorld);
                 }
@@ -393,7 +392,7 @@ namespace Gardador.SBW
                 {
                     descriptionEntryKey = AbilityGetStageEntryKey;
                     var placementData = statusModel.ItemPlacementResolver.GetPlacementData(itemID);
-                    localVariables.Add("0", placementData.World);
+                    localVariables["0"] = placementData.World;
                     localVariables.Add("1", placementData.Stage);
                 }
             }
