@@ -241,6 +241,7 @@ namespace Gardador.SBW
             
             // ダイアログ表示時にボタンを押せないようにする
             var prevEnable = button.Button.IsEnable;
+            var disabledByModal = false;
             statusModalContainer
                 .ObserveEveryValueChanged(x=>x.Modals.Count)
                 .Where(_=>this.gameObject.activeInHierarchy)
@@ -249,12 +250,19 @@ namespace Gardador.SBW
                 {
                     if (count > 0)
                     {
-                        prevEnable = button.Button.IsEnable;
+                        // Saved only when the first dialog opens, not again when a second one
+                        // opens over it.
+                        if (!disabledByModal)
+                        {
+                            prevEnable = button.Button.IsEnable;
+                            disabledByModal = true;
+                        }
                         button.Button.SetEnable(false);
                     }
                     else
                     {
                         button.Button.SetEnable(prevEnable);
+                        disabledByModal = false;
                     }
                 })
                 .AddTo(buttonsDisposables);

@@ -138,6 +138,7 @@ namespace Gardador.SBW
                 // Remembers the button's enabled state so it can be restored once every modal is
                 // closed.
                 bool prevEnable = button.Button.IsEnable;
+                bool disabledByModal = false;
 
                 // Skip(1) drops the count observed on subscription, so only later openings and
                 // closings toggle the button.
@@ -150,16 +151,20 @@ namespace Gardador.SBW
                         //モーダルの数が1以上では決定ボタンを押せなくする
                         if (count > 0)
                         {
-                            // Saved on every change while modals are open; if the count goes from
-                            // 1 to 2, the button is already disabled here, so false is saved and
-                            // the button stays disabled after all modals close.
-                            prevEnable = button.Button.IsEnable;
+                            // Saved only when the first modal opens; later openings keep the
+                            // state from before any modal was shown.
+                            if (!disabledByModal)
+                            {
+                                prevEnable = button.Button.IsEnable;
+                                disabledByModal = true;
+                            }
                             button.Button.SetEnable(false);
                         }
                         //モーダルの数が0以下で決定ボタンを押せるようにする
                         else
                         {
                             button.Button.SetEnable(prevEnable);
+                            disabledByModal = false;
                             // Focus is given back to the last selected slot when the last modal
                             // closes.
                             pageView.ScrollView.SelectButton(pageView.ScrollView.SelectButtonIndex.Value);

@@ -479,6 +479,7 @@ namespace Gardador.SBW
             // Keeps the enable state from before a dialog opened, so closing the dialog restores
             // it rather than forcing the button on.
             bool prevEnable = button.Button.IsEnable;
+            bool disabledByModal = false;
             
             // アラートダイアログ表示中or入場演出中の場合は入力を禁止する
             statusModalContainer.ObserveEveryValueChanged(x => x.Modals.Count)
@@ -488,12 +489,19 @@ namespace Gardador.SBW
                 {
                     if (count > 0)
                     {
-                        prevEnable = button.Button.IsEnable;
+                        // Saved only when the first dialog opens, not again when a second one
+                        // opens over it.
+                        if (!disabledByModal)
+                        {
+                            prevEnable = button.Button.IsEnable;
+                            disabledByModal = true;
+                        }
                         button.Button.SetEnable(false);
                     }
                     else
                     {
                         button.Button.SetEnable(prevEnable);
+                        disabledByModal = false;
                     }
                 })
                 .AddTo(buttonsDisposables);
