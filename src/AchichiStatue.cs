@@ -255,6 +255,8 @@ namespace Gardador.SBW
             }
             else
             {
+                shotIntervalTimer.Stop();
+                shotDurationTimer.Stop();
                 Pause();
             }
         }
