@@ -77,8 +77,8 @@ namespace Gardador.SBW
 
         /// <summary>
         /// Blocks the calling thread with WaitForCompletion; the handle is cached even if loading
-        /// failed, and a key already loading asynchronously is not checked, so a later async
-        /// completion adding the same key throws on the duplicate.
+        /// failed, and a key already loading asynchronously waits on that in-flight handle, which
+        /// the async path caches.
         /// </summary>
         private T LoadInner<T>(string key, Func<AsyncOperationHandle<T>> loadAssetAsync)
             where T : UnityEngine.Object
@@ -88,6 +88,11 @@ namespace Gardador.SBW
             {
                 handle = loadedAssets[key].Convert<T>();
                 return handle.Result;
+            }
+            else if (loadingAssets.ContainsKey(key))
+            {
+                handle = loadingAssets[key].Convert<T>();
+                return handle.WaitForCompletion();
             }
             else
             {
@@ -130,9 +135,21 @@ namespace Gardador.SBW
             // 新たに読み込む
             handle = loadAssetAsync();
             loadingAssets.Add(key, handle);
-            // Cancellation throws here, leaving the key in loadingAssets and the handle unreleased
-            // and uncached.
-            await handle.ToUniTask(null, PlayerLoopTiming.Update, cancellationToken); // 確実に待つ
+            // On cancellation the load continues; its handle is cached or released when it completes.
+            try
+            {
+                await handle.ToUniTask(null, PlayerLoopTiming.Update, cancellationToken); // 確実に待つ
+            }
+            catch (OperationCanceledException)
+            {
+                handle.Completed += h =>
+                {
+                    loadingAssets.Remove(key);
+                    if (h.Status == AsyncOperationStatus.Succeeded) loadedAssets.Add(key, h);
+                    else Addressables.Release(h);
+                };
+                throw;
+            }
             loadingAssets.Remove(key);
 
             if (handle.Status == AsyncOperationStatus.Succeeded)
