@@ -19,11 +19,13 @@ namespace UnityEngine.AddressableAssets
         };
         static readonly Dictionary<(string, Type), Object> placeholders = new Dictionary<(string, Type), Object>();
         static readonly HashSet<GameObject> instances = new HashSet<GameObject>();
+        static readonly Dictionary<int, StandInOperation> sceneLoads = new Dictionary<int, StandInOperation>();
 
         static Addressables()
         {
             EngineLoop.Resetting += placeholders.Clear;
             EngineLoop.Resetting += instances.Clear;
+            EngineLoop.Resetting += sceneLoads.Clear;
         }
 
         internal static bool IsArt(Type type)
@@ -89,7 +91,33 @@ namespace UnityEngine.AddressableAssets
 
         public static AsyncOperationHandle<SceneInstance> LoadSceneAsync(object key, LoadSceneMode loadMode = LoadSceneMode.Single, bool activateOnLoad = true, int priority = 100)
         {
-            return new AsyncOperationHandle<SceneInstance>(StandInOperation.SceneLoad(() => new SceneInstance(Scenes.Create(KeyName(key), loadMode))));
+            StandInOperation operation = null;
+            operation = StandInOperation.SceneLoad(() =>
+            {
+                SceneInstance instance = new SceneInstance(Scenes.Create(KeyName(key), loadMode));
+                sceneLoads[instance.Scene.handle] = operation;
+                return instance;
+            });
+            return new AsyncOperationHandle<SceneInstance>(operation);
+        }
+
+        // Releases the handle that loaded the scene and unloads it on the next frame; the returned handle completes then.
+        public static AsyncOperationHandle<SceneInstance> UnloadSceneAsync(SceneInstance scene, bool autoReleaseHandle = true)
+        {
+            if (sceneLoads.Remove(scene.Scene.handle, out StandInOperation load))
+            {
+                load.Released = true;
+            }
+            return new AsyncOperationHandle<SceneInstance>(StandInOperation.NextFrame(() =>
+            {
+                Scenes.SceneData data = Scenes.Find(scene.Scene.handle);
+                if (data == null || !data.isLoaded)
+                {
+                    throw new Exception("[Addressables] cannot unload a scene that is not loaded");
+                }
+                Scenes.Unload(data);
+                return scene;
+            }));
         }
 
         public static AsyncOperationHandle<GameObject> InstantiateAsync(object key, Transform parent = null, bool instantiateInWorldSpace = false)
