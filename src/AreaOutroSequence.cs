@@ -3,6 +3,7 @@ using UnityEngine.SceneManagement;
 using Zenject;
 using Cysharp.Threading.Tasks;
 using UnityEngine.ResourceManagement.ResourceProviders;
+using UnityEngine.AddressableAssets;
 using Cinemachine;
 using System.Linq;
 using System;
@@ -125,7 +126,7 @@ namespace Gardador.SBW
         /// <returns></returns>
         private async UniTask UnloadSceneAsync(SceneInstance instance)
         {
-            await SceneManager.UnloadSceneAsync(instance.Scene);
+            await Addressables.UnloadSceneAsync(instance);
         }
 
         // シーン遷移に失敗した場合,登録を解除する
