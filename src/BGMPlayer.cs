@@ -111,6 +111,7 @@ namespace Gardador.SBW
             if (introBgm == null)
             {
                 // With no intro, the BGM starts at once and no token is kept.
+                introController.StopPlaylist(false);
                 StartBGM(bgmName);
                 return;
             }
