@@ -29,9 +29,9 @@ namespace Gardador.SBW
             float rangeX = Random.Range(-collSize.x, collSize.x);
             float rangeY = Random.Range(-collSize.y, collSize.y);
             float rangeZ = Random.Range(-collSize.z, collSize.z);
-            Vector3 pos = collider.transform.rotation * new Vector3(rangeX, rangeY, rangeZ);
-            // Rotation is applied but the transform's scale is not; the center is added unrotated.
-            output.SetValue(pos + collider.center + collider.transform.position);
+            Vector3 pos = collider.transform.TransformPoint(collider.center + new Vector3(rangeX, rangeY, rangeZ));
+            // The local point, center included, is transformed by the transform's position, rotation and scale.
+            output.SetValue(pos);
         }
     }
 }
