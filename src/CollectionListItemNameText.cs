@@ -54,6 +54,7 @@ namespace Gardador.SBW
             }
 
             loopTween?.Rewind();
+            StopAllCoroutines();
         }
 
         private IEnumerator PlayAnimation()
@@ -70,6 +71,7 @@ namespace Gardador.SBW
             // mask width. With a width of 300 and a mask of 200 at speed 100, each loop takes 5 s.
             var loopTweenDuration = (size + maskSizeX) / scrollSpeed;
             // Auto kill is off so the tween can be rewound on deselect after it has finished.
+            Utility.KillTween(ref firstTween);
             firstTween = scrollRect.DOAnchorPos(endValue, duration)
                                    .SetDelay(animationDelayTime)
                                    .SetEase(Ease.Linear)
