@@ -65,12 +65,20 @@ namespace Gardador.SBW
 
 		public static IEnumerable<T> GetAreaComponents<T>( this CapsuleCollider capsuleCollider, LayerMask mask, QueryTriggerInteraction query )
 		{
-			// The end points are placed from the transform's up axis and ignore the collider's
-			// centre and direction; the radius is not scaled.
-			var point0	= capsuleCollider.transform.position + capsuleCollider.transform.TransformVector( Vector3.up		* capsuleCollider.height / 2.0f );
-			var point1	= capsuleCollider.transform.position + capsuleCollider.transform.TransformVector( Vector3.down	* capsuleCollider.height / 2.0f );
+			// The end points are the world centres of the cap spheres along the collider's
+			// direction; the radius is scaled by the largest of the other two axes.
+			var center		= capsuleCollider.transform.position + capsuleCollider.transform.TransformVector( capsuleCollider.center );
+			var axis		= capsuleCollider.direction == 0 ? Vector3.right : capsuleCollider.direction == 2 ? Vector3.forward : Vector3.up;
+			var scale		= capsuleCollider.transform.lossyScale;
+			var absScale	= new Vector3( Mathf.Abs( scale.x ), Mathf.Abs( scale.y ), Mathf.Abs( scale.z ) );
+			var radial		= Vector3.Scale( Vector3.one - axis, absScale );
+			var radius		= capsuleCollider.radius * Mathf.Max( radial.x, radial.y, radial.z );
+			var halfLength	= Mathf.Max( capsuleCollider.height * Vector3.Dot( axis, absScale ) / 2.0f - radius, 0.0f );
+			var offset		= capsuleCollider.transform.rotation * axis * halfLength;
+			var point0	= center + offset;
+			var point1	= center - offset;
 
-			var colliders = Physics.OverlapCapsule( point0, point1, capsuleCollider.radius, mask, query );
+			var colliders = Physics.OverlapCapsule( point0, point1, radius, mask, query );
 			return colliders
 				.Select( x => x.GetComponent<T>() )
 				.Where( x => x != null );
@@ -78,13 +86,20 @@ namespace Gardador.SBW
 
 		public static IEnumerable<T> GetAreaComponentsNonAlloc<T>( this CapsuleCollider capsuleCollider, in Collider[] colliders, LayerMask mask, QueryTriggerInteraction query )
 		{
-			// The centre offset is added in world space without rotation or scale, unlike the box
-			// and sphere versions.
-			var center = capsuleCollider.transform.position + capsuleCollider.center;
-			var point0	= center + capsuleCollider.transform.TransformVector( Vector3.up	* capsuleCollider.height / 2.0f );
-			var point1	= center + capsuleCollider.transform.TransformVector( Vector3.down	* capsuleCollider.height / 2.0f );
+			// The centre offset is transformed with the collider's scale and rotation, like the box
+			// and sphere versions; the end points and radius are placed as in GetAreaComponents.
+			var center		= capsuleCollider.transform.position + capsuleCollider.transform.TransformVector( capsuleCollider.center );
+			var axis		= capsuleCollider.direction == 0 ? Vector3.right : capsuleCollider.direction == 2 ? Vector3.forward : Vector3.up;
+			var scale		= capsuleCollider.transform.lossyScale;
+			var absScale	= new Vector3( Mathf.Abs( scale.x ), Mathf.Abs( scale.y ), Mathf.Abs( scale.z ) );
+			var radial		= Vector3.Scale( Vector3.one - axis, absScale );
+			var radius		= capsuleCollider.radius * Mathf.Max( radial.x, radial.y, radial.z );
+			var halfLength	= Mathf.Max( capsuleCollider.height * Vector3.Dot( axis, absScale ) / 2.0f - radius, 0.0f );
+			var offset		= capsuleCollider.transform.rotation * axis * halfLength;
+			var point0	= center + offset;
+			var point1	= center - offset;
 
-			var hitCount = Physics.OverlapCapsuleNonAlloc( point0, point1, capsuleCollider.radius, colliders, mask, query );
+			var hitCount = Physics.OverlapCapsuleNonAlloc( point0, point1, radius, colliders, mask, query );
 
 			return colliders
 					.Where		( ( x, index ) => index < hitCount )
