@@ -100,7 +100,7 @@ namespace Gardador.SBW
                     InputBinding bind = action.GetBindings[0];
                     // Takes the segment after the device, so "/XInputController/buttonBack" gives
                     // "buttonBack"; a path with no slash would throw.
-                    string key = bind.path.Split('/')[1]; // "/XInputController/buttonBack"
+                    string key = bind.path.TrimStart('/').Split('/')[1]; // "/XInputController/buttonBack"
                     string value = action.GetActionName;
 
                     // 入れ替えるボタンだけoverrideされているので、辞書に登録する
