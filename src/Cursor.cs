@@ -22,9 +22,9 @@ namespace Gardador.SBW
         public void SetPosition(Transform target)
         {
             SetEnableGraphics(target != null);
-            // When the graphics are hidden, meaning there is no target, the y position is read
+            // When the graphics are hidden and there is a target, the y position is read
             // from target.
-            if (!graphics[0].enabled)
+            if (target != null && !graphics[0].enabled)
             {
                 var position = transform.position;
                 position.y = target.position.y;
