@@ -24,7 +24,7 @@ namespace Gardador.SBW
         [SerializeField] private Vector3 _afterScale = Vector3.one;
         [SerializeField] private float _afterAlpha = 1f;
 
-        public override float Duration => _duration;
+        public override float Duration => _duration + _delay;
 
         private CanvasGroup _canvasGroup;
 
