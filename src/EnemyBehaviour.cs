@@ -275,7 +275,8 @@ namespace Gardador.SBW
                 .Subscribe(_ =>
                 {
                     onFinishBehaviourTree?.Invoke();
-                    if (deadState.IsDead == false && runningBehavior.playState != PlayState.Playing)
+                    if (deadState.IsDead == false &&
+                        (runningBehavior == null || runningBehavior.playState != PlayState.Playing))
                     {
                         SwitchBehaviourTree(idleBehavior.Tree, null);
                     }
