@@ -49,6 +49,7 @@ namespace Gardador.SBW
             if (behaviourTreeInstance == null)
             {
                 FinishExecute(false);
+                return;
             }
             // The sub-tree stopping by itself is what ends this node.
             if (behaviourTreeInstance.playState == NodeGraph.PlayState.Stop)
@@ -60,7 +61,7 @@ namespace Gardador.SBW
         protected override void OnEnd()
         {
             // Stops the sub-tree when this node ends, including when a parent aborts it.
-            behaviourTreeInstance.Stop();
+            if (behaviourTreeInstance != null) { behaviourTreeInstance.Stop(); }
             base.OnEnd();
         }
 
