@@ -35,6 +35,7 @@ namespace Gardador.SBW
             if (behaviourTreeInstance == null)
             {
                 FinishExecute(false);
+                return;
             }
 
             // The target tree stopping by itself is what ends this node.
@@ -47,7 +48,10 @@ namespace Gardador.SBW
         protected override void OnEnd()
         {
             // Stops the target tree when this node ends, including when it is aborted.
-            behaviourTreeInstance.Stop();
+            if (behaviourTreeInstance != null)
+            {
+                behaviourTreeInstance.Stop();
+            }
             base.OnEnd();
         }
 
