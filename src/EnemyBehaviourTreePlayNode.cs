@@ -33,7 +33,10 @@ namespace Gardador.SBW
         protected override void OnEnd()
         {
             // Stops the other tree when the owning node ends.
-            behaviourTreeInstance.Stop();
+            if (behaviourTreeInstance != null)
+            {
+                behaviourTreeInstance.Stop();
+            }
             base.OnEnd();
         }
 
