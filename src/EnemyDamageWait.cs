@@ -20,11 +20,14 @@ namespace Gardador.SBW
 
         int count;
 
+        System.IDisposable damageSubscription;
+
         protected override void OnStart()
         {
             // The counter is reset each start, so only hits from this run count.
             count = 0;
-            enemyDamageObservable
+            damageSubscription?.Dispose();
+            damageSubscription = enemyDamageObservable
                 .OnDamage()
                 .Subscribe(_ =>
                 {
