@@ -19,7 +19,7 @@ namespace Gardador.SBW
         protected override void OnExecute()
         {
             // A lost player makes the node fail.
-            if (detectedPlayer.DetectedPlayer == null) { FinishExecute(false); }
+            if (detectedPlayer.DetectedPlayer == null) { FinishExecute(false); return; }
 
             if (!detectedPlayer.Within()) { FinishExecute(true); }
         }
