@@ -29,7 +29,8 @@ namespace Gardador.SBW
         {
             // Seeds the previous position so that the first prediction step has a movement delta
             // to work from.
-            targetPosition = detectedPlayer.DetectedPlayer.Position;
+            if (detectedPlayer.DetectedPlayer != null)
+                targetPosition = detectedPlayer.DetectedPlayer.Position;
         }
 
         /// <summary>実行</summary>
