@@ -60,10 +60,10 @@ namespace Gardador.SBW
         {
             var maxHealth = enemyHp;
 
-            if (multiPlayHealths != null && multiPlayHealths.Length > 0)
+            if (multiPlayHealths != null && multiPlayHealths.Length > 0 && playerList.Players.Count > 1)
             {
                 // マルチの場合は、プレイヤー数に応じてHPの値をかえる
-                int playerIndex = Mathf.Clamp(playerList.Players.Count - 1, 0, multiPlayHealths.Length - 1);
+                int playerIndex = Mathf.Clamp(playerList.Players.Count - 2, 0, multiPlayHealths.Length - 1);
                 maxHealth = multiPlayHealths[playerIndex];
             }
 
