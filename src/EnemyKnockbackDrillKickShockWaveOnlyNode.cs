@@ -21,7 +21,7 @@ namespace Gardador.SBW
 
         protected override void OnStart()
         {
-            var _ = knockbackController.DrillKickShockWaveOnly;
+            prev = knockbackController.DrillKickShockWaveOnly;
             knockbackController.SetDrillKickShockWaveOnly(drillKickShockWaveOnly.value);
         }
 
