@@ -21,7 +21,7 @@ namespace Gardador.SBW
 
         protected override void OnStart()
         {
-            var _ = knockbackController.IsIgnoreKnockback;
+            prev = knockbackController.IsIgnoreKnockback;
             knockbackController.SetIgnoreKnockback(ignoreKnockback.value);
         }
 
