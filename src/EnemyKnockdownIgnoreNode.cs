@@ -21,7 +21,7 @@ namespace Gardador.SBW
 
         protected override void OnStart()
         {
-            var _ = knockdownController.IsIgnoreKnockdown;
+            prev = knockdownController.IsIgnoreKnockdown;
             knockdownController.SetIgnoreKnockdown(ignoreKnockdown.value);
         }
 
