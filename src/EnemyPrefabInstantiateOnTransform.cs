@@ -34,13 +34,13 @@ namespace Gardador.SBW
             if (toTargetChild)
             {
                 // Parents the instance to the target so it follows it afterwards.
-                Object.Instantiate(prefab.value,targetValue);
+                outputInstance.SetValue(Object.Instantiate(prefab.value,targetValue));
             }
             else
             {
                 // Copies only the target's pose at this moment; the instance does not follow it
                 // later.
-                Object.Instantiate(prefab.value, targetValue.position,targetValue.rotation);
+                outputInstance.SetValue(Object.Instantiate(prefab.value, targetValue.position,targetValue.rotation));
             }
         }
     }
