@@ -118,10 +118,10 @@ namespace Gardador.SBW
                     }
                 });
             // An instant death never goes through the damage stream, so the gadget is told about
-            // it here instead; the Where already drops the case where no effect is set.
+            // it here instead; the effect is played only when one is set.
             deadState.OnDeadAlways()
                 .TakeUntilDestroy(this)
-                .Where(deadState => deadState == EnemyDeadState.Immediately && instantDeadEffect != null)
+                .Where(deadState => deadState == EnemyDeadState.Immediately)
                 .Subscribe(deadState =>
                 {
                     Transform transform = gameObject.transform;
