@@ -24,7 +24,7 @@ namespace Gardador.SBW
         {
             // With no transforms found, nothing is spawned and the node still succeeds.
             var enemySpawnTrans = modelTransformListFinder.FindTransformList(transformId);
-            foreach (var trans in enemySpawnTrans)
+            foreach (var trans in enemySpawnTrans ?? System.Array.Empty<Transform>())
             {
                 this.Summon(trans.position, trans.rotation);
             }

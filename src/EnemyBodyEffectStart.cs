@@ -18,7 +18,7 @@ namespace Gardador.SBW
         protected override void OnExecute()
         {
             var enemybodyTrans = modelTransformListFinder.FindTransformList(transformId);
-            foreach (var trans in enemybodyTrans)
+            foreach (var trans in enemybodyTrans ?? System.Array.Empty<Transform>())
             {
                 var obj = trans;
                 obj.gameObject.SetActive(true);

@@ -26,7 +26,7 @@ namespace Gardador.SBW
 
             // Cleared first, so entries from a previous id never carry over.
             innerList.Clear();
-            foreach (var transform in transforms)
+            foreach (var transform in transforms ?? System.Array.Empty<Transform>())
             {
                 innerList.Add(transform);
             }

@@ -39,9 +39,13 @@ namespace Gardador.SBW
         protected override void OnExecute()
         {
             innerList.Clear();
-            foreach (var item in finder.FindTransformList(id.value))
+            var found = finder.FindTransformList(id.value);
+            if (found != null)
             {
-                innerList.Add(item);
+                foreach (var item in found)
+                {
+                    innerList.Add(item);
+                }
             }
 
             // The list is shuffled before trimming, so the kept entries are a random subset.
