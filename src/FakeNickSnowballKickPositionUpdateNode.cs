@@ -25,7 +25,7 @@ namespace Gardador.SBW
             targetSnowBall = snowBallList.FindNearestSnowBall(transform.position, 40);
             if (targetSnowBall == null)
             {
-                targetPosition = detectedPlayer.DetectedPlayer.Position;
+                targetPosition = GetPlayerPosition();
             }
             UpdateTargetTransform();
         }
