@@ -144,6 +144,7 @@ public class FileSelectMenuPresenter : BasePagePresenter
                            // Load was not accepted, so the earlier slot becomes current again and
                            // no subscription is needed beyond this point.
                            model.SaveLoadEvent.SetSaveFileNumber( prevFileNumber );
+                           loadedDisposables.Clear();
                            return;
                        }
                   
