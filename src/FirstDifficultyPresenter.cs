@@ -128,7 +128,7 @@ namespace Gardador.SBW
 			
 			if (controllerTypeIsTransgression)
 			{
-				currentControllerTypeIndex = (currentControllerTypeIndex + 1) % controllerTypes.Count;
+				currentControllerTypeIndex = controllerTypes.Count > 0 ? (currentControllerTypeIndex + 1) % controllerTypes.Count : 0;
 				newControllerType = (InputGuideFormatter.ControllerType)(controllerTypes.Count > 0 ? controllerTypes[currentControllerTypeIndex] : 0);
 				displayCurrentControllerTypeTimer = TimeToNextControllerType;
 			}
