@@ -60,6 +60,7 @@ namespace Gardador
         public static void UnloadAll()
         {
             AssetBundle.UnloadAllAssetBundles(true);
+            sceneAssetBundleDictionary.Clear();
         }
 
         public static IEnumerator AsyncLoadAsset<T>(AssetBundle bundle, string assetName, IObserver<T> observer) where T : UnityEngine.Object
@@ -79,7 +80,8 @@ namespace Gardador
                     if (bundleName == ab.name)
                     {
                         ab.Unload(unloadAllLoadedObjects);
-                        return;
+                        sceneAssetBundleDictionary.Remove(bundleName);
+                        break;
                     }
                 }
             }
