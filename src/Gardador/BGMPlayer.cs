@@ -27,6 +27,7 @@ namespace Gardador
         private AssetBundle assetBundle;
         private Dictionary<string, AudioClip> audioClips = new Dictionary<string, AudioClip>();
         private string currentClipName = string.Empty;
+        private int playRequestId = 0;
         private float masterVolume = 1.0f;
 
         public float MasterVolume
@@ -190,7 +191,14 @@ namespace Gardador
 
         private IEnumerator AsyncLoadAndPlayAudio(string fileName, float duration, float delay, int channel, bool isLoop)
         {
+            var requestId = ++this.playRequestId;
             yield return this.StartCoroutine(this.AsyncLoadAudioClip(fileName));
+
+            // A newer play request was made while this clip was loading.
+            if (requestId != this.playRequestId)
+            {
+                yield break;
+            }
 
             if (this.fadeInCoroutine != null)
             {
