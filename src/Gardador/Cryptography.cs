@@ -115,8 +115,14 @@ namespace Gardador
                 using (var ms = new MemoryStream(src))
                 using (var cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read))
                 {
-                    // A single Read call is assumed to fill the buffer.
-                    cs.Read(dst, 0, dst.Length);
+                    // Read may return fewer bytes than asked, so it is called until the buffer is full.
+                    int offset = 0;
+                    int read;
+                    while (offset < dst.Length &&
+                           (read = cs.Read(dst, offset, dst.Length - offset)) > 0)
+                    {
+                        offset += read;
+                    }
                 }
             }
         }

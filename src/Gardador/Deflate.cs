@@ -39,7 +39,13 @@ namespace Gardador
             {
                 using (var ds = new DeflateStream(ms, CompressionMode.Decompress,true))
                 {
-                    ds.Read(decompression, 0, decompression.Length);
+                    int offset = 0;
+                    int read;
+                    while (offset < decompression.Length &&
+                           (read = ds.Read(decompression, offset, decompression.Length - offset)) > 0)
+                    {
+                        offset += read;
+                    }
                     ds.Close();
                 }
             }
