@@ -13,17 +13,18 @@ namespace Gardador
 
         string IWaveFileChunk.Id => Id;
 
-        public int PayloadSize
-        {
-            // Each sub-chunk adds an 8-byte header (id and size). For example, chunks of 16 and 24
-            // bytes give 4 + 24 + 32 = 60.
-            get { return 4 + Chunks.Select(c => 8 + c.PayloadSize).Sum(); }
-        }
+        /// <summary>
+        /// The whole payload as read, so sub-chunks stored as null count too. Each sub-chunk adds
+        /// an 8-byte header (id and size). For example, chunks of 16 and 24 bytes give
+        /// 4 + 24 + 32 = 60.
+        /// </summary>
+        public int PayloadSize { get; private set; }
 
         public List<IWaveFileChunk> Chunks { get; private set; }
 
         public RiffChunk(byte[] payload)
         {
+            PayloadSize = payload.Length;
             Chunks = new List<IWaveFileChunk>();
             using (var stream = new MemoryStream(payload))
             using (var reader = new BinaryReader(stream))
