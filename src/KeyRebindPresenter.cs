@@ -177,9 +177,10 @@ namespace Gardador.SBW
                 return;
             }
 
-            // During a stick choice, Cancel only drops the pending choice; in every other case it
-            // leaves the page and saves the bindings.
-            if (cancelAction.WasPressedThisFrame())
+            // During a key rebind, Cancel is ignored here (the rebind takes the press); during a
+            // stick choice, it only drops the pending choice; otherwise it leaves the page and
+            // saves the bindings.
+            if (cancelAction.WasPressedThisFrame() && state != State.RebindingKey)
             {
                 var isCanceldRebind = false;
                 if (0 <= selectedIndex && selectedIndex < buttons.Count &&
@@ -589,6 +590,11 @@ namespace Gardador.SBW
                         operation.RemoveCandidate(candidate);
                     }
                 }
+
+                if (operation.candidates.Count > 0)
+                {
+                    operation.Complete();
+                }
             });
 
             bind.OnComplete(operation =>
@@ -626,8 +632,8 @@ namespace Gardador.SBW
                 state = State.Normal;
             });
 
-            // The state is set before Start so that the restore-default and delete handlers in
-            // Update are blocked while a key is being awaited.
+            // The state is set before Start so that the restore-default, cancel and delete
+            // handlers in Update are blocked while a key is being awaited.
             state = State.RebindingKey;
             bind.Start();
 

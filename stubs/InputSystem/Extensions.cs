@@ -284,7 +284,17 @@ namespace UnityEngine.InputSystem
                     return;
                 }
                 candidateList = new InputControlList<InputControl>(new[] { control });
-                InputSystem.Guard(() => onPotentialMatch?.Invoke(this));
+                if (onPotentialMatch != null)
+                {
+                    // With a potential-match callback the operation waits for the callback to call Complete or Cancel.
+                    InputSystem.Guard(() => onPotentialMatch(this));
+                    return;
+                }
+                Complete();
+            }
+
+            public void Complete()
+            {
                 if (!InputSystem.rebinds.Contains(this) || candidateList.Count == 0)
                 {
                     return;
