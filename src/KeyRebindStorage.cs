@@ -116,7 +116,7 @@ namespace Gardador.SBW
             {
                 var (path, overridePath) = bindingPaths[i];
                 var defaultControl = InputControlPath.TryFindControl(device, path);
-                var overrideControl = InputControlPath.TryFindControl(device, overridePath);
+                var overrideControl = string.IsNullOrEmpty(overridePath) ? null : InputControlPath.TryFindControl(device, overridePath);
                 // The override wins whenever it resolves; the default is the fallback, so an
                 // override pointing at a control the device lacks still shows the original button.
                 if (overrideControl is not null)

@@ -335,9 +335,13 @@ namespace UnityEngine.InputSystem
     {
         public static InputControl TryFindControl(InputControl control, string path, int indexInPath = 0)
         {
-            if (control == null || string.IsNullOrEmpty(path))
+            if (control == null)
             {
-                return null;
+                throw new ArgumentNullException(nameof(control));
+            }
+            if (string.IsNullOrEmpty(path))
+            {
+                throw new ArgumentNullException(nameof(path));
             }
             if (control is InputDevice device)
             {
