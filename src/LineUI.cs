@@ -60,7 +60,7 @@ namespace Gardador.SBW
                 {
                     // Steps from the previous segment's angle towards this one, e.g. 0° to 90°
                     // with roundCount 3 gives pairs at 0°, 30° and 60°.
-                    var lerpRange = (angle - prevAngle) / roundCount;
+                    var lerpRange = Mathf.DeltaAngle(prevAngle, angle) / roundCount;
                     for (int j = 0; j < roundCount; j++)
                     {
                         float lerpAngle = prevAngle + lerpRange * j;
