@@ -53,11 +53,11 @@ namespace Gardador.SBW
             // For example, blinkSpeed 2 gives segments of 0.5.
             time += blinkSpeed * Time.deltaTime;
             var lengthNormalized = 1 / blinkSpeed;
-            // On even segments t rises from 0 toward the segment length. On odd segments t counts
+            // On even segments t rises from 0 toward 1. On odd segments t counts
             // down from 1.
             var t = Mathf.FloorToInt(time / lengthNormalized) % 2 == 0
-                ? time % lengthNormalized
-                : 1 - time % lengthNormalized;
+                ? (time % lengthNormalized) / lengthNormalized
+                : 1 - (time % lengthNormalized) / lengthNormalized;
 
             var color = blinkGradation.Evaluate(t);
             SetColor(color);
