@@ -75,6 +75,8 @@ namespace Gardador.SBW
             if (sceneLoader.Status != AsyncOperationStatus.Succeeded)
             {
                 Debug.LogError("MasterAudioのシーンロードに失敗!!");
+                loadCompleted = true;
+                return;
             }
 
             var scene       = sceneLoader.Result;
@@ -82,7 +84,7 @@ namespace Gardador.SBW
             // The scene's VoiceLoader has handed over the voice root and table; the saved voice locale loads before the title.
             await voiceLocalizeSettings.LoadVoices();
 
-            // Set even after a failed load, which only logs an error.
+            // A failed load also sets this above, where it only logs an error.
             loadCompleted = true;
         }
 
