@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Localization.SmartFormat.PersistentVariables;
 
@@ -69,7 +70,7 @@ namespace Gardador.SBW
                     case "Time":
                         // On a parse failure limitTime becomes 0; a missing Time key leaves it as
                         // the base set it.
-                        float.TryParse(value, out this.limitTime);
+                        float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.limitTime);
                         break;
                 }
             }
