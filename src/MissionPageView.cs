@@ -15,7 +15,7 @@ namespace Gardador.SBW
         public IReadOnlyList<IMissionNodeSetter> MissonNodes => missonNodes;
 
         /// <summary>
-        /// Counts only shown nodes; missonNodes also keeps hidden and released ones.
+        /// Counts only shown nodes; missonNodes also keeps hidden ones.
         /// </summary>
         public int ActiveMissionNodesCount()
         {
@@ -113,7 +113,7 @@ namespace Gardador.SBW
             {
                 // The exit animation's callback calls this method again without animation, so
                 // hiding and releasing happen once the animation finishes. The node stays in
-                // missonNodes either way.
+                // missonNodes unless it is released.
                 node.PlayExitAnimation(() =>
                 {
                     RemoveMissionNode(node, false, isRelease);
@@ -128,6 +128,7 @@ namespace Gardador.SBW
                     // The pool is chosen by IsFreeMission, as in AddMissonNode, so a node always
                     // goes back to the pool that made it.
                     var pool = node.MissionData.IsFreeMission ? freeMissionNodePool : mainMissionNodePool;
+                    missonNodes.Remove(node as MissionNode);
                     // Release and destroy only the node's own pool; a node added through this
                     // class is always a MissionNode, so the cast matches that pool's type.
                     pool.Release(node as MissionNode);
