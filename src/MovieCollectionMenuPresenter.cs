@@ -70,6 +70,7 @@ namespace Gardador.SBW
             var optionPageContainer = PageContainer.Find("OptionPageContainer");
 
             var collectionListButtons = collectionListPresenter.CollectionList.CreateButtonsByViewCount(movieModel.MovieData);
+            var firstMasterIndex = 0;
             for (var i = 0; i < collectionListButtons.Length; i++)
             {
                 // Copies the loop variable so each subscription keeps its own index.
@@ -77,6 +78,7 @@ namespace Gardador.SBW
                 var button = collectionListButtons[index];
                 var item = collectionListPresenter.CollectionList.GetItem(index);
                 var itemData = GetMovieData(index);
+                var masterIndex = movieModel.MovieMasterData.MovieDataList.ToList().IndexOf(itemData);
 
                 // 初回選択時のみ表示名を作成
                 if (index == 0)
@@ -84,6 +86,7 @@ namespace Gardador.SBW
                     // Only the first item sets the key guide, so it shows before any selection is
                     // made.
                     collectionListPresenter.DecideKeyGuide.UpdateActive(item.Content.CoverType);
+                    firstMasterIndex = masterIndex;
                 }
 
                 button.Button.OnSelectCallback
@@ -100,7 +103,7 @@ namespace Gardador.SBW
                                item = collectionListPresenter.CollectionList.GetItem(index);
                            }
 
-                           pageView.SetSpriteThumbnailImage(movieModel.MovieMasterData.FindThumbnailImageSprite(index));
+                           pageView.SetSpriteThumbnailImage(movieModel.MovieMasterData.FindThumbnailImageSprite(masterIndex));
                            collectionListPresenter.DecideKeyGuide.UpdateTextMovie(item.Content.CoverType);
 
                            // インフォメーション表示
@@ -163,7 +166,7 @@ namespace Gardador.SBW
                 // Waits for the container transition to end so the first thumbnail is set on the
                 // page after it settles.
                 yield return new WaitUntil(() => !collectionContainer.IsInTransition);
-                pageView.SetSpriteThumbnailImage(movieModel.MovieMasterData.FindThumbnailImageSprite(0));
+                pageView.SetSpriteThumbnailImage(movieModel.MovieMasterData.FindThumbnailImageSprite(firstMasterIndex));
             }
 
             StartCoroutine(SetFirstThumbnailImageAfterTransition());
