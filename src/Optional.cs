@@ -89,7 +89,7 @@ namespace Gardador.SBW
             optional = new Optional<T>(value.GetValueOrDefault(), value.HasValue);
         }
 
-        public static void Set<T>(this Optional<T> optional, T value)
+        public static void Set<T>(this ref Optional<T> optional, T value)
             where T:class
         {
             optional = new Optional<T>(value, value != null);
