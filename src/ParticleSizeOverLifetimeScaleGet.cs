@@ -21,6 +21,11 @@ namespace Gardador.SBW
 		public override void OnCalculate()
 		{
 			var value = particle.value;
+            if (value == null)
+            {
+                scale.SetValue(Vector3.zero);
+                return;
+            }
             var progress = value.GetParticleProgress(durationIsStartLifeTime.value);
             scale.SetValue(value.CalculateParticleScale(progress));
 		}
