@@ -43,9 +43,6 @@ namespace Gardador.SBW
         public void DestroyModelPreview()
         {
             this.rawImage.enabled = false;
-            // After this the RawImage field is null, so SetParentRawImage and SetModelPreview fail
-            // until the page is rebuilt.
-            this.rawImage = null;
             modelPreview.Destroy();
         }
         

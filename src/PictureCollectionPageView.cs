@@ -35,9 +35,6 @@ namespace Gardador.SBW
 		/// </summary>
 		public void DestroyModelPreview()
 		{
-			// The RawImage reference is cleared before the preview is destroyed, so
-			// SetParentRawImage and SetModelPreview throw after this call.
-			rawImage = null;
 			modelPreview.Destroy();
 		}
 
