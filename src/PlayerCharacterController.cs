@@ -562,7 +562,9 @@ namespace Gardador.SBW
 
             if (0 < overlaps)
             {
-                var newPosition = previousPosition;
+                // The slide starts at the hit point moved 2mm out along the wall's normal, so the
+                // next sweep still finds the wall instead of dropping it as a zero-distance hit.
+                var newPosition = previousPosition + direction * closestDistance + hit.normal * 0.002f;
                 // On hitting a wall the character slides along it for the remaining distance
                 // rather than passing through.
                 var projectDirection = Vector3.ProjectOnPlane(direction, hit.normal);
