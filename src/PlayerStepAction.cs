@@ -56,6 +56,7 @@ namespace Gardador.SBW
         public void Stop()
         {
             disposables.Clear();
+            IsOnSteping = false;
         }
 
         private void Start()
