@@ -19,6 +19,10 @@ namespace Gardador.SBW
         private Dictionary<Transform, PlayerTimeLimitedItemGauge> targets =
             new Dictionary<Transform, PlayerTimeLimitedItemGauge>();
 
+        // ゲージごとの購読を保持し、非表示時に解除する
+        private Dictionary<Transform, IDisposable> subscriptions =
+            new Dictionary<Transform, IDisposable>();
+
         private Canvas   canvas;
         private GaugePool pool;
 
@@ -50,7 +54,7 @@ namespace Gardador.SBW
             targets.Add(target, gauge);
 
             // ゲージの描画処理を設定
-            gaugeFillObservable
+            var fillSubscription = gaugeFillObservable
                 .TakeWhile(_ => gauge.gameObject.activeSelf)
                 .Subscribe(value =>
                 {
@@ -58,13 +62,15 @@ namespace Gardador.SBW
                 });
 
             // ゲージの位置を更新
-            this.LateUpdateAsObservable()
+            var positionSubscription = this.LateUpdateAsObservable()
                 .TakeWhile(_ => gauge.gameObject.activeSelf)
                 .Subscribe(_ =>
                 {
                     gauge.transform.localPosition =
                         canvas.WorldToLocalPoint(target.position + offset);
                 });
+
+            subscriptions[target] = new CompositeDisposable(fillSubscription, positionSubscription);
         }
 
         public void Remove(Transform target)
@@ -76,6 +82,12 @@ namespace Gardador.SBW
                 pool.Return(gauge);
 
                 targets.Remove(target);
+
+                if (subscriptions.TryGetValue(target, out var subscription))
+                {
+                    subscription.Dispose();
+                    subscriptions.Remove(target);
+                }
             }
         }
 

@@ -59,6 +59,18 @@ namespace UniRx
     {
         private readonly List<IDisposable> disposables = new List<IDisposable>();
 
+        public CompositeDisposable()
+        {
+        }
+
+        public CompositeDisposable(params IDisposable[] items)
+        {
+            foreach (IDisposable item in items)
+            {
+                Add(item);
+            }
+        }
+
         public bool IsDisposed { get; private set; }
 
         public int Count => disposables.Count;
