@@ -65,11 +65,11 @@ namespace Gardador.SBW
             int aspectIndex = 0;
             for (int i = 0; i < aspects.Length; i++)
             {
-                // The first bound at or above the aspect, with a 0.001 tolerance, picks the
+                // The first bound at or above the aspect, with a 0.001 tolerance, ends the
                 // interpolation segment.
                 if (aspect < aspects[i] + 0.001f)
                 {
-                    aspectIndex = i;
+                    aspectIndex = i - 1;
                     break;
                 }
             }
