@@ -44,7 +44,7 @@ namespace Gardador.SBW
         private Quaternion currentRotation;
 
         /// <summary>
-        /// Stores the rotation as it was when the last turn started; the condition is created for
+        /// Stores the joint rotation as it was when the last turn finished; the condition is created for
         /// this ID on first save.
         /// </summary>
         public void Save(AreaCondition areaCondition)
@@ -96,7 +96,7 @@ namespace Gardador.SBW
         private void Start()
         {
             // Starting value for currentRotation, so Save works before any turn.
-            SetLocalRotation(transform.localRotation);
+            SetLocalRotation(jointPivot.localRotation);
 
             switchGimmickTarget.OnTriggered
                 .TakeUntilDestroy(this)
@@ -107,18 +107,18 @@ namespace Gardador.SBW
 
         private void SetLocalRotation(Quaternion rotation)
         {
-            transform.localRotation = rotation;
+            jointPivot.localRotation = rotation;
             currentRotation = rotation;
         }
         
         /// <summary>
-        /// jointPivot is turned, not this transform, so currentRotation tracks only the root
+        /// jointPivot is turned, not this transform, so currentRotation tracks the jointPivot
         /// rotation.
         /// </summary>
         private void RotationFloor()
         {
             // 回転処理
-            SetLocalRotation(transform.localRotation);
+            SetLocalRotation(jointPivot.localRotation);
             // Example: 90 degrees at speed 1 is speed-based, so it takes 90 seconds; speed is
             // degrees per second.
             var axis = Vector3.up * (isClockWise ? rotationDegree : -rotationDegree);
@@ -129,6 +129,7 @@ namespace Gardador.SBW
                 .Subscribe(_ =>
                 {
                     // 回転終了
+                    currentRotation = jointPivot.localRotation;
                     isOnRotating = false;
                 });
             MasterAudio.PlaySoundAndForget(rotationSE);
