@@ -101,10 +101,10 @@ namespace Gardador.SBW
             {
                 // Turns the local axis into world space, so the inspector value is relative to the
                 // platform's own orientation.
-                var rotationAxis = transform.TransformVector(localAngleAxis);
+                var rotationAxis = transform.TransformDirection(localAngleAxis);
                 // rotationSpeed is in degrees per second. For example, 30 at a 0.02 step turns 0.6
                 // degrees per step.
-                var rotation = transform.rotation * Quaternion.AngleAxis(rotationSpeed * Time.fixedDeltaTime, rotationAxis);
+                var rotation = Quaternion.AngleAxis(rotationSpeed * Time.fixedDeltaTime, rotationAxis) * transform.rotation;
                 body.MoveRotation(rotation);
             }
             base.FixedUpdate();
