@@ -27,12 +27,12 @@ namespace Gardador.SBW {
 
             //ワールドスケールを掛ける
             var scale = animator.transform.lossyScale;
-            // The offset is scaled by world scale so it matches local space under a scaled parent.
+            // The offset is scaled by world scale once and applied in world space.
             var offset = Vector3.Scale( offsetPosition, scale );
 
             // Parented to the animator, so the object follows the character.
             instancedObject = Instantiate(prefab, animator.transform);
-            instancedObject.transform.localPosition = offset;
+            instancedObject.transform.position = animator.transform.position + animator.transform.rotation * offset;
         }
 
         public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
