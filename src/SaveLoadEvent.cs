@@ -189,7 +189,7 @@ namespace Gardador.SBW
 			jsonSaveData.gameJson = SavedataUtility.ToJson(saveDataSetter.GameSave);
 			var result = new GameSaveResult();
 			result.Success = true;
-			// The slot is captured now; changing SaveFileNumber during the write still affects the
+			// The slot is captured now; changing SaveFileNumber during the write does not affect the
 			// file name used.
 			result.FileNo = SaveFileNumber;
 
@@ -311,10 +311,12 @@ namespace Gardador.SBW
 				// Updates the cached slot summary from the data just written, so the slot list
 				// needs no reload.
 				JsonUtility.FromJsonOverwrite(summaryJson, FileInfos[result.FileNo].Summary);
+				FileInfos[result.FileNo].Exists = true;
+				FileInfos[result.FileNo].Broken = false;
 			}
 
-			// Cleared even when the write failed.
-			isDirtySystemSaveData = false;
+			// Cleared only when the write succeeded.
+			if (result.Success) isDirtySystemSaveData = false;
 			onSavedataSaved.OnNext(result);
 			var d = new SingleAssignmentDisposable();
 			// Saving stays true one extra second after the notice hides, blocking other operations
@@ -389,7 +391,7 @@ namespace Gardador.SBW
 				try
 				{
 					var writtenMemorySize = SaveLoadDetail.MakeSaveDataMemory(workMemory, jsonSaveData);
-					SavefileWriter.Write(SaveFileName, workMemory, writtenMemorySize);
+					SavefileWriter.Write(GetSaveFileName(result.FileNo), workMemory, writtenMemorySize);
 				}
 				catch (Exception e)
 				{
