@@ -21,14 +21,14 @@ namespace Gardador.SBW
 		}
 
 		/// <summary>
-		/// Stops the variation that was playing and drops the result, so a second end does nothing.
+		/// Stops the variation that was playing if stopOnEnd is set, and drops the result, so a second end does nothing.
 		/// </summary>
 		protected override void OnEnd()
 		{
 			if (playSoundResult != null)
 			{
 				var variation = playSoundResult.ActingVariation;
-				if (variation != null)
+				if (variation != null && stopOnEnd.value)
 				{
 					variation.Stop();
 				}
