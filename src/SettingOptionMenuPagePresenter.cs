@@ -143,6 +143,7 @@ namespace Gardador.SBW
                 .Where(_ => selectedContent.ItemType == SettingOptionItem.ItemType.Sound)
                 .Where(_ => IsEnableInput())
                 .Select(value => value.ReadValue<Vector2>())
+                .Where(axis => Mathf.Abs(axis.x) > 0.0F)
                 .TakeUntilDestroy(this)
                 .Subscribe(axis =>
                 {

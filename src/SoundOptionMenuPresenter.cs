@@ -136,6 +136,7 @@ namespace Gardador.SBW
             this.OnLongTapAsObservable(model.UIActions.LeftStick, this.pressSeconds).TakeUntilDestroy(this)
                 .Where(_ => selectedButtonType == buttonType)
                 .Select(value => value.ReadValue<Vector2>())
+                .Where(axis => Mathf.Abs(axis.x) > 0f)
                 .Subscribe(axis =>
                 {
                     // Reads the axis once, at the start of the held push, so the direction stays
