@@ -33,10 +33,11 @@ using UnityScreenNavigator.Runtime.Core.Page;
         {
             var unloadSceneName = worldMasterData.FindStageSelectMapKey(worldNumber - 1);
             // Returns early on an empty key, or while another load is running. In this model
-            // isLoadingScene is set but never cleared, so it allows at most one load.
+            // isLoadingScene is cleared when the load ends, so it allows one load at a time.
             if (unloadSceneName == string.Empty || isLoadingScene) { return; }
 
             isLoadingScene = true;
+            try {
 
             await screenService.Fade.FadeOutAsync(cancellationToken);
             screenService.Loading.ScreenSetter.SetWorld(worldNumber);
@@ -56,6 +57,7 @@ using UnityScreenNavigator.Runtime.Core.Page;
             await gameFlowService.LoadSceneAsync<IGameFlowScene>(unloadSceneName, LoadSceneMode.Additive);
             LoadingFaster.Disable();
             selectedStageModel.ShowStageSelectMapUI(false);
+            } finally { isLoadingScene = false; }
         }
 
         /// <summary>
