@@ -216,11 +216,10 @@ namespace Gardador.SBW
             for (int stage = 1; stage <= lastStage; stage++)
             {
                 StageSelectMapUnlockCondition unlockCondition = unlockConditionRepository.GetUnlockCondition(worldNumber, stage);
-                // Checks only that progress is in this world or later and its stage is at least
-                // this one, so progress in a later world still needs a stage number at least this
-                // high.
-                if (progress.World >= worldNumber
-                    && !(progress.Stage < stage)
+                // Progress in a later world reaches every stage here; progress in this world
+                // reaches stages up to its own stage number.
+                if ((progress.World > worldNumber
+                        || (progress.World == worldNumber && !(progress.Stage < stage)))
                     && !unlockCondition.IsUnlocked)
                 {
                     unlockCondition.SetIsUnlocked(true);

@@ -345,8 +345,16 @@ namespace Gardador.SBW.Tests
         }
 
         // With the given world reached, the pad joins the shown map and its Select opens the world map menu: its world buttons.
+        // Progress reaches a world only once every stage of the worlds before it is cleared.
         private IWorldMapButton[] OpenWorldMap(int reached)
         {
+            for (var world = 1; world < reached; world++)
+            {
+                for (var stage = 1; stage <= 3; stage++)
+                {
+                    project.Resolve<IStageConditionRepository>().GetCondition(world, stage).SetClearCount(1);
+                }
+            }
             project.Resolve<IGameProgressSetter>().SetProgress(reached, 1);
             Frames(300);
             ActorJobTests.Press(Gamepad.current.buttonSouth, 10);
