@@ -140,7 +140,10 @@ namespace Gardador.SBW
                 .Where(hit => hit.tag == "Player")
                 .Select(collider => collider.GetComponent<IStageSelectMapPlayer>())
                 .Where(player => player != null && player.IsLeader)
-                .DelayFrame(enterDelayFrame)
+                .SelectMany(player => Observable.Return(player)
+                    .DelayFrame(enterDelayFrame)
+                    .TakeUntil(this.OnTriggerExitAsObservable()
+                        .Where(hit => hit.GetComponent<IStageSelectMapPlayer>() == player)))
                 .TakeUntilDestroy(this)
                 .Subscribe(_ => Select());
             this.OnTriggerExitAsObservable()
