@@ -43,7 +43,7 @@ namespace Gardador.SBW
         /// </summary>
         public void DestroyEquipmentPreview()
         {
-            rawImage = null;
+            rawImage.texture = null;
             equipmentPreview.Destroy();
         }
     }
