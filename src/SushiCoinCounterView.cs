@@ -45,16 +45,16 @@ namespace Gardador.SBW {
 		/// </summary>
 		public void PlayCoinTextAnimation(int from, int to, float duration, Action<int> onUpdate = null,
 		                                  Action onComplete = null) {
-			// エフェクトを再生
-			coinTextAnimation.DORestart();
-			
 			// カウントアップアニメーションしているので、停止する前に完全停止させる
 			Utility.KillTween(ref tweener, true);
 			
+			// エフェクトを再生
+			coinTextAnimation.DORestart();
+			
 			var value = from;
-			// This tween is not stored in tweener, so StopCoinTextAnimation and OnDestroy cannot
+			// This tween is stored in tweener, so StopCoinTextAnimation and OnDestroy can
 			// reach it.
-			DOVirtual.Float(0, 1, duration, time => {
+			tweener = DOVirtual.Float(0, 1, duration, time => {
 						var newValue = LerpRoundToInt(from, to, time);
 						// Text and onUpdate fire only when the rounded value changes, not every
 						// frame.
