@@ -63,8 +63,8 @@ namespace Gardador.SBW
             // Targets fire only when the all-on result changes, not on the initial value or
             // repeated presses.
             isAllSwitchOn
-                .SkipLatestValueOnSubscribe()
                 .DistinctUntilChanged()
+                .Skip(1)
                 .Subscribe(value =>
                 {
                     foreach (var target in targets)
