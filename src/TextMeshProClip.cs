@@ -5,10 +5,11 @@ using UnityEngine.Timeline;
 namespace Gardador.SBW
 {
     /// <summary>
-    /// The behaviour field is not serialized, so its values are not saved with the asset.
+    /// The behaviour field is serialized, so its values are saved with the asset.
     /// </summary>
     public class TextMeshProClip : PlayableAsset, ITimelineClipAsset
     {
+        [SerializeField]
         TextMeshProBehaviour behaviour = new TextMeshProBehaviour();
 
         public TextMeshProBehaviour Behaviour { get{ return behaviour; } }
