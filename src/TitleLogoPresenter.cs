@@ -188,7 +188,7 @@ namespace Gardador.SBW
 
 			if (controllerTypeIsTransgression)
 			{
-				currentControllerTypeIndex = (currentControllerTypeIndex + 1) % controllerTypes.Count;
+				currentControllerTypeIndex = controllerTypes.Count > 0 ? (currentControllerTypeIndex + 1) % controllerTypes.Count : 0;
 				newControllerType = (InputGuideFormatter.ControllerType)(controllerTypes.Count > 0 ? controllerTypes[currentControllerTypeIndex] : 0);
 				// The first shown type gets an extra second: 5 seconds, then 4 for each later one.
 				displayCurrentControllerTypeTimer = TimeToNextControllerType + (hasSwitchedControllerType ? 0f : OffsetTimeToNextControllerType);
