@@ -68,6 +68,7 @@ namespace Gardador.SBW
 		public IReadOnlyList<IUIButtonSetter> CreateButtons(int buttonCount)
 		{
 			IReadOnlyList<IUIButtonSetter> buttons = verticalScrollView.CreateButtons(titleMenuButtonPrefab.Button, buttonCount);
+			this.buttons.Clear();
 
 			for (int i = 0; i < buttons.Count; ++i)
 			{
@@ -76,6 +77,7 @@ namespace Gardador.SBW
 				int j = i;
 				GameObject titleMenuButtonGameObject = buttons[j].GameObject;
 				TitleMenuButton titleMenuButton = titleMenuButtonGameObject.GetComponent<TitleMenuButton>();
+				this.buttons.Add(titleMenuButtonGameObject.GetComponent<ITitleMenuButtonSetter>());
 				verticalScrollView.SelectButtonIndex.Subscribe((selectIndex) =>
 				{
 					titleMenuButton.SetSelectionImageEnable(j == selectIndex);
