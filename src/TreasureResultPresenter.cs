@@ -103,8 +103,15 @@ namespace Gardador.SBW
                 await ShowItemIconAsync(token);
 
                 // Exit waits for transitions to end, because leaving mid-transition would clash
-                // with the navigator.
-                await UniTask.WaitWhile(() => !IsInteractable(), cancellationToken: token);
+                // with the navigator. A forced close ends the wait too, as its pop is a transition.
+                await UniTask.WaitWhile(() => !IsInteractable() && !forceCloseRequest, cancellationToken: token);
+
+                if (forceCloseRequest)
+                {
+                    model.InputActionMapSwitcher.Revert();
+                    resultEffectPlaying = false;
+                    return;
+                }
 
                 // The input map is restored before Exit so the next page gets the previous input.
                 model.InputActionMapSwitcher.Revert();
