@@ -27,9 +27,14 @@ namespace Gardador.SBW
         [Inject]
         private IVoiceLocalizeSettings       voiceLocalizeSettings;
 
+        // Switcher and step data this page was shown for; compared on pop to tell whether the model moved on.
+        private object shownSwitcher;
+        private object shownData;
+
         public override IEnumerator Initialize()
         {
             model.InputActionMapSwitcher.SwitchUI();
+            shownSwitcher = model.InputActionMapSwitcher;
             // Blocks until the string table is loaded so the message text can resolve its key
             // during Initialize.
             var handle = pageView.StringTable.GetTableAsync();
@@ -38,6 +43,7 @@ namespace Gardador.SBW
             // The cast yields null if the current step is not a Message step, and the lines below
             // then throw, so this page must only be pushed for Message data.
             var tutorialData = model.GetTutorialData() as MessageTutorialData;
+            shownData = tutorialData;
 
             // メッセージの設定
             pageView.UpdateText(tutorialData.MessageKey);
@@ -95,6 +101,13 @@ namespace Gardador.SBW
         /// </summary>
         public override void DidPopExit()
         {
+            // A different tutorial has taken over; its switcher and steps are not ours to touch.
+            if (!ReferenceEquals(shownSwitcher, model.InputActionMapSwitcher) ||
+                !ReferenceEquals(shownData, model.GetTutorialData()))
+            {
+                return;
+            }
+
             model.InputActionMapSwitcher.Revert();
             model.SubTutorialFinished();
         }

@@ -22,6 +22,10 @@ namespace Gardador.SBW
         [Inject]
         private ITutorialTipsDialogModel model;
 
+        // Switcher and step data this page was shown for; compared on pop to tell whether the model moved on.
+        private object shownSwitcher;
+        private object shownData;
+
         public override IEnumerator Initialize()
         {
             var tutorialModel = this.model.TutorialModel;
@@ -29,6 +33,7 @@ namespace Gardador.SBW
             // UI action map is switched here and reverted in DidPopExit, so every push must end in
             // a pop.
             tutorialModel.InputActionMapSwitcher.SwitchUI();
+            shownSwitcher = tutorialModel.InputActionMapSwitcher;
 
             if (!SingletonMonoBehaviour<PlayerInputHolder>.IsNullInstance)
             {
@@ -41,6 +46,7 @@ namespace Gardador.SBW
             // The cast yields null if the tutorial data is not TipsDialogTutorialData, and the
             // next line then throws.
             var tipsTutorialData = tutorialModel.GetTutorialData() as TipsDialogTutorialData;
+            shownData = tipsTutorialData;
 
             var dataList = this.model.TipsDialogDataList.FindTipsData(tipsTutorialData.DialogKey);
 
@@ -134,6 +140,13 @@ namespace Gardador.SBW
         public override void DidPopExit()
         {
             var tutorialModel = this.model.TutorialModel;
+
+            // A different tutorial has taken over; its switcher and steps are not ours to touch.
+            if (!ReferenceEquals(shownSwitcher, tutorialModel.InputActionMapSwitcher) ||
+                !ReferenceEquals(shownData, tutorialModel.GetTutorialData()))
+            {
+                return;
+            }
 
             // Revert runs after the pop animation finishes, pairing with SwitchUI in Initialize.
             tutorialModel.InputActionMapSwitcher.Revert();
