@@ -6,6 +6,7 @@ namespace Gardador.SBW
     /// <summary>
     /// 移動速度上昇フィールドアイテム
     /// </summary>
+    [System.Serializable]
     public class FieldItemMoveSpeedUp : FieldItemData
     {
         public float Time => time;

@@ -6,6 +6,7 @@ namespace Gardador.SBW
     /// <summary>
     /// ショットの威力上昇フィールドアイテム
     /// </summary>
+    [System.Serializable]
     public class FieldItemShotPowerUp : FieldItemData
     {
         public float Time => time;

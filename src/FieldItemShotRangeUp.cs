@@ -6,6 +6,7 @@ namespace Gardador.SBW
     /// <summary>
     /// ショットの射程上昇フィールドアイテム
     /// </summary>
+    [System.Serializable]
     public class FieldItemShotRangeUp : FieldItemData
     {
         public float Time => time;

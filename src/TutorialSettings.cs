@@ -123,6 +123,7 @@ namespace Gardador.SBW
 	/// <summary>
 	/// Note the Type for this class is Dialog, not TipsDialog.
 	/// </summary>
+	[Serializable]
 	public class TipsDialogTutorialData : TutorialData
 	{
 		[SerializeField] string dialogKey;
