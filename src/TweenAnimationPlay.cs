@@ -29,7 +29,7 @@ namespace Gardador.SBW
             tweenAnimationValue.DOPlay();
             // The callback is attached after DOPlay; completed is only set once the tween
             // finishes.
-            tweenAnimationValue.tween.OnComplete(() => { completed = true; });
+            tweenAnimationValue.tween.onComplete += () => { completed = true; };
         }
 
         protected override void OnExecute()
