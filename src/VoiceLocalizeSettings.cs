@@ -126,34 +126,40 @@ namespace Gardador.SBW
             }
 
             isLoading = true;
-            ReleaseAsset();
-            // A null or empty code falls back to the locale currently selected in Localization.
-            if (string.IsNullOrEmpty(localeCode))
+            try
             {
-                var locale = LocalizationSettings.SelectedLocale;
-                localeCode = locale.Identifier.Code;
-            }
+                ReleaseAsset();
+                // A null or empty code falls back to the locale currently selected in Localization.
+                if (string.IsNullOrEmpty(localeCode))
+                {
+                    var locale = LocalizationSettings.SelectedLocale;
+                    localeCode = locale.Identifier.Code;
+                }
 
-            // The table is loaded once and reused for later locale changes.
-            if (voiceLocaleTable == null)
+                // The table is loaded once and reused for later locale changes.
+                if (voiceLocaleTable == null)
+                {
+                    // テーブルを取得
+                    var tableOperationHandle = voiceLocaleTableReference.LoadAssetAsync();
+                    voiceLocaleTable = await tableOperationHandle.Task;
+                }
+
+                currentLocale = voiceLocaleTable.FindLocale(localeCode);
+                currentLocaleCode = currentLocale.LocaleCode;
+                // The code is overwritten with the code actually resolved, which may be the
+                // fallback's.
+                saveDataLocaleCode = currentLocaleCode;
+                var handle = currentLocale.VoiceReference.InstantiateAsync(voiceObjectRoot);
+
+                await handle;
+                currentGameObject = handle.Result;
+                talkVoiceRepository = currentGameObject.GetComponent<TalkVoiceRepository>();
+            }
+            finally
             {
-                // テーブルを取得
-                var tableOperationHandle = voiceLocaleTableReference.LoadAssetAsync();
-                voiceLocaleTable = await tableOperationHandle.Task;
+                // Cleared even when loading throws, so later loads can run.
+                isLoading = false;
             }
-
-            currentLocale = voiceLocaleTable.FindLocale(localeCode);
-            currentLocaleCode = currentLocale.LocaleCode;
-            // The code is overwritten with the code actually resolved, which may be the
-            // fallback's.
-            saveDataLocaleCode = currentLocaleCode;
-            var handle = currentLocale.VoiceReference.InstantiateAsync(voiceObjectRoot);
-
-            await handle;
-            currentGameObject = handle.Result;
-            talkVoiceRepository = currentGameObject.GetComponent<TalkVoiceRepository>();
-            // Stays true if the instantiation throws, which blocks all later loads.
-            isLoading = false;
         }
 
         public async void WaitLoading()
