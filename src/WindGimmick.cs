@@ -61,6 +61,8 @@ namespace Gardador.SBW
 
         private readonly ManuallySoundPlayer blastWindSoundPlayer = new ManuallySoundPlayer();
 
+        IDisposable blastWindLoopTimer;
+
         WindEffect[] windEffects;
         Condition condition;
         float timer;
@@ -120,6 +122,7 @@ namespace Gardador.SBW
                         condition = Condition.FinishedSignWind;
                         timer = 0;
 
+                        blastWindLoopTimer?.Dispose();
                         blastWindSoundPlayer.FadeOut();
 
                         ShowSignWind();
@@ -183,7 +186,7 @@ namespace Gardador.SBW
             MasterAudio.PlaySoundAndForget(blastWindStartSE);
 
             //開始音の後にループを鳴らす
-            Observable.Timer(TimeSpan.FromSeconds(1.786))
+            blastWindLoopTimer = Observable.Timer(TimeSpan.FromSeconds(1.786))
                 .TakeUntilDestroy(this)
                 .Subscribe(_ =>
                 {
