@@ -580,6 +580,42 @@ namespace Gardador.SBW.Tests
             Assert.Equal(2, slot.GetPlayerAbilityParameters().Hp);
         }
 
+        // An ability sold only in world 2's shop and placed in world 1's second stage is locked; selected in the slot's list,
+        // it tells where it is placed.
+        [Fact]
+        public void TheStatusMenuTellsWhereALockedShopAbilityIsPlacedWhenItIsSelected()
+        {
+            AbilityItemData Ability(ItemID id) => new AbilityItemData(id, new AbilityItemExcelRow { id = id.ToString(), abilityType = "PrinceOfSteel", parameters = "HP:1" });
+            var owned = Ability(ItemID.Ability_LifeUp_01);
+            var placed = Ability(ItemID.Ability_LifeUp_02);
+            var placement = new ItemPlacementData(placed.ID);
+            placement.SetPlacement(1, 2);
+            var (project, _) = MapCollection(() =>
+            {
+                Set(Asset<ItemListData>(), "items", new ItemData[] { owned, placed }, "abilityItems", new[] { owned, placed });
+                Set(Asset<ShopItemListData>(), "shopItems", new[] { new ShopItemUnlockData(placed.ID, 2) });
+                Set(Asset<ItemPlacementListData>(), "placementDatas", new[] { placement });
+                Set(Asset<ItemConditionSettings>(), "defaultObtainedItems", new[] { owned.ID });
+            });
+            StatusPages(StatusTopButtonType.Ability);
+
+            // The pad joins the map; its player's Status opens the menu, whose Ability button opens the slots; the first slot's list.
+            Press(Pad.buttonSouth);
+            Frames(10);
+            Wiring.RunUntil(() => !project.Resolve<ISaveLoadEventSetter>().Busying);
+            Press(Pad.buttonNorth);
+            Frames(5);
+            Press(Pad.buttonSouth);
+            Frames(5);
+            Press(Pad.buttonSouth);
+            Frames(5);
+            Press(Pad.dpad.right);
+            Frames(2);
+
+            var description = (LocalizedString)typeof(LocalizeString).GetField("stringReference", Fields).GetValue(Object.FindObjectOfType<AbilityListMenuPageView>().GetComponent<LocalizeString>());
+            Assert.Equal("Ability_GetStage_Description", description.TableEntryReference.Key);
+        }
+
         // J25 with two map players: the first opens the status menu and, on its costume page, puts on his costume, then on the head
         // tab his hat, which takes the costume off; both players then leave for the ready page, which closes the menu and saves.
         [Fact]
