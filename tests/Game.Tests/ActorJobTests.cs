@@ -376,6 +376,21 @@ namespace Gardador.SBW.Tests
             Assert.False(enemy.gameObject.activeSelf);
         }
 
+        // A solo game's wave enemy whose prefab also holds a health for two players (its multiplayer list starts at two) spawns
+        // with its own 2 HP.
+        [Fact]
+        public void ASoloGamesWaveEnemySpawnsWithItsOwnHealthNotTheTwoPlayerOne()
+        {
+            var prefab = EnemyPrefab();
+            Serialized.Set(prefab.GetComponent<EnemyHealth>(), "multiPlayHealths", new[] { 4f });
+            WaveEnemy(stageList, prefab, 9f);
+            Play(DifficultyType.Normal, _ => { });
+            Wiring.RunUntil(() => UnityEngine.Object.FindObjectOfType<EnemyBehaviour>() != null, 120);
+            var health = UnityEngine.Object.FindObjectOfType<EnemyHealth>();
+            Assert.Single(stage.Resolve<IPlayerList>().Players);
+            Assert.Equal(2f, health.Hp.Value);
+        }
+
         // A snowball prefab as SnowBallSpawner spawns it: its body and solid sphere, the parts a roll and a hit use, and the
         // hit trigger on a child.
         internal static SnowBall SnowBallPrefab()
