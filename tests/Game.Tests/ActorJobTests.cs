@@ -391,6 +391,27 @@ namespace Gardador.SBW.Tests
             Assert.Equal(2f, health.Hp.Value);
         }
 
+        // An enemy whose prefab holds no detected tree notices the pad's player when he walks within its reach and, having no tree
+        // to play for him, goes back to its idle tree.
+        [Fact]
+        public void AnEnemyWithoutADetectedTreeGoesBackToItsIdleTreeAfterNoticingThePlayer()
+        {
+            var prefab = EnemyPrefab();
+            Serialized.Set(prefab.GetComponent<EnemyBehaviour>(), "detectedBehavior", new BehaviourTreeInstantiator());
+            WaveEnemy(stageList, prefab, 9f);
+            Play(DifficultyType.Normal, _ => { });
+            Wiring.RunUntil(() => UnityEngine.Object.FindObjectOfType<EnemyBehaviour>() != null, 120);
+            var enemy = UnityEngine.Object.FindObjectOfType<EnemyBehaviour>();
+            var idle = enemy.GetComponentsInChildren<BehaviourTree>(true).Single(tree => tree.name == "IdleTree(Clone)");
+            Wiring.RunUntil(() => idle.playState == Arbor.PlayState.Playing, 60);
+
+            Gamepad.current.leftStick.StandInSet(new Vector2(0f, 1f));
+            Wiring.RunUntil(() => enemy.GetComponent<IDetectedPlayer>().DetectedPlayer != null, 180);
+            Gamepad.current.leftStick.StandInSet(Vector2.zero);
+            Assert.NotEqual(Arbor.PlayState.Playing, idle.playState);
+            Wiring.RunUntil(() => idle.playState == Arbor.PlayState.Playing, 30);
+        }
+
         // A snowball prefab as SnowBallSpawner spawns it: its body and solid sphere, the parts a roll and a hit use, and the
         // hit trigger on a child.
         internal static SnowBall SnowBallPrefab()
