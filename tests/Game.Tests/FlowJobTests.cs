@@ -426,6 +426,26 @@ namespace Gardador.SBW.Tests
             Assert.Equal((2, (2, 1)), (Saves.SaveFileNumber, Cleared));
         }
 
+        [Fact]
+        public void ASlotSubmittedWhileTheSavesAreBusyIsRefusedAndALaterSubmitLoadsTheTitleOnce()
+        {
+            FileSelect();
+            var titles = 0;
+            UnityEngine.Events.UnityAction<Scene, LoadSceneMode> title = (scene, _) => titles += scene.name == "Title" ? 1 : 0;
+            SceneManager.sceneLoaded += title;
+
+            Assert.True(Saves.LoadSummaries());
+            Submit(Files[2].Button);
+            Assert.Equal(0, Saves.SaveFileNumber);
+            RunUntil(() => !Saves.Busying);
+            Submit(Files[2].Button);
+            RunUntil(() => Active == "StageSelectMap_w2" && Loaded("Title"));
+            Frames(60);
+            SceneManager.sceneLoaded -= title;
+
+            Assert.Equal(1, titles);
+        }
+
         [Theory]
         [InlineData(0, 0, 0, 2, 1)]
         [InlineData(1, 1, 1, 3, 0)]
