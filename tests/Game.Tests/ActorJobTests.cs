@@ -316,6 +316,23 @@ namespace Gardador.SBW.Tests
             Assert.IsType<IceBulletDamage>(defeat.Damage);
         }
 
+        // An enemy killed at once, as a stopping spawn point kills what it spawned, tells its gadgets that it is dead, though its
+        // prefab sets no instant death effect.
+        [Fact]
+        public void AnEnemyKilledAtOnceTellsItsGadgetsItIsDead()
+        {
+            Play(DifficultyType.Normal, scene => EnemyIn(scene, new Vector3(0f, 0.5f, 6f)));
+            var enemy = UnityEngine.Object.FindObjectOfType<EnemyBehaviour>(true);
+            var deadStatus = Field<EnemyStatusId>(enemy.GetComponent<EnemyPresenter>(), "deadStatusId");
+            var told = false;
+            enemy.GetComponent<GameObjectContext>().Container.Resolve<IEnemyStatusObserver>().FindOrCreate(deadStatus).Where(dead => dead).Subscribe(_ => told = true);
+
+            enemy.Dead.DieImmediately();
+            Frames(2);
+
+            Assert.True(told);
+        }
+
         // A debug scene's locomotor tester beside an enemy: its drawn Start Freeze button freezes the enemy's locomotor, which its first
         // label shows; Stop Freeze frees it.
         [Fact]
