@@ -344,6 +344,27 @@ namespace Gardador.SBW.Tests
             Assert.Empty(saves);
         }
 
+        [Fact]
+        public void OnAReturnToAPassedWorldsMapEveryStageIsUnlockedWithItsClearLookAndTheLastPlayedOneSelected()
+        {
+            // World 1 passed: its stages cleared and progress at 2-1; stage 1-2 played last.
+            for (var stage = 1; stage <= 3; stage++)
+            {
+                project.Resolve<IStageConditionRepository>().GetCondition(1, stage).SetClearCount(1);
+            }
+            project.Resolve<IGameProgressSetter>().SetProgress(2, 1);
+            project.Resolve<ISaveDataHolder>().GameSave.SetLastClearedStage(1, 3);
+            project.Resolve<ISaveDataHolder>().GameSave.SetLastPlayedStage(1, 2);
+
+            var (panels, state, _) = ShowMap(false);
+            Frames(10);
+            Assert.Equal(StageSelectMapState.Playing, state.Current.Value);
+            Assert.Equal(new[] { "Clear", "Clear", "Clear" }, panels.Select(Look));
+            var unlocks = project.Resolve<IStageSelectMapUnlockConditionRepository>();
+            Assert.True(unlocks.GetUnlockCondition(1, 2).IsUnlocked && unlocks.GetUnlockCondition(1, 3).IsUnlocked);
+            Assert.Equal(new[] { false, true, false }, panels.Select(panel => panel.IsSelected));
+        }
+
         // With the given world reached, the pad joins the shown map and its Select opens the world map menu: its world buttons.
         // Progress reaches a world only once every stage of the worlds before it is cleared.
         private IWorldMapButton[] OpenWorldMap(int reached)
