@@ -119,6 +119,28 @@ namespace Gardador.SBW.Tests
             Assert.Equal((world, stage, playedWorld > 0), (selected.World, selected.Stage, selected.IsForciblyShowWorldName));
         }
 
+        // With no keyboard the pad is the only device: once it claims itself on the logo no unclaimed type is left to show, and the
+        // logo's prompt logs no exception.
+        [Fact]
+        public void OnAPadOnlyMachineThePadsSubmitOnTheLogoOpensTheMenuWithoutAnException()
+        {
+            InputSystem.RemoveDevice(Keyboard.current);
+            Project(StageList(1)).Resolve<ISaveLoadEventSetter>().Initialize();
+            Title();
+            var log = new System.IO.StringWriter();
+            var error = Console.Error;
+            Console.SetError(log);
+            try
+            {
+                Assert.NotEmpty(TitleMenu());
+            }
+            finally
+            {
+                Console.SetError(error);
+            }
+            Assert.DoesNotContain("Exception", log.ToString());
+        }
+
         // A demo scene: a DemoMovie playing a timeline that holds at its end, its skip gauge pages, TimelineSkipper and EventInstaller.
         private void Movie(string scene, float seconds)
         {
