@@ -120,6 +120,26 @@ namespace Gardador.SBW.Tests
             Assert.Equal(3.5f, bullets[0].transform.position.z, 2);
         }
 
+        // A walk into a field wall ends against it: the wall's face at x 2.5, less the capsule's radius, and no further however long
+        // the stick is held.
+        [Fact]
+        public void APlayerWalkingIntoAFieldWallStopsAgainstIt()
+        {
+            Play(DifficultyType.Normal, scene =>
+            {
+                var wall = InScene(scene, new GameObject("Wall")).AddComponent<BoxCollider>();
+                wall.size = new Vector3(1f, 10f, 10f);
+                wall.transform.position = new Vector3(3f, 0f, 0f);
+                wall.gameObject.layer = LayerMask.NameToLayer("FieldWall");
+            });
+            Frames(30);
+
+            Gamepad.current.leftStick.StandInSet(Vector2.right);
+            Frames(90);
+            Gamepad.current.leftStick.StandInSet(Vector2.zero);
+            Assert.InRange(player.Position.x, 1.99f, 2f);
+        }
+
         // J13: a jump from the floor under the player.
         [Fact]
         public void AJumpPressOnTheFloorLiftsThePlayerOffItAndHeLandsBackOnIt()
