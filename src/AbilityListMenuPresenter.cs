@@ -241,6 +241,7 @@ namespace Gardador.SBW
             
             // ダイアログ表示時にボタンを押せないようにする
             var prevEnable = button.Button.IsEnable;
+            var disabledByModal = false;
             statusModalContainer
                 .ObserveEveryValueChanged(x=>x.Modals.Count)
                 .Where(_=>this.gameObject.activeInHierarchy)
@@ -249,12 +250,19 @@ namespace Gardador.SBW
                 {
                     if (count > 0)
                     {
-                        prevEnable = button.Button.IsEnable;
+                        // Saved only when the first dialog opens, not again when a second one
+                        // opens over it.
+                        if (!disabledByModal)
+                        {
+                            prevEnable = button.Button.IsEnable;
+                            disabledByModal = true;
+                        }
                         button.Button.SetEnable(false);
                     }
                     else
                     {
                         button.Button.SetEnable(prevEnable);
+                        disabledByModal = false;
                     }
                 })
                 .AddTo(buttonsDisposables);
@@ -383,9 +391,8 @@ namespace Gardador.SBW
                 nameEntryKey = AbilityLockNameEntryKey;
                 if (statusModel.ShopItemRepository.TryGetUnlockCondition(itemID, out var unlockCondition))
                 {
-                    // A placement item overrides the world-clear description, and the key "0" is
-                    // added only once because the first branch's dictionary entry would otherwise
-                    // clash on Add.
+                    // A placement item overrides the world-clear description, and its world
+                    // replaces the key "0" set here.
                     descriptionEntryKey = AbilityWorldClearUnlockEntryKey;
                     localVariables.Add("0", unlockCondition.UnlockClearWorld);
                 }
@@ -393,7 +400,7 @@ namespace Gardador.SBW
                 {
                     descriptionEntryKey = AbilityGetStageEntryKey;
                     var placementData = statusModel.ItemPlacementResolver.GetPlacementData(itemID);
-                    localVariables.Add("0", placementData.World);
+                    localVariables["0"] = placementData.World;
                     localVariables.Add("1", placementData.Stage);
                 }
             }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace Gardador.SBW
@@ -5,6 +6,7 @@ namespace Gardador.SBW
     /// <summary>
     /// 移動速度上昇フィールドアイテム
     /// </summary>
+    [System.Serializable]
     public class FieldItemMoveSpeedUp : FieldItemData
     {
         public float Time => time;
@@ -31,7 +33,7 @@ namespace Gardador.SBW
                     case "Time":
                         // A value that fails to parse leaves the field at 0, because TryParse
                         // writes 0 on failure. It is not left unset.
-                        if (!float.TryParse(value, out this.time))
+                        if (!float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.time))
                         {
                             continue;
                         }
@@ -39,7 +41,7 @@ namespace Gardador.SBW
                     // Keys must match exactly and are case-sensitive; a missing key leaves the
                     // value at 0.
                     case "MoveSpeedMultiplier":
-                        if (!float.TryParse(value, out this.moveSpeedMultiplier))
+                        if (!float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.moveSpeedMultiplier))
                         {
                             continue;
                         }

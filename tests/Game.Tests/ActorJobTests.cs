@@ -120,6 +120,26 @@ namespace Gardador.SBW.Tests
             Assert.Equal(3.5f, bullets[0].transform.position.z, 2);
         }
 
+        // A walk into a field wall ends against it: the wall's face at x 2.5, less the capsule's radius, and no further however long
+        // the stick is held.
+        [Fact]
+        public void APlayerWalkingIntoAFieldWallStopsAgainstIt()
+        {
+            Play(DifficultyType.Normal, scene =>
+            {
+                var wall = InScene(scene, new GameObject("Wall")).AddComponent<BoxCollider>();
+                wall.size = new Vector3(1f, 10f, 10f);
+                wall.transform.position = new Vector3(3f, 0f, 0f);
+                wall.gameObject.layer = LayerMask.NameToLayer("FieldWall");
+            });
+            Frames(30);
+
+            Gamepad.current.leftStick.StandInSet(Vector2.right);
+            Frames(90);
+            Gamepad.current.leftStick.StandInSet(Vector2.zero);
+            Assert.InRange(player.Position.x, 1.99f, 2f);
+        }
+
         // J13: a jump from the floor under the player.
         [Fact]
         public void AJumpPressOnTheFloorLiftsThePlayerOffItAndHeLandsBackOnIt()
@@ -316,6 +336,23 @@ namespace Gardador.SBW.Tests
             Assert.IsType<IceBulletDamage>(defeat.Damage);
         }
 
+        // An enemy killed at once, as a stopping spawn point kills what it spawned, tells its gadgets that it is dead, though its
+        // prefab sets no instant death effect.
+        [Fact]
+        public void AnEnemyKilledAtOnceTellsItsGadgetsItIsDead()
+        {
+            Play(DifficultyType.Normal, scene => EnemyIn(scene, new Vector3(0f, 0.5f, 6f)));
+            var enemy = UnityEngine.Object.FindObjectOfType<EnemyBehaviour>(true);
+            var deadStatus = Field<EnemyStatusId>(enemy.GetComponent<EnemyPresenter>(), "deadStatusId");
+            var told = false;
+            enemy.GetComponent<GameObjectContext>().Container.Resolve<IEnemyStatusObserver>().FindOrCreate(deadStatus).Where(dead => dead).Subscribe(_ => told = true);
+
+            enemy.Dead.DieImmediately();
+            Frames(2);
+
+            Assert.True(told);
+        }
+
         // A debug scene's locomotor tester beside an enemy: its drawn Start Freeze button freezes the enemy's locomotor, which its first
         // label shows; Stop Freeze frees it.
         [Fact]
@@ -374,6 +411,42 @@ namespace Gardador.SBW.Tests
             Wiring.RunUntil(() => enemy.StandbyOnAssignedPool, 60);
             Assert.Equal(Arbor.PlayState.Stopping, Tree("DeadTree").playState);
             Assert.False(enemy.gameObject.activeSelf);
+        }
+
+        // A solo game's wave enemy whose prefab also holds a health for two players (its multiplayer list starts at two) spawns
+        // with its own 2 HP.
+        [Fact]
+        public void ASoloGamesWaveEnemySpawnsWithItsOwnHealthNotTheTwoPlayerOne()
+        {
+            var prefab = EnemyPrefab();
+            Serialized.Set(prefab.GetComponent<EnemyHealth>(), "multiPlayHealths", new[] { 4f });
+            WaveEnemy(stageList, prefab, 9f);
+            Play(DifficultyType.Normal, _ => { });
+            Wiring.RunUntil(() => UnityEngine.Object.FindObjectOfType<EnemyBehaviour>() != null, 120);
+            var health = UnityEngine.Object.FindObjectOfType<EnemyHealth>();
+            Assert.Single(stage.Resolve<IPlayerList>().Players);
+            Assert.Equal(2f, health.Hp.Value);
+        }
+
+        // An enemy whose prefab holds no detected tree notices the pad's player when he walks within its reach and, having no tree
+        // to play for him, goes back to its idle tree.
+        [Fact]
+        public void AnEnemyWithoutADetectedTreeGoesBackToItsIdleTreeAfterNoticingThePlayer()
+        {
+            var prefab = EnemyPrefab();
+            Serialized.Set(prefab.GetComponent<EnemyBehaviour>(), "detectedBehavior", new BehaviourTreeInstantiator());
+            WaveEnemy(stageList, prefab, 9f);
+            Play(DifficultyType.Normal, _ => { });
+            Wiring.RunUntil(() => UnityEngine.Object.FindObjectOfType<EnemyBehaviour>() != null, 120);
+            var enemy = UnityEngine.Object.FindObjectOfType<EnemyBehaviour>();
+            var idle = enemy.GetComponentsInChildren<BehaviourTree>(true).Single(tree => tree.name == "IdleTree(Clone)");
+            Wiring.RunUntil(() => idle.playState == Arbor.PlayState.Playing, 60);
+
+            Gamepad.current.leftStick.StandInSet(new Vector2(0f, 1f));
+            Wiring.RunUntil(() => enemy.GetComponent<IDetectedPlayer>().DetectedPlayer != null, 180);
+            Gamepad.current.leftStick.StandInSet(Vector2.zero);
+            Assert.NotEqual(Arbor.PlayState.Playing, idle.playState);
+            Wiring.RunUntil(() => idle.playState == Arbor.PlayState.Playing, 30);
         }
 
         // A snowball prefab as SnowBallSpawner spawns it: its body and solid sphere, the parts a roll and a hit use, and the
