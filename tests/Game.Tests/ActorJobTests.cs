@@ -19,8 +19,8 @@ using Zenject;
 namespace Gardador.SBW.Tests
 {
     /// <summary>
-    /// J13 (the ice shot, the jump and the aimed upper kick, from the Gaming map's presses) and J14 (a wave-spawned enemy's behaviour
-    /// trees, an enemy frozen by ice bullet hits and defeated, a frozen obstacle's snowball kicked into an enemy), by the player a
+    /// The ice shot, the jump and the aimed upper kick (from the Gaming map's presses), and a wave-spawned enemy's behaviour
+    /// trees, an enemy frozen by ice bullet hits and defeated, a frozen obstacle's snowball kicked into an enemy, by the player a
     /// started stage makes from its prefab.
     /// </summary>
     public class ActorJobTests : SceneTest
@@ -140,7 +140,7 @@ namespace Gardador.SBW.Tests
             Assert.InRange(player.Position.x, 1.99f, 2f);
         }
 
-        // J13: a jump from the floor under the player.
+        // A jump from the floor under the player.
         [Fact]
         public void AJumpPressOnTheFloorLiftsThePlayerOffItAndHeLandsBackOnIt()
         {
@@ -376,7 +376,7 @@ namespace Gardador.SBW.Tests
             Assert.StartsWith("Freezing False ", Imgui.Labels[0]);
         }
 
-        // J14: an enemy spawned by its wave lands and leaves its spawn tree for its idle tree; when the pad's player walks within its
+        // An enemy spawned by its wave lands and leaves its spawn tree for its idle tree; when the pad's player walks within its
         // reach it discovers him and its detected tree follows him; his two shots defeat it, its dead tree ends and it is back in its pool.
         [Fact]
         public void AWaveSpawnedEnemyIdlesNoticesThePlayerFollowsHimAndAfterItsDefeatGoesBackToItsPool()
@@ -500,7 +500,7 @@ namespace Gardador.SBW.Tests
             return obstacle;
         }
 
-        // J14: an obstacle frozen by the player's shot becomes a snowball around it; kicked, the ball rolls along the floor into an
+        // An obstacle frozen by the player's shot becomes a snowball around it; kicked, the ball rolls along the floor into an
         // enemy and defeats it, a combo hit that the combo counter shows.
         [Fact]
         public void AShotFreezesAnObstacleIntoASnowBallThatRollsWhenKickedAndDefeatsTheEnemyItHits()
@@ -531,7 +531,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal("1", UnityEngine.Object.FindObjectOfType<HitComboPageView>().GetComponentInChildren<TMPro.TextMeshProUGUI>()?.text);
         }
 
-        // J13: with the left trigger held he aims at the frozen obstacle's ball in his reach; his kick then launches it up and
+        // With the left trigger held he aims at the frozen obstacle's ball in his reach; his kick then launches it up and
         // away toward the aimed point, through whatever it passes.
         [Fact]
         public void AnUpperKickAtTheAimedBallLaunchesItUpTowardTheAimedPoint()

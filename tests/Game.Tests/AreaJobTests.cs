@@ -31,7 +31,7 @@ namespace Gardador.SBW.Tests
             return PlayStage(project, StageList(1), PlayerPrefab ?? ActorJobTests.Nick(), false, holds, assets);
         }
 
-        // J16: the area's item spawn point spawns its item as the area starts; FieldItemFactory makes it from the prefab found at
+        // The area's item spawn point spawns its item as the area starts; FieldItemFactory makes it from the prefab found at
         // its address, in the current area.
         [Fact]
         public void AnAreasItemSpawnPointSpawnsItsItemFromThePrefabAtItsAddressInTheArea()
@@ -55,7 +55,7 @@ namespace Gardador.SBW.Tests
             Assert.False(item.IsGot.Value);
         }
 
-        // J19: area 1's tutorial trigger announces the kick tutorial once the area is playable; the leader's trigger opens it (its
+        // Area 1's tutorial trigger announces the kick tutorial once the area is playable; the leader's trigger opens it (its
         // message pauses the stage till Submit) and records it; its key guide waits for the player's kick, made at a block in reach;
         // its end logs no exception.
         [Fact]

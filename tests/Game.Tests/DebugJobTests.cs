@@ -19,7 +19,7 @@ using Zenject;
 namespace Gardador.SBW.Tests
 {
     /// <summary>
-    /// Debug tools (J32) in a debug build (the engine stand-in's answer): the debug panel that the debug object's toggle opens, and
+    /// Debug tools in a debug build (the engine stand-in's answer): the debug panel that the debug object's toggle opens, and
     /// its options as the panel calls them.
     /// </summary>
     public class DebugJobTests : SceneTest
@@ -55,7 +55,7 @@ namespace Gardador.SBW.Tests
             return (SROptions)Assert.Single(SRServiceManager.GetService<InternalOptionsRegistry>().Containers);
         }
 
-        // J32: in a stage, whose StageCommon holds the debug object with IngameDebugCommand, the panel's Score and Stage options add
+        // In a stage, whose StageCommon holds the debug object with IngameDebugCommand, the panel's Score and Stage options add
         // the set score to player 1 and force the clear, which the stage records with that score; F1 again closes the panel.
         [Fact]
         public void TheToggleKeyOpensTheDebugPanelWhoseScoreAndClearOptionsScoreAndClearTheStage()
@@ -82,7 +82,7 @@ namespace Gardador.SBW.Tests
             Assert.False(SRDebug.Instance.IsDebugPanelVisible);
         }
 
-        // J32: outside a stage (a scene holding the debug object alone), the panel's Progress options clear and unlock on the map
+        // Outside a stage (a scene holding the debug object alone), the panel's Progress options clear and unlock on the map
         // every stage up to the set one, make it the game's progress and save the game.
         [Fact]
         public void TheProgressOptionsClearAndUnlockTheStagesUpToTheSetOneAndSaveIt()
@@ -104,7 +104,7 @@ namespace Gardador.SBW.Tests
             Assert.True(File.Exists(Path.Combine(DataPath, "Save", "save00.dat")));
         }
 
-        // J32: the standalone stage scene, opened directly after the project context, holds StageCommon's objects and installers with
+        // The standalone stage scene, opened directly after the project context, holds StageCommon's objects and installers with
         // StandaloneStageTestEnvironment in place of the production one: its settings bind stage 1-1's table and area 1's prefab, and
         // it sets an ability. The stage starts there: player one is made (no pad was claimed) with the ability in slot 0, the progress is the stage
         // list's last stage, and area 1 is made from its prefab under the environment and becomes playable.
@@ -130,7 +130,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal(stage.Resolve<SceneContext>().transform, ((AreaObject)current).transform.parent);
         }
 
-        // J32: the standalone area scene, opened directly after the project context, holds StageCommon's objects and installers with
+        // The standalone area scene, opened directly after the project context, holds StageCommon's objects and installers with
         // StandaloneAreaTestEnvironment in place of the production one (its loader loads no scene), the snowball spawner that enemies
         // use, and the area itself: its root with its AreaObject parts and a standalone enemy spawn point holding the enemy prefab, woken
         // after its SceneContext has injected them, and a floor. The stage plays that area: player one is made, the progress is the stage
@@ -172,7 +172,7 @@ namespace Gardador.SBW.Tests
             Assert.InRange(new Vector2(enemy.transform.position.x, enemy.transform.position.z - 6f).magnitude, 0f, 0.75f);
         }
 
-        // J32: the scenario-cut viewer scene as its file holds it: its SceneContext with ScenarioCutSignalInstaller, the cut table (cut 1 of
+        // The scenario-cut viewer scene as its file holds it: its SceneContext with ScenarioCutSignalInstaller, the cut table (cut 1 of
         // two lines, listed out of order, and cut 3 of one), the selector and the player with its hidden text, the two bound by ZenjectBinding.
         // Once the table has loaded the selector draws its cut numbers and no other; cut 1 shows its first line's speaker, voice and text,
         // plays that voice and hides the selector's buttons; Next shows line 2, the first voice stopped; Next again ends the cut.

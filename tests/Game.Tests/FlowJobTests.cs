@@ -206,7 +206,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal((1, 1), (selected.World, selected.Stage));
         }
 
-        // ---- J2: warning screens and logo splash ----
+        // ---- Warning screens and logo splash ----
 
         private static GameObject LogoSplash()
         {
@@ -285,7 +285,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal("StageSelectMap_w3", Active);
         }
 
-        // J33: the boot goes on past the save load (the saved voice locale en) to the GameBase scene, whose MasterAudioLoader loads the MasterAudio scene.
+        // The boot goes on past the save load (the saved voice locale en) to the GameBase scene, whose MasterAudioLoader loads the MasterAudio scene.
         [Fact]
         public void TheSavedVoiceLocaleIsLoadedOnceTheMasterAudioSceneIsLoadedBeforeTheTitle()
         {
@@ -301,7 +301,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal("en_kick", Project.Resolve<IVoiceLocalizeSettings>().FindTakeVoice("Tutorial_Kick"));
         }
 
-        // ---- J3: first-launch difficulty choice ----
+        // ---- First-launch difficulty choice ----
 
         private static void FirstDifficulty()
         {
@@ -341,7 +341,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal(claims, PcPlayerInputAssigner.TryGetDeviceForSlot(0).devices.Contains(Keyboard.current));
         }
 
-        // ---- J5: difficulty from the title; J6: file select ----
+        // ---- Difficulty from the title; file select ----
 
         // The title scene (SequenceJobTests.Title) on the host's start, with the file-select keys and the given pages.
         private static void Title(params GameObject[] prefabs)

@@ -537,7 +537,7 @@ namespace Gardador.SBW.Tests
             return page;
         }
 
-        // J25: the pad's map player opens the status menu with its Status press, goes to his first ability slot's list and buys
+        // The pad's map player opens the status menu with its Status press, goes to his first ability slot's list and buys
         // the shop's ability there with coins: Yes on the unlock dialog shows the reveal page, then the coins are paid, the item
         // is owned and saved; its Submit then sets it in the slot.
         [Fact]
@@ -616,7 +616,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal("Ability_GetStage_Description", description.TableEntryReference.Key);
         }
 
-        // J25 with two map players: the first opens the status menu and, on its costume page, puts on his costume, then on the head
+        // With two map players: the first opens the status menu and, on its costume page, puts on his costume, then on the head
         // tab his hat, which takes the costume off; both players then leave for the ready page, which closes the menu and saves.
         [Fact]
         public void TwoMapPlayersStatusMenuPutsOnACostumeThenAHatInsteadAndClosesAndSavesWhenBothAreReady()

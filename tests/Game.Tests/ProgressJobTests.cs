@@ -13,8 +13,8 @@ using Zenject;
 namespace Gardador.SBW.Tests
 {
     /// <summary>
-    /// Missions (J17) and a clear's progress (J22) on a stage started as the game starts it, driven by the pad's player; the
-    /// progress rules (J22) on the project context the host makes; the shop and slot rules (J25) through the program's classes
+    /// Missions and a clear's progress on a stage started as the game starts it, driven by the pad's player; the
+    /// progress rules on the project context the host makes; the shop and slot rules through the program's classes
     /// bound as its installers bind them.
     /// </summary>
     public class ProgressJobTests : SceneTest
@@ -159,7 +159,7 @@ namespace Gardador.SBW.Tests
             }
         }
 
-        // J17: the area's mission to defeat every enemy, shown in the mission view, succeeds when the player shoots the enemy ahead dead.
+        // The area's mission to defeat every enemy, shown in the mission view, succeeds when the player shoots the enemy ahead dead.
         [Fact]
         public void AnAreaMissionToDefeatAllEnemiesSucceedsWhenThePlayerShootsTheEnemyDead()
         {
@@ -181,7 +181,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal(new[] { "DefeatAll" }, finished);
         }
 
-        // J17: the area's check point spawns with its mission's wave; the player walks onto it.
+        // The area's check point spawns with its mission's wave; the player walks onto it.
         [Fact]
         public void AReachCheckPointMissionSpawnsItsWavesCheckPointAndSucceedsWhenThePlayerWalksOntoIt()
         {
@@ -210,7 +210,7 @@ namespace Gardador.SBW.Tests
             Assert.True(checkPoint == null);
         }
 
-        // J17: an enemy's hit on the player fails the no-damage mission at once; the timed one fails when its second runs out.
+        // An enemy's hit on the player fails the no-damage mission at once; the timed one fails when its second runs out.
         [Fact]
         public void ANoDamageMissionFailsOnAnEnemysHitInPlayAndATimedMissionWhenItsTimeRunsOut()
         {
@@ -229,7 +229,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal(new[] { "NoDamage", "Timed" }, finished);
         }
 
-        // J22: the boss area's only enemy shot dead clears stage 1-1; the result opens stage 1-2.
+        // The boss area's only enemy shot dead clears stage 1-1; the result opens stage 1-2.
         [Fact]
         public void AClearOfTheProgressStageOpensTheNextStage()
         {

@@ -14,7 +14,7 @@ using Zenject;
 namespace Gardador.SBW.Tests
 {
     /// <summary>
-    /// Score and combo (J15), the stage record kept at clear (J21) and a continue (J29) on a stage started as the game starts it,
+    /// Score and combo, the stage record kept at clear and a continue on a stage started as the game starts it,
     /// driven by the pad's player; the score formula and the continue cost as rules.
     /// </summary>
     public class ScoreJobTests : SceneTest
@@ -52,7 +52,7 @@ namespace Gardador.SBW.Tests
             }
         }
 
-        // J15: an enemy shot dead scores for the player who shot it, a prize he walks onto adds its score, each shows its pop-up,
+        // An enemy shot dead scores for the player who shot it, a prize he walks onto adds its score, each shows its pop-up,
         // and the shown total counts up to the stage's total, which the score HUD shows.
         [Fact]
         public void AShotDefeatAndAPrizeWalkedOntoScoreForThePlayerWithTheirPopUpsAndTheShownTotalCountsUp()
@@ -85,7 +85,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal("150", Object.FindObjectOfType<ScorePageView>().GetComponent<TMPro.TextMeshProUGUI>().text);
         }
 
-        // J15's rule: a defeat scores its enemy's own score, the base per combo hit and, for a ball, the enemy's score times its
+        // The scoring rule: a defeat scores its enemy's own score, the base per combo hit and, for a ball, the enemy's score times its
         // kicks after the first times ten, up to the maximum; neither a player's score nor the total goes past it.
         [Fact]
         public void ADefeatScoresItsEnemyTheComboAndTheBallsExtraKicksUpToTheMaximumAndNoScoreGoesPastIt()
@@ -111,7 +111,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal((StageScore.ScoreMax, 50, StageScore.ScoreMax), (score.GetScore(0), score.GetScore(1), score.TotalScore.Value));
         }
 
-        // J21: the boss area's only enemy shot dead clears the stage; the result keeps the score as the high score unless an earlier
+        // The boss area's only enemy shot dead clears the stage; the result keeps the score as the high score unless an earlier
         // clear's was higher, counts the clear and saves the record.
         [Theory]
         [InlineData(0, 0, 100, true)]
@@ -151,7 +151,7 @@ namespace Gardador.SBW.Tests
             GameOverPages.AddRange(new[] { menu.gameObject, continued });
         }
 
-        // J29 and J15: the player, who shot an enemy, dies of an enemy's hit; on the game-over menu a pad's Submit on Continue pays the
+        // The player, who shot an enemy, dies of an enemy's hit; on the game-over menu a pad's Submit on Continue pays the
         // world's cost for Hard from the coins held, saves what is left and restarts the area, whose start clears the score.
         [Fact]
         public void ContinueOnTheGameOverMenuPaysTheWorldsCostSavesTheCoinsLeftAndTheRestartedAreaStartsWithoutScore()
@@ -182,7 +182,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal(new[] { "InGame(Clone)" }, PageContainer.Find("Main").Pages.Select(each => each.name));
         }
 
-        // J29's rule: a continue costs the coins of the world's row for the difficulty (none without a row, none on a seventh stage's
+        // The continue rule: a continue costs the coins of the world's row for the difficulty (none without a row, none on a seventh stage's
         // first area, the retry stage) and is allowed when the coins held cover it; GameOverModel as IngameUIInstaller binds it.
         [Theory]
         [InlineData(DifficultyType.Easy, 2, 3, 1, 4, 5, false)]

@@ -104,7 +104,6 @@ namespace Gardador.SBW.Tests
             Frames(1);
         }
 
-        // J16
         [Fact]
         public void ASpeedPowerUpThePlayerTouchesIsTakenAndSpeedsHimUpForItsTimeCountedOnlyInPlay()
         {
@@ -168,7 +167,6 @@ namespace Gardador.SBW.Tests
             Assert.Equal(0, Stage<SharedPlayerFieldItemInventory>().GetItemCount(ItemID.Key_PortalKey_Circle));
         }
 
-        // J18
         private static PortalData Portal(int number, string unlockKey) =>
             new PortalData(new StagePortalExcelRow { area = 1, number = number, isBootedFromTheBeginning = true, unlockKey = unlockKey });
 
@@ -217,7 +215,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal("1", UnityEngine.Object.FindObjectOfType<PortalKeyCountView>().GetComponent<TMPro.TextMeshProUGUI>().text);
         }
 
-        // J19: the stage map page that the in-stage page pushes opens on Select in play and closes on Select again.
+        // The stage map page that the in-stage page pushes opens on Select in play and closes on Select again.
         [Fact]
         public void SelectInPlayPausesTheStageAndOpensTheMapAndSelectAgainClosesItAndResumes()
         {
@@ -295,7 +293,6 @@ namespace Gardador.SBW.Tests
             Assert.Equal(1f, Time.timeScale);
         }
 
-        // J20
         private static GameObject DeathPenaltySpawner()
         {
             var spawner = Inactive(typeof(DeathPenaltySpawner));

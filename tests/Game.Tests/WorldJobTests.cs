@@ -516,7 +516,7 @@ namespace Gardador.SBW.Tests
             return (StageSelectMapPlayer)map.Resolve<IStageSelectMapPlayerList>().Players.Single();
         }
 
-        // J8: a joined player wears his default model, found at its address, and walks on the map where the stick points.
+        // A joined player wears his default model, found at its address, and walks on the map where the stick points.
         [Fact]
         public void AJoinedPlayerWearsTheModelAtItsAddressAndWalksOnTheMapWhereTheStickPoints()
         {
@@ -532,7 +532,7 @@ namespace Gardador.SBW.Tests
             Assert.Equal(0f, moved.y, 3);
         }
 
-        // J8: a keyboard player walks while D is held and stops when it is let go.
+        // A keyboard player walks while D is held and stops when it is let go.
         [Fact]
         public void AKeyboardPlayerWalksWithDAndStopsWhenItIsLetGo()
         {
@@ -570,7 +570,7 @@ namespace Gardador.SBW.Tests
             public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Null;
         }
 
-        // J10: a joined player at a hidden coin presses Submit and gets one of its amounts; the coin is saved as taken in its
+        // A joined player at a hidden coin presses Submit and gets one of its amounts; the coin is saved as taken in its
         // world, and a map opened after loading that save does not show it.
         [Fact]
         public void APlayerAtAHiddenCoinPressingSubmitGetsItsCoinsAndTheSavedCoinIsNotShownOnTheReloadedMap()
