@@ -65,18 +65,7 @@ namespace Gardador.SBW
 
 		public static IEnumerable<T> GetAreaComponents<T>( this CapsuleCollider capsuleCollider, LayerMask mask, QueryTriggerInteraction query )
 		{
-			// The end points are the world centres of the cap spheres along the collider's
-			// direction; the radius is scaled by the largest of the other two axes.
-			var center		= capsuleCollider.transform.position + capsuleCollider.transform.TransformVector( capsuleCollider.center );
-			var axis		= capsuleCollider.direction == 0 ? Vector3.right : capsuleCollider.direction == 2 ? Vector3.forward : Vector3.up;
-			var scale		= capsuleCollider.transform.lossyScale;
-			var absScale	= new Vector3( Mathf.Abs( scale.x ), Mathf.Abs( scale.y ), Mathf.Abs( scale.z ) );
-			var radial		= Vector3.Scale( Vector3.one - axis, absScale );
-			var radius		= capsuleCollider.radius * Mathf.Max( radial.x, radial.y, radial.z );
-			var halfLength	= Mathf.Max( capsuleCollider.height * Vector3.Dot( axis, absScale ) / 2.0f - radius, 0.0f );
-			var offset		= capsuleCollider.transform.rotation * axis * halfLength;
-			var point0	= center + offset;
-			var point1	= center - offset;
+			GetWorldCapsule( capsuleCollider, out var point0, out var point1, out var radius );
 
 			var colliders = Physics.OverlapCapsule( point0, point1, radius, mask, query );
 			return colliders
@@ -86,18 +75,7 @@ namespace Gardador.SBW
 
 		public static IEnumerable<T> GetAreaComponentsNonAlloc<T>( this CapsuleCollider capsuleCollider, in Collider[] colliders, LayerMask mask, QueryTriggerInteraction query )
 		{
-			// The centre offset is transformed with the collider's scale and rotation, like the box
-			// and sphere versions; the end points and radius are placed as in GetAreaComponents.
-			var center		= capsuleCollider.transform.position + capsuleCollider.transform.TransformVector( capsuleCollider.center );
-			var axis		= capsuleCollider.direction == 0 ? Vector3.right : capsuleCollider.direction == 2 ? Vector3.forward : Vector3.up;
-			var scale		= capsuleCollider.transform.lossyScale;
-			var absScale	= new Vector3( Mathf.Abs( scale.x ), Mathf.Abs( scale.y ), Mathf.Abs( scale.z ) );
-			var radial		= Vector3.Scale( Vector3.one - axis, absScale );
-			var radius		= capsuleCollider.radius * Mathf.Max( radial.x, radial.y, radial.z );
-			var halfLength	= Mathf.Max( capsuleCollider.height * Vector3.Dot( axis, absScale ) / 2.0f - radius, 0.0f );
-			var offset		= capsuleCollider.transform.rotation * axis * halfLength;
-			var point0	= center + offset;
-			var point1	= center - offset;
+			GetWorldCapsule( capsuleCollider, out var point0, out var point1, out var radius );
 
 			var hitCount = Physics.OverlapCapsuleNonAlloc( point0, point1, radius, colliders, mask, query );
 
@@ -105,6 +83,23 @@ namespace Gardador.SBW
 					.Where		( ( x, index ) => index < hitCount )
 					.Select		( x => x.GetComponent<T>() )
 					.Where		( x => x != null );
+		}
+
+		// The end points are the world centres of the cap spheres along the collider's direction,
+		// with the centre offset transformed by the collider's scale and rotation like the box and
+		// sphere versions; the radius is scaled by the largest of the other two axes.
+		private static void GetWorldCapsule( CapsuleCollider capsuleCollider, out Vector3 point0, out Vector3 point1, out float radius )
+		{
+			var center		= capsuleCollider.transform.position + capsuleCollider.transform.TransformVector( capsuleCollider.center );
+			var axis		= capsuleCollider.direction == 0 ? Vector3.right : capsuleCollider.direction == 2 ? Vector3.forward : Vector3.up;
+			var scale		= capsuleCollider.transform.lossyScale;
+			var absScale	= new Vector3( Mathf.Abs( scale.x ), Mathf.Abs( scale.y ), Mathf.Abs( scale.z ) );
+			var radial		= Vector3.Scale( Vector3.one - axis, absScale );
+			radius		= capsuleCollider.radius * Mathf.Max( radial.x, radial.y, radial.z );
+			var halfLength	= Mathf.Max( capsuleCollider.height * Vector3.Dot( axis, absScale ) / 2.0f - radius, 0.0f );
+			var offset		= capsuleCollider.transform.rotation * axis * halfLength;
+			point0	= center + offset;
+			point1	= center - offset;
 		}
 	}
 }
