@@ -537,6 +537,20 @@ namespace Gardador.SBW.Tests
             return page;
         }
 
+        // The pad joins the map; its player's Status opens the menu, whose Ability button opens the slots; the first slot's list.
+        private void OpenTheFirstAbilitySlotsList(DiContainer project)
+        {
+            Press(Pad.buttonSouth);
+            Frames(10);
+            Wiring.RunUntil(() => !project.Resolve<ISaveLoadEventSetter>().Busying);
+            Press(Pad.buttonNorth);
+            Frames(5);
+            Press(Pad.buttonSouth);
+            Frames(5);
+            Press(Pad.buttonSouth);
+            Frames(5);
+        }
+
         // The pad's map player opens the status menu with its Status press, goes to his first ability slot's list and buys
         // the shop's ability there with coins: Yes on the unlock dialog shows the reveal page, then the coins are paid, the item
         // is owned and saved; its Submit then sets it in the slot.
@@ -549,16 +563,7 @@ namespace Gardador.SBW.Tests
             var (project, map) = MapShop(owned, sold, "abilityItems", new[] { owned, sold }, ItemType.Ability);
             StatusPages(StatusTopButtonType.Ability);
 
-            // The pad joins the map; its player's Status opens the menu, whose Ability button opens the slots; the first slot's list.
-            Press(Pad.buttonSouth);
-            Frames(10);
-            Wiring.RunUntil(() => !project.Resolve<ISaveLoadEventSetter>().Busying);
-            Press(Pad.buttonNorth);
-            Frames(5);
-            Press(Pad.buttonSouth);
-            Frames(5);
-            Press(Pad.buttonSouth);
-            Frames(5);
+            OpenTheFirstAbilitySlotsList(project);
             // The sold ability, right of the owned one, asks to be bought; Yes, left of No, buys it.
             Press(Pad.dpad.right);
             Press(Pad.buttonSouth);
@@ -599,16 +604,7 @@ namespace Gardador.SBW.Tests
             });
             StatusPages(StatusTopButtonType.Ability);
 
-            // The pad joins the map; its player's Status opens the menu, whose Ability button opens the slots; the first slot's list.
-            Press(Pad.buttonSouth);
-            Frames(10);
-            Wiring.RunUntil(() => !project.Resolve<ISaveLoadEventSetter>().Busying);
-            Press(Pad.buttonNorth);
-            Frames(5);
-            Press(Pad.buttonSouth);
-            Frames(5);
-            Press(Pad.buttonSouth);
-            Frames(5);
+            OpenTheFirstAbilitySlotsList(project);
             Press(Pad.dpad.right);
             Frames(2);
 
