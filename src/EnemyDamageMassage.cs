@@ -26,12 +26,12 @@ namespace Gardador.SBW
     public static class EnemyDamageMessageExtension
     {
         /// <summary>
-        /// Any damage with a positive Amount counts as snowball damage, matching the fallback in
-        /// EnemyDamageTrigger.
+        /// Drill kick, ice bullet and damage floor hits are never snowball damage; any other damage
+        /// with a positive Amount is, matching the type-first rule in EnemyDamageTrigger.
         /// </summary>
         public static bool IsSnowBallDamage(this IEnemyDamageMessage damageMessage)
         {
-            return damageMessage.Damage.Amount > 0;
+            return damageMessage.Damage is not (DrillKickShockWaveDamage or IceBulletDamage or DamageFloorDamage) && damageMessage.Damage.Amount > 0;
         }
     }
 }
