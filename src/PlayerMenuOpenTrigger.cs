@@ -181,6 +181,13 @@ namespace Gardador.SBW
             await UniTask.WaitWhile(() => mainPageContainer.IsInTransition,
                 PlayerLoopTiming.Update, token);
 
+            // Checked again after the wait, because the in-game presenter pushes no option page
+            // outside Playing and the menu would then stay marked open.
+            if (gameState.Current.Value != GameState.Playing)
+            {
+                return;
+            }
+
             // The input is handed over before opening so the menu can use the player's input from
             // the start.
             inGameOptionModel.SetPlayerInput(gamingInput.Input);
