@@ -31,8 +31,8 @@ namespace Gardador.SBW
             // スコア加算が値の変化を取る
             scoreCounter.TotalScore
                 .DistinctUntilChanged()
-                .Where(_ => this.gameState.Current.Value == GameState.Playing)
                 .Pairwise()
+                .Where(_ => this.gameState.Current.Value == GameState.Playing)
                 .Select(pair => pair.Current - pair.Previous)
                 .Where(addScore => 0 < addScore)
                 .Subscribe(addScore => { 
