@@ -28,6 +28,8 @@ namespace Gardador.SBW
     /// </summary>
     public override IEnumerator WillPopEnter()
     {
+      // Buttons disabled when a sub-page was pushed over this page take input again.
+      SetEnableAllButton(true);
       Scroll().Forget();
       yield break;
     }
@@ -67,7 +69,12 @@ namespace Gardador.SBW
 
     public IReadOnlyList<IUIButtonSetter> CreateButtons(int buttonCount)
     {
-      return verticalScrollView.CreateButtons(optionButtonPrefab.Button, buttonCount);
+      var createdButtons = verticalScrollView.CreateButtons(optionButtonPrefab.Button, buttonCount);
+      foreach (var button in createdButtons)
+      {
+        buttons.Add(button.GameObject.GetComponent<IOptionButtonSetter>());
+      }
+      return createdButtons;
     }
 
     public void DestroyCursor()

@@ -192,7 +192,8 @@ namespace Gardador.SBW
         // コレクションリスト
         case OptionButtonType.Collection:
           SE.DecidedA();
-          // Buttons stay disabled after this push; nothing in these files turns them back on.
+          // Buttons stay disabled while the collection page covers this one; the view turns them
+          // back on when this page is shown again.
           pageView.SetEnableAllButton(false);
           optionPageContainer.Push(
               model.OptionKeyData.CollectionSelectMenuKey,
