@@ -59,7 +59,8 @@ namespace Gardador.SBW
             if (gameState.Current.Value != GameState.Playing) return;
 
             // Health loss and reaction are decided separately, so an ignored hit can still knock
-            // the player back.
+            // the player back. Invincibility is read before this hit starts its own.
+            var isInvincible = condition.IsInvincible;
             if (!IsIgnoreDamage(damage))
             {
                 ApplyDamage(damage);
@@ -70,7 +71,7 @@ namespace Gardador.SBW
 
             if (!IsIgnoreReaction(damage))
             {
-                DamageReaction(damage);
+                DamageReaction(damage, isInvincible);
             }
         }
 
@@ -115,12 +116,12 @@ namespace Gardador.SBW
             return false;
         }
 
-        private void DamageReaction(Damage damage)
+        private void DamageReaction(Damage damage, bool isInvincible)
         {
             if (damage is AddForceDamage addForceDamage)
             {
                 // 無敵状態（ギミック以外）はリアクションを無効
-                if (condition.IsInvincible && addForceDamage.Source != DamageSource.Gimmick) return;
+                if (isInvincible && addForceDamage.Source != DamageSource.Gimmick) return;
 
                 // The player is turned to face against the push; y is dropped so the facing stays
                 // level.
@@ -135,7 +136,7 @@ namespace Gardador.SBW
             if (damage is ExplosionForceDamage explosionForceDamage)
             {
                 // 無敵状態（ギミック以外）はリアクションを無効
-                if (condition.IsInvincible && explosionForceDamage.Source != DamageSource.Gimmick) return;
+                if (isInvincible && explosionForceDamage.Source != DamageSource.Gimmick) return;
 
                 ExplosionForce force = explosionForceDamage.Force;
                 float duration = explosionForceDamage.Duration;
