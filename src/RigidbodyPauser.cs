@@ -32,9 +32,10 @@ namespace Gardador.SBW
         {
             if (!isOnPause) { return; }
 
+            // A kinematic body keeps no velocity, so it turns dynamic before its velocities return.
+            rigidBody.isKinematic = false;
             rigidBody.velocity = velocity;
             rigidBody.angularVelocity = angularVelocity;
-            rigidBody.isKinematic = false;
             velocity = default;
             angularVelocity = default;
             isOnPause = false;

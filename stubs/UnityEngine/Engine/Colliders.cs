@@ -184,13 +184,20 @@ namespace UnityEngine
             TriggerMessages.Start();
         }
 
+        private Vector3 angularVelocityValue;
+
+        // A kinematic body keeps no velocity: what is set on it is dropped, as the engine does.
         public Vector3 velocity
         {
             get => velocityValue;
-            set => velocityValue = value;
+            set => velocityValue = isKinematic ? velocityValue : value;
         }
 
-        public Vector3 angularVelocity { get; set; }
+        public Vector3 angularVelocity
+        {
+            get => angularVelocityValue;
+            set => angularVelocityValue = isKinematic ? angularVelocityValue : value;
+        }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
