@@ -334,8 +334,9 @@ namespace Gardador.SBW
 		/// <param name="result"></param>
 		private void PostLoad(GameLoadResult result)
 		{
-			// Runs even on failure, when both sources may be null or partly overwritten.
-			saveDataSetter.Overwrite(result.SystemSave, result.GameSave);
+			// Only a successful load hands over its data; a failed one leaves the holder's data in
+			// place, since its sources are null then.
+			if (result.Success) saveDataSetter.Overwrite(result.SystemSave, result.GameSave);
 			
 			loading = false;
 			onSavedataLoaded.OnNext(result);
