@@ -36,10 +36,11 @@ namespace Gardador.SBW
         
         /// <summary>
         /// Buttons are disabled after a submit, so coming back to this modal after another one
-        /// closes over it turns them on again.
+        /// closes over it turns them on again and takes input again.
         /// </summary>
         public override IEnumerator WillPopEnter()
         {
+            isSelected = false;
             modalView.SetEnableAllButton(true);
             yield break;
         }
@@ -170,7 +171,7 @@ namespace Gardador.SBW
             }
 
             // isSelected is set after the handler runs and blocks every later input, so a dialog
-            // answers only once until it is rebuilt.
+            // answers only once until another modal closes over it.
             isSelected = true;
             modalView.SetEnableAllButton(false);
         }
