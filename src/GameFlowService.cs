@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Cysharp.Threading.Tasks;
 using UnityEngine.AddressableAssets;
+using UnityEngine.ResourceManagement.ResourceProviders;
 using Zenject;
 
 namespace Gardador.SBW
@@ -33,6 +34,11 @@ namespace Gardador.SBW
         /// those scenes.
         /// </summary>
         private readonly List<Scene> loadedAddtiveScenes = new();
+
+        /// <summary>
+        /// What Addressables handed back for each additive load, so the unload releases its handle.
+        /// </summary>
+        private readonly Dictionary<Scene, SceneInstance> addtiveSceneInstances = new();
 
         public void RegistGameBaseScene(IGameBaseScene gameBaseScene)
         {
@@ -94,9 +100,11 @@ namespace Gardador.SBW
             {
                 case LoadSceneMode.Single:
                     loadedAddtiveScenes.Clear();
+                    addtiveSceneInstances.Clear();
                     break;
                 case LoadSceneMode.Additive:
                     loadedAddtiveScenes.Add(scene);
+                    addtiveSceneInstances[scene] = operation;
                     break;
             }
 
@@ -129,6 +137,14 @@ namespace Gardador.SBW
             // Removed before the await, so the list stays consistent even if cancellation
             // interrupts the unload.
             loadedAddtiveScenes.Remove(scene);
+
+            // A scene loaded here through Addressables is unloaded through it, which releases its
+            // load handle.
+            if (addtiveSceneInstances.Remove(scene, out var sceneInstance))
+            {
+                await Addressables.UnloadSceneAsync(sceneInstance).WithCancellation(cancellationToken);
+                return;
+            }
 
             await SceneManager.UnloadSceneAsync(scene).WithCancellation(cancellationToken);
         }
