@@ -79,9 +79,12 @@ namespace Gardador.SBW
             modelParent.localPosition = Vector3.zero;
             modelParent.localEulerAngles = Vector3.zero;
 
-            // Each new model starts from the camera angle captured in Start, not from where the
+            // Each new model starts from the camera angle captured in Awake, not from where the
             // user last rotated.
             lookAtCamera.SetRotationY(defaultRotateY);
+
+            // A null prefab only clears the preview.
+            if (prefab == null) return;
 
             previewPrefab = Instantiate(prefab, modelParent);
             previewPrefab!.transform.localPosition = Vector3.zero;
@@ -150,7 +153,7 @@ namespace Gardador.SBW
             Destroy(gameObject);
         }
 
-        private void Start()
+        private void Awake()
         {
             defaultRotateY = lookAtCamera.Rotation.y;
         }
