@@ -181,6 +181,23 @@ namespace Gardador.SBW.Tests
             Assert.Equal(new[] { "DefeatAll" }, finished);
         }
 
+        // The area's mission to get 100 points succeeds on the player's first scoring in play, the enemy ahead shot dead.
+        [Fact]
+        public void AFixedScoreMissionSucceedsOnThePlayersFirstScoringInPlay()
+        {
+            var finished = new List<string>();
+            PlayWithMissions(finished, false, scene => ActorJobTests.EnemyIn(scene, new Vector3(0f, 0.5f, 6f)),
+                new MissionGetFixedScore(new StageMissionExcelRow { id = "Score", area = 1, missionType = "AreaMission", parameters = "Score:100", isActiveOnStart = true }));
+            var condition = stage.Resolve<MissionConditionRepository>().GetCondition("Score");
+            Assert.False(condition.IsDone.Value);
+
+            ShootTwice();
+
+            Assert.Equal(100, stage.Resolve<IStageScore>().TotalScore.Value);
+            Assert.True(condition.IsDone.Value && condition.IsSucceed.Value);
+            Assert.Equal(new[] { "Score" }, finished);
+        }
+
         // The area's check point spawns with its mission's wave; the player walks onto it.
         [Fact]
         public void AReachCheckPointMissionSpawnsItsWavesCheckPointAndSucceedsWhenThePlayerWalksOntoIt()
