@@ -336,6 +336,31 @@ namespace Gardador.SBW.Tests
             Assert.IsType<IceBulletDamage>(defeat.Damage);
         }
 
+        // An enemy (its damage voice set) landing on a needle floor takes the floor's hits, which defeat it, but they are no
+        // snowball hits: its damage voice stays silent, only its dead voice plays.
+        [Fact]
+        public void NeedleFloorHitsDefeatTheEnemyWithoutItsSnowBallDamageVoice()
+        {
+            Play(DifficultyType.Normal, scene =>
+            {
+                Serialized.Set(EnemyIn(scene, new Vector3(0f, 0.5f, 6f)).GetComponentInChildren<EnemyPresenter>(), "damageVoice", "EnemyDamageVoice");
+                // The needle floor under it: a thin trigger on a kinematic body, hitting for 1 whatever stays in it.
+                var floor = InScene(scene, new GameObject("NeedleFloor", typeof(Rigidbody), typeof(BoxCollider), typeof(TriggerEventObserver), typeof(DamageFloor)));
+                floor.GetComponent<Rigidbody>().isKinematic = true;
+                (floor.GetComponent<BoxCollider>().isTrigger, floor.GetComponent<BoxCollider>().size) = (true, new Vector3(2f, 0.2f, 2f));
+                floor.transform.position = new Vector3(0f, 0.1f, 6f);
+                Serialized.Set(floor.GetComponent<TriggerEventObserver>(), "isTriggerStayObservable", true);
+                Set(floor.GetComponent<DamageFloor>(), ("damageAmount", 1), ("triggerEvent", floor.GetComponent<TriggerEventObserver>()));
+            });
+            var health = UnityEngine.Object.FindObjectOfType<EnemyHealth>(true);
+            Wiring.RunUntil(() => health.Hp.Value == 0f, 120);
+            Frames(2);
+
+            var sounds = DarkTonic.MasterAudio.MasterAudio.PlayedSounds.Select(sound => sound.SoundGroupName).ToList();
+            Assert.Contains("Voice_R-daemon_Blowaway_01", sounds);
+            Assert.DoesNotContain("EnemyDamageVoice", sounds);
+        }
+
         // An enemy killed at once, as a stopping spawn point kills what it spawned, tells its gadgets that it is dead, though its
         // prefab sets no instant death effect.
         [Fact]
