@@ -534,7 +534,7 @@ namespace Gardador.SBW.Tests
             {
                 EnemyIn(scene, new Vector3(0f, 0.5f, 6f));
                 InScene(scene, UnityEngine.Object.Instantiate(ObstaclePrefab(), new Vector3(0f, 0.5f, 3.5f), Quaternion.identity));
-            }, NoMelting());
+            }, Set(NoMelting(), ("isHitStopEnable", true), ("hitStopDuration", 0.25f)));
             var (_, health, defeats) = Enemy();
 
             Press(Gamepad.current.rightTrigger, 2);
@@ -548,8 +548,13 @@ namespace Gardador.SBW.Tests
             Wiring.RunUntil(() => player.transform.Find("KickArea").GetComponent<PlayerKickableFocus>().CurrentKickable != null, 60);
             Gamepad.current.leftStick.StandInSet(Vector2.zero);
             Press(Gamepad.current.buttonWest, 2);
-            Frames(60);
-            Assert.InRange(ball.transform.position.z, 4.5f, 6f);
+            // Its hit on the enemy holds it still for the hit stop (a quarter second); then it rolls on with its kick's speed
+            // till the enemy's body stops it.
+            var held = ball.transform.position.z;
+            Frames(10);
+            Assert.Equal(held, ball.transform.position.z);
+            Frames(50);
+            Assert.Equal(5f, ball.transform.position.z, 2);
             Assert.Equal(0f, ball.transform.position.y - ball.Collider.bounds.extents.y, 2);
             Assert.Equal(0f, health.Hp.Value);
             Assert.IsType<BallDetectDamage>(Assert.Single(defeats).Damage);
