@@ -334,9 +334,14 @@ namespace Gardador.SBW
 		/// <param name="result"></param>
 		private void PostLoad(GameLoadResult result)
 		{
-			// Only a successful load hands over its data; a failed one leaves the holder's data in
-			// place, since its sources are null then.
-			if (result.Success) saveDataSetter.Overwrite(result.SystemSave, result.GameSave);
+			// A failed load has no data of its own, so it hands on the holder's data, as a new game
+			// does, instead of nulls.
+			if (!result.Success)
+			{
+				result.SystemSave = saveDataSetter.SystemSave;
+				result.GameSave = saveDataSetter.GameSave;
+			}
+			saveDataSetter.Overwrite(result.SystemSave, result.GameSave);
 			
 			loading = false;
 			onSavedataLoaded.OnNext(result);
