@@ -137,7 +137,7 @@ namespace Gardador.SBW.Tests
         {
             Pages(Page("Option", typeof(OptionPageView), typeof(OptionPresenter)), "OptionPageContainer");
             var menu = Page("Menu", typeof(OptionMainMenuPageView), typeof(OptionMainMenuPresenter));
-            Set(menu.GetComponent<OptionMainMenuPageView>(), "optionButtonPrefab", Row("OptionButton", typeof(OptionButton)));
+            Set(menu.GetComponent<OptionMainMenuPageView>(), "optionButtonPrefab", Set(Row("OptionButton", typeof(OptionButton)), "selectedColor", Color.yellow, "deselectedColor", Color.white));
             List(menu, typeof(DescriptionTextCursor));
         }
 
@@ -167,7 +167,13 @@ namespace Gardador.SBW.Tests
 
             Press(Pad.buttonEast);
             Assert.IsType<OptionMainMenuPageView>(Assert.Single(options.Pages));
+            // The selected button's text shows the selected colour, the others the deselected one; down moves it.
+            Assert.Equal(new[] { Color.yellow, Color.white, Color.white }, OptionButtonColors());
+            Press(Pad.dpad.down);
+            Assert.Equal(new[] { Color.white, Color.yellow, Color.white }, OptionButtonColors());
         }
+
+        private static IEnumerable<Color> OptionButtonColors() => Object.FindObjectOfType<OptionMainMenuPageView>().GetComponentsInChildren<OptionButton>().Select(button => button.GetComponent<TextMeshProUGUI>().color);
 
         // The settings page lists the voice languages that the GameBase scene loaded: its voice language row shows the loaded one (ja,
         // the title's text locale), first of two. Stepping it to en and leaving, Yes in the language dialog changes the voices behind the
@@ -469,6 +475,14 @@ namespace Gardador.SBW.Tests
             Assert.Equal("2 / 2", list.GetComponent<TextMeshProUGUI>().text);
             // Saved: the save took the items' state.
             Assert.True(map.Resolve<ISaveDataHolder>().GameSave.ItemAcquisitionDictionary.Dictionary[locked.ID].IsObtained);
+
+            // Cancel goes back to the options, whose Collection button takes a submit again.
+            var options = PageContainer.Find("OptionPageContainer");
+            Press(Pad.buttonEast);
+            Assert.IsType<OptionMainMenuPageView>(Assert.Single(options.Pages));
+            Press(Pad.buttonSouth);
+            Frames(5);
+            Assert.IsType<CollectionSelectMenuPageView>(options.Pages.Last());
         }
 
         // The status menu's pages as their prefabs hold them: the menu with its panel for one and for two players (its own page
