@@ -140,6 +140,23 @@ namespace Gardador.SBW.Tests
             Assert.InRange(player.Position.x, 1.99f, 2f);
         }
 
+        // An enemy's hit on the player, who stands with his back to it, costs him a life and knocks him back: he is turned to face
+        // it and pushed away from it, 10 a second for the hit's fifth of a second.
+        [Fact]
+        public void AnEnemysHitOnThePlayerKnocksHimBackAwayFromTheEnemy()
+        {
+            Play(DifficultyType.Normal, scene => EnemyIn(scene, new Vector3(0f, 0.5f, -2f)));
+            var knockBacker = player.GetComponent<PlayerKnockBacker>();
+            var hp = player.Condition.Hp.Value;
+
+            Wiring.RunUntil(() => player.Condition.Hp.Value < hp, 60);
+            Assert.True(knockBacker.IsOnKnockBack);
+            Assert.True(player.transform.forward.z < -0.99f);
+            Frames(20);
+            Assert.False(knockBacker.IsOnKnockBack);
+            Assert.InRange(player.Position.z, 2f, 3f);
+        }
+
         // A jump from the floor under the player.
         [Fact]
         public void AJumpPressOnTheFloorLiftsThePlayerOffItAndHeLandsBackOnIt()

@@ -77,11 +77,11 @@ namespace Gardador.SBW.Tests
             return project.AddComponent<ProjectContext>().Container;
         }
 
-        // The default player model that the project finds by its address, with the animations its first states, its jumps, falls, landings, its throw and its death play.
+        // The default player model that the project finds by its address, with the animations its first states, its jumps, falls, landings, its throw, its death and its knock-back play.
         protected static PlayerModelPrefabListData DefaultPlayerModels()
         {
             var locomotion = Make<Float1ControllerTransitionAssetPair>(("key", "Locomotion"), ("assetTransition", new Float1ControllerTransitionAsset.UnShared { Asset = ScriptableObject.CreateInstance<Float1ControllerTransitionAsset>() }));
-            var clips = new[] { "Jump01", "Jump02", "Jump03", "Falling01", "Falling02", "Falling03", "Landing01", "Landing02", "Landing03", "Throw", "Dead", "Kick", "Aim", "GaugeCharge" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
+            var clips = new[] { "Jump01", "Jump02", "Jump03", "Falling01", "Falling02", "Falling03", "Landing01", "Landing02", "Landing03", "Throw", "Dead", "Kick", "Aim", "GaugeCharge", "KnockBack" }.Select(key => Make<TransitionAssetPair>(("key", key), ("assetTransition", new ClipTransitionAsset.UnShared { Asset = Set(ScriptableObject.CreateInstance<ClipTransitionAsset>(), ("transition", new ClipTransition { Clip = new AnimationClip() })) })));
             // The clear's animation, with the "Win" moment its asset names.
             var success = new ClipTransition { Clip = new AnimationClip() };
             success.Events.SetName(success.Events.Add(0.5f, null), "Win");
