@@ -426,6 +426,33 @@ namespace Gardador.SBW.Tests
             Assert.Equal((2, (2, 1)), (Saves.SaveFileNumber, Cleared));
         }
 
+        // A slot cut off after its summary chunk (a 28-byte header, the data's length at byte 24), as a half-written file, still lists
+        // as loadable; its load fails, yet the title opens over the save data held, with no exception.
+        [Fact]
+        public void ASlotCutAfterItsSummaryFailsToLoadYetTheTitleOpensOverTheSaveDataHeld()
+        {
+            FileSelect();
+            var path = Path.Combine(DataPath, "Save", "save02.dat");
+            var bytes = File.ReadAllBytes(path);
+            File.WriteAllBytes(path, bytes[..(28 + BitConverter.ToInt32(bytes, 24))]);
+            var log = new StringWriter();
+            var error = Console.Error;
+            Console.SetError(log);
+
+            try
+            {
+                Submit(Files[2].Button);
+                RunUntil(() => Active == "StageSelectMap_w1" && Loaded("Title"));
+            }
+            finally
+            {
+                Console.SetError(error);
+            }
+
+            Assert.Equal((2, (1, 1)), (Saves.SaveFileNumber, Cleared));
+            Assert.DoesNotContain("Exception", log.ToString());
+        }
+
         [Fact]
         public void ASlotSubmittedWhileTheSavesAreBusyIsRefusedAndALaterSubmitLoadsTheTitleOnce()
         {
