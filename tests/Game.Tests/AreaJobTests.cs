@@ -96,14 +96,13 @@ namespace Gardador.SBW.Tests
             Frames(3);
             Assert.IsType<TutorialKeyGuideView>(Assert.Single(shown.Pages));
             Assert.False(pause.IsPause);
-            var log = new StringWriter();
-            var error = Console.Error;
-            Console.SetError(log);
-            ActorJobTests.Press(Gamepad.current.buttonWest, 2);
-            Frames(5);
-            Console.SetError(error);
+            var errors = Wiring.ErrorsWhile(() =>
+            {
+                ActorJobTests.Press(Gamepad.current.buttonWest, 2);
+                Frames(5);
+            });
             Assert.Empty(PageContainer.Find("tutorialContainerKey").Pages);
-            Assert.DoesNotContain("Exception", log.ToString());
+            Assert.DoesNotContain("Exception", errors);
         }
     }
 }

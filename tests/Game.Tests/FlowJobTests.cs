@@ -435,22 +435,14 @@ namespace Gardador.SBW.Tests
             var path = Path.Combine(DataPath, "Save", "save02.dat");
             var bytes = File.ReadAllBytes(path);
             File.WriteAllBytes(path, bytes[..(28 + BitConverter.ToInt32(bytes, 24))]);
-            var log = new StringWriter();
-            var error = Console.Error;
-            Console.SetError(log);
-
-            try
+            var errors = Wiring.ErrorsWhile(() =>
             {
                 Submit(Files[2].Button);
                 RunUntil(() => Active == "StageSelectMap_w1" && Loaded("Title"));
-            }
-            finally
-            {
-                Console.SetError(error);
-            }
+            });
 
             Assert.Equal((2, (1, 1)), (Saves.SaveFileNumber, Cleared));
-            Assert.DoesNotContain("Exception", log.ToString());
+            Assert.DoesNotContain("Exception", errors);
         }
 
         [Fact]

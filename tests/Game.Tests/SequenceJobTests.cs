@@ -127,18 +127,7 @@ namespace Gardador.SBW.Tests
             InputSystem.RemoveDevice(Keyboard.current);
             Project(StageList(1)).Resolve<ISaveLoadEventSetter>().Initialize();
             Title();
-            var log = new System.IO.StringWriter();
-            var error = Console.Error;
-            Console.SetError(log);
-            try
-            {
-                Assert.NotEmpty(TitleMenu());
-            }
-            finally
-            {
-                Console.SetError(error);
-            }
-            Assert.DoesNotContain("Exception", log.ToString());
+            Assert.DoesNotContain("Exception", Wiring.ErrorsWhile(() => Assert.NotEmpty(TitleMenu())));
         }
 
         // A demo scene: a DemoMovie playing a timeline that holds at its end, its skip gauge pages, TimelineSkipper and EventInstaller.

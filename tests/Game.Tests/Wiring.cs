@@ -223,5 +223,22 @@ namespace Gardador.SBW.Tests
             }
             Assert.True(done());
         }
+
+        // What the engine logged as errors while the steps ran.
+        public static string ErrorsWhile(Action steps)
+        {
+            var log = new StringWriter();
+            var error = Console.Error;
+            Console.SetError(log);
+            try
+            {
+                steps();
+            }
+            finally
+            {
+                Console.SetError(error);
+            }
+            return log.ToString();
+        }
     }
 }
